@@ -1,0 +1,12 @@
+using Xilium.CefGlue.Platform.Mac;
+
+namespace Xilium.CefGlue
+{
+	public unsafe abstract class CefFindHandler
+	{
+		/// <summary>
+		/// finalUpdate marks the last report for a given identifier.
+		/// </summary>
+		protected abstract void OnFindResult(CefBrowser browser, int identifier, int count, CefRectangle selectionRect, int activeMatchOrdinal, bool finalUpdate);
+	}
+}
