@@ -1,0 +1,4 @@
+namespace Xilium.CefGlue
+{
+	public sealed class CefDownloadItem { }
+}

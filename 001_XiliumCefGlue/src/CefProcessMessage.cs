@@ -1,0 +1,18 @@
+using System;
+
+namespace Xilium.CefGlue
+{
+	/// <summary>A named message between the browser and renderer processes.</summary>
+	public sealed class CefProcessMessage
+	{
+		CefProcessMessage(string name) { Name = name; }
+
+		public static CefProcessMessage Create(string name)
+		{
+			if (string.IsNullOrEmpty(name)) throw new ArgumentException("A process message needs a name.", nameof(name));
+			return new CefProcessMessage(name);
+		}
+
+		public string Name { get; }
+	}
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Xilium.CefGlue
+{
+	public sealed class CefRuntimeException : Exception
+	{
+		public CefRuntimeException(string message) : base(message) { }
+	}
+}
