@@ -1,0 +1,35 @@
+namespace MailClient.Accounts
+{
+    /// <summary>
+    /// A running account. Going online is asked of the account manager first.
+    /// </summary>
+    public class Account : IBindableAccount
+    {
+        private readonly AccountManager manager;
+        private bool online;
+
+        public Account(AccountManager manager, IAccountConfiguration configuration)
+        {
+            this.manager = manager;
+            Configuration = configuration;
+        }
+
+        public IAccountConfiguration Configuration { get; }
+
+        public AccountType AccountType => Configuration.AccountType;
+
+        public IAccount BindingAccount => Configuration is IBindableAccountConfiguration { BindingConfigurationUID: not null } bindable
+            ? manager.GetAccountById(bindable.BindingConfigurationUID)
+            : null;
+
+        public bool Online
+        {
+            get => online;
+            set
+            {
+                if (online != value && manager.RaiseOnlineChanging(this, value))
+                    online = value;
+            }
+        }
+    }
+}

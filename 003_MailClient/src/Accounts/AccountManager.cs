@@ -1,0 +1,74 @@
+using System;
+using System.Linq;
+using MailClient.Collections;
+
+namespace MailClient.Accounts
+{
+    /// <summary>
+    /// Holds the running accounts. The local account is always among them.
+    /// </summary>
+    public abstract class AccountManager
+    {
+        public BindableList<IAccount> Accounts { get; } = new BindableList<IAccount>();
+
+        /// <summary>
+        /// Raised before an account goes online or offline; a handler may refuse the change.
+        /// </summary>
+        public event EventHandler<StateChangeEventArgs> OnlineChanging;
+
+        /// <summary>
+        /// The local account that keeps the data of no server.
+        /// </summary>
+        public IMailAccount DefaultLocalAccount => Accounts.OfType<DataFileAccount>().FirstOrDefault();
+
+        /// <summary>
+        /// The account mail falls back to: the first enabled mail account other than the local
+        /// one, else the local account.
+        /// </summary>
+        public IMailAccount FallbackMailAccount => Accounts.OfType<IMailAccount>().FirstOrDefault(a => a is not DataFileAccount && a.Configuration.Enabled) ?? DefaultLocalAccount;
+
+        public IAccount GetAccountById(string id)
+        {
+            return Accounts.FirstOrDefault(a => a.Configuration.ConfigurationUID == id);
+        }
+
+        /// <summary>
+        /// Makes the running account of a configuration and adds it.
+        /// </summary>
+        public IAccount Add(AccountConfiguration configuration)
+        {
+            var account = configuration.CreateAccount(this);
+            Accounts.Add(account);
+            Save();
+            return account;
+        }
+
+        public void Remove(IAccount account)
+        {
+            account.Online = false;
+            Accounts.Remove(account);
+            Save();
+        }
+
+        /// <summary>
+        /// Takes every enabled account online, as far as the OnlineChanging handlers allow.
+        /// </summary>
+        public void GoOnline()
+        {
+            foreach (var account in Accounts.ToList())
+            {
+                if (account.Configuration.Enabled)
+                    account.Online = true;
+            }
+        }
+
+        protected abstract void Save();
+
+        internal bool RaiseOnlineChanging(IAccount account, bool toOnline)
+        {
+            var e = new StateChangeEventArgs(account, toOnline);
+            OnlineChanging?.Invoke(this, e);
+            return e.AllowChange;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using MailClient.Accounts.Mail;
+
+namespace MailClient.Accounts
+{
+    public class DataFileAccount : Account, IMailAccount
+    {
+        public DataFileAccount(AccountManager manager, DataFileAccountConfiguration configuration)
+            : base(manager, configuration)
+        {
+        }
+
+        public MailAccountConfiguration MailConfiguration => (MailAccountConfiguration)Configuration;
+    }
+}

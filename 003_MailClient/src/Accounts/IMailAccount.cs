@@ -1,0 +1,9 @@
+using MailClient.Accounts.Mail;
+
+namespace MailClient.Accounts
+{
+    public interface IMailAccount : IAccount
+    {
+        MailAccountConfiguration MailConfiguration { get; }
+    }
+}

@@ -1,0 +1,19 @@
+namespace MailClient.Mail
+{
+    public class MailAddress
+    {
+        public MailAddress()
+        {
+        }
+
+        public MailAddress(string address, string name = "")
+        {
+            Address = address;
+            Name = name;
+        }
+
+        public string Address { get; set; } = string.Empty;
+
+        public string Name { get; set; } = string.Empty;
+    }
+}

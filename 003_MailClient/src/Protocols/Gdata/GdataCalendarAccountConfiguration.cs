@@ -1,0 +1,13 @@
+using MailClient.Accounts;
+
+namespace MailClient.Protocols.Gdata
+{
+    public class GdataCalendarAccountConfiguration : AccountConfiguration
+    {
+        public override string ProtocolName => "Google Calendar";
+
+        public override AccountType AccountType => AccountType.Calendar;
+
+        protected internal override IAccount CreateAccount(AccountManager manager) => new GdataCalendarAccount(manager, this);
+    }
+}

@@ -1,0 +1,11 @@
+using MailClient.Accounts;
+
+namespace MailClient.Protocols.Gdata
+{
+    public class GdataContactsAccountConfiguration : AccountConfiguration
+    {
+        public override string ProtocolName => "Google Contacts";
+
+        public override AccountType AccountType => AccountType.Contacts;
+    }
+}

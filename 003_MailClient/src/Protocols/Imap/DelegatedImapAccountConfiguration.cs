@@ -1,0 +1,9 @@
+using MailClient.Accounts;
+
+namespace MailClient.Protocols.Imap
+{
+    public class DelegatedImapAccountConfiguration : ImapAccountConfiguration
+    {
+        public override string ProtocolName => "IMAP (delegated)";
+    }
+}

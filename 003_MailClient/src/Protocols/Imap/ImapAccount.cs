@@ -1,0 +1,17 @@
+using MailClient.Accounts;
+using MailClient.Accounts.Mail;
+
+namespace MailClient.Protocols.Imap
+{
+    public class ImapAccount : Account, IMailAccount
+    {
+        public ImapAccount(AccountManager manager, ImapAccountConfiguration configuration)
+            : base(manager, configuration)
+        {
+        }
+
+        public ImapAccountConfiguration IMAPConfiguration => (ImapAccountConfiguration)Configuration;
+
+        public MailAccountConfiguration MailConfiguration => IMAPConfiguration;
+    }
+}

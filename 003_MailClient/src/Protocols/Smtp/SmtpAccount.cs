@@ -1,0 +1,17 @@
+using MailClient.Accounts;
+using MailClient.Accounts.Mail;
+
+namespace MailClient.Protocols.Smtp
+{
+    public class SmtpAccount : Account, IMailAccount
+    {
+        public SmtpAccount(AccountManager manager, SmtpAccountConfiguration configuration)
+            : base(manager, configuration)
+        {
+        }
+
+        public SmtpAccountConfiguration SMTPConfiguration => (SmtpAccountConfiguration)Configuration;
+
+        public MailAccountConfiguration MailConfiguration => SMTPConfiguration;
+    }
+}
