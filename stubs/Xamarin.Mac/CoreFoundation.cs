@@ -1,5 +1,5 @@
 // Stand-in for macOS CoreFoundation/GCD: the main queue is one background thread that runs
-// blocks in order; nothing native.
+// blocks in order; preferences are Foundation's NSUserDefaults stand-in; nothing native.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -45,5 +45,11 @@ namespace CoreFoundation
 			}
 			if (error != null) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error).Throw();
 		}
+	}
+
+	public static class CFPreferences
+	{
+		/// <summary>Saves the current application's preferences (its standard user defaults) to their file.</summary>
+		public static bool AppSynchronize() => Foundation.NSUserDefaults.SynchronizeDomain(Foundation.NSUserDefaults.StandardDomainName);
 	}
 }
