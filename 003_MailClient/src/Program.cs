@@ -1,7 +1,12 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
+using MailClient.Accounts;
+using MailClient.Contracts.Translations;
+using MailClient.ErrorReporter;
 using MailClient.UI.Forms;
+using MailClient.Utils;
 
 namespace MailClient
 {
@@ -9,11 +14,29 @@ namespace MailClient
     {
         public static MultipleFormsApplicationContext Context { get; private set; }
 
+        /// <summary>The program's .exe (under Mono too, where the process itself is mono).</summary>
+        public static string ExecutablePath { get; } = typeof(Program).Assembly.Location;
+
+        /// <summary>The data folder in use: /dblocation, else the default profile's.</summary>
+        public static string DataLocation { get; private set; }
+
+        public static MailClient.Settings.Client.Settings Settings { get; private set; }
+
+        /// <summary>None yet: nothing in the program reports errors through a factory so far.</summary>
+        public static IErrorReporterFactory ErrorReporterFactory { get; private set; }
+
         [STAThread]
         public static void Main(string[] args)
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+
+            // The data folder: /dblocation, else the default profile's (the DBLocation value, else
+            // CommonSettings.DefaultDBLocation).
+            DataLocation = args.GetFullPathForKey("/dblocation", ProfileManager.GetDefaultProfile().Path);
+            Settings = MailClient.Settings.Client.Settings.Load(DataLocation);
+            if (TranslationCulture.FromName(Settings.Language) is CultureInfo culture)
+                CultureChanger.Instance.CurrentCulture = culture;
 
             Context = new MultipleFormsApplicationContext();
             // The message loop ends once the last main window has closed.

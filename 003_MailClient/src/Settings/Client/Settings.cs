@@ -1,0 +1,44 @@
+using System;
+using System.IO;
+using MailClient.Common.AppSettings;
+
+namespace MailClient.Settings.Client
+{
+    /// <summary>
+    /// The program's settings for one data folder, kept as JSON in settings.json there.
+    /// </summary>
+    public class Settings
+    {
+        public const string FileName = "settings.json";
+
+        private string filePath;
+
+        /// <summary>Identifies this installation's data; made the first time the folder is used and kept.</summary>
+        public string ApplicationGUID { get; set; }
+
+        /// <summary>The culture name of the program's language, e.g. "de"; empty for the system's.</summary>
+        public string Language { get; set; } = string.Empty;
+
+        /// <summary>
+        /// Reads the settings of the data folder; a folder used for the first time gets new
+        /// settings with a new ApplicationGUID, saved at once.
+        /// </summary>
+        public static Settings Load(string dataFolder)
+        {
+            string path = Path.Combine(dataFolder, FileName);
+            Settings settings = JsonSettingsFile.Load<Settings>(path);
+            settings.filePath = path;
+            if (string.IsNullOrEmpty(settings.ApplicationGUID))
+            {
+                settings.ApplicationGUID = Guid.NewGuid().ToString();
+                settings.Save();
+            }
+            return settings;
+        }
+
+        public void Save()
+        {
+            JsonSettingsFile.Save(filePath, this);
+        }
+    }
+}
