@@ -1,0 +1,32 @@
+using System;
+using System.IO;
+using Foundation;
+
+namespace MailClient.Tests
+{
+    /// <summary>
+    /// Points the user's config and data folders (XDG_CONFIG_HOME, XDG_DATA_HOME) at a temp
+    /// folder for the whole run, before any setting is read, so tests never touch the real ones.
+    /// Programs the tests start inherit them.
+    /// </summary>
+    public static class TestFolders
+    {
+        public static readonly string Root = Path.Combine(Path.GetTempPath(), "mailim-tests-" + Guid.NewGuid().ToString("N"));
+
+        static TestFolders()
+        {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Root, "config"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Root, "data"));
+            NSUserDefaults.ResetStandardUserDefaults();
+            // Removed when the runner unloads the tests' app domain (or at exit without one).
+            EventHandler delete = (s, e) => { if (Directory.Exists(Root)) Directory.Delete(Root, true); };
+            AppDomain.CurrentDomain.DomainUnload += delete;
+            AppDomain.CurrentDomain.ProcessExit += delete;
+        }
+
+        /// <summary>Runs the static constructor.</summary>
+        public static void Use()
+        {
+        }
+    }
+}
