@@ -1,9 +1,7 @@
 using System;
-using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using MailClient.Accounts;
-using MailClient.Contracts.Translations;
 using MailClient.ErrorReporter;
 using MailClient.UI.Forms;
 using MailClient.Utils;
@@ -35,8 +33,6 @@ namespace MailClient
             // CommonSettings.DefaultDBLocation).
             DataLocation = args.GetFullPathForKey("/dblocation", ProfileManager.GetDefaultProfile().Path);
             Settings = MailClient.Settings.Client.Settings.Load(DataLocation);
-            if (TranslationCulture.FromName(Settings.Language) is CultureInfo culture)
-                CultureChanger.Instance.CurrentCulture = culture;
 
             Context = new MultipleFormsApplicationContext();
             // The message loop ends once the last main window has closed.

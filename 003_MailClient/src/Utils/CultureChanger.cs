@@ -6,7 +6,7 @@ namespace MailClient.Utils
 {
     /// <summary>
     /// The program's UI culture, which picks the language of its texts. It starts as the UI
-    /// culture of the thread that first uses it; the program sets it at start from its settings.
+    /// culture of the thread that first uses it.
     /// </summary>
     public class CultureChanger
     {

@@ -16,9 +16,6 @@ namespace MailClient.Settings.Client
         /// <summary>Identifies this installation's data; made the first time the folder is used and kept.</summary>
         public string ApplicationGUID { get; set; }
 
-        /// <summary>The culture name of the program's language, e.g. "de"; empty for the system's.</summary>
-        public string Language { get; set; } = string.Empty;
-
         /// <summary>
         /// Reads the settings of the data folder; a folder used for the first time gets new
         /// settings with a new ApplicationGUID, saved at once.
