@@ -1,2 +1,10 @@
 // Namespaces that files in the build import but whose types none of them uses yet; they get their
 // types as the parts that use them come in.
+namespace MailClient.Abstractions { }
+namespace MailClient.Extensions.Storage { }
+namespace MailClient.QuickActions { }
+namespace MailClient.Resources.UI.Wizard { }
+namespace MailClient.Storage { }
+namespace MailClient.UI.Attachments { }
+namespace MailClient.UI.Widget { }
+namespace MailClient.Wizard { }

@@ -1,0 +1,17 @@
+using System;
+
+namespace MailClient.Common.UI
+{
+    public static class ControlExtensions
+    {
+        /// <summary>
+        /// True when the desktop asks applications for a dark appearance. On this host that is the
+        /// GTK theme hint (GTK_THEME such as "Adwaita:dark" or "Adwaita-dark"); none means light.
+        /// </summary>
+        public static bool IsAppInSystemDarkMode()
+        {
+            string theme = Environment.GetEnvironmentVariable("GTK_THEME");
+            return theme != null && theme.IndexOf("dark", StringComparison.OrdinalIgnoreCase) >= 0;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System.Drawing;
+
+namespace MailClient.Common.UI.Themes
+{
+    /// <summary>
+    /// The colours a window and its controls are painted with.
+    /// </summary>
+    public interface IColorTheme
+    {
+        Color FormBackground { get; }
+
+        Color FormForeground { get; }
+    }
+}

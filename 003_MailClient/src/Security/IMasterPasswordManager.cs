@@ -1,0 +1,9 @@
+namespace MailClient.Security
+{
+    /// <summary>
+    /// Guards the stored secrets with the user's master password.
+    /// </summary>
+    public interface IMasterPasswordManager
+    {
+    }
+}

@@ -1,0 +1,21 @@
+using System.Drawing;
+using MailClient.Common.UI.Themes;
+
+namespace MailClient.UI.Themes
+{
+    /// <summary>
+    /// The brand's dark theme: white text on near black, as the dark splash screen.
+    /// </summary>
+    public sealed class RalroVanDarkColorTheme : IColorTheme
+    {
+        public static RalroVanDarkColorTheme Instance { get; } = new RalroVanDarkColorTheme();
+
+        private RalroVanDarkColorTheme()
+        {
+        }
+
+        public Color FormBackground => Color.FromArgb(19, 19, 19);
+
+        public Color FormForeground => Color.White;
+    }
+}
