@@ -1,0 +1,42 @@
+using System;
+using System.Windows.Forms;
+
+namespace MailClient.Common.UI
+{
+    /// <summary>
+    /// Posts work to the UI thread through InvokeForm, a hidden control made on that thread at start.
+    /// </summary>
+    public static class Marshalling
+    {
+        public static Control InvokeForm { get; private set; }
+
+        /// <summary>
+        /// Makes InvokeForm and its window handle on the calling thread, which must be the UI thread.
+        /// </summary>
+        public static void CreateInvokeForm()
+        {
+            var control = new Control();
+            _ = control.Handle;
+            InvokeForm = control;
+        }
+
+        /// <summary>
+        /// Posts action to the thread of control. Does nothing and returns null when the control is
+        /// missing, disposed or has no handle yet, or loses it meanwhile.
+        /// </summary>
+        public static IAsyncResult SafeBeginInvoke(Control control, Action action)
+        {
+            if (control == null || control.IsDisposed || !control.IsHandleCreated)
+                return null;
+
+            try
+            {
+                return control.BeginInvoke(action);
+            }
+            catch (InvalidOperationException)
+            {
+                return null;
+            }
+        }
+    }
+}

@@ -1,0 +1,68 @@
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace MailClient.Common.UI.TaskDialog
+{
+    /// <summary>
+    /// A dialog with a main instruction over its content, an icon, and a row of buttons.
+    /// </summary>
+    public class TaskDialog
+    {
+        public string WindowTitle { get; set; }
+
+        public string MainInstruction { get; set; }
+
+        public string Content { get; set; }
+
+        public MessageBoxIcon MainIcon { get; set; }
+
+        public TaskDialogButton[] Buttons { get; set; } = new TaskDialogButton[0];
+
+        /// <summary>
+        /// Shows the dialog modally over owner and returns the id of the button clicked, or 0 when
+        /// it was closed otherwise.
+        /// </summary>
+        public int Show(IWin32Window owner)
+        {
+            int clicked = 0;
+            using var form = new Form
+            {
+                Text = WindowTitle,
+                FormBorderStyle = FormBorderStyle.FixedDialog,
+                StartPosition = owner == null ? FormStartPosition.CenterScreen : FormStartPosition.CenterParent,
+                MinimizeBox = false,
+                MaximizeBox = false,
+                ShowInTaskbar = false,
+                AutoSize = true,
+                AutoSizeMode = AutoSizeMode.GrowAndShrink,
+                Padding = new Padding(12)
+            };
+            var layout = new TableLayoutPanel { ColumnCount = 2, AutoSize = true, Dock = DockStyle.Fill };
+            var icon = MainIcon switch
+            {
+                MessageBoxIcon.Error => SystemIcons.Error,
+                MessageBoxIcon.Warning => SystemIcons.Warning,
+                MessageBoxIcon.Information => SystemIcons.Information,
+                MessageBoxIcon.Question => SystemIcons.Question,
+                _ => null
+            };
+            if (icon != null)
+                layout.Controls.Add(new PictureBox { Image = icon.ToBitmap(), SizeMode = PictureBoxSizeMode.AutoSize }, 0, 0);
+            var instruction = new Label { Text = MainInstruction, AutoSize = true, MaximumSize = new Size(420, 0), Margin = new Padding(3, 3, 3, 9) };
+            instruction.Font = new Font(instruction.Font.FontFamily, instruction.Font.Size * 1.25f, FontStyle.Bold);
+            layout.Controls.Add(instruction, 1, 0);
+            layout.Controls.Add(new Label { Text = Content, AutoSize = true, MaximumSize = new Size(420, 0) }, 1, 1);
+            var buttons = new FlowLayoutPanel { AutoSize = true, Anchor = AnchorStyles.Right, Margin = new Padding(0, 12, 0, 0) };
+            foreach (var button in Buttons)
+            {
+                var control = new Button { Text = button.Text, AutoSize = true, DialogResult = DialogResult.OK };
+                control.Click += (sender, e) => clicked = button.Id;
+                buttons.Controls.Add(control);
+            }
+            layout.Controls.Add(buttons, 1, 2);
+            form.Controls.Add(layout);
+            form.ShowDialog(owner);
+            return clicked;
+        }
+    }
+}
