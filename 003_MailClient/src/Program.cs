@@ -1,6 +1,9 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using MailClient.Accounts;
+using MailClient.Common.UI;
 using MailClient.UI.Forms;
 
 namespace MailClient
@@ -9,11 +12,17 @@ namespace MailClient
     {
         public static MultipleFormsApplicationContext Context { get; private set; }
 
+        public static DesktopAccountManager AccountManager { get; private set; }
+
         [STAThread]
         public static void Main(string[] args)
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+            Marshalling.CreateInvokeForm();
+
+            // Data folder: replaced by the /dblocation choice
+            AccountManager = new DesktopAccountManager(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Mailim"));
 
             Context = new MultipleFormsApplicationContext();
             // The message loop ends once the last main window has closed.
