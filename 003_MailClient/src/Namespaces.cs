@@ -9,3 +9,12 @@ namespace MailClient.Storage { }
 namespace MailClient.UI.Attachments { }
 namespace MailClient.UI.Widget { }
 namespace MailClient.Wizard { }
+namespace MailClient.Resources.Accounts { }
+namespace MailClient.UI.Forms.Filters { }
+namespace MailClient.Protocols.Maildir { }
+namespace MailClient.Commands { }
+namespace MailClient.Classifier { }
+namespace MailClient.UI.Forms.Main { }
+namespace MailClient.Protocols.GmailRestApi { }
+namespace MailClient.Storage.Converters.Business { }
+namespace MailClient.Protocols.AI { }

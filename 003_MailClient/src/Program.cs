@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using MailClient.Accounts;
+using MailClient.Common.UI;
 using MailClient.ErrorReporter;
 using MailClient.UI.Forms;
 using MailClient.Utils;
@@ -23,16 +24,20 @@ namespace MailClient
         /// <summary>None yet: nothing in the program reports errors through a factory so far.</summary>
         public static IErrorReporterFactory ErrorReporterFactory { get; private set; }
 
+        public static DesktopAccountManager AccountManager { get; private set; }
+
         [STAThread]
         public static void Main(string[] args)
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+            Marshalling.CreateInvokeForm();
 
             // The data folder: /dblocation, else the default profile's (the DBLocation value, else
             // CommonSettings.DefaultDBLocation).
             DataLocation = args.GetFullPathForKey("/dblocation", ProfileManager.GetDefaultProfile().Path);
             Settings = MailClient.Settings.Client.Settings.Load(DataLocation);
+            AccountManager = new DesktopAccountManager(DataLocation);
 
             Context = new MultipleFormsApplicationContext();
             // The message loop ends once the last main window has closed.
