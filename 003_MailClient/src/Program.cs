@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using MailClient.Accounts;
 using MailClient.Common.UI;
 using MailClient.ErrorReporter;
+using MailClient.Licensing;
 using MailClient.UI.Forms;
 using MailClient.Utils;
 
@@ -26,6 +27,8 @@ namespace MailClient
 
         public static DesktopAccountManager AccountManager { get; private set; }
 
+        public static LicensingManager LicensingManager { get; private set; }
+
         [STAThread]
         public static void Main(string[] args)
         {
@@ -33,11 +36,7 @@ namespace MailClient
             Application.SetCompatibleTextRenderingDefault(false);
             Marshalling.CreateInvokeForm();
 
-            // The data folder: /dblocation, else the default profile's (the DBLocation value, else
-            // CommonSettings.DefaultDBLocation).
-            DataLocation = args.GetFullPathForKey("/dblocation", ProfileManager.GetDefaultProfile().Path);
-            Settings = MailClient.Settings.Client.Settings.Load(DataLocation);
-            AccountManager = new DesktopAccountManager(DataLocation);
+            Initialize(args);
 
             Context = new MultipleFormsApplicationContext();
             // The message loop ends once the last main window has closed.
@@ -50,6 +49,22 @@ namespace MailClient
             Context.MainForm = mainForm;
             mainForm.Show();
             Application.Run(Context);
+        }
+
+        /// <summary>
+        /// Creates the program's services over the data folder that the command line chooses.
+        /// </summary>
+        internal static void Initialize(string[] args)
+        {
+            // The data folder: /dblocation, else the default profile's (the DBLocation value, else
+            // CommonSettings.DefaultDBLocation).
+            DataLocation = args.GetFullPathForKey("/dblocation", ProfileManager.GetDefaultProfile().Path);
+            Settings = MailClient.Settings.Client.Settings.Load(DataLocation);
+            AccountManager = new DesktopAccountManager(DataLocation);
+            // The licence's restrictions watch the accounts before any of them goes online.
+            LicensingManager = new LicensingManager();
+            LicensingManager.Start(BrandingUtils.GetLicenseSource(LicensingManager, AccountManager, null), AccountManager);
+            AccountManager.GoOnline();
         }
     }
 }

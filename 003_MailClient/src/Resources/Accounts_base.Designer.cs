@@ -103,5 +103,17 @@ namespace MailClient.Resources {
                 return ResourceManager.GetString("NoteAccountName", resourceCulture);
             }
         }
+        
+        internal static string ChatRestriction {
+            get {
+                return ResourceManager.GetString("ChatRestriction", resourceCulture);
+            }
+        }
+        
+        internal static string ChatRestrictionText {
+            get {
+                return ResourceManager.GetString("ChatRestrictionText", resourceCulture);
+            }
+        }
     }
 }

@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Windows.Forms;
+using MailClient.Licensing;
+using MailClient.Utils;
 
 namespace MailClient.UI
 {
@@ -24,6 +27,24 @@ namespace MailClient.UI
                 ? new ProcessStartInfo("xdg-open", "\"" + url.Replace("\"", "%22") + "\"") { UseShellExecute = false }
                 : new ProcessStartInfo(url) { UseShellExecute = true };
             Process.Start(startInfo)?.Dispose();
+        }
+
+        /// <summary>
+        /// The url with the program's version, name, language and hardware GUID in its query, then
+        /// the additional parameters, all escaped.
+        /// </summary>
+        public static Uri AddStandardUrlQuery(string url, IEnumerable<KeyValuePair<string, string>> additionalParameters)
+        {
+            var parameters = new List<KeyValuePair<string, string>>
+            {
+                new KeyValuePair<string, string>("version", BrandingUtils.ShortVersion),
+                new KeyValuePair<string, string>("appName", Application.ProductName),
+                new KeyValuePair<string, string>("language", CultureChanger.Instance.CurrentCulture.TwoLetterISOLanguageName),
+                new KeyValuePair<string, string>("hwguid", LicensingManager.HwGuid)
+            };
+            parameters.AddRange(additionalParameters);
+            var query = string.Join("&", parameters.Select(p => Uri.EscapeDataString(p.Key) + "=" + Uri.EscapeDataString(p.Value ?? string.Empty)));
+            return new Uri(url + (url.Contains("?") ? "&" : "?") + query);
         }
     }
 }

@@ -3,9 +3,14 @@ using MailClient.Accounts.Mail;
 
 namespace MailClient.Protocols.Imap
 {
-    public class ImapAccountConfiguration : MailAccountConfiguration
+    public class ImapAccountConfiguration : MailAccountConfiguration, IAccountConfigurationWithOAuth
     {
         public string Host { get; set; } = string.Empty;
+
+        /// <summary>
+        /// The OAuth provider the account signs in with; null for a password.
+        /// </summary>
+        public string ProviderName { get; set; }
 
         public override string ProtocolName => "IMAP";
 
