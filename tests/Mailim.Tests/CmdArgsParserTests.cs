@@ -62,23 +62,12 @@ namespace MailClient.Tests
             UiThread.Run(() =>
             {
                 var app = new RecordingApplication();
-                int dialogs = 0;
-                var timer = new Timer { Interval = 200 };
-                timer.Tick += (s, e) =>
-                {
-                    foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
-                    {
-                        dialogs++;
-                        form.Close();
-                    }
-                };
-                timer.Start();
-                bool handled = Process(app, false, "/open");
-                timer.Stop();
+                bool handled = false;
+                var dialogs = UiThread.CloseDialogsDuring(() => handled = Process(app, false, "/open"));
 
                 Assert.True(handled);
                 Assert.Empty(app.Calls);
-                Assert.True(dialogs > 0);
+                Assert.NotEmpty(dialogs);
             });
         }
 

@@ -34,22 +34,8 @@ namespace MailClient.Tests
 
                 Assert.True(Program.LicensingManager.IsFeatureRestricted(null, RestrictedFeature.ProfileManager, false));
                 Assert.False(Program.LicensingManager.IsFeatureRestricted(null, RestrictedFeature.GmailReclassification, false));
-                var captions = new List<string>();
-                var timer = new System.Windows.Forms.Timer { Interval = 200 };
-                timer.Tick += (s, e) =>
-                {
-                    foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
-                    {
-                        captions.Add(form.Text);
-                        form.Close();
-                    }
-                };
-                timer.Start();
                 var slack = Program.AccountManager.Add(new SlackAccountConfiguration { AccountName = "Team" });
-                slack.Online = true;
-                for (var until = DateTime.Now.AddSeconds(10); captions.Count == 0 && DateTime.Now < until; Thread.Sleep(10))
-                    Application.DoEvents();
-                timer.Stop();
+                var captions = UiThread.CloseDialogsDuring(() => slack.Online = true);
                 var jabber = Program.AccountManager.Add(new JabberAccountConfiguration { AccountName = "Chat", Host = "chat.example.org" });
                 jabber.Online = true;
 

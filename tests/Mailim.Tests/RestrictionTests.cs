@@ -30,23 +30,8 @@ namespace MailClient.Tests
                 var folder = Path.Combine(Path.GetTempPath(), "mailim-restriction-" + Guid.NewGuid());
                 var manager = new DesktopAccountManager(folder);
                 new MailRestriction(@"\.example\.org$").Register(manager);
-                var captions = new List<string>();
-                var timer = new System.Windows.Forms.Timer { Interval = 200 };
-                timer.Tick += (s, e) =>
-                {
-                    foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
-                    {
-                        captions.Add(form.Text);
-                        form.Close();
-                    }
-                };
-                timer.Start();
-
                 var refused = AddImap(manager, "imap.other.net");
-                refused.Online = true;
-                for (var until = DateTime.Now.AddSeconds(10); captions.Count == 0 && DateTime.Now < until; Thread.Sleep(10))
-                    Application.DoEvents();
-                timer.Stop();
+                var captions = UiThread.CloseDialogsDuring(() => refused.Online = true);
                 var allowed = AddImap(manager, "imap.example.org");
                 allowed.Online = true;
 

@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 
@@ -34,6 +37,30 @@ namespace MailClient.Tests
             }
             if (error != null)
                 ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        /// <summary>
+        /// On the UI thread: runs action while a timer closes every open form, then pumps messages
+        /// until one has been closed (at most 10 s). Gives the captions of the forms it closed.
+        /// </summary>
+        public static List<string> CloseDialogsDuring(Action action)
+        {
+            var captions = new List<string>();
+            var timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    captions.Add(form.Text);
+                    form.Close();
+                }
+            };
+            timer.Start();
+            action();
+            for (var until = DateTime.Now.AddSeconds(10); captions.Count == 0 && DateTime.Now < until; Thread.Sleep(10))
+                Application.DoEvents();
+            timer.Stop();
+            return captions;
         }
     }
 }
