@@ -3,7 +3,6 @@
 namespace MailClient.Contracts.Translations { }
 namespace MailClient.Abstractions { }
 namespace MailClient.Extensions.Storage { }
-namespace MailClient.QuickActions { }
 namespace MailClient.Resources.UI.Wizard { }
 namespace MailClient.Storage { }
 namespace MailClient.UI.Attachments { }

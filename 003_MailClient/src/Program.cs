@@ -29,6 +29,12 @@ namespace MailClient
 
         public static LicensingManager LicensingManager { get; private set; }
 
+        /// <summary>Pictures of people, kept in the data folder.</summary>
+        public static MailClient.Contact.AvatarManager AvatarManager { get; private set; }
+
+        /// <summary>Runs long operations under a progress window over the program's top-level window.</summary>
+        public static LongOperationService LongOperationService { get; } = new LongOperationService(null);
+
         [STAThread]
         public static void Main(string[] args)
         {
@@ -61,6 +67,7 @@ namespace MailClient
             DataLocation = args.GetFullPathForKey("/dblocation", ProfileManager.GetDefaultProfile().Path);
             Settings = MailClient.Settings.Client.Settings.Load(DataLocation);
             AccountManager = new DesktopAccountManager(DataLocation);
+            AvatarManager = new MailClient.Contact.AvatarManager(DataLocation);
             // The licence's restrictions watch the accounts before any of them goes online.
             LicensingManager = new LicensingManager();
             LicensingManager.Start(BrandingUtils.GetLicenseSource(LicensingManager, AccountManager, null), AccountManager);

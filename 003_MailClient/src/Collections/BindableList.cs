@@ -7,6 +7,16 @@ namespace MailClient.Collections
 {
     public class BindableList<T> : Collection<T>, IBindableList<T>
     {
+        public BindableList()
+        {
+        }
+
+        /// <summary>A new list holding a copy of the items.</summary>
+        public BindableList(IEnumerable<T> items)
+            : base(items.ToList())
+        {
+        }
+
         public event EventHandler<NotifyCollectionChangedEventArgs<T>> CollectionChanged;
 
         protected override void InsertItem(int index, T item)

@@ -15,5 +15,8 @@ namespace MailClient.Mail
         public string Address { get; set; } = string.Empty;
 
         public string Name { get; set; } = string.Empty;
+
+        /// <summary>"Name &lt;address&gt;", or the address alone without a name.</summary>
+        public override string ToString() => string.IsNullOrEmpty(Name) ? Address : Name + " <" + Address + ">";
     }
 }

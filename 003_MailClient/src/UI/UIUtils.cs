@@ -10,6 +10,9 @@ namespace MailClient.UI
 {
     public static class UIUtils
     {
+        /// <summary>True while a forms designer, not the program, is running the code.</summary>
+        public static bool DesignMode => System.ComponentModel.LicenseManager.UsageMode == System.ComponentModel.LicenseUsageMode.Designtime;
+
         /// <summary>
         /// The active form, else the last visible top-level form opened; null when none is open.
         /// </summary>

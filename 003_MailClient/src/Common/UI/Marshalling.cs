@@ -21,6 +21,20 @@ namespace MailClient.Common.UI
         }
 
         /// <summary>
+        /// Runs action on the thread of control and waits for it; at once when called on that
+        /// thread. Does nothing when the control is missing, disposed or has no handle.
+        /// </summary>
+        public static void SafeInvoke(Control control, Action action)
+        {
+            if (control == null || control.IsDisposed || !control.IsHandleCreated)
+                return;
+            if (control.InvokeRequired)
+                control.Invoke(action);
+            else
+                action();
+        }
+
+        /// <summary>
         /// Posts action to the thread of control. Does nothing and returns null when the control is
         /// missing, disposed or has no handle yet, or loses it meanwhile.
         /// </summary>

@@ -13,5 +13,16 @@ namespace MailClient.Common.UI
         {
             return System.Windows.Forms.MessageBox.Show(UIUtils.FindTopLevelForm(), text, caption, buttons, icon);
         }
+
+        public static DialogResult Show(string text, string caption)
+        {
+            return Show(text, caption, MessageBoxButtons.OK, MessageBoxIcon.None);
+        }
+
+        /// <summary>Owned by owner, else by the program's top-level window.</summary>
+        public static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon = MessageBoxIcon.None)
+        {
+            return System.Windows.Forms.MessageBox.Show(owner ?? UIUtils.FindTopLevelForm(), text, caption, buttons, icon);
+        }
     }
 }

@@ -1,7 +1,7 @@
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using MailClient.Common.UI;
-using MailClient.Program;
+using static MailClient.Program;
 using MailClient.Resources;
 using MailClient.Security;
 using MailClient.UI.Forms;

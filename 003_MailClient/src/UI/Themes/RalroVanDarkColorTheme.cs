@@ -17,5 +17,9 @@ namespace MailClient.UI.Themes
         public Color FormBackground => Color.FromArgb(19, 19, 19);
 
         public Color FormForeground => Color.White;
+
+        public Color PlaceholderText => Color.FromArgb(140, 140, 140);
+
+        public bool IsDarkTheme => true;
     }
 }

@@ -17,5 +17,9 @@ namespace MailClient.UI.Themes
         public Color FormBackground => Color.White;
 
         public Color FormForeground => Color.FromArgb(33, 33, 33);
+
+        public Color PlaceholderText => Color.FromArgb(128, 128, 128);
+
+        public bool IsDarkTheme => false;
     }
 }

@@ -10,5 +10,10 @@ namespace MailClient.Common.UI.Themes
         Color FormBackground { get; }
 
         Color FormForeground { get; }
+
+        /// <summary>The hint shown in an empty text box.</summary>
+        Color PlaceholderText { get; }
+
+        bool IsDarkTheme { get; }
     }
 }

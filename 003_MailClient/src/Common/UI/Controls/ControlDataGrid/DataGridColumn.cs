@@ -1,0 +1,77 @@
+using System.Windows.Forms;
+
+namespace MailClient.Common.UI.Controls.ControlDataGrid
+{
+    /// <summary>
+    /// A column of a ControlDataGrid: it shows the property Binding names of each row's object (the
+    /// object itself without one), an image, or what a DrawCell handler draws.
+    /// </summary>
+    public class DataGridColumn : DataGridViewTextBoxColumn
+    {
+        public enum DisplayModeType
+        {
+            FromBinding,
+            FromCustomRenderer
+        }
+
+        private HorizontalAlignment horizontalAlign;
+        private VerticalAlignment contentVerticalAlign = VerticalAlignment.Center;
+
+        public DataGridColumn(string caption, int width)
+            : this(caption, caption, width)
+        {
+        }
+
+        public DataGridColumn(string name, string caption, int width)
+        {
+            Name = name;
+            HeaderText = caption;
+            Width = width;
+            FillWeight = width;
+            SortMode = DataGridViewColumnSortMode.NotSortable;
+            UpdateAlignment();
+        }
+
+        /// <summary>The name of the property of the row's object that the column shows.</summary>
+        public string Binding { get; set; }
+
+        /// <summary>The cells show images: the bound value, else what CellNeedImage gives.</summary>
+        public bool UseBindingImages { get; set; }
+
+        public DisplayModeType DisplayMode { get; set; }
+
+        /// <summary>The column keeps its width when the grid fits its columns to its width.</summary>
+        public bool UseFixedWidth
+        {
+            get => AutoSizeMode == DataGridViewAutoSizeColumnMode.None;
+            set
+            {
+                AutoSizeMode = value ? DataGridViewAutoSizeColumnMode.None : DataGridViewAutoSizeColumnMode.NotSet;
+                Resizable = value ? DataGridViewTriState.False : DataGridViewTriState.NotSet;
+            }
+        }
+
+        /// <summary>False: the column's cells are not drawn as selected in a selected row.</summary>
+        public bool AllowSelection { get; set; } = true;
+
+        public HorizontalAlignment HorizontalAlign
+        {
+            get => horizontalAlign;
+            set { horizontalAlign = value; UpdateAlignment(); }
+        }
+
+        public VerticalAlignment ContentVerticalAlign
+        {
+            get => contentVerticalAlign;
+            set { contentVerticalAlign = value; UpdateAlignment(); }
+        }
+
+        private void UpdateAlignment()
+        {
+            int row = contentVerticalAlign == VerticalAlignment.Top ? 0 : contentVerticalAlign == VerticalAlignment.Center ? 1 : 2;
+            int column = horizontalAlign == HorizontalAlignment.Left ? 0 : horizontalAlign == HorizontalAlignment.Center ? 1 : 2;
+            // DataGridViewContentAlignment: TopLeft 1, TopCenter 2, TopRight 4, then x16 per row.
+            DefaultCellStyle.Alignment = (DataGridViewContentAlignment)((1 << column) << (4 * row));
+        }
+    }
+}

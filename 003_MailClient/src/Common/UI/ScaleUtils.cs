@@ -1,0 +1,37 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace MailClient.Common.UI
+{
+    /// <summary>
+    /// Turns sizes given for a 96 DPI screen into the pixels of the screen a control is on.
+    /// </summary>
+    public static class ScaleUtils
+    {
+        /// <summary>The control's DPI over 96; 1 without a control.</summary>
+        public static float GetScaleFactor(Control control)
+        {
+            if (control == null)
+                return 1f;
+            using var graphics = control.IsHandleCreated ? control.CreateGraphics() : Graphics.FromHwnd(IntPtr.Zero);
+            return graphics.DpiX / 96f;
+        }
+
+        public static int Scale(float factor, int value) => (int)Math.Round(value * factor);
+
+        public static Size Scale(Control control, Size size)
+        {
+            float factor = GetScaleFactor(control);
+            return new Size(Scale(factor, size.Width), Scale(factor, size.Height));
+        }
+
+        /// <summary>The font at the control's scale (a font in points is already scaled).</summary>
+        public static Font ScaleFont(Control control, Font font)
+        {
+            if (font.Unit == GraphicsUnit.Point)
+                return font;
+            return FontCache.CreateFont(font.FontFamily.Name, font.Size * GetScaleFactor(control), font.Style, font.Unit);
+        }
+    }
+}

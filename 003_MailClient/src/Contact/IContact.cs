@@ -1,0 +1,13 @@
+using MailClient.VObject;
+
+namespace MailClient.Contact
+{
+    /// <summary>A person or organization, its data as a vCard.</summary>
+    public interface IContact
+    {
+        VCard Card { get; }
+
+        /// <summary>The name shown for it.</summary>
+        string Caption { get; }
+    }
+}

@@ -1,0 +1,38 @@
+using System.Linq;
+using MailClient.Contact;
+using MailClient.Mail;
+using MailClient.VObject;
+
+namespace MailClient.Storage.Application.Contact
+{
+    /// <summary>
+    /// A contact of the local store, kept as its vCard.
+    /// </summary>
+    public class ContactItem : IContact
+    {
+        public ContactItem(VCard card)
+        {
+            Card = card;
+        }
+
+        /// <summary>A new item with a copy of the contact's card.</summary>
+        public ContactItem(IContact contact)
+            : this(VCard.ParseCards(contact.Card.Compose()).Single())
+        {
+        }
+
+        public VCard Card { get; }
+
+        /// <summary>The formatted name, else the organization, else the first e-mail address.</summary>
+        public string Caption => FirstNonEmpty(Card.FormattedName, Card.Organization, Card.Emails.FirstOrDefault()) ?? string.Empty;
+
+        public string Organization => Card.Organization;
+
+        /// <summary>The preferred e-mail address, with the contact's name; null without one.</summary>
+        public ContactEmail PrimaryEmail => Card.Emails.FirstOrDefault() is string email ? new ContactEmail(new MailAddress(email, Card.FormattedName ?? string.Empty)) : null;
+
+        private static string FirstNonEmpty(params string[] values) => values.FirstOrDefault(v => !string.IsNullOrWhiteSpace(v));
+
+        public override string ToString() => Caption;
+    }
+}

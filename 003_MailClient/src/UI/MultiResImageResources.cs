@@ -1,0 +1,33 @@
+using MailClient.Common.UI.ImageList;
+
+namespace MailClient.UI
+{
+    /// <summary>
+    /// The program's pictures as image lists. Each is embedded as a file (UI/Images/, named
+    /// MailClient.UI.Images.&lt;name&gt;.png) at 32 pixels and made once on first use.
+    /// </summary>
+    internal static class MultiResImageResources
+    {
+        private static readonly System.Collections.Concurrent.ConcurrentDictionary<string, ImageList> lists = new();
+
+        private static ImageList Get(string name)
+        {
+            return lists.GetOrAdd(name, key =>
+            {
+                var list = new ImageList();
+                using (var stream = typeof(MultiResImageResources).Assembly.GetManifestResourceStream("MailClient.UI.Images." + key + ".png"))
+                using (var image = System.Drawing.Image.FromStream(stream))
+                    list.AddImage(new System.Drawing.Bitmap(image), ImageListSize.Size32);
+                return list;
+            });
+        }
+
+        internal static ImageList QuickAction => Get("QuickAction");
+
+        internal static ImageList Quicktext => Get("Quicktext");
+
+        internal static ImageList Tag => Get("Tag");
+
+        internal static ImageList TagOutline => Get("TagOutline");
+    }
+}
