@@ -17,3 +17,4 @@ namespace MailClient.UI.Forms.Main { }
 namespace MailClient.Protocols.GmailRestApi { }
 namespace MailClient.Storage.Converters.Business { }
 namespace MailClient.Protocols.AI { }
+namespace MailClient.Storage.Contact.Data { }

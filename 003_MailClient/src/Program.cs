@@ -29,6 +29,9 @@ namespace MailClient
 
         public static LicensingManager LicensingManager { get; private set; }
 
+        /// <summary>The local store: folders and their items, in the data folder.</summary>
+        public static MailClient.Storage.Application.DataStore DataStore { get; private set; }
+
         /// <summary>Pictures of people, kept in the data folder.</summary>
         public static MailClient.Contact.AvatarManager AvatarManager { get; private set; }
 
@@ -68,6 +71,7 @@ namespace MailClient
             Settings = MailClient.Settings.Client.Settings.Load(DataLocation);
             AccountManager = new DesktopAccountManager(DataLocation);
             AvatarManager = new MailClient.Contact.AvatarManager(DataLocation);
+            DataStore = new MailClient.Storage.Application.DataStore(DataLocation, AccountManager);
             // The licence's restrictions watch the accounts before any of them goes online.
             LicensingManager = new LicensingManager();
             LicensingManager.Start(BrandingUtils.GetLicenseSource(LicensingManager, AccountManager, null), AccountManager);

@@ -10,6 +10,33 @@ namespace MailClient.UI
 {
     public static class UIUtils
     {
+        /// <summary>The kinds of file the program reads items from.</summary>
+        public enum FileItemType
+        {
+            Unknown,
+            VCard,
+            Note,
+            Ics
+        }
+
+        /// <summary>The kind of items a file holds, by its extension.</summary>
+        public static FileItemType GetItemType(string fileName)
+        {
+            switch (System.IO.Path.GetExtension(fileName)?.ToLowerInvariant())
+            {
+                case ".vcf":
+                case ".vcard":
+                    return FileItemType.VCard;
+                case ".vnt":
+                case ".note":
+                    return FileItemType.Note;
+                case ".ics":
+                    return FileItemType.Ics;
+                default:
+                    return FileItemType.Unknown;
+            }
+        }
+
         /// <summary>True while a forms designer, not the program, is running the code.</summary>
         public static bool DesignMode => System.ComponentModel.LicenseManager.UsageMode == System.ComponentModel.LicenseUsageMode.Designtime;
 

@@ -23,6 +23,11 @@ namespace MailClient.Storage.Application.Contact
 
         public VCard Card { get; }
 
+        /// <summary>The folder holding the item; null before it is put in one.</summary>
+        public Folder Folder { get; internal set; }
+
+        public ItemFlags Flags { get; set; }
+
         /// <summary>The formatted name, else the organization, else the first e-mail address.</summary>
         public string Caption => FirstNonEmpty(Card.FormattedName, Card.Organization, Card.Emails.FirstOrDefault()) ?? string.Empty;
 
