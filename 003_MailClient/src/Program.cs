@@ -32,6 +32,9 @@ namespace MailClient
         /// <summary>The local store: folders and their items, in the data folder.</summary>
         public static MailClient.Storage.Application.DataStore DataStore { get; private set; }
 
+        /// <summary>The keys and certificates, kept in the data folder.</summary>
+        public static MailClient.Security.SecurityManager SecurityManager { get; private set; }
+
         /// <summary>Pictures of people, kept in the data folder.</summary>
         public static MailClient.Contact.AvatarManager AvatarManager { get; private set; }
 
@@ -72,6 +75,7 @@ namespace MailClient
             AccountManager = new DesktopAccountManager(DataLocation);
             AvatarManager = new MailClient.Contact.AvatarManager(DataLocation);
             DataStore = new MailClient.Storage.Application.DataStore(DataLocation, AccountManager);
+            SecurityManager = new MailClient.Security.SecurityManager(DataLocation, new MailClient.UI.Security.PassphraseSourceUIInteraction(null, true));
             // The licence's restrictions watch the accounts before any of them goes online.
             LicensingManager = new LicensingManager();
             LicensingManager.Start(BrandingUtils.GetLicenseSource(LicensingManager, AccountManager, null), AccountManager);

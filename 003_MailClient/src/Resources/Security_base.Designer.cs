@@ -61,5 +61,125 @@ namespace MailClient.Resources {
                 return ResourceManager.GetString("KeyID", resourceCulture);
             }
         }
+        
+        internal static string Fingerprint {
+            get {
+                return ResourceManager.GetString("Fingerprint", resourceCulture);
+            }
+        }
+        
+        internal static string Created {
+            get {
+                return ResourceManager.GetString("Created", resourceCulture);
+            }
+        }
+        
+        internal static string Expires {
+            get {
+                return ResourceManager.GetString("Expires", resourceCulture);
+            }
+        }
+        
+        internal static string Never {
+            get {
+                return ResourceManager.GetString("Never", resourceCulture);
+            }
+        }
+        
+        internal static string Algorithm {
+            get {
+                return ResourceManager.GetString("Algorithm", resourceCulture);
+            }
+        }
+        
+        internal static string PrivateKey {
+            get {
+                return ResourceManager.GetString("PrivateKey", resourceCulture);
+            }
+        }
+        
+        internal static string Yes {
+            get {
+                return ResourceManager.GetString("Yes", resourceCulture);
+            }
+        }
+        
+        internal static string No {
+            get {
+                return ResourceManager.GetString("No", resourceCulture);
+            }
+        }
+        
+        internal static string PgpKeychainInformation {
+            get {
+                return ResourceManager.GetString("PgpKeychainInformation", resourceCulture);
+            }
+        }
+        
+        internal static string SignatureInformation {
+            get {
+                return ResourceManager.GetString("SignatureInformation", resourceCulture);
+            }
+        }
+        
+        internal static string EncryptionInformation {
+            get {
+                return ResourceManager.GetString("EncryptionInformation", resourceCulture);
+            }
+        }
+        
+        internal static string SignedBy {
+            get {
+                return ResourceManager.GetString("SignedBy", resourceCulture);
+            }
+        }
+        
+        internal static string NotSigned {
+            get {
+                return ResourceManager.GetString("NotSigned", resourceCulture);
+            }
+        }
+        
+        internal static string UnknownKey {
+            get {
+                return ResourceManager.GetString("UnknownKey", resourceCulture);
+            }
+        }
+        
+        internal static string SignatureValid {
+            get {
+                return ResourceManager.GetString("SignatureValid", resourceCulture);
+            }
+        }
+        
+        internal static string SignatureInvalid {
+            get {
+                return ResourceManager.GetString("SignatureInvalid", resourceCulture);
+            }
+        }
+        
+        internal static string SignerMatchesSender {
+            get {
+                return ResourceManager.GetString("SignerMatchesSender", resourceCulture);
+            }
+        }
+        
+        internal static string SignerDoesNotMatchSender {
+            get {
+                return ResourceManager.GetString("SignerDoesNotMatchSender", resourceCulture);
+            }
+        }
+        
+        internal static string EncryptedFor {
+            get {
+                return ResourceManager.GetString("EncryptedFor", resourceCulture);
+            }
+        }
+        
+        internal static string NotEncrypted {
+            get {
+                return ResourceManager.GetString("NotEncrypted", resourceCulture);
+            }
+        }
     }
 }

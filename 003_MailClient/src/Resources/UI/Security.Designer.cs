@@ -61,5 +61,41 @@ namespace MailClient.Resources.UI {
                 return ResourceManager.GetString("EnterPasswordForPrivateKey", resourceCulture);
             }
         }
+        
+        internal static string UploadToKeybookQuestion {
+            get {
+                return ResourceManager.GetString("UploadToKeybookQuestion", resourceCulture);
+            }
+        }
+        
+        internal static string KeybookUploadFailed {
+            get {
+                return ResourceManager.GetString("KeybookUploadFailed", resourceCulture);
+            }
+        }
+        
+        internal static string Keybook {
+            get {
+                return ResourceManager.GetString("Keybook", resourceCulture);
+            }
+        }
+        
+        internal static string PublicKeyOf {
+            get {
+                return ResourceManager.GetString("PublicKeyOf", resourceCulture);
+            }
+        }
+        
+        internal static string PgpKeyFiles {
+            get {
+                return ResourceManager.GetString("PgpKeyFiles", resourceCulture);
+            }
+        }
+        
+        internal static string QRCodeFailed {
+            get {
+                return ResourceManager.GetString("QRCodeFailed", resourceCulture);
+            }
+        }
     }
 }

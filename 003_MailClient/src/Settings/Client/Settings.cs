@@ -16,6 +16,9 @@ namespace MailClient.Settings.Client
         /// <summary>Identifies this installation's data; made the first time the folder is used and kept.</summary>
         public string ApplicationGUID { get; set; }
 
+        /// <summary>The keybook (OpenPGP key server) public keys are uploaded to; none means the default one.</summary>
+        public string KeybookServer { get; set; }
+
         /// <summary>
         /// Reads the settings of the data folder; a folder used for the first time gets new
         /// settings with a new ApplicationGUID, saved at once.

@@ -73,7 +73,7 @@ namespace MailClient.UI.Security
 			return Uri.UnescapeDataString(address.Segments[1].AsSpan().TrimEnd('/').ToString());
 		}
 
-		public static void HandleAction(System.Windows.Forms.IWin32Window owner, Uri address, PGPDecodedMessage message, ControlMessageDetail.MessageDisplayInfo displayInfo)
+		public static void HandleAction(System.Windows.Forms.IWin32Window owner, Uri address, PGPDecodedMessage message, Controls.ControlMessageDetail.MessageDisplayInfo displayInfo)
 		{
 			// Segment 0 names the clicked notice; unknown actions are ignored.
 			var action = address.Segments[0].TrimEnd('/');

@@ -1,0 +1,18 @@
+using System;
+using System.Linq;
+using MailClient.Resources;
+using MailClient.Security;
+
+namespace MailClient.UI.Forms
+{
+    /// <summary>The keys an OpenPGP message was encrypted for.</summary>
+    public class FormEncryptionInfo : FormPgpInfoBase
+    {
+        public FormEncryptionInfo(PGPDecodedMessage message, string senderAddress)
+            : base(Security_base.EncryptionInformation, message.RecipientKeyIds.Count == 0
+                ? Security_base.NotEncrypted
+                : Security_base.EncryptedFor + Environment.NewLine + string.Join(Environment.NewLine, message.RecipientKeyIds.Select(DescribeKey)))
+        {
+        }
+    }
+}

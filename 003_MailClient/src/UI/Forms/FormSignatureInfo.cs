@@ -1,0 +1,27 @@
+using System;
+using System.Linq;
+using MailClient.Resources;
+using MailClient.Security;
+
+namespace MailClient.UI.Forms
+{
+    /// <summary>Who signed an OpenPGP message, whether the signature holds and whether the key is the sender's.</summary>
+    public class FormSignatureInfo : FormPgpInfoBase
+    {
+        public FormSignatureInfo(PGPDecodedMessage message, string senderAddress)
+            : base(Security_base.SignatureInformation, Describe(message, senderAddress))
+        {
+        }
+
+        private static string Describe(PGPDecodedMessage message, string senderAddress)
+        {
+            if (message.SignerKeyId is not long keyId)
+                return Security_base.NotSigned;
+            var lines = new[] { string.Format(Security_base.SignedBy, DescribeKey(keyId)), message.SignatureValid ? Security_base.SignatureValid : Security_base.SignatureInvalid }.ToList();
+            var certificate = Program.SecurityManager?.FindPgpCertificateByKeyId(keyId, PgpCertificateFindOptions.IncludeSubkeys);
+            if (certificate != null && !string.IsNullOrEmpty(senderAddress))
+                lines.Add(string.Format(certificate.Emails.Any(e => e.Equals(senderAddress, StringComparison.OrdinalIgnoreCase)) ? Security_base.SignerMatchesSender : Security_base.SignerDoesNotMatchSender, senderAddress));
+            return string.Join(Environment.NewLine, lines);
+        }
+    }
+}
