@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using MailClient.Resources.UI;
 
 namespace MailClient.UI.Forms
 {
@@ -12,6 +13,13 @@ namespace MailClient.UI.Forms
         {
             InitializeComponent();
             Text = ThisAssembly.AssemblyTitle;
+            // Tools > Settings opens the settings window.
+            var tools = new ToolStripMenuItem(SettingsWindow.MenuTools);
+            tools.DropDownItems.Add(SettingsWindow.MenuSettings, null, (sender, e) => MailClient.Settings.UISettingsManager.ShowSettings(null));
+            var menu = new MenuStrip();
+            menu.Items.Add(tools);
+            Controls.Add(menu);
+            MainMenuStrip = menu;
         }
     }
 }

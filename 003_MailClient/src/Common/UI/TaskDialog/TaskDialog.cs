@@ -18,6 +18,9 @@ namespace MailClient.Common.UI.TaskDialog
 
         public TaskDialogButton[] Buttons { get; set; } = new TaskDialogButton[0];
 
+        /// <summary>The id of the button Enter clicks; none of the buttons' ids leaves no default.</summary>
+        public int DefaultButton { get; set; }
+
         /// <summary>
         /// Shows the dialog modally over owner and returns the id of the button clicked, or 0 when
         /// it was closed otherwise.
@@ -58,6 +61,8 @@ namespace MailClient.Common.UI.TaskDialog
                 var control = new Button { Text = button.Text, AutoSize = true, DialogResult = DialogResult.OK };
                 control.Click += (sender, e) => clicked = button.Id;
                 buttons.Controls.Add(control);
+                if (button.Id == DefaultButton)
+                    form.AcceptButton = control;
             }
             layout.Controls.Add(buttons, 1, 2);
             form.Controls.Add(layout);
