@@ -1,4 +1,6 @@
+using System;
 using MailClient.Interop.MailClientApplication;
+using MailClient.Protocols;
 using MailClient.UI;
 using MailClient.UI.Forms;
 
@@ -11,7 +13,12 @@ namespace MailClient
     public class DesktopMailClientApplication : IMailClientApplication
     {
         public void NewMessage(string to) { }
-        public void OpenUrl(string url) { }
+        /// <summary>A URL of the program's own scheme is the redirect of a sign-in in the system browser.</summary>
+        public void OpenUrl(string url)
+        {
+            if (Uri.TryCreate(url, UriKind.Absolute, out var uri) && uri.Scheme.Equals(BrandingUtils.ApplicationUriScheme, StringComparison.OrdinalIgnoreCase))
+                InteractionController.ProcessOAuthUri(uri);
+        }
         public void Subscribe(string url) { }
         public void OpenFile(string fileName) { }
         public void MapiSendMail(string fileName) { }

@@ -2,9 +2,15 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using MailClient.Accounts;
+using MailClient.Accounts.OnlineMeeting;
+using MailClient.Categories;
 using MailClient.Common.UI;
 using MailClient.ErrorReporter;
 using MailClient.Licensing;
+using MailClient.Mail.Classification;
+using MailClient.Protocols;
+using MailClient.Security;
+using MailClient.UI;
 using MailClient.UI.Forms;
 using MailClient.Utils;
 
@@ -22,8 +28,20 @@ namespace MailClient
 
         public static MailClient.Settings.Client.Settings Settings { get; private set; }
 
-        /// <summary>None yet: nothing in the program reports errors through a factory so far.</summary>
+        /// <summary>Keeps error reports in the log folder (Tracing.LogFolder).</summary>
         public static IErrorReporterFactory ErrorReporterFactory { get; private set; }
+
+        /// <summary>Asks the user on behalf of the accounts; the account manager has it too.</summary>
+        public static IAppInteractionController InteractionController { get; private set; }
+
+        public static LongOperationService LongOperationService { get; private set; }
+
+        public static OnlineMeetingManager OnlineMeetingManager { get; private set; }
+
+        public static CategoryManager CategoryManager { get; private set; }
+
+        /// <summary>This program classifies no mail.</summary>
+        public static IMailClassifier MailClassifier { get; private set; }
 
         public static DesktopAccountManager AccountManager { get; private set; }
 
@@ -60,7 +78,15 @@ namespace MailClient
             // CommonSettings.DefaultDBLocation).
             DataLocation = args.GetFullPathForKey("/dblocation", ProfileManager.GetDefaultProfile().Path);
             Settings = MailClient.Settings.Client.Settings.Load(DataLocation);
-            AccountManager = new DesktopAccountManager(DataLocation);
+            ErrorReporterFactory = RegistrySettings.ErrorReporterFactory = new ErrorReporterFactory(Tracing.LogFolder);
+            LongOperationService = new LongOperationService(null);
+            OnlineMeetingManager = new OnlineMeetingManager();
+            CategoryManager = new CategoryManager();
+            MailClassifier = new DummyMailClassifier();
+            // The advanced parameters the accounts read are the command line's.
+            InteractionController?.Dispose();
+            InteractionController = new InteractionController(ErrorReporterFactory, new CertificatePolicyManager(), () => args.ToList());
+            AccountManager = new DesktopAccountManager(DataLocation) { InteractionController = InteractionController };
             // The licence's restrictions watch the accounts before any of them goes online.
             LicensingManager = new LicensingManager();
             LicensingManager.Start(BrandingUtils.GetLicenseSource(LicensingManager, AccountManager, null), AccountManager);

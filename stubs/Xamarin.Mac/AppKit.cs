@@ -280,4 +280,21 @@ namespace AppKit
 		public bool Hidden { get; set; }
 		public bool IsSeparatorItem { get; }
 	}
+
+	/// <summary>The workspace: its own notification center, where the program observes system wakes.</summary>
+	public class NSWorkspace : NSObject
+	{
+		public static NSWorkspace SharedWorkspace { get; } = new NSWorkspace();
+
+		public NSNotificationCenter NotificationCenter { get; } = new NSNotificationCenter();
+
+		public static readonly NSString DidWakeNotification = new NSString("NSWorkspaceDidWakeNotification");
+
+		public static class Notifications
+		{
+			/// <summary>Observes DidWakeNotification in the shared workspace's center; gives the observer to remove.</summary>
+			public static NSObject ObserveDidWake(EventHandler<NSNotificationEventArgs> handler) =>
+				SharedWorkspace.NotificationCenter.AddObserver(DidWakeNotification, n => handler(null, new NSNotificationEventArgs(n)));
+		}
+	}
 }

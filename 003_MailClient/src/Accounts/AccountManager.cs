@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
+using MailClient.Accounts.OperationContexts;
 using MailClient.Collections;
+using MailClient.Protocols;
 
 namespace MailClient.Accounts
 {
@@ -10,6 +12,12 @@ namespace MailClient.Accounts
     public abstract class AccountManager
     {
         public BindableList<IAccount> Accounts { get; } = new BindableList<IAccount>();
+
+        /// <summary>
+        /// Asks the user on the accounts' behalf. Without the program's user interface (until the
+        /// program gives its own) no one can be asked: every question gets the empty answer.
+        /// </summary>
+        public IAppInteractionController InteractionController { get; set; } = new DummyInteractionController();
 
         /// <summary>
         /// Raised before an account goes online or offline; a handler may refuse the change.
@@ -60,6 +68,16 @@ namespace MailClient.Accounts
                 if (account.Configuration.Enabled)
                     account.Online = true;
             }
+        }
+
+        /// <summary>
+        /// True when an OAuth sign-in of the configuration may open now: inside a context of
+        /// contextType (such as an AuthorizationContext) opened for that configuration.
+        /// </summary>
+        public bool OpenOAuth(IAccountConfiguration configuration, Type contextType)
+        {
+            var context = OperationContext.Current;
+            return context != null && contextType.IsInstanceOfType(context) && context.Configuration.ConfigurationUID == configuration.ConfigurationUID;
         }
 
         protected abstract void Save();

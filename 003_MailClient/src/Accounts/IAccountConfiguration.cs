@@ -47,5 +47,8 @@ namespace MailClient.Accounts
         bool DisabledByRestriction { get; set; }
 
         CredentialsConfiguration Credentials { get; set; }
+
+        /// <summary>Whether the account's protocol log is written.</summary>
+        bool EnableLog { get; set; }
     }
 }

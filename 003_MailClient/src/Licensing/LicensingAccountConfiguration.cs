@@ -7,6 +7,18 @@ namespace MailClient.Licensing
     /// </summary>
     public class LicensingAccountConfiguration : AccountConfiguration
     {
+        public LicensingAccountConfiguration()
+        {
+        }
+
+        public LicensingAccountConfiguration(string accountName, string server, CredentialsConfiguration credentials, bool enabled)
+        {
+            AccountName = accountName;
+            Server = server;
+            Credentials = credentials ?? new CredentialsConfiguration();
+            Enabled = enabled;
+        }
+
         public string Server { get; set; } = string.Empty;
 
         public override string ProtocolName => "Licensing";

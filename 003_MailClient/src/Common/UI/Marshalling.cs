@@ -38,5 +38,42 @@ namespace MailClient.Common.UI
                 return null;
             }
         }
+
+        /// <summary>As SafeBeginInvoke; the result's EndInvoke gives func's value.</summary>
+        public static IAsyncResult SafeBeginInvoke<T>(Control control, Func<T> func)
+        {
+            if (control == null || control.IsDisposed || !control.IsHandleCreated)
+                return null;
+
+            try
+            {
+                return control.BeginInvoke(func);
+            }
+            catch (InvalidOperationException)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Runs action on the thread of control and waits for it; at once when called there.
+        /// Does nothing when the control is missing, disposed or has no handle.
+        /// </summary>
+        public static void SafeInvoke(Control control, Action action)
+        {
+            if (control == null || control.IsDisposed || !control.IsHandleCreated)
+                return;
+
+            if (control.InvokeRequired)
+                control.Invoke(action);
+            else
+                action();
+        }
+
+        /// <summary>True when the caller is not on the (usable) control's thread.</summary>
+        public static bool SafeInvokeRequired(Control control)
+        {
+            return control != null && !control.IsDisposed && control.IsHandleCreated && control.InvokeRequired;
+        }
     }
 }

@@ -13,5 +13,10 @@ namespace MailClient.Common.UI
         {
             return System.Windows.Forms.MessageBox.Show(UIUtils.FindTopLevelForm(), text, caption, buttons, icon);
         }
+
+        public static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
+        {
+            return System.Windows.Forms.MessageBox.Show(owner, text, caption, buttons, icon);
+        }
     }
 }

@@ -4,7 +4,29 @@ namespace MailClient.Protocols.CalDav
 {
     public class CalDavAccountConfiguration : AccountConfiguration
     {
+        public CalDavAccountConfiguration()
+        {
+        }
+
+        public CalDavAccountConfiguration(string accountName, CredentialsConfiguration credentials, bool enabled, string host,
+            CredentialsModelTypes credentialsModel, NotificationSettingCollection notificationSettings)
+        {
+            AccountName = accountName;
+            Credentials = credentials ?? new CredentialsConfiguration();
+            Enabled = enabled;
+            Host = host;
+            CredentialsModel = credentialsModel;
+            NotificationSettings = notificationSettings;
+        }
+
         public string Host { get; set; } = string.Empty;
+
+        public CredentialsModelTypes CredentialsModel { get; set; }
+
+        public NotificationSettingCollection NotificationSettings { get; set; } = new NotificationSettingCollection();
+
+        /// <summary>The services the account uses: calendars, address books, or both.</summary>
+        public DavOptions DavOptionsMask { get; set; } = DavOptions.CalDav | DavOptions.CardDav;
 
         public override string ProtocolName => "CalDAV";
 

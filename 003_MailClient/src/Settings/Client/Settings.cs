@@ -16,6 +16,25 @@ namespace MailClient.Settings.Client
         /// <summary>Identifies this installation's data; made the first time the folder is used and kept.</summary>
         public string ApplicationGUID { get; set; }
 
+        /// <summary>Whether files offered in chats are saved without asking, to GetIncomingFilesDir.</summary>
+        public bool AutoAcceptIncomingFiles { get; set; }
+
+        /// <summary>Where incoming chat files are saved; null for the default folder.</summary>
+        public string IncomingFilesDir { get; set; }
+
+        /// <summary>Whether new messages are marked recent.</summary>
+        public bool MarkMessagesRecent { get; set; }
+
+        public bool PlaySoundOnSend { get; set; }
+
+        /// <summary>The sound played on sending.</summary>
+        public string PlaySoundOnSendFilename { get; set; }
+
+        public string GetIncomingFilesDir(string defaultDir)
+        {
+            return string.IsNullOrEmpty(IncomingFilesDir) ? defaultDir : IncomingFilesDir;
+        }
+
         /// <summary>
         /// Reads the settings of the data folder; a folder used for the first time gets new
         /// settings with a new ApplicationGUID, saved at once.

@@ -8,6 +8,9 @@ namespace MailClient.Common.UI.TaskDialog
     /// </summary>
     public class TaskDialog
     {
+        /// <summary>What Show gives when the dialog is closed without a button.</summary>
+        public const int Cancel = 0;
+
         public string WindowTitle { get; set; }
 
         public string MainInstruction { get; set; }
@@ -18,13 +21,22 @@ namespace MailClient.Common.UI.TaskDialog
 
         public TaskDialogButton[] Buttons { get; set; } = new TaskDialogButton[0];
 
+        /// <summary>The id of the button that Enter clicks; 0 for none.</summary>
+        public int DefaultButton { get; set; }
+
+        /// <summary>The text of a check box under the content; none when null.</summary>
+        public string VerificationText { get; set; }
+
+        /// <summary>Whether the check box is checked: its state at start, then as the user leaves it.</summary>
+        public bool VerificationFlagChecked { get; set; }
+
         /// <summary>
-        /// Shows the dialog modally over owner and returns the id of the button clicked, or 0 when
-        /// it was closed otherwise.
+        /// Shows the dialog modally over owner and returns the id of the button clicked, or Cancel
+        /// when it was closed otherwise.
         /// </summary>
         public int Show(IWin32Window owner)
         {
-            int clicked = 0;
+            int clicked = Cancel;
             using var form = new Form
             {
                 Text = WindowTitle,
@@ -52,14 +64,25 @@ namespace MailClient.Common.UI.TaskDialog
             instruction.Font = new Font(instruction.Font.FontFamily, instruction.Font.Size * 1.25f, FontStyle.Bold);
             layout.Controls.Add(instruction, 1, 0);
             layout.Controls.Add(new Label { Text = Content, AutoSize = true, MaximumSize = new Size(420, 0) }, 1, 1);
+            if (VerificationText != null)
+            {
+                var verification = new CheckBox { Text = VerificationText, Checked = VerificationFlagChecked, AutoSize = true, Margin = new Padding(3, 9, 3, 0) };
+                verification.CheckedChanged += (sender, e) => VerificationFlagChecked = verification.Checked;
+                layout.Controls.Add(verification, 1, 2);
+            }
             var buttons = new FlowLayoutPanel { AutoSize = true, Anchor = AnchorStyles.Right, Margin = new Padding(0, 12, 0, 0) };
             foreach (var button in Buttons)
             {
                 var control = new Button { Text = button.Text, AutoSize = true, DialogResult = DialogResult.OK };
                 control.Click += (sender, e) => clicked = button.Id;
                 buttons.Controls.Add(control);
+                if (button.Id == DefaultButton)
+                {
+                    form.AcceptButton = control;
+                    form.Shown += (sender, e) => control.Focus();
+                }
             }
-            layout.Controls.Add(buttons, 1, 2);
+            layout.Controls.Add(buttons, 1, 3);
             form.Controls.Add(layout);
             form.ShowDialog(owner);
             return clicked;

@@ -1,0 +1,10 @@
+namespace MailClient.Accounts
+{
+    /// <summary>
+    /// A running chat account.
+    /// </summary>
+    public interface IIMAccount : IAccount
+    {
+        IIMAccountConfiguration IMConfiguration { get; }
+    }
+}

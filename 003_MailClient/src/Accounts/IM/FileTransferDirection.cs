@@ -1,0 +1,8 @@
+namespace MailClient.Accounts.IM
+{
+    public enum FileTransferDirection
+    {
+        Incoming,
+        Outgoing
+    }
+}

@@ -1,0 +1,10 @@
+namespace MailClient.Storage.Application
+{
+    /// <summary>
+    /// A folder of the store.
+    /// </summary>
+    public class Folder
+    {
+        public string Name { get; set; }
+    }
+}

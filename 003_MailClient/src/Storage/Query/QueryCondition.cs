@@ -1,0 +1,9 @@
+namespace MailClient.Storage.Query
+{
+    /// <summary>
+    /// A condition that items of the store are selected by.
+    /// </summary>
+    public abstract class QueryCondition
+    {
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+using System.IO;
+
+namespace MailClient.Utils
+{
+    public static class Utils
+    {
+        /// <summary>The MIME type of files with the extension (".pdf" or "pdf"); application/octet-stream when unknown.</summary>
+        public static string MimeTypeFromExtension(string extension)
+        {
+            return System.Web.MimeMapping.GetMimeMapping("file." + extension.TrimStart('.'));
+        }
+
+        /// <summary>The user's Downloads folder.</summary>
+        public static string GetDownloadsPath()
+        {
+            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Downloads");
+        }
+    }
+}
