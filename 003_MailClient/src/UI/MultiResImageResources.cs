@@ -22,6 +22,12 @@ namespace MailClient.UI
             });
         }
 
+        internal static ImageList Chat => Get("Chat");
+
+        internal static ImageList Mail => Get("Mail");
+
+        internal static ImageList Month => Get("Month");
+
         internal static ImageList QuickAction => Get("QuickAction");
 
         internal static ImageList Quicktext => Get("Quicktext");
@@ -29,5 +35,7 @@ namespace MailClient.UI
         internal static ImageList Tag => Get("Tag");
 
         internal static ImageList TagOutline => Get("TagOutline");
+
+        internal static ImageList UserOutline => Get("UserOutline");
     }
 }

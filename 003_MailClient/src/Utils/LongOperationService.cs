@@ -19,9 +19,9 @@ namespace MailClient.Utils
         }
 
         /// <summary>Returns once work has ended; its exception comes inside a TargetInvocationException.</summary>
-        public void InitOperation(string operationName, Action<CancellationToken> work)
+        public void InitOperation(string operationName, Action<CancellationToken> work, bool cancellable = true)
         {
-            FormLongOperation.InitOperation(parent?.FindForm(), operationName, work);
+            FormLongOperation.InitOperation(parent?.FindForm(), operationName, work, cancellable);
         }
 
         /// <summary>Runs action with the progress windows hidden, so that they don't cover what it shows.</summary>

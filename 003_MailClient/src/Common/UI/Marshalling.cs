@@ -52,5 +52,27 @@ namespace MailClient.Common.UI
                 return null;
             }
         }
+
+        /// <summary>As SafeBeginInvoke; the result's EndInvoke gives func's value.</summary>
+        public static IAsyncResult SafeBeginInvoke<T>(Control control, Func<T> func)
+        {
+            if (control == null || control.IsDisposed || !control.IsHandleCreated)
+                return null;
+
+            try
+            {
+                return control.BeginInvoke(func);
+            }
+            catch (InvalidOperationException)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>True when the caller is not on the (usable) control's thread.</summary>
+        public static bool SafeInvokeRequired(Control control)
+        {
+            return control != null && !control.IsDisposed && control.IsHandleCreated && control.InvokeRequired;
+        }
     }
 }

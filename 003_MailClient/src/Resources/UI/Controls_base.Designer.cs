@@ -55,5 +55,11 @@ namespace MailClient.Resources.UI {
                 return ResourceManager.GetString("PrintPageRangeExample", resourceCulture);
             }
         }
+        
+        internal static string Error {
+            get {
+                return ResourceManager.GetString("Error", resourceCulture);
+            }
+        }
     }
 }

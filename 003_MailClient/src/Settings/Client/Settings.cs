@@ -18,6 +18,24 @@ namespace MailClient.Settings.Client
 
         /// <summary>The keybook (OpenPGP key server) public keys are uploaded to; none means the default one.</summary>
         public string KeybookServer { get; set; }
+        /// <summary>Whether files offered in chats are saved without asking, to GetIncomingFilesDir.</summary>
+        public bool AutoAcceptIncomingFiles { get; set; }
+
+        /// <summary>Where incoming chat files are saved; null for the default folder.</summary>
+        public string IncomingFilesDir { get; set; }
+
+        /// <summary>Whether new messages are marked recent.</summary>
+        public bool MarkMessagesRecent { get; set; }
+
+        public bool PlaySoundOnSend { get; set; }
+
+        /// <summary>The sound played on sending.</summary>
+        public string PlaySoundOnSendFilename { get; set; }
+
+        public string GetIncomingFilesDir(string defaultDir)
+        {
+            return string.IsNullOrEmpty(IncomingFilesDir) ? defaultDir : IncomingFilesDir;
+        }
 
         /// <summary>
         /// Reads the settings of the data folder; a folder used for the first time gets new

@@ -15,7 +15,7 @@ namespace MailClient.UI.Forms
     {
         private readonly CancellationTokenSource cancellation = new CancellationTokenSource();
 
-        private FormLongOperation(string operationName)
+        private FormLongOperation(string operationName, bool cancellable)
         {
             Text = operationName;
             FormBorderStyle = FormBorderStyle.FixedDialog;
@@ -23,7 +23,7 @@ namespace MailClient.UI.Forms
             StartPosition = FormStartPosition.CenterParent;
             ClientSize = new System.Drawing.Size(360, 90);
             Padding = new Padding(12);
-            var cancel = new Button { Text = Resources.UI.Forms.Cancel, Dock = DockStyle.Bottom };
+            var cancel = new Button { Text = Resources.UI.Forms.Cancel, Dock = DockStyle.Bottom, Visible = cancellable };
             cancel.Click += (sender, e) => { cancel.Enabled = false; cancellation.Cancel(); };
             Controls.Add(new ProgressBar { Style = ProgressBarStyle.Marquee, Dock = DockStyle.Top });
             Controls.Add(cancel);
@@ -33,11 +33,11 @@ namespace MailClient.UI.Forms
         /// <summary>
         /// Runs work on a worker thread while the window is shown over owner (else over the
         /// program's top-level window) and returns when it has ended. An exception of the work is
-        /// thrown here inside a TargetInvocationException.
+        /// thrown here inside a TargetInvocationException. Without cancellable there is no Cancel.
         /// </summary>
-        public static void InitOperation(IWin32Window owner, string operationName, Action<CancellationToken> work)
+        public static void InitOperation(IWin32Window owner, string operationName, Action<CancellationToken> work, bool cancellable = true)
         {
-            using var form = new FormLongOperation(operationName);
+            using var form = new FormLongOperation(operationName, cancellable);
             Task task = null;
             form.Shown += (sender, e) =>
             {

@@ -24,10 +24,10 @@ namespace MailClient.UI.Forms
             MinimizeBox = false;
             ClientSize = new System.Drawing.Size(760, 480);
             Padding = new Padding(12);
-            foreach (var page in Settings.UISettingsManager.Pages)
+            foreach (var page in MailClient.Settings.UISettingsManager.Pages)
                 listPages.Items.Add(page);
-            listPages.DisplayMember = nameof(Settings.UISettingsManager.Page.Title);
-            listPages.SelectedIndexChanged += (sender, e) => ShowPage((Settings.UISettingsManager.Page)listPages.SelectedItem);
+            listPages.DisplayMember = nameof(MailClient.Settings.UISettingsManager.Page.Title);
+            listPages.SelectedIndexChanged += (sender, e) => ShowPage((MailClient.Settings.UISettingsManager.Page)listPages.SelectedItem);
             var ok = new Button { Text = Resources.UI.Forms.Ok, DialogResult = DialogResult.OK };
             ok.Click += (sender, e) => loaded.Values.ToList().ForEach(p => p.SaveSettings());
             var cancel = new Button { Text = Resources.UI.Forms.Cancel, DialogResult = DialogResult.Cancel };
@@ -47,7 +47,7 @@ namespace MailClient.UI.Forms
         /// <summary>Shows the page of the name, else the first page with a control the word leads to (focused).</summary>
         public void SelectPage(string pageOrWord)
         {
-            var pages = listPages.Items.Cast<Settings.UISettingsManager.Page>().ToList();
+            var pages = listPages.Items.Cast<MailClient.Settings.UISettingsManager.Page>().ToList();
             var page = pages.FirstOrDefault(p => p.Name == pageOrWord);
             if (page != null || string.IsNullOrEmpty(pageOrWord))
             {
@@ -66,7 +66,7 @@ namespace MailClient.UI.Forms
             listPages.SelectedIndex = 0;
         }
 
-        private void ShowPage(Settings.UISettingsManager.Page page)
+        private void ShowPage(MailClient.Settings.UISettingsManager.Page page)
         {
             if (page == null)
                 return;
