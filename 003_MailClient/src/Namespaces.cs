@@ -18,3 +18,5 @@ namespace MailClient.Protocols.GmailRestApi { }
 namespace MailClient.Storage.Converters.Business { }
 namespace MailClient.Protocols.AI { }
 namespace MailClient.Storage.Contact.Data { }
+namespace MailClient.Accounts.AutoDiscover { }
+namespace MailClient.Protocols.Common { }

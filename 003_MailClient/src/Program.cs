@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using MailClient.Accounts;
+using MailClient.Accounts.OnlineMeeting;
 using MailClient.Common.UI;
 using MailClient.ErrorReporter;
 using MailClient.Licensing;
@@ -26,6 +27,9 @@ namespace MailClient
         public static IErrorReporterFactory ErrorReporterFactory { get; private set; }
 
         public static DesktopAccountManager AccountManager { get; private set; }
+
+        /// <summary>The online meeting services in use, kept in the data folder.</summary>
+        public static OnlineMeetingManager OnlineMeetingManager { get; private set; }
 
         public static LicensingManager LicensingManager { get; private set; }
 
@@ -73,6 +77,7 @@ namespace MailClient
             DataLocation = args.GetFullPathForKey("/dblocation", ProfileManager.GetDefaultProfile().Path);
             Settings = MailClient.Settings.Client.Settings.Load(DataLocation);
             AccountManager = new DesktopAccountManager(DataLocation);
+            OnlineMeetingManager = new OnlineMeetingManager(DataLocation);
             AvatarManager = new MailClient.Contact.AvatarManager(DataLocation);
             DataStore = new MailClient.Storage.Application.DataStore(DataLocation, AccountManager);
             SecurityManager = new MailClient.Security.SecurityManager(DataLocation, new MailClient.UI.Security.PassphraseSourceUIInteraction(null, true));

@@ -26,6 +26,8 @@ namespace MailClient.Accounts
 
         public string BindingConfigurationUID { get; set; }
 
+        public CredentialsModelTypes AccountCredentialsModel { get; set; }
+
         protected internal virtual IAccount CreateAccount(AccountManager manager) => new Account(manager, this);
     }
 }

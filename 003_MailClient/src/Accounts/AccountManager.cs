@@ -11,6 +11,9 @@ namespace MailClient.Accounts
     {
         public BindableList<IAccount> Accounts { get; } = new BindableList<IAccount>();
 
+        /// <summary>Every account, those bound to others among them (Accounts holds them all).</summary>
+        public System.Collections.Generic.IEnumerable<IAccount> AllAccounts => Accounts;
+
         /// <summary>
         /// Raised before an account goes online or offline; a handler may refuse the change.
         /// </summary>
@@ -61,6 +64,9 @@ namespace MailClient.Accounts
                     account.Online = true;
             }
         }
+
+        /// <summary>Keeps the accounts' configurations as they are now.</summary>
+        public void SaveConfigurations() => Save();
 
         protected abstract void Save();
 

@@ -6,5 +6,7 @@ namespace MailClient.Accounts
     public interface IBindableAccountConfiguration : IAccountConfiguration
     {
         string BindingConfigurationUID { get; set; }
+
+        CredentialsModelTypes AccountCredentialsModel { get; set; }
     }
 }

@@ -29,7 +29,8 @@ namespace MailClient.Settings
 
         public static IReadOnlyList<Page> Pages { get; } = new[]
         {
-            new Page("Profiles", SettingsWindow.Profiles, () => new ControlSettingsProfile())
+            new Page("Profiles", SettingsWindow.Profiles, () => new ControlSettingsProfile()),
+            new Page("OnlineMeetings", SettingsWindow.OnlineMeetings, () => new ControlSettingsOnlineMeetings())
         };
 
         /// <summary>
@@ -38,9 +39,22 @@ namespace MailClient.Settings
         /// </summary>
         public static void ShowSettings(string pageOrWord)
         {
-            using var form = new formSettings();
+            ShowSettings(pageOrWord, true);
+        }
+
+        /// <summary>As ShowSettings(pageOrWord); not modal: the window is shown and this returns at once.</summary>
+        public static void ShowSettings(string pageOrWord, bool modal)
+        {
+            var form = new formSettings();
             form.SelectPage(pageOrWord);
-            form.ShowDialog(UIUtils.FindTopLevelForm());
+            if (modal)
+            {
+                using (form)
+                    form.ShowDialog(UIUtils.FindTopLevelForm());
+                return;
+            }
+            form.FormClosed += (sender, e) => form.Dispose();
+            form.Show(UIUtils.FindTopLevelForm());
         }
     }
 }

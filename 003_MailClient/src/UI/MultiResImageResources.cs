@@ -29,5 +29,29 @@ namespace MailClient.UI
         internal static ImageList Tag => Get("Tag");
 
         internal static ImageList TagOutline => Get("TagOutline");
+
+        internal static ImageList GoogleMeet => Get("GoogleMeet");
+
+        internal static ImageList GoToMeeting => Get("GoToMeeting");
+
+        internal static ImageList IceWarpOnlineMeeting => Get("IceWarpOnlineMeeting");
+
+        internal static ImageList Meetn => Get("Meetn");
+
+        internal static ImageList MSTeamsIcon => Get("MSTeamsIcon");
+
+        internal static ImageList NextcloudTalk => Get("NextcloudTalk");
+
+        internal static ImageList Skype => Get("Skype");
+
+        internal static ImageList SmarterMail => Get("SmarterMail");
+
+        internal static ImageList Suitconference => Get("Suitconference");
+
+        internal static ImageList Vivomeetings => Get("Vivomeetings");
+
+        internal static ImageList Webex => Get("Webex");
+
+        internal static ImageList ZoomOnlineMeetingProviderIcon => Get("ZoomOnlineMeetingProviderIcon");
     }
 }

@@ -27,5 +27,17 @@ namespace MailClient.UI {
                 return GetBitmap("User_outline_32");
             }
         }
+        
+        internal static global::System.Drawing.Bitmap Note_32 {
+            get {
+                return GetBitmap("Note_32");
+            }
+        }
+        
+        internal static global::System.Drawing.Bitmap Attachment_32 {
+            get {
+                return GetBitmap("Attachment_32");
+            }
+        }
     }
 }

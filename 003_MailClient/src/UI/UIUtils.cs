@@ -37,6 +37,14 @@ namespace MailClient.UI
             }
         }
 
+        /// <summary>
+        /// Opens the settings window on the online meetings page; modal: waits until it is closed.
+        /// </summary>
+        public static void OpenOnlineMeetingProvidersSettings(bool modal)
+        {
+            MailClient.Settings.UISettingsManager.ShowSettings("OnlineMeetings", modal);
+        }
+
         /// <summary>True while a forms designer, not the program, is running the code.</summary>
         public static bool DesignMode => System.ComponentModel.LicenseManager.UsageMode == System.ComponentModel.LicenseUsageMode.Designtime;
 

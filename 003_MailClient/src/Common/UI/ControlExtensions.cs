@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Forms;
 
 namespace MailClient.Common.UI
 {
@@ -12,6 +13,12 @@ namespace MailClient.Common.UI
         {
             string theme = Environment.GetEnvironmentVariable("GTK_THEME");
             return theme != null && theme.IndexOf("dark", StringComparison.OrdinalIgnoreCase) >= 0;
+        }
+
+        /// <summary>Marshalling.SafeBeginInvoke on the control.</summary>
+        public static IAsyncResult SafeBeginInvoke(this Control control, Action action)
+        {
+            return Marshalling.SafeBeginInvoke(control, action);
         }
     }
 }

@@ -8,6 +8,9 @@ namespace MailClient.Protocols.Gdata
 
         public override AccountType AccountType => AccountType.Calendar;
 
+        /// <summary>Events get Google Meet meetings.</summary>
+        public bool OnlineMeetingEnabled { get; set; }
+
         protected internal override IAccount CreateAccount(AccountManager manager) => new GdataCalendarAccount(manager, this);
     }
 }

@@ -1,9 +1,11 @@
+using System.Collections.Generic;
 using MailClient.Accounts;
 using MailClient.Accounts.Mail;
+using MailClient.Mail;
 
 namespace MailClient.Protocols.Imap
 {
-    public class ImapAccount : Account, IMailAccount
+    public class ImapAccount : BindingAccountBase, IMailAccount
     {
         public ImapAccount(AccountManager manager, ImapAccountConfiguration configuration)
             : base(manager, configuration)
@@ -13,5 +15,7 @@ namespace MailClient.Protocols.Imap
         public ImapAccountConfiguration IMAPConfiguration => (ImapAccountConfiguration)Configuration;
 
         public MailAccountConfiguration MailConfiguration => IMAPConfiguration;
+
+        public override IEnumerable<MailAddress> MailAddresses => new[] { IMAPConfiguration.EmailAddress };
     }
 }

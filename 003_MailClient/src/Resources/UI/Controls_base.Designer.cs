@@ -55,5 +55,23 @@ namespace MailClient.Resources.UI {
                 return ResourceManager.GetString("PrintPageRangeExample", resourceCulture);
             }
         }
+        
+        internal static string Error {
+            get {
+                return ResourceManager.GetString("Error", resourceCulture);
+            }
+        }
+        
+        internal static string RemoveSettingsItemsDescription {
+            get {
+                return ResourceManager.GetString("RemoveSettingsItemsDescription", resourceCulture);
+            }
+        }
+        
+        internal static string RemoveSettingsItemsTItle {
+            get {
+                return ResourceManager.GetString("RemoveSettingsItemsTItle", resourceCulture);
+            }
+        }
     }
 }

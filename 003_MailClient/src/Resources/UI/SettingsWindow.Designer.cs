@@ -97,5 +97,11 @@ namespace MailClient.Resources.UI {
                 return ResourceManager.GetString("MenuSettings", resourceCulture);
             }
         }
+        
+        internal static string OnlineMeetings {
+            get {
+                return ResourceManager.GetString("OnlineMeetings", resourceCulture);
+            }
+        }
     }
 }

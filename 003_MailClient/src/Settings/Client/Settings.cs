@@ -19,6 +19,9 @@ namespace MailClient.Settings.Client
         /// <summary>The keybook (OpenPGP key server) public keys are uploaded to; none means the default one.</summary>
         public string KeybookServer { get; set; }
 
+        /// <summary>The Zoom server sign-ins are revoked at; none means Zoom's own.</summary>
+        public string ZoomServer { get; set; }
+
         /// <summary>
         /// Reads the settings of the data folder; a folder used for the first time gets new
         /// settings with a new ApplicationGUID, saved at once.

@@ -1,11 +1,22 @@
-using MailClient.Accounts;
+using MailClient.Accounts.OnlineMeeting;
 
 namespace MailClient.Protocols.OnlineMeeting.SmarterMail
 {
-    public class SmarterMailAccountConfiguration : AccountConfiguration
+    public class SmarterMailAccountConfiguration : OnlineMeetingAccountConfiguration
     {
+        private string serverRoot;
+
         public override string ProtocolName => "SmarterMail Online Meeting";
 
-        public override AccountType AccountType => AccountType.None;
+        /// <summary>The address of the SmarterMail server.</summary>
+        public string ServerRoot
+        {
+            get => serverRoot;
+            set
+            {
+                serverRoot = value;
+                OnPropertyChanged(nameof(ServerRoot));
+            }
+        }
     }
 }

@@ -192,7 +192,8 @@ namespace MailClient.Common.UI.Controls.ControlDataGrid
                 return;
             var selected = new HashSet<object>(SelectedItems);
             Rows.Clear();
-            if (source == null)
+            // Rows come once there are columns to hold them (EndUpdate after the columns are set).
+            if (source == null || Columns.Count == 0)
                 return;
             var items = source();
             var groups = groupBy == null
