@@ -1,10 +1,17 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using MailClient.Common.UI;
+using MailClient.Filters.UserRules;
+using MailClient.Mail;
 using MailClient.Storage.Application;
 using MailClient.Storage.Application.Contact;
+using MailClient.Storage.Application.IndexedAttachment;
+using MailClient.Storage.Application.Note;
 using MailClient.UI.DataObjects;
 using MailClient.VObject;
 using Xunit;
@@ -68,6 +75,50 @@ namespace MailClient.Tests
                 // Kept in the store: the data folder read anew has it.
                 var reread = new DataStore(Program.DataLocation, Program.AccountManager).Folders.First(f => f.Id == folder.Id);
                 Assert.Equal("Bob", Assert.Single(reread.ContactItems).Caption);
+            });
+        }
+
+        [Fact]
+        public void NotesRulesAndAttachmentsComeBackFromTheDataObject()
+        {
+            UiThread.Run(() =>
+            {
+                var notes = StartWithContactsFolder().Store.Folders.First(f => f.Type == ItemType.Note);
+                var note = new NoteItem(new VNote { Summary = "Shopping", Body = "milk, eggs", Created = DateTime.Now, LastModified = DateTime.Now });
+                notes.NoteItems.AddRange(new[] { note }, CancellationToken.None);
+                var noteData = NoteDataObject.Create(new[] { note });
+                Assert.Same(note, Assert.Single(NoteDataObject.GetNotes(noteData)));
+                Assert.StartsWith("Shopping" + Environment.NewLine, (string)noteData.GetData(DataFormats.Text));
+                var noteFile = Assert.Single((string[])noteData.GetData(DataFormats.FileDrop));
+                Assert.Equal("Shopping.note", Path.GetFileName(noteFile));
+                Assert.Equal("milk, eggs", ((VNote)VNote.ParseNotes(File.ReadAllText(noteFile)).Single()).Body);
+                // Pasted into a notes folder, a copy is kept in the store.
+                Assert.Equal(DragDropEffects.Copy, NoteDataObject.PasteFromDataObject(noteData, notes));
+                var reread = new DataStore(Program.DataLocation, Program.AccountManager).Folders.First(f => f.Id == notes.Id);
+                Assert.Equal(new[] { "Shopping", "Shopping" }, reread.NoteItems.Select(n => n.Title));
+
+                var rule = new UIRule { name = "Boss", MoveToFolder = "Work", MarkAsRead = true };
+                rule.From.Add("boss@example.org");
+                var serverRule = new UIRule { name = "Server", CanBeEditedInUI = false };
+                var ruleData = RuleDataObject.Create(new[] { rule, serverRule });
+                Assert.True(RuleDataObject.IsRuleDataObject(ruleData));
+                Assert.Equal(new[] { rule, serverRule }, RuleDataObject.GetRules(ruleData));
+                string n = Environment.NewLine;
+                Assert.Equal($"Boss{n}from boss@example.org{n}move it to the Work folder{n}and mark it as read{n}{n}Server{n}{n}", ruleData.GetData(DataFormats.Text));
+
+                var report = new Attachment("report.txt", Encoding.UTF8.GetBytes("figures"));
+                var agenda = new Attachment("agenda.txt", Encoding.UTF8.GetBytes("items"));
+                var attachmentData = CommonAttachmentDataObject.Create(new[]
+                {
+                    new IndexedAttachmentItem(ItemType.MailMessage, "report.txt", report),
+                    new IndexedAttachmentItem(ItemType.Event, "agenda.txt", agenda),
+                    new IndexedAttachmentItem(ItemType.MailMessage, "big.zip", null)
+                });
+                Assert.Same(report, Assert.Single((List<Attachment>)attachmentData.GetData("MailAttachmentItems")));
+                Assert.Same(agenda, Assert.Single((List<MailClient.Attachments.IAttachment>)attachmentData.GetData("AttachmentItems")));
+                var files = (string[])attachmentData.GetData(DataFormats.FileDrop);
+                Assert.Equal(new[] { "report.txt figures", "agenda.txt items" }, files.Select(f => Path.GetFileName(f) + " " + File.ReadAllText(f)));
+                Assert.Contains("big.zip (Not downloaded)", (string)attachmentData.GetData(DataFormats.Text));
             });
         }
     }

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading;
 using MailClient.Storage.Application;
 using MailClient.Storage.Application.Contact;
+using MailClient.Storage.Application.Note;
 
 namespace MailClient.Import
 {
@@ -25,6 +26,13 @@ namespace MailClient.Import
                 if ((Folder.Type & ItemType.Contact) == 0)
                     throw new OperationException($"The folder {Folder.Name} doesn't hold contacts.");
                 Folder.ContactItems.AddRange(contacts, cancellationToken);
+            }
+            var notes = items.OfType<NoteItem>().ToList();
+            if (notes.Count > 0)
+            {
+                if ((Folder.Type & ItemType.Note) == 0)
+                    throw new OperationException($"The folder {Folder.Name} doesn't hold notes.");
+                Folder.NoteItems.AddRange(notes, cancellationToken);
             }
         }
     }

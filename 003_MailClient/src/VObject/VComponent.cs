@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -39,6 +40,20 @@ namespace MailClient.VObject
                 Properties.Add(new VProperty(name, value));
             else
                 property.Value = value;
+        }
+
+        /// <summary>The date and time (UTC) the first property of the name gives; null without one or when unreadable.</summary>
+        public DateTime? GetDateTime(string name)
+        {
+            string value = GetValue(name);
+            return value != null && DateTime.TryParseExact(value, new[] { "yyyyMMdd'T'HHmmss'Z'", "yyyyMMdd'T'HHmmss", "yyyyMMdd" }, CultureInfo.InvariantCulture,
+                DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out var date) ? date : null;
+        }
+
+        /// <summary>Sets the first property of the name to the time in UTC (yyyyMMddTHHmmssZ); null removes it.</summary>
+        public void SetDateTime(string name, DateTime? value)
+        {
+            SetValue(name, value?.ToUniversalTime().ToString("yyyyMMdd'T'HHmmss'Z'", CultureInfo.InvariantCulture));
         }
 
         /// <summary>The object as text, lines ended by CRLF.</summary>

@@ -6,13 +6,14 @@ using System.Text.Json;
 using MailClient.Accounts;
 using MailClient.Collections;
 using MailClient.Storage.Application.Contact;
+using MailClient.Storage.Application.Note;
 using MailClient.VObject;
 
 namespace MailClient.Storage.Application
 {
     /// <summary>
     /// The local store in the data folder: the folders, in store/folders.json, and each folder's
-    /// items in store/&lt;folder id&gt;/ (contacts.vcf). A new store gets the local account's folders.
+    /// items in store/&lt;folder id&gt;/ (contacts.vcf, notes.vnt). A new store gets the local account's folders.
     /// </summary>
     public class DataStore
     {
@@ -59,6 +60,10 @@ namespace MailClient.Storage.Application
                 if (File.Exists(contacts))
                     foreach (var card in VCard.ParseCards(File.ReadAllText(contacts)))
                         item.ContactItems.Add(new ContactItem(card));
+                string notes = NotesFile(item);
+                if (File.Exists(notes))
+                    foreach (var note in VNote.ParseNotes(File.ReadAllText(notes)))
+                        item.NoteItems.Add(new NoteItem(note));
                 Folders.Add(item);
             }
         }
@@ -76,6 +81,8 @@ namespace MailClient.Storage.Application
         {
             Directory.CreateDirectory(Path.GetDirectoryName(ContactsFile(item)));
             File.WriteAllText(ContactsFile(item), string.Concat(item.ContactItems.Select(c => c.Card.Compose())), Encoding.UTF8);
+            // Each note as it was made: a vNote, or an iCalendar journal entry.
+            File.WriteAllText(NotesFile(item), string.Concat(item.NoteItems.Select(n => n.OriginalvNote.Compose())), Encoding.UTF8);
         }
 
         private void SaveFolders()
@@ -86,5 +93,7 @@ namespace MailClient.Storage.Application
         }
 
         private string ContactsFile(Folder item) => Path.Combine(folder, item.Id, "contacts.vcf");
+
+        private string NotesFile(Folder item) => Path.Combine(folder, item.Id, "notes.vnt");
     }
 }

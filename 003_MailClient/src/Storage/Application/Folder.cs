@@ -1,5 +1,6 @@
 using MailClient.Accounts;
 using MailClient.Storage.Application.Contact;
+using MailClient.Storage.Application.Note;
 
 namespace MailClient.Storage.Application
 {
@@ -22,6 +23,7 @@ namespace MailClient.Storage.Application
             Name = name;
             Type = type;
             ContactItems = new ContactItemCollection(this);
+            NoteItems = new NoteItemCollection(this);
         }
 
         /// <summary>Names the folder in the store.</summary>
@@ -46,6 +48,8 @@ namespace MailClient.Storage.Application
         public bool IsPhysicalOrCategory => QueryTextAndFolders == null || AssociatedCategoryName != null;
 
         public ContactItemCollection ContactItems { get; }
+
+        public NoteItemCollection NoteItems { get; }
 
         public override string ToString() => Name;
     }
