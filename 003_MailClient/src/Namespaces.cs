@@ -5,7 +5,6 @@ namespace MailClient.Abstractions { }
 namespace MailClient.Extensions.Storage { }
 namespace MailClient.Resources.UI.Wizard { }
 namespace MailClient.Storage { }
-namespace MailClient.UI.Attachments { }
 namespace MailClient.UI.Widget { }
 namespace MailClient.Wizard { }
 namespace MailClient.Resources.Accounts { }
@@ -18,11 +17,11 @@ namespace MailClient.Storage.Converters.Business { }
 namespace MailClient.Protocols.AI { }
 namespace MailClient.Storage.Contact.Data { }
 namespace MailClient.Commands { }
-namespace MailClient.Import { }
 namespace MailClient.ServiceConfiguration { }
 namespace MailClient.UI.Operations.Error { }
 namespace MailClient.UI.Operations.Schedule { }
 namespace MailClient.UI.Settings { }
 namespace MailClient.Accounts.Security { }
 namespace MailClient.Mail.Synchronization { }
-namespace MailClient.UI.Controls { }
+namespace MailClient.Protocols.Common { }
+namespace MailClient.UI.Attachments { }

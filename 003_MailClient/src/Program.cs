@@ -34,14 +34,15 @@ namespace MailClient
         /// <summary>Asks the user on behalf of the accounts; the account manager has it too.</summary>
         public static IAppInteractionController InteractionController { get; private set; }
 
-        public static OnlineMeetingManager OnlineMeetingManager { get; private set; }
-
         public static CategoryManager CategoryManager { get; private set; }
 
         /// <summary>This program classifies no mail.</summary>
         public static IMailClassifier MailClassifier { get; private set; }
 
         public static DesktopAccountManager AccountManager { get; private set; }
+
+        /// <summary>The online meeting services in use, kept in the data folder.</summary>
+        public static OnlineMeetingManager OnlineMeetingManager { get; private set; }
 
         public static LicensingManager LicensingManager { get; private set; }
 
@@ -89,13 +90,13 @@ namespace MailClient
             DataLocation = args.GetFullPathForKey("/dblocation", ProfileManager.GetDefaultProfile().Path);
             Settings = MailClient.Settings.Client.Settings.Load(DataLocation);
             ErrorReporterFactory = RegistrySettings.ErrorReporterFactory = new ErrorReporterFactory(Tracing.LogFolder);
-            OnlineMeetingManager = new OnlineMeetingManager();
             CategoryManager = new CategoryManager();
             MailClassifier = new DummyMailClassifier();
             // The advanced parameters the accounts read are the command line's.
             InteractionController?.Dispose();
             InteractionController = new InteractionController(ErrorReporterFactory, new CertificatePolicyManager(), () => args.ToList());
             AccountManager = new DesktopAccountManager(DataLocation) { InteractionController = InteractionController };
+            OnlineMeetingManager = new OnlineMeetingManager(DataLocation);
             AvatarManager = new MailClient.Contact.AvatarManager(DataLocation);
             DataStore = new MailClient.Storage.Application.DataStore(DataLocation, AccountManager);
             SecurityManager = new MailClient.Security.SecurityManager(DataLocation, new MailClient.UI.Security.PassphraseSourceUIInteraction(null, true));

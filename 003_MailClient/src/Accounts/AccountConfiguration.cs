@@ -27,6 +27,7 @@ namespace MailClient.Accounts
         public string BindingConfigurationUID { get; set; }
 
         public bool EnableLog { get; set; }
+        public CredentialsModelTypes AccountCredentialsModel { get; set; }
 
         protected internal virtual IAccount CreateAccount(AccountManager manager) => new Account(manager, this);
     }

@@ -13,6 +13,9 @@ namespace MailClient.Accounts
     {
         public BindableList<IAccount> Accounts { get; } = new BindableList<IAccount>();
 
+        /// <summary>Every account, those bound to others among them (Accounts holds them all).</summary>
+        public System.Collections.Generic.IEnumerable<IAccount> AllAccounts => Accounts;
+
         /// <summary>
         /// Asks the user on the accounts' behalf. Without the program's user interface (until the
         /// program gives its own) no one can be asked: every question gets the empty answer.
@@ -79,6 +82,8 @@ namespace MailClient.Accounts
             var context = OperationContext.Current;
             return context != null && contextType.IsInstanceOfType(context) && context.Configuration.ConfigurationUID == configuration.ConfigurationUID;
         }
+        /// <summary>Keeps the accounts' configurations as they are now.</summary>
+        public void SaveConfigurations() => Save();
 
         protected abstract void Save();
 

@@ -15,18 +15,21 @@ namespace MailClient.Protocols.CalDav
             Credentials = credentials ?? new CredentialsConfiguration();
             Enabled = enabled;
             Host = host;
-            CredentialsModel = credentialsModel;
+            AccountCredentialsModel = credentialsModel;
             NotificationSettings = notificationSettings;
         }
 
         public string Host { get; set; } = string.Empty;
 
-        public CredentialsModelTypes CredentialsModel { get; set; }
-
         public NotificationSettingCollection NotificationSettings { get; set; } = new NotificationSettingCollection();
 
         /// <summary>The services the account uses: calendars, address books, or both.</summary>
         public DavOptions DavOptionsMask { get; set; } = DavOptions.CalDav | DavOptions.CardDav;
+        /// <summary>The meetings the server makes, as it told when the account was set up.</summary>
+        public CalDavAccount.OnlineMeetingProviderType OnlineMeetingProvider { get; set; }
+
+        /// <summary>Events get the server's meetings.</summary>
+        public bool OnlineMeetingEnabled { get; set; }
 
         public override string ProtocolName => "CalDAV";
 

@@ -20,7 +20,7 @@ namespace MailClient.Protocols.Jabber
             ServerDomain = serverDomain;
             UseSSL = useSSL;
             Status = status;
-            CredentialsModel = credentialsModel;
+            AccountCredentialsModel = credentialsModel;
             NotificationSettings = notificationSettings;
         }
 
@@ -35,8 +35,6 @@ namespace MailClient.Protocols.Jabber
 
         /// <summary>The status the account goes online with.</summary>
         public OnlineStatus Status { get; set; }
-
-        public CredentialsModelTypes CredentialsModel { get; set; }
 
         public NotificationSettingCollection NotificationSettings { get; set; } = new NotificationSettingCollection();
 

@@ -61,5 +61,17 @@ namespace MailClient.Resources.UI {
                 return ResourceManager.GetString("Error", resourceCulture);
             }
         }
+        
+        internal static string RemoveSettingsItemsDescription {
+            get {
+                return ResourceManager.GetString("RemoveSettingsItemsDescription", resourceCulture);
+            }
+        }
+        
+        internal static string RemoveSettingsItemsTItle {
+            get {
+                return ResourceManager.GetString("RemoveSettingsItemsTItle", resourceCulture);
+            }
+        }
     }
 }

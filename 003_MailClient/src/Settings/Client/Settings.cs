@@ -37,6 +37,9 @@ namespace MailClient.Settings.Client
             return string.IsNullOrEmpty(IncomingFilesDir) ? defaultDir : IncomingFilesDir;
         }
 
+        /// <summary>The Zoom server sign-ins are revoked at; none means Zoom's own.</summary>
+        public string ZoomServer { get; set; }
+
         /// <summary>
         /// Reads the settings of the data folder; a folder used for the first time gets new
         /// settings with a new ApplicationGUID, saved at once.
