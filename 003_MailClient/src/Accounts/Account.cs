@@ -12,6 +12,7 @@ namespace MailClient.Accounts
         {
             this.manager = manager;
             Configuration = configuration;
+            FolderCache = new MailClient.Storage.Application.FolderCache(this);
         }
 
         public IAccountConfiguration Configuration { get; }
@@ -21,6 +22,17 @@ namespace MailClient.Accounts
         public IAccount BindingAccount => Configuration is IBindableAccountConfiguration { BindingConfigurationUID: not null } bindable
             ? manager.GetAccountById(bindable.BindingConfigurationUID)
             : null;
+
+        public MailClient.Storage.Application.FolderCache FolderCache { get; }
+
+        /// <summary>Why the account is offline, as its connection last told; None while online.</summary>
+        public OfflineReason OfflineReason { get; set; }
+
+        public bool GetOnlineState(out OfflineReason reason)
+        {
+            reason = online ? OfflineReason.None : OfflineReason;
+            return online;
+        }
 
         public bool Online
         {

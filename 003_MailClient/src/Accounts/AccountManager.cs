@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using MailClient.Accounts.OperationContexts;
 using MailClient.Collections;
@@ -37,6 +38,12 @@ namespace MailClient.Accounts
         /// one, else the local account.
         /// </summary>
         public IMailAccount FallbackMailAccount => Accounts.OfType<IMailAccount>().FirstOrDefault(a => a is not DataFileAccount && a.Configuration.Enabled) ?? DefaultLocalAccount;
+
+        /// <summary>The accounts that keep folders of items (mail, calendar, contacts, notes).</summary>
+        public IEnumerable<IAccount> AccountsWithFolders => Accounts.Where(a => (a.AccountType & (AccountType.Mail | AccountType.Calendar | AccountType.Contacts | AccountType.Note)) != 0);
+
+        /// <summary>The archive account (IceWarp archive IMAP); null without one.</summary>
+        public IAccount ArchiveAccount => Accounts.FirstOrDefault(a => a.Configuration is MailClient.Protocols.Imap.IceWarpArchiveImapAccountConfiguration);
 
         public IAccount GetAccountById(string id)
         {

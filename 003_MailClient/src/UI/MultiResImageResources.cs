@@ -60,5 +60,21 @@ namespace MailClient.UI
         internal static ImageList Webex => Get("Webex");
 
         internal static ImageList ZoomOnlineMeetingProviderIcon => Get("ZoomOnlineMeetingProviderIcon");
+
+        internal static ImageList Archive => Get("Archive");
+
+        internal static ImageList Contacts => Get("Contacts");
+
+        internal static ImageList Drafts => Get("Drafts");
+
+        internal static ImageList Folder => Get("Folder");
+
+        internal static ImageList Inbox => Get("Inbox");
+
+        internal static ImageList Notes => Get("Notes");
+
+        internal static ImageList Sent => Get("Sent");
+
+        internal static ImageList Trash => Get("Trash");
     }
 }

@@ -84,5 +84,23 @@ namespace MailClient.UI
             var query = string.Join("&", parameters.Select(p => Uri.EscapeDataString(p.Key) + "=" + Uri.EscapeDataString(p.Value ?? string.Empty)));
             return new Uri(url + (url.Contains("?") ? "&" : "?") + query);
         }
+
+        private static readonly System.Drawing.Color[] folderColors =
+        {
+            System.Drawing.Color.FromArgb(0x3A, 0x7B, 0xD5), System.Drawing.Color.FromArgb(0x2E, 0x9E, 0x5B), System.Drawing.Color.FromArgb(0xE0, 0x8A, 0x1E),
+            System.Drawing.Color.FromArgb(0xC8, 0x3E, 0x4D), System.Drawing.Color.FromArgb(0x8A, 0x5C, 0xC7), System.Drawing.Color.FromArgb(0x1E, 0xA5, 0xB0)
+        };
+
+        /// <summary>
+        /// The colour a folder is shown in: one of a few, the same for a folder every time. With
+        /// onlyCalendar, Empty for a folder that holds no events.
+        /// </summary>
+        public static System.Drawing.Color GetFolderColor(MailClient.Storage.Application.Folder folder, bool onlyCalendar = false)
+        {
+            if (onlyCalendar && (folder.Type & MailClient.Storage.Application.ItemType.Event) == 0)
+                return System.Drawing.Color.Empty;
+            int hash = folder.Id.Aggregate(17, (h, c) => unchecked(h * 31 + c));
+            return folderColors[(hash & int.MaxValue) % folderColors.Length];
+        }
     }
 }

@@ -73,5 +73,41 @@ namespace MailClient.Resources.UI {
                 return ResourceManager.GetString("RemoveSettingsItemsTItle", resourceCulture);
             }
         }
+        
+        internal static string AreYouSureYouWantToCopyFolder {
+            get {
+                return ResourceManager.GetString("AreYouSureYouWantToCopyFolder", resourceCulture);
+            }
+        }
+        
+        internal static string AreYouSureYouWantToMoveFolder {
+            get {
+                return ResourceManager.GetString("AreYouSureYouWantToMoveFolder", resourceCulture);
+            }
+        }
+        
+        internal static string DropOperationConfirmation {
+            get {
+                return ResourceManager.GetString("DropOperationConfirmation", resourceCulture);
+            }
+        }
+        
+        internal static string DontAskMeAgain {
+            get {
+                return ResourceManager.GetString("DontAskMeAgain", resourceCulture);
+            }
+        }
+        
+        internal static string More {
+            get {
+                return ResourceManager.GetString("More", resourceCulture);
+            }
+        }
+        
+        internal static string SearchFolders {
+            get {
+                return ResourceManager.GetString("SearchFolders", resourceCulture);
+            }
+        }
     }
 }

@@ -40,6 +40,18 @@ namespace MailClient.Settings.Client
         /// <summary>The Zoom server sign-ins are revoked at; none means Zoom's own.</summary>
         public string ZoomServer { get; set; }
 
+        /// <summary>Whether a folder dropped to be copied (or a Drafts folder moved) is asked about first; kept at once.</summary>
+        public bool AskAfterDroppingFolder
+        {
+            get;
+            set
+            {
+                field = value;
+                if (filePath != null)
+                    Save();
+            }
+        } = true;
+
         /// <summary>
         /// Reads the settings of the data folder; a folder used for the first time gets new
         /// settings with a new ApplicationGUID, saved at once.

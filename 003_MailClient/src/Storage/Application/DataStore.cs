@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -6,24 +7,25 @@ using System.Text.Json;
 using MailClient.Accounts;
 using MailClient.Collections;
 using MailClient.Storage.Application.Contact;
+using MailClient.Storage.Application.Event;
 using MailClient.Storage.Application.Note;
+using MailClient.Storage.Application.Mail;
 using MailClient.VObject;
 
 namespace MailClient.Storage.Application
 {
     /// <summary>
     /// The local store in the data folder: the folders, in store/folders.json, and each folder's
-    /// items in store/&lt;folder id&gt;/ (contacts.vcf, notes.vnt). A new store gets the local account's folders.
+    /// items in store/&lt;folder id&gt;/ (contacts.vcf, notes.vnt, calendar.ics; mail/&lt;id&gt;.eml with the flags
+    /// in mail.json). A new store gets the local account's folders. Each account's FolderCache
+    /// reads its folders here.
     /// </summary>
     public class DataStore
     {
-        private sealed class FolderRecord
+        private sealed class MailRecord
         {
             public string Id { get; set; }
-            public string AccountId { get; set; }
-            public string Name { get; set; }
-            public ItemType Type { get; set; }
-            public string AssociatedCategoryName { get; set; }
+            public MailFlags Flags { get; set; }
         }
 
         private readonly string folder;
@@ -34,6 +36,13 @@ namespace MailClient.Storage.Application
             Location = location;
             folder = Path.Combine(location, "store");
             this.accountManager = accountManager;
+            foreach (var account in accountManager.Accounts)
+                account.FolderCache.Store = this;
+            accountManager.Accounts.CollectionChanged += (sender, e) =>
+            {
+                foreach (var account in e.NewItems ?? Enumerable.Empty<IAccount>())
+                    account.FolderCache.Store = this;
+            };
             Load();
         }
 
@@ -42,6 +51,12 @@ namespace MailClient.Storage.Application
 
         public BindableList<Folder> Folders { get; } = new BindableList<Folder>();
 
+        /// <summary>Raised when a folder has come into the store, or to a new place in it (Move).</summary>
+        public event EventHandler<FolderEventArgs> NewFolder;
+
+        /// <summary>Raised when a folder has left the store, or its place in it (Move).</summary>
+        public event EventHandler<FolderEventArgs> RemoveFolder;
+
         private string FoldersFile => Path.Combine(folder, "folders.json");
 
         private void Load()
@@ -49,13 +64,14 @@ namespace MailClient.Storage.Application
             if (!File.Exists(FoldersFile))
             {
                 var local = accountManager.DefaultLocalAccount;
-                foreach (var (name, type) in new[] { ("Inbox", ItemType.MailMessage), ("Sent", ItemType.MailMessage), ("Drafts", ItemType.MailMessage), ("Trash", ItemType.MailMessage), ("Contacts", ItemType.Contact), ("Notes", ItemType.Note) })
-                    Add(new Folder(local, name, type));
+                foreach (var (name, type, special) in new[] { ("Inbox", ItemType.Mail, SpecialFolderType.Inbox), ("Sent", ItemType.Mail, SpecialFolderType.Sent), ("Drafts", ItemType.Mail, SpecialFolderType.Drafts), ("Trash", ItemType.Mail, SpecialFolderType.Trash), ("Contacts", ItemType.Contact, SpecialFolderType.Contacts), ("Notes", ItemType.Note, SpecialFolderType.Notes) })
+                    Add(new Folder(local, name, type) { SpecialType = special });
                 return;
             }
-            foreach (var record in JsonSerializer.Deserialize<List<FolderRecord>>(File.ReadAllText(FoldersFile)))
+            var records = JsonSerializer.Deserialize<List<FolderRecord>>(File.ReadAllText(FoldersFile));
+            foreach (var record in records)
             {
-                var item = new Folder(record.Id, accountManager.GetAccountById(record.AccountId), record.Name, record.Type) { AssociatedCategoryName = record.AssociatedCategoryName, Store = this };
+                var item = new Folder(record, accountManager.GetAccountById(record.AccountId), null) { Store = this };
                 string contacts = ContactsFile(item);
                 if (File.Exists(contacts))
                     foreach (var card in VCard.ParseCards(File.ReadAllText(contacts)))
@@ -64,36 +80,112 @@ namespace MailClient.Storage.Application
                 if (File.Exists(notes))
                     foreach (var note in VNote.ParseNotes(File.ReadAllText(notes)))
                         item.NoteItems.Add(new NoteItem(note));
+                if (File.Exists(CalendarFile(item)))
+                    foreach (var calendar in VComponent.Parse(File.ReadAllText(CalendarFile(item))))
+                        foreach (var component in calendar.Components)
+                            item.EventItems.Add(new EventItem(component));
+                if (File.Exists(MailFile(item)))
+                    foreach (var mail in JsonSerializer.Deserialize<List<MailRecord>>(File.ReadAllText(MailFile(item))))
+                        item.MailItems.Load(new MailItem(mail.Id, File.ReadAllText(MessageFile(item, mail.Id)), mail.Flags));
                 Folders.Add(item);
+            }
+            var byId = Folders.ToDictionary(f => f.Id);
+            foreach (var item in Folders)
+            {
+                if (item.dataObject.ParentId != null && byId.TryGetValue(item.dataObject.ParentId, out var parent))
+                    item.SetParent(parent);
+                if (item.dataObject.QueryText != null)
+                    item.QueryTextAndFolders = new QueryTextAndFolders(item.dataObject.QueryText, item.dataObject.QueryFolderIds?.Where(byId.ContainsKey).Select(id => byId[id]))
+                    {
+                        IncludeArchive = item.dataObject.QueryIncludeArchive,
+                        IncludeInternal = item.dataObject.QueryIncludeInternal,
+                        IncludeTrashAndSpam = item.dataObject.QueryIncludeTrashAndSpam
+                    };
             }
         }
 
-        /// <summary>Keeps a new folder in the store.</summary>
+        /// <summary>Keeps a new folder in the store, with its items.</summary>
         public void Add(Folder item)
         {
             item.Store = this;
             Folders.Add(item);
             SaveFolders();
+            Save(item);
+            NewFolder?.Invoke(this, new FolderEventArgs(item));
         }
+
+        /// <summary>Takes the folder, its folders and their items out of the store.</summary>
+        public void Remove(Folder item)
+        {
+            foreach (var sub in item.SubFolders)
+                Remove(sub);
+            Folders.Remove(item);
+            SaveFolders();
+            if (Directory.Exists(Path.Combine(folder, item.Id)))
+                Directory.Delete(Path.Combine(folder, item.Id), true);
+            item.Store = null;
+            RemoveFolder?.Invoke(this, new FolderEventArgs(item));
+        }
+
+        /// <summary>
+        /// Puts a folder in another one (at the top of its account for null): it leaves its place
+        /// (RemoveFolder) and comes to the new one (NewFolder) with its folders.
+        /// </summary>
+        public void Move(Folder item, Folder parent)
+        {
+            var moved = Subtree(item).ToList();
+            foreach (var f in Enumerable.Reverse(moved))
+                RemoveFolder?.Invoke(this, new FolderEventArgs(f));
+            item.SetParent(parent);
+            SaveFolders();
+            foreach (var f in moved)
+                NewFolder?.Invoke(this, new FolderEventArgs(f));
+        }
+
+        private static IEnumerable<Folder> Subtree(Folder item) => new[] { item }.Concat(item.SubFolders.SelectMany(Subtree));
 
         /// <summary>Writes the folder's items.</summary>
         public void Save(Folder item)
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(ContactsFile(item)));
+            if (item.Store != this)
+                return;
+            Directory.CreateDirectory(Path.Combine(folder, item.Id, "mail"));
             File.WriteAllText(ContactsFile(item), string.Concat(item.ContactItems.Select(c => c.Card.Compose())), Encoding.UTF8);
             // Each note as it was made: a vNote, or an iCalendar journal entry.
             File.WriteAllText(NotesFile(item), string.Concat(item.NoteItems.Select(n => n.OriginalvNote.Compose())), Encoding.UTF8);
+            var calendar = new VComponent("VCALENDAR");
+            calendar.SetValue("VERSION", "2.0");
+            calendar.Components.AddRange(item.EventItems.Select(e => e.Component));
+            File.WriteAllText(CalendarFile(item), calendar.Compose(), Encoding.UTF8);
+            foreach (var mail in item.MailItems)
+                if (!File.Exists(MessageFile(item, mail.Id)))
+                    File.WriteAllText(MessageFile(item, mail.Id), mail.Message);
+            File.WriteAllText(MailFile(item), JsonSerializer.Serialize(item.MailItems.Select(m => new MailRecord { Id = m.Id, Flags = m.Flags })));
         }
 
-        private void SaveFolders()
+        internal void SaveFolders()
         {
             Directory.CreateDirectory(folder);
-            var records = Folders.Select(f => new FolderRecord { Id = f.Id, AccountId = f.Account?.Configuration.ConfigurationUID, Name = f.Name, Type = f.Type, AssociatedCategoryName = f.AssociatedCategoryName });
-            File.WriteAllText(FoldersFile, JsonSerializer.Serialize(records, new JsonSerializerOptions { WriteIndented = true }));
+            foreach (var item in Folders)
+            {
+                var record = item.dataObject;
+                record.ParentId = item.ParentFolder?.Id;
+                record.QueryText = item.QueryTextAndFolders?.Text;
+                record.QueryFolderIds = item.QueryTextAndFolders?.Folders?.Select(f => f.Id).ToList();
+                record.QueryIncludeArchive = item.QueryTextAndFolders?.IncludeArchive ?? false;
+                record.QueryIncludeInternal = item.QueryTextAndFolders?.IncludeInternal ?? false;
+                record.QueryIncludeTrashAndSpam = item.QueryTextAndFolders?.IncludeTrashAndSpam ?? false;
+            }
+            File.WriteAllText(FoldersFile, JsonSerializer.Serialize(Folders.Select(f => f.dataObject), new JsonSerializerOptions { WriteIndented = true }));
         }
 
         private string ContactsFile(Folder item) => Path.Combine(folder, item.Id, "contacts.vcf");
 
         private string NotesFile(Folder item) => Path.Combine(folder, item.Id, "notes.vnt");
+        private string CalendarFile(Folder item) => Path.Combine(folder, item.Id, "calendar.ics");
+
+        private string MailFile(Folder item) => Path.Combine(folder, item.Id, "mail.json");
+
+        private string MessageFile(Folder item, string id) => Path.Combine(folder, item.Id, "mail", id + ".eml");
     }
 }

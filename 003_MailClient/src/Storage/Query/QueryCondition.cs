@@ -1,3 +1,5 @@
+using MailClient.Storage.Application.Mail;
+
 namespace MailClient.Storage.Query
 {
     /// <summary>
@@ -5,5 +7,6 @@ namespace MailClient.Storage.Query
     /// </summary>
     public abstract class QueryCondition
     {
+        public abstract bool Matches(MailItem item);
     }
 }

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Windows.Forms;
+using MailClient.Storage.Application;
 using MailClient.Mail;
 
 namespace MailClient.UI.DataObjects
@@ -11,6 +13,31 @@ namespace MailClient.UI.DataObjects
         public static IEnumerable<IFileDescriptor> GetFileDescriptors(IEnumerable<Attachment> attachments)
         {
             return attachments.Select(a => new FileDescriptor { Name = a.FileName, GetStream = () => a.ContentStream }).ToList();
+        }
+
+        /// <summary>Whether the data holds attachments of mail messages (CommonAttachmentDataObject's MailAttachmentItems).</summary>
+        public static bool IsMailAttachmentDataObject(IDataObject dataObject)
+        {
+            return dataObject.GetDataPresent("MailAttachmentItems");
+        }
+
+        /// <summary>
+        /// The attachments put in the folder as the items they are, as files dropped on it would be
+        /// (messages, contacts, events and tasks, notes); None for no folder or none taken.
+        /// </summary>
+        public static DragDropEffects PasteFromDataObject(IDataObject dataObject, Folder folder)
+        {
+            if (folder == null || dataObject.GetData("MailAttachmentItems") is not List<Attachment> attachments)
+                return DragDropEffects.None;
+            var files = new DataObject(DataFormats.FileDrop, FileDataObject.WriteFiles(GetFileDescriptors(attachments).ToArray()));
+            var effects = new[]
+            {
+                MailDataObject.PasteFromDataObject(files, folder),
+                ContactDataObject.PasteFromDataObject(files, folder),
+                ScheduleDataObject.PasteFromDataObject(files, folder),
+                NoteDataObject.PasteFromDataObject(files, folder)
+            };
+            return effects.Any(e => e != DragDropEffects.None) ? DragDropEffects.Copy : DragDropEffects.None;
         }
 
         /// <summary>The attachments' file names, a line each.</summary>

@@ -5,6 +5,7 @@ namespace MailClient.Common.UI.ImageList
     {
         Size16 = 16,
         Size32 = 32,
-        Size128 = 128
+        Size128 = 128,
+        ExtraLarge = Size128
     }
 }

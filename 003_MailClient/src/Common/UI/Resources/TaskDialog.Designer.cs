@@ -55,5 +55,17 @@ namespace MailClient.Common.UI.Resources {
                 return ResourceManager.GetString("Cancel", resourceCulture);
             }
         }
+        
+        internal static string Yes {
+            get {
+                return ResourceManager.GetString("Yes", resourceCulture);
+            }
+        }
+        
+        internal static string No {
+            get {
+                return ResourceManager.GetString("No", resourceCulture);
+            }
+        }
     }
 }

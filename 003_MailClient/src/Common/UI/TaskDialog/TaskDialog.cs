@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace MailClient.Common.UI.TaskDialog
@@ -21,6 +22,9 @@ namespace MailClient.Common.UI.TaskDialog
 
         public TaskDialogButton[] Buttons { get; set; } = new TaskDialogButton[0];
 
+        /// <summary>The system's buttons, after Buttons; their ids are their DialogResult values.</summary>
+        public TaskDialogCommonButtons CommonButtons { get; set; }
+
         /// <summary>The id of the button that Enter clicks; 0 for none.</summary>
         public int DefaultButton { get; set; }
 
@@ -29,6 +33,9 @@ namespace MailClient.Common.UI.TaskDialog
 
         /// <summary>Whether the check box is checked: its state at start, then as the user leaves it.</summary>
         public bool VerificationFlagChecked { get; set; }
+
+        /// <summary>Shows the dialog over the program's top-level window (Show(owner)).</summary>
+        public int Show() => Show(MailClient.UI.UIUtils.FindTopLevelForm());
 
         /// <summary>
         /// Shows the dialog modally over owner and returns the id of the button clicked, or Cancel
@@ -71,7 +78,9 @@ namespace MailClient.Common.UI.TaskDialog
                 layout.Controls.Add(verification, 1, 2);
             }
             var buttons = new FlowLayoutPanel { AutoSize = true, Anchor = AnchorStyles.Right, Margin = new Padding(0, 12, 0, 0) };
-            foreach (var button in Buttons)
+            var common = new[] { (TaskDialogCommonButtons.Yes, DialogResult.Yes, Resources.TaskDialog.Yes), (TaskDialogCommonButtons.No, DialogResult.No, Resources.TaskDialog.No) }
+                .Where(c => CommonButtons.HasFlag(c.Item1)).Select(c => new TaskDialogButton((int)c.Item2, c.Item3));
+            foreach (var button in Buttons.Concat(common))
             {
                 var control = new Button { Text = button.Text, AutoSize = true, DialogResult = DialogResult.OK };
                 control.Click += (sender, e) => clicked = button.Id;

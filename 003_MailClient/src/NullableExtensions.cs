@@ -1,6 +1,6 @@
 using System;
 
-namespace MailClient.Utils
+namespace MailClient
 {
     public static class NullableExtensions
     {
@@ -9,5 +9,8 @@ namespace MailClient.Utils
         {
             return value ?? throw new InvalidOperationException("A value that must be there is missing: " + typeof(T).Name + ".");
         }
+
+        /// <summary>Whether there is a value: not null.</summary>
+        public static bool IsSet<T>(this T value) where T : class => value != null;
     }
 }
