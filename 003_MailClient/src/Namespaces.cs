@@ -25,3 +25,6 @@ namespace MailClient.Accounts.Security { }
 namespace MailClient.Mail.Synchronization { }
 namespace MailClient.Protocols.Common { }
 namespace MailClient.UI.Attachments { }
+namespace MailClient.Storage.Application.IM { }
+namespace MailClient.Common.UI.OffsetActions { }
+namespace MailClient.Protocols.Base { }

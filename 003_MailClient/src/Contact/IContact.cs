@@ -9,5 +9,8 @@ namespace MailClient.Contact
 
         /// <summary>The name shown for it.</summary>
         string Caption { get; }
+
+        /// <summary>The name it is filed under.</summary>
+        string FileAs { get; }
     }
 }

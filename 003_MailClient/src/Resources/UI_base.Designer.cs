@@ -73,5 +73,11 @@ namespace MailClient.Resources {
                 return ResourceManager.GetString("Tomorrow", resourceCulture);
             }
         }
+        
+        internal static string ConnectionFailedCaption {
+            get {
+                return ResourceManager.GetString("ConnectionFailedCaption", resourceCulture);
+            }
+        }
     }
 }

@@ -10,7 +10,7 @@ namespace MailClient.UI
     {
         private static readonly System.Collections.Concurrent.ConcurrentDictionary<string, ImageList> lists = new();
 
-        private static ImageList Get(string name)
+        internal static ImageList Get(string name)
         {
             return lists.GetOrAdd(name, key =>
             {
@@ -76,5 +76,9 @@ namespace MailClient.UI
         internal static ImageList Sent => Get("Sent");
 
         internal static ImageList Trash => Get("Trash");
+
+        internal static ImageList OpenFile => Get("OpenFile");
+
+        internal static ImageList Send => Get("Send");
     }
 }

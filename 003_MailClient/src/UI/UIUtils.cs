@@ -67,6 +67,12 @@ namespace MailClient.UI
             Process.Start(startInfo)?.Dispose();
         }
 
+        /// <summary>Opens the file in the program the system has for its kind (xdg-open on Linux).</summary>
+        public static void OpenFileInDefaultApp(string fileName)
+        {
+            OpenUrl(fileName);
+        }
+
         /// <summary>
         /// The url with the program's version, name, language and hardware GUID in its query, then
         /// the additional parameters, all escaped.

@@ -16,5 +16,14 @@ namespace MailClient.Utils
         {
             return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Downloads");
         }
+
+        /// <summary>Opens the file's folder in the system's file manager, the file selected where it can be.</summary>
+        public static void OpenFolderWithFileSelect(string fileName)
+        {
+            var startInfo = Environment.OSVersion.Platform == PlatformID.Unix
+                ? new System.Diagnostics.ProcessStartInfo("xdg-open", "\"" + Path.GetDirectoryName(fileName) + "\"") { UseShellExecute = false }
+                : new System.Diagnostics.ProcessStartInfo("explorer.exe", "/select,\"" + fileName + "\"");
+            System.Diagnostics.Process.Start(startInfo)?.Dispose();
+        }
     }
 }

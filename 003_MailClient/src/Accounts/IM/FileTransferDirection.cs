@@ -3,6 +3,8 @@ namespace MailClient.Accounts.IM
     public enum FileTransferDirection
     {
         Incoming,
-        Outgoing
+        Outgoing,
+        /// <summary>Another name of Outgoing.</summary>
+        Send = Outgoing
     }
 }

@@ -21,5 +21,16 @@ namespace MailClient.Common.UI
         {
             return CreateFont(font.FontFamily.Name, font.Size, style, font.Unit);
         }
+
+        /// <summary>The font in its family's semibold face where there is one, else bold.</summary>
+        public static Font TryCreateSemiboldFont(Font font)
+        {
+            string semibold = font.FontFamily.Name + " Semibold";
+            using (var installed = new System.Drawing.Text.InstalledFontCollection())
+                foreach (var family in installed.Families)
+                    if (family.Name == semibold)
+                        return CreateFont(semibold, font.Size, font.Style, font.Unit);
+            return CreateFont(font, font.Style | FontStyle.Bold);
+        }
     }
 }

@@ -20,6 +20,8 @@ namespace MailClient.Common.UI
 
         public static int Scale(float factor, int value) => (int)Math.Round(value * factor);
 
+        public static int Scale(Control control, int value) => Scale(GetScaleFactor(control), value);
+
         public static Size Scale(Control control, Size size)
         {
             float factor = GetScaleFactor(control);

@@ -109,5 +109,65 @@ namespace MailClient.Resources.UI {
                 return ResourceManager.GetString("SearchFolders", resourceCulture);
             }
         }
+        
+        internal static string UserIsTyping {
+            get {
+                return ResourceManager.GetString("UserIsTyping", resourceCulture);
+            }
+        }
+        
+        internal static string UsersAreTyping {
+            get {
+                return ResourceManager.GetString("UsersAreTyping", resourceCulture);
+            }
+        }
+        
+        internal static string KBcompleted01 {
+            get {
+                return ResourceManager.GetString("KBcompleted01", resourceCulture);
+            }
+        }
+        
+        internal static string SpeedAndTime {
+            get {
+                return ResourceManager.GetString("SpeedAndTime", resourceCulture);
+            }
+        }
+        
+        internal static string Preparing {
+            get {
+                return ResourceManager.GetString("Preparing", resourceCulture);
+            }
+        }
+        
+        internal static string TransferCanceled {
+            get {
+                return ResourceManager.GetString("TransferCanceled", resourceCulture);
+            }
+        }
+        
+        internal static string TransferCompleted {
+            get {
+                return ResourceManager.GetString("TransferCompleted", resourceCulture);
+            }
+        }
+        
+        internal static string TransferDeclined {
+            get {
+                return ResourceManager.GetString("TransferDeclined", resourceCulture);
+            }
+        }
+        
+        internal static string TransferCouldNotConnect {
+            get {
+                return ResourceManager.GetString("TransferCouldNotConnect", resourceCulture);
+            }
+        }
+        
+        internal static string TransferErrorOccurred {
+            get {
+                return ResourceManager.GetString("TransferErrorOccurred", resourceCulture);
+            }
+        }
     }
 }

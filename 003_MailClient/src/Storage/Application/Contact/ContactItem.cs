@@ -33,6 +33,9 @@ namespace MailClient.Storage.Application.Contact
 
         public string Organization => Card.Organization;
 
+        /// <summary>The card's X-FILE-AS name, else the caption.</summary>
+        public string FileAs => FirstNonEmpty(Card.GetValue("X-FILE-AS"), Caption) ?? string.Empty;
+
         /// <summary>The preferred e-mail address, with the contact's name; null without one.</summary>
         public ContactEmail PrimaryEmail => Card.Emails.FirstOrDefault() is string email ? new ContactEmail(new MailAddress(email, Card.FormattedName ?? string.Empty)) : null;
 

@@ -1,0 +1,15 @@
+using System;
+
+namespace MailClient.Accounts.IM
+{
+    /// <summary>More of a file has gone through.</summary>
+    public class FileTransferProgressEventArgs : EventArgs
+    {
+        public FileTransferProgressEventArgs(IMFileTransfer fileTransfer)
+        {
+            FileTransfer = fileTransfer;
+        }
+
+        public IMFileTransfer FileTransfer { get; }
+    }
+}
