@@ -1,3 +1,5 @@
+using System;
+
 namespace Xilium.CefGlue
 {
 	/// <summary>A frame of a browser.</summary>
@@ -6,5 +8,18 @@ namespace Xilium.CefGlue
 		internal CefFrame(CefBrowser browser) { Browser = browser; }
 
 		public CefBrowser Browser { get; }
+
+		/// <summary>
+		/// Sends a message from the frame's page to the browser process, whose client receives it
+		/// (CefClient.OnProcessMessageReceived, from the renderer): what the page's scripts reach as
+		/// window.cefSendProcessMessage(name, [arguments]). Pages here run in the browser's own
+		/// process, so no other target takes messages.
+		/// </summary>
+		public void SendProcessMessage(CefProcessId targetProcess, CefProcessMessage message)
+		{
+			if (targetProcess != CefProcessId.Browser)
+				throw new ArgumentException("A frame's messages go to the browser process.", nameof(targetProcess));
+			Browser.client?.HandleProcessMessageReceived(Browser, CefProcessId.Renderer, message);
+		}
 	}
 }

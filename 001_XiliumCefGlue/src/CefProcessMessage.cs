@@ -14,5 +14,8 @@ namespace Xilium.CefGlue
 		}
 
 		public string Name { get; }
+
+		/// <summary>What the message carries.</summary>
+		public CefListValue Arguments { get; } = new CefListValue();
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using Microsoft.Extensions.DependencyInjection;
 using System.Linq;
 using System.Windows.Forms;
 using MailClient.Accounts;
@@ -54,6 +55,12 @@ namespace MailClient
 
         /// <summary>Pictures of people, kept in the data folder.</summary>
         public static MailClient.Contact.AvatarManager AvatarManager { get; private set; }
+
+        /// <summary>The services parts of the program ask for by type (IHttpClientFactory).</summary>
+        public static IServiceProvider ServiceProvider { get; } = new Microsoft.Extensions.DependencyInjection.ServiceCollection().AddHttpClient().BuildServiceProvider();
+
+        /// <summary>The stickers offered in chats.</summary>
+        public static MailClient.IM.StickersManager StickersManager { get; } = new MailClient.IM.StickersManager();
 
         /// <summary>Runs long operations under a progress window over the program's top-level window.</summary>
         public static LongOperationService LongOperationService { get; } = new LongOperationService(null);

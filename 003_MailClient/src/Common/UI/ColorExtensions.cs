@@ -9,5 +9,11 @@ namespace MailClient.Common.UI
         {
             return color.R * 0.299 + color.G * 0.587 + color.B * 0.114 < 128;
         }
+
+        /// <summary>The colour as HTML writes it: #rrggbb.</summary>
+        public static string ToHtml(this Color color)
+        {
+            return $"#{color.R:x2}{color.G:x2}{color.B:x2}";
+        }
     }
 }

@@ -9,14 +9,17 @@ namespace MailClient.Common.UI
     /// </summary>
     public static class ScaleUtils
     {
-        /// <summary>The control's DPI over 96; 1 without a control.</summary>
-        public static float GetScaleFactor(Control control)
+        /// <summary>The control's DPI over 96, across and down; 1 without a control.</summary>
+        public static SizeF GetScaleFactor(Control control)
         {
             if (control == null)
-                return 1f;
+                return new SizeF(1f, 1f);
             using var graphics = control.IsHandleCreated ? control.CreateGraphics() : Graphics.FromHwnd(IntPtr.Zero);
-            return graphics.DpiX / 96f;
+            return new SizeF(graphics.DpiX / 96f, graphics.DpiY / 96f);
         }
+
+        /// <summary>The value scaled across (by factor.Width).</summary>
+        public static int Scale(this SizeF factor, int value) => Scale(factor.Width, value);
 
         public static int Scale(float factor, int value) => (int)Math.Round(value * factor);
 
@@ -24,8 +27,8 @@ namespace MailClient.Common.UI
 
         public static Size Scale(Control control, Size size)
         {
-            float factor = GetScaleFactor(control);
-            return new Size(Scale(factor, size.Width), Scale(factor, size.Height));
+            var factor = GetScaleFactor(control);
+            return new Size(Scale(factor.Width, size.Width), Scale(factor.Height, size.Height));
         }
 
         /// <summary>The font at the control's scale (a font in points is already scaled).</summary>
@@ -33,7 +36,7 @@ namespace MailClient.Common.UI
         {
             if (font.Unit == GraphicsUnit.Point)
                 return font;
-            return FontCache.CreateFont(font.FontFamily.Name, font.Size * GetScaleFactor(control), font.Style, font.Unit);
+            return FontCache.CreateFont(font.FontFamily.Name, font.Size * GetScaleFactor(control).Height, font.Style, font.Unit);
         }
     }
 }

@@ -169,5 +169,17 @@ namespace MailClient.Resources.UI {
                 return ResourceManager.GetString("TransferErrorOccurred", resourceCulture);
             }
         }
+        
+        internal static string Gifs {
+            get {
+                return ResourceManager.GetString("Gifs", resourceCulture);
+            }
+        }
+        
+        internal static string Stickers {
+            get {
+                return ResourceManager.GetString("Stickers", resourceCulture);
+            }
+        }
     }
 }

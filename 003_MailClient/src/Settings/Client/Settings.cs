@@ -40,6 +40,9 @@ namespace MailClient.Settings.Client
         /// <summary>The Zoom server sign-ins are revoked at; none means Zoom's own.</summary>
         public string ZoomServer { get; set; }
 
+        /// <summary>The GIF search service the GIF tab asks (its address, ending in "/"); none means the default one.</summary>
+        public string GifSearchServer { get; set; }
+
         /// <summary>Whether a folder dropped to be copied (or a Drafts folder moved) is asked about first; kept at once.</summary>
         public bool AskAfterDroppingFolder
         {

@@ -27,6 +27,7 @@ namespace MailClient.UI.Controls.Emoticons
 	{
 		private const string API_KEY = "YOUR_TENOR_API_KEY";
 		private const int PREVIEW_GIF_SIZE = 200;
+		private static string GifServer => Program.Settings.GifSearchServer ?? "https://g.tenor.com/";
 		/// <summary>
 		/// Source for the request in flight; Deactivate cancels it so a late response cannot redraw
 		/// another tab's page.
@@ -103,7 +104,7 @@ namespace MailClient.UI.Controls.Emoticons
 			// drawn and the next call retries.
 			if (string.IsNullOrEmpty(latestTrendingHtml))
 			{
-				string url = $"https://g.tenor.com/v2/featured?key={API_KEY}&media_filter=gif,tinygif";
+				string url = $"{GifServer}v2/featured?key={API_KEY}&media_filter=gif,tinygif";
 
 				using (var jsonDoc = await GetResponse(url))
 				{
@@ -129,7 +130,7 @@ namespace MailClient.UI.Controls.Emoticons
 		{
 			// The query is escaped so spaces, '&' or '#' in the search text stay within the q
 			// parameter.
-			string url = $"https://g.tenor.com/v2/search?key={API_KEY}&q={Uri.EscapeDataString(searchString)}&media_filter=gif,tinygif";
+			string url = $"{GifServer}v2/search?key={API_KEY}&q={Uri.EscapeDataString(searchString)}&media_filter=gif,tinygif";
 
 			using (var jsonDoc = await GetResponse(url))
 			{

@@ -1,0 +1,48 @@
+using System;
+using System.Windows.Forms;
+
+namespace Xilium.CefGlue.WindowsForms
+{
+	/// <summary>
+	/// A Windows Forms control that shows a browser. When its window is made it makes its web view
+	/// (WebView) and its browser (Browser), loads a blank page and raises LoadEnd. Messages the
+	/// pages send to the browser process come to OnProcessMessageReceived.
+	/// </summary>
+	public class CefWebBrowser : Control
+	{
+		sealed class Client : CefClient
+		{
+			readonly CefWebBrowser owner;
+
+			public Client(CefWebBrowser owner) { this.owner = owner; }
+
+			protected override bool OnProcessMessageReceived(CefBrowser browser, CefProcessId sourceProcess, CefProcessMessage message)
+			{
+				return owner.OnProcessMessageReceived(browser.GetMainFrame(), message);
+			}
+		}
+
+		/// <summary>The browser; null until the control's window is made.</summary>
+		public CefBrowser Browser { get; private set; }
+
+		/// <summary>The view the browser's pages are in; null until the control's window is made.</summary>
+		public CefWebView WebView { get; private set; }
+
+		/// <summary>Raised when a page has finished loading.</summary>
+		public event EventHandler LoadEnd;
+
+		protected override void OnHandleCreated(EventArgs e)
+		{
+			base.OnHandleCreated(e);
+			if (Browser != null)
+				return;
+			WebView = new CefWebView();
+			Browser = new CefBrowser(new Client(this), new CefWindowInfo(), new CefBrowserSettings());
+			WebView.MainFrame.LoadHtmlString("", null);
+			BeginInvoke((Action)(() => LoadEnd?.Invoke(this, EventArgs.Empty)));
+		}
+
+		/// <summary>A message from a page; true when it was handled.</summary>
+		protected virtual bool OnProcessMessageReceived(CefFrame frame, CefProcessMessage message) => false;
+	}
+}
