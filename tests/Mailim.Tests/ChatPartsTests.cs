@@ -105,6 +105,33 @@ namespace MailClient.Tests
         }
 
         [Fact]
+        public void ColonEmojiOffersAtMostTenMatchesInTheCodesOrder()
+        {
+            UiThread.Run(() =>
+            {
+                using var form = new Form();
+                var editor = new HtmlEditorControl.HtmlEditorBrowser { Dock = DockStyle.Fill };
+                form.Controls.Add(editor);
+                form.Show();
+                using var helper = new ChatColonEmojiPopupWindowHelper(null) { Browser = editor };
+                // As the editor's page tells of ":smi" being typed.
+                var message = Xilium.CefGlue.CefProcessMessage.Create("Suggestion");
+                message.Arguments.SetString(0, "Colon");
+                message.Arguments.SetString(1, "smi");
+                editor.Browser.GetMainFrame().SendProcessMessage(Xilium.CefGlue.CefProcessId.Browser, message);
+
+                var matches = MailClient.Emoji.EmojiList.All.Count(e => e.Name.Split('_').Any(w => w.StartsWith("smi")));
+                Assert.True(matches > 10);
+                Assert.Equal(10, helper.Suggestions.Count);
+                Assert.All(helper.Suggestions, e => Assert.Contains("smi", e.Name));
+                Assert.Equal(helper.Suggestions.OrderByDescending(e => e.Priority).ThenBy(e => e.ToString(), StringComparer.CurrentCulture), helper.Suggestions);
+                Assert.Equal(":smile:", helper.Suggestions[0].ToString());
+                Assert.True(helper.Visible);
+                form.Close();
+            });
+        }
+
+        [Fact]
         public void AccountBalloonShowsTheConnectionFailedCaptionAndTheText()
         {
             UiThread.Run(() =>

@@ -10,7 +10,7 @@ namespace MailClient.Common.UI
     public static class ScaleUtils
     {
         /// <summary>The control's DPI over 96, across and down; 1 without a control.</summary>
-        public static SizeF GetScaleFactor(Control control)
+        public static SizeF GetScaleFactor(this Control control)
         {
             if (control == null)
                 return new SizeF(1f, 1f);

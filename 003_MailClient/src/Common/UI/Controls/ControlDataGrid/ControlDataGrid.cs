@@ -28,7 +28,14 @@ namespace MailClient.Common.UI.Controls.ControlDataGrid
         {
             None,
             /// <summary>A line under each row.</summary>
-            Rows
+            Rows,
+            /// <summary>A line around each cell.</summary>
+            Single
+        }
+
+        public enum EditableModeType
+        {
+            NotEditable
         }
 
         /// <summary>The object of a group header row.</summary>
@@ -57,6 +64,64 @@ namespace MailClient.Common.UI.Controls.ControlDataGrid
         }
 
         public event EventHandler<DrawDataGridCellEventArgs> DrawCell;
+
+        /// <summary>Asks for the text of a cell of a column with UseCustomBinding.</summary>
+        public event EventHandler<DataGridCellNeedValueEventArgs> CellNeedText;
+
+        /// <summary>Whether the grid's corners are rounded.</summary>
+        public bool AllowRoundedCorners
+        {
+            get;
+            set
+            {
+                field = value;
+                UpdateRegion();
+            }
+        }
+
+        /// <summary>Whether the selection is drawn as in a focused grid while the grid has no focus.</summary>
+        public bool FakeFocused
+        {
+            get;
+            set
+            {
+                field = value;
+                UpdateSelectionColors();
+            }
+        }
+
+        /// <summary>None: the grid keeps its sizes when its window is scaled (to its font or screen).</summary>
+        public AutoScaleMode AutoScaleMode { get; set; } = AutoScaleMode.Inherit;
+
+        protected override void ScaleControl(SizeF factor, BoundsSpecified specified)
+        {
+            if (AutoScaleMode != AutoScaleMode.None)
+                base.ScaleControl(factor, specified);
+        }
+
+        /// <summary>Whether the focused cell has a dotted frame.</summary>
+        public bool ShowFocusRectangle { get; set; } = true;
+
+        /// <summary>Whether every other row is shaded.</summary>
+        public bool UseOddItemBackColor
+        {
+            get => !AlternatingRowsDefaultCellStyle.BackColor.IsEmpty;
+            set => AlternatingRowsDefaultCellStyle.BackColor = value ? SystemColors.ControlLight : Color.Empty;
+        }
+
+        /// <summary>NotEditable: the cells can't be edited.</summary>
+        public EditableModeType EditableMode
+        {
+            get;
+            set
+            {
+                field = value;
+                ReadOnly = value == EditableModeType.NotEditable;
+            }
+        }
+
+        /// <summary>The height of a row at 96 DPI.</summary>
+        public int CurrentRowHeightUnscaled => (int)Math.Round(RowTemplate.Height / ScaleUtils.GetScaleFactor(this).Height);
 
         public event EventHandler<DataGridCellNeedValueEventArgs> CellNeedImage;
 
@@ -109,7 +174,7 @@ namespace MailClient.Common.UI.Controls.ControlDataGrid
             set
             {
                 gridStyle = value;
-                CellBorderStyle = value == GridStyleFormat.Rows ? DataGridViewCellBorderStyle.SingleHorizontal : DataGridViewCellBorderStyle.None;
+                CellBorderStyle = value == GridStyleFormat.Rows ? DataGridViewCellBorderStyle.SingleHorizontal : value == GridStyleFormat.Single ? DataGridViewCellBorderStyle.Single : DataGridViewCellBorderStyle.None;
             }
         }
 
@@ -232,10 +297,16 @@ namespace MailClient.Common.UI.Controls.ControlDataGrid
             return TypeDescriptor.GetProperties(item)[column.Binding]?.GetValue(item);
         }
 
-        private static string GetText(DataGridColumn column, object item)
+        private string GetText(DataGridColumn column, object item)
         {
-            if (column != null && (column.UseBindingImages || column.DisplayMode == DataGridColumn.DisplayModeType.FromCustomRenderer))
+            if (column != null && (column.UseBindingImages || column.DisplayMode != DataGridColumn.DisplayModeType.FromBinding))
                 return null;
+            if (column != null && column.UseCustomBinding)
+            {
+                var args = new DataGridCellNeedValueEventArgs(column, item);
+                CellNeedText?.Invoke(this, args);
+                return args.Value?.ToString();
+            }
             return GetValue(column, item)?.ToString();
         }
 
@@ -258,6 +329,55 @@ namespace MailClient.Common.UI.Controls.ControlDataGrid
                 ClearSelection();
                 Rows[e.RowIndex].Selected = true;
             }
+        }
+
+        protected override void OnRowPrePaint(DataGridViewRowPrePaintEventArgs e)
+        {
+            if (!ShowFocusRectangle)
+                e.PaintParts &= ~DataGridViewPaintParts.Focus;
+            base.OnRowPrePaint(e);
+        }
+
+        protected override void OnEnter(EventArgs e)
+        {
+            base.OnEnter(e);
+            UpdateSelectionColors();
+        }
+
+        protected override void OnLeave(EventArgs e)
+        {
+            base.OnLeave(e);
+            UpdateSelectionColors();
+        }
+
+        private void UpdateSelectionColors()
+        {
+            bool active = ContainsFocus || FakeFocused;
+            DefaultCellStyle.SelectionBackColor = active ? SystemColors.Highlight : SystemColors.ControlLight;
+            DefaultCellStyle.SelectionForeColor = active ? SystemColors.HighlightText : SystemColors.ControlText;
+        }
+
+        protected override void OnSizeChanged(EventArgs e)
+        {
+            base.OnSizeChanged(e);
+            UpdateRegion();
+        }
+
+        private void UpdateRegion()
+        {
+            if (!AllowRoundedCorners || Width <= 0 || Height <= 0)
+            {
+                Region = null;
+                return;
+            }
+            int d = ScaleUtils.Scale(this, 8);
+            using var path = new System.Drawing.Drawing2D.GraphicsPath();
+            path.AddArc(0, 0, d, d, 180, 90);
+            path.AddArc(Width - d, 0, d, d, 270, 90);
+            path.AddArc(Width - d, Height - d, d, d, 0, 90);
+            path.AddArc(0, Height - d, d, d, 90, 90);
+            path.CloseFigure();
+            Region = new Region(path);
         }
 
         protected override void OnCellDoubleClick(DataGridViewCellEventArgs e)
@@ -297,7 +417,7 @@ namespace MailClient.Common.UI.Controls.ControlDataGrid
                 e.Handled = true;
                 return;
             }
-            if (column.UseBindingImages || column.DisplayMode == DataGridColumn.DisplayModeType.FromCustomRenderer)
+            if (column.UseBindingImages || column.DisplayMode != DataGridColumn.DisplayModeType.FromBinding)
             {
                 e.Graphics.FillRectangle(back, e.CellBounds);
                 e.Paint(e.CellBounds, DataGridViewPaintParts.Border);

@@ -11,7 +11,9 @@ namespace MailClient.Common.UI.Controls.ControlDataGrid
         public enum DisplayModeType
         {
             FromBinding,
-            FromCustomRenderer
+            FromCustomRenderer,
+            /// <summary>An image: what DrawCell draws, else the bound image.</summary>
+            Bitmap
         }
 
         private HorizontalAlignment horizontalAlign;
@@ -34,6 +36,20 @@ namespace MailClient.Common.UI.Controls.ControlDataGrid
 
         /// <summary>The name of the property of the row's object that the column shows.</summary>
         public string Binding { get; set; }
+
+        /// <summary>The cells' text comes from the grid's CellNeedText.</summary>
+        public bool UseCustomBinding { get; set; }
+
+        /// <summary>NotEditable: the column's cells can't be edited.</summary>
+        public EditModeType EditMode
+        {
+            get;
+            set
+            {
+                field = value;
+                ReadOnly = value == EditModeType.NotEditable;
+            }
+        }
 
         /// <summary>The cells show images: the bound value, else what CellNeedImage gives.</summary>
         public bool UseBindingImages { get; set; }
