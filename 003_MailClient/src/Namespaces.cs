@@ -4,7 +4,6 @@ namespace MailClient.Contracts.Translations { }
 namespace MailClient.Abstractions { }
 namespace MailClient.Extensions.Storage { }
 namespace MailClient.Resources.UI.Wizard { }
-namespace MailClient.Storage { }
 namespace MailClient.UI.Widget { }
 namespace MailClient.Wizard { }
 namespace MailClient.Resources.Accounts { }
