@@ -13,12 +13,14 @@ namespace MailClient
     public class DesktopMailClientApplication : IMailClientApplication
     {
         public void NewMessage(string to) { }
+
         /// <summary>A URL of the program's own scheme is the redirect of a sign-in in the system browser.</summary>
         public void OpenUrl(string url)
         {
             if (Uri.TryCreate(url, UriKind.Absolute, out var uri) && uri.Scheme.Equals(BrandingUtils.ApplicationUriScheme, StringComparison.OrdinalIgnoreCase))
                 InteractionController.ProcessOAuthUri(uri);
         }
+
         public void Subscribe(string url) { }
         public void OpenFile(string fileName) { }
         public void MapiSendMail(string fileName) { }
