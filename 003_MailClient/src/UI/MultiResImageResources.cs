@@ -15,9 +15,7 @@ namespace MailClient.UI
             return lists.GetOrAdd(name, key =>
             {
                 var list = new ImageList();
-                using (var stream = typeof(MultiResImageResources).Assembly.GetManifestResourceStream("MailClient.UI.Images." + key + ".png"))
-                using (var image = System.Drawing.Image.FromStream(stream))
-                    list.AddImage(new System.Drawing.Bitmap(image), ImageListSize.Size32);
+                list.AddImage(Resources_MultiResImages.GetBitmap(key), ImageListSize.Size32);
                 return list;
             });
         }

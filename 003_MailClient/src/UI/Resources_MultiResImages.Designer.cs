@@ -14,7 +14,7 @@ namespace MailClient.UI {
         internal Resources_MultiResImages() {
         }
         
-        private static global::System.Drawing.Bitmap GetBitmap(string name) {
+        internal static global::System.Drawing.Bitmap GetBitmap(string name) {
             // Copied, as a bitmap read from a stream needs that stream for as long as it lives.
             using (global::System.IO.Stream stream = typeof(Resources_MultiResImages).Assembly.GetManifestResourceStream("MailClient.UI.Images." + name + ".png"))
             using (global::System.Drawing.Image image = global::System.Drawing.Image.FromStream(stream)) {
