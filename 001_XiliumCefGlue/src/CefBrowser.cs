@@ -27,5 +27,29 @@ namespace Xilium.CefGlue
 		public int Identifier { get; }
 
 		public CefFrame GetMainFrame() => mainFrame;
+
+		/// <summary>The frame with the focus: the main frame, the only one of a page here.</summary>
+		public CefFrame GetFocusedFrame() => mainFrame;
+
+		/// <summary>The frame of the name (or address); null when the page has none (pages here have their main frame only).</summary>
+		public CefFrame GetFrame(string name) => name == mainFrame.Name || name == mainFrame.Url ? mainFrame : null;
+
+		/// <summary>The host side of the browser (finding in its page).</summary>
+		public CefBrowserHost GetHost() => new CefBrowserHost(this);
+
+		/// <summary>The view showing the browser's page; null for a browser without one.</summary>
+		public CefWebView WebView { get; set; }
+
+		/// <summary>The text of the last find (CefBrowserHost.Find); null when none goes on.</summary>
+		public string FindText { get; internal set; }
+
+		/// <summary>The addresses marked visited (CefBrowserHost.AddVisitedUrl), so links to them show as visited.</summary>
+		public System.Collections.Generic.ISet<string> VisitedUrls { get; } = new System.Collections.Generic.HashSet<string>();
+
+		/// <summary>How many times the last find's text is in the page.</summary>
+		public int FindCount { get; internal set; }
+
+		/// <summary>The occurrence the last find is at, from 1; 0 for none.</summary>
+		public int FindActiveMatch { get; internal set; }
 	}
 }

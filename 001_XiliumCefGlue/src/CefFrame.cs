@@ -9,6 +9,20 @@ namespace Xilium.CefGlue
 
 		public CefBrowser Browser { get; }
 
+		/// <summary>The address of the frame's document.</summary>
+		public string Url { get; set; } = "about:blank";
+
+		/// <summary>The frame's name; empty for the main frame.</summary>
+		public string Name { get; set; } = string.Empty;
+
+		public bool IsMain => Browser.GetMainFrame() == this;
+
+		/// <summary>Runs a script in the frame's page (the page here runs none: the document stays as it is).</summary>
+		public void ExecuteJavaScript(string code, string url, int line)
+		{
+			Browser.WebView?.StringByEvaluatingJavaScriptFromString(code);
+		}
+
 		/// <summary>
 		/// Sends a message from the frame's page to the browser process, whose client receives it
 		/// (CefClient.OnProcessMessageReceived, from the renderer): what the page's scripts reach as

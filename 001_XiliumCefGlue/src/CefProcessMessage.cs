@@ -3,7 +3,7 @@ using System;
 namespace Xilium.CefGlue
 {
 	/// <summary>A named message between the browser and renderer processes.</summary>
-	public sealed class CefProcessMessage
+	public sealed class CefProcessMessage : IDisposable
 	{
 		CefProcessMessage(string name) { Name = name; }
 
@@ -17,5 +17,8 @@ namespace Xilium.CefGlue
 
 		/// <summary>What the message carries.</summary>
 		public CefListValue Arguments { get; } = new CefListValue();
+
+		/// <summary>Lets go of this reference to the message.</summary>
+		public void Dispose() { }
 	}
 }

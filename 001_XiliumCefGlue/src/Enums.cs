@@ -32,6 +32,8 @@ namespace Xilium.CefGlue
 
 	public enum CefJSDialogType { Alert, Confirm, Prompt }
 
+	public enum CefContextMenuMediaType { None, Image, Video, Audio, File, Plugin }
+
 	public enum CefWindowOpenDisposition
 	{
 		Unknown, CurrentTab, SingletonTab, NewForegroundTab, NewBackgroundTab, NewPopup, NewWindow, SaveToDisk, OffTheRecord, IgnoreAction

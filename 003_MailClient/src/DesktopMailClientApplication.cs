@@ -12,7 +12,11 @@ namespace MailClient
     /// </summary>
     public class DesktopMailClientApplication : IMailClientApplication
     {
-        public void NewMessage(string to) { }
+        /// <summary>The composer on a new message; to is a mailto URL without "mailto:" (empty for a blank one).</summary>
+        public void NewMessage(string to)
+        {
+            UIUtils.ShowNewMessage(to);
+        }
 
         /// <summary>A URL of the program's own scheme is the redirect of a sign-in in the system browser.</summary>
         public void OpenUrl(string url)
@@ -22,10 +26,59 @@ namespace MailClient
         }
 
         public void Subscribe(string url) { }
-        public void OpenFile(string fileName) { }
+        /// <summary>Opens a file in its window by its kind: a mail (.eml, .msg) in the reading window.</summary>
+        public void OpenFile(string fileName)
+        {
+            switch (UIUtils.GetItemType(fileName))
+            {
+                case UIUtils.FileItemType.Email:
+                case UIUtils.FileItemType.OutlookMessage:
+                    openMailFile(fileName);
+                    break;
+            }
+        }
+
+        /// <summary>The mails read from files, by full path, so a file opened again brings its window forward.</summary>
+        private static readonly System.Collections.Generic.Dictionary<string, MailClient.Mail.IMail> openedMailFiles = new System.Collections.Generic.Dictionary<string, MailClient.Mail.IMail>(StringComparer.OrdinalIgnoreCase);
+
+        private static void openMailFile(string fileName)
+        {
+            try
+            {
+                string path = System.IO.Path.GetFullPath(fileName);
+                if (!openedMailFiles.TryGetValue(path, out MailClient.Mail.IMail mail))
+                {
+                    using (var stream = System.IO.File.OpenRead(path))
+                        mail = UIUtils.GetItemType(path) == UIUtils.FileItemType.Email ? new MailClient.Mail.MailParser(stream) : new MailClient.Mail.MsgParser(stream);
+                    openedMailFiles[path] = mail;
+                }
+                formMail.ShowMailForm(mail);
+            }
+            catch (System.IO.IOException ex)
+            {
+                MailClient.Common.UI.MessageBox.Show(string.Format(MailClient.Resources.UI.Forms.OpeningMessageError, fileName, ex.Message),
+                    MailClient.Resources.UI.Forms.ErrorTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+            }
+        }
         public void MapiSendMail(string fileName) { }
-        public void NewEvent() { }
-        public void NewTask() { }
+        /// <summary>/newevent: a new event of the default calendar, starting at the next half hour.</summary>
+        public void NewEvent()
+        {
+            var folder = UIUtils.GetDefaultFolderCalendar();
+            if (folder == null)
+                return;
+            DateTime now = DateTime.Now;
+            DateTime start = now.Date.AddMinutes(Math.Ceiling(now.TimeOfDay.TotalMinutes / 30) * 30);
+            MailClient.UI.Forms.formEvent.ShowEventForm(folder, start, false);
+        }
+
+        /// <summary>/newtask: a new task of the default task folder.</summary>
+        public void NewTask()
+        {
+            var folder = UIUtils.GetDefaultFolderTask();
+            if (folder != null)
+                MailClient.UI.Forms.formTask.ShowTaskForm(folder);
+        }
         public void NewContact() { }
         public void NewNote() { }
         public void NewChatMessage() { }

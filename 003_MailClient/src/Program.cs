@@ -17,7 +17,7 @@ using MailClient.Utils;
 
 namespace MailClient
 {
-    public static class Program
+    public static partial class Program
     {
         public static MultipleFormsApplicationContext Context { get; private set; }
 
@@ -107,6 +107,10 @@ namespace MailClient
             AvatarManager = new MailClient.Contact.AvatarManager(DataLocation);
             DataStore = new MailClient.Storage.Application.DataStore(DataLocation, AccountManager);
             SecurityManager = new MailClient.Security.SecurityManager(DataLocation, new MailClient.UI.Security.PassphraseSourceUIInteraction(null, true));
+            InitializeStorage();
+            InitializeMailForms();
+            InitializeSchedule();
+            InitializeChat();
             // The licence's restrictions watch the accounts before any of them goes online.
             LicensingManager = new LicensingManager();
             LicensingManager.Start(BrandingUtils.GetLicenseSource(LicensingManager, AccountManager, null), AccountManager);

@@ -63,7 +63,7 @@ namespace MailClient.Tests
                 Assert.Equal(new[] { server + "media/1-tiny.gif", server + "media/2-tiny.gif" }, images());
                 var picked = pick("gifSelected", server + "media/2.gif");
                 Assert.Equal(ItemKind.Gif, picked.Kind);
-                Assert.Equal($"<img src='{server}media/2.gif' />", picked.Html);
+                Assert.Equal($"<img src='{server}media/2.gif' />", picked.ItemHtml);
                 picker.ActiveTab.SetSearch("");
                 PumpUntil(() => images().Length == 4);
                 Assert.Equal(4, images().Length);
@@ -91,7 +91,7 @@ namespace MailClient.Tests
                 Assert.Equal(3, images().Length);
                 var picked = pick("stickerSelected", images()[0]);
                 Assert.Equal(ItemKind.Sticker, picked.Kind);
-                Assert.Equal($"<img src={images()[0]}/>", picked.Html);
+                Assert.Equal($"<img src={images()[0]}/>", picked.ItemHtml);
             }));
         }
     }

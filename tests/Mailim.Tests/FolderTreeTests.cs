@@ -7,6 +7,7 @@ using MailClient.Common.UI.Controls.ControlTreeView;
 using MailClient.Protocols.Imap;
 using MailClient.Storage.Application;
 using MailClient.Storage.Application.Mail;
+using MailClient.Storage.Mail;
 using MailClient.UI.Controls.Folders;
 using MailClient.UI.Folders;
 using MailClient.UI.Forms;
@@ -28,7 +29,7 @@ namespace MailClient.Tests
             return dataFolder;
         }
 
-        private static MailItem Mail(int n, bool seen) => new MailItem($"Subject: m{n}\r\nMessage-ID: <{n}@example.org>\r\n\r\nHello") { Flags = seen ? MailFlags.Seen : MailFlags.None };
+        private static MailItem Mail(int n, bool seen) => new MailItem($"Subject: m{n}\r\nMessage-ID: <{n}@example.org>\r\n\r\nHello") { Flags = seen ? MailFlags.Read : MailFlags.None };
 
         private static void InMainWindow(Action<formMain, ControlTreeView> act)
         {
@@ -66,7 +67,7 @@ namespace MailClient.Tests
                 {
                     var roots = tree.Nodes.OfType<RootFolderTreeNode>().ToList();
                     Assert.Equal(new[] { "Local", "Work" }, roots.Select(r => r.Folder.DisplayName));
-                    Assert.Equal(new[] { "Inbox", "Sent", "Drafts", "Trash", "Contacts", "Notes" }, roots[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+                    Assert.Equal(new[] { "Inbox", "Sent", "Drafts", "Trash", "Contacts", "Notes", "Calendar", "Tasks" }, roots[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
                     var projectsNode = (FolderTreeNode)roots[1].Nodes.Cast<TreeNode>().Single();
                     Assert.Equal("Projects (Mail)", projectsNode.Text);
                     Assert.Equal((FolderCountKind.Unread, 2), (projectsNode.GetCount(false).Kind, projectsNode.GetCount(false).Value));

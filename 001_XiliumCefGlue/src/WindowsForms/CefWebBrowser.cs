@@ -29,7 +29,17 @@ namespace Xilium.CefGlue.WindowsForms
 		public CefWebView WebView { get; private set; }
 
 		/// <summary>Raised when a page has finished loading.</summary>
-		public event EventHandler LoadEnd;
+		public event EventHandler<LoadEndEventArgs> LoadEnd;
+
+		/// <summary>Raised when a frame starts loading a document.</summary>
+		public event EventHandler<LoadStartEventArgs> LoadStarted;
+
+		/// <summary>Raises LoadStarted for the frame.</summary>
+		protected void OnLoadStarted(CefFrame frame)
+		{
+			if (frame != null)
+				LoadStarted?.Invoke(this, new LoadStartEventArgs(frame));
+		}
 
 		protected override void OnHandleCreated(EventArgs e)
 		{
@@ -38,8 +48,9 @@ namespace Xilium.CefGlue.WindowsForms
 				return;
 			WebView = new CefWebView();
 			Browser = new CefBrowser(new Client(this), new CefWindowInfo(), new CefBrowserSettings());
+			Browser.WebView = WebView;
 			WebView.MainFrame.LoadHtmlString("", null);
-			BeginInvoke((Action)(() => LoadEnd?.Invoke(this, EventArgs.Empty)));
+			BeginInvoke((Action)(() => LoadEnd?.Invoke(this, new LoadEndEventArgs(Browser.GetMainFrame()))));
 		}
 
 		/// <summary>A message from a page; true when it was handled.</summary>

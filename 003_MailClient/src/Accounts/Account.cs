@@ -40,8 +40,16 @@ namespace MailClient.Accounts
             set
             {
                 if (online != value && manager.RaiseOnlineChanging(this, value))
+                {
                     online = value;
+                    OnOnlineChanged(value);
+                }
             }
+        }
+
+        /// <summary>Called once the account has gone online or offline (a connecting account connects here).</summary>
+        protected virtual void OnOnlineChanged(bool online)
+        {
         }
     }
 }

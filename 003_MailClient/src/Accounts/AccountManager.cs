@@ -12,7 +12,15 @@ namespace MailClient.Accounts
     /// </summary>
     public abstract class AccountManager
     {
+        public AccountManager()
+        {
+            GlobalFolders = new MailClient.Storage.Application.GlobalFolderCollection(this);
+        }
+
         public BindableList<IAccount> Accounts { get; } = new BindableList<IAccount>();
+
+        /// <summary>The folders showing every account's special folders of a type together.</summary>
+        public MailClient.Storage.Application.GlobalFolderCollection GlobalFolders { get; }
 
         /// <summary>Every account, those bound to others among them (Accounts holds them all).</summary>
         public System.Collections.Generic.IEnumerable<IAccount> AllAccounts => Accounts;
@@ -31,7 +39,7 @@ namespace MailClient.Accounts
         /// <summary>
         /// The local account that keeps the data of no server.
         /// </summary>
-        public IMailAccount DefaultLocalAccount => Accounts.OfType<DataFileAccount>().FirstOrDefault();
+        public MailClient.Accounts.Mail.MailAccount DefaultLocalAccount => Accounts.OfType<DataFileAccount>().FirstOrDefault();
 
         /// <summary>
         /// The account mail falls back to: the first enabled mail account other than the local
@@ -44,6 +52,40 @@ namespace MailClient.Accounts
 
         /// <summary>The archive account (IceWarp archive IMAP); null without one.</summary>
         public IAccount ArchiveAccount => Accounts.FirstOrDefault(a => a.Configuration is MailClient.Protocols.Imap.IceWarpArchiveImapAccountConfiguration);
+
+        /// <summary>
+        /// The contacts whose mail shows its blocked content (the sender whitelist): an internal
+        /// contacts folder of the local account, made when first asked for.
+        /// </summary>
+        public MailClient.Storage.Application.Folder UnsafeContentWhitelistFolder
+        {
+            get
+            {
+                var local = DefaultLocalAccount;
+                var folder = local?.FolderCache.GetSpecialFolder(MailClient.Storage.Application.SpecialFolderType.UnsafeContentWhitelist);
+                if (folder == null && local?.FolderCache.Store != null)
+                {
+                    folder = new MailClient.Storage.Application.Folder(local, "Unsafe content whitelist", MailClient.Storage.Application.ItemType.Contact) { SpecialType = MailClient.Storage.Application.SpecialFolderType.UnsafeContentWhitelist };
+                    folder.dataObject.Flags |= MailClient.Storage.Application.Folder.FolderFlags.Internal;
+                    local.FolderCache.Store.Add(folder);
+                }
+                return folder;
+            }
+        }
+
+        /// <summary>
+        /// The contacts of the accounts' contact folders (not the program's own) with the address;
+        /// with anyName whatever their name, else only those named displayName too.
+        /// </summary>
+        public IEnumerable<MailClient.Storage.Application.Contact.ContactItem> FindContactByEmailAndDisplayName(string email, string displayName, bool anyName)
+        {
+            return Accounts.SelectMany(a => a.FolderCache.Folders)
+                .Where(f => (f.Type & MailClient.Storage.Application.ItemType.Contact) != 0 && (f.dataObject.Flags & MailClient.Storage.Application.Folder.FolderFlags.Internal) == 0)
+                .SelectMany(f => f.ContactItems)
+                .Where(c => c.Card.Emails.Any(e => string.Equals(e, email, StringComparison.OrdinalIgnoreCase))
+                    && (anyName || string.Equals(c.Card.FormattedName ?? string.Empty, displayName ?? string.Empty, StringComparison.CurrentCultureIgnoreCase)))
+                .ToList();
+        }
 
         public IAccount GetAccountById(string id)
         {

@@ -24,6 +24,12 @@ namespace MailClient.Accounts
 
         public string Password => unsavedPassword ?? configuration.Credentials.Password;
 
+        /// <summary>The user name, with the password when withPassword, for a request to uri.</summary>
+        public System.Net.ICredentials GetCredentials(Uri uri, bool withPassword)
+        {
+            return new System.Net.NetworkCredential(UserName, withPassword ? Password : null);
+        }
+
         /// <summary>
         /// A known password that no server refused (no serverMessage) is kept, unless forceLogin.
         /// Otherwise the login question is put to the user through invoke, which runs it on the

@@ -10,6 +10,21 @@ namespace MailClient.Contact
             Email = email;
         }
 
+        /// <summary>An address with its label and notes, of the kind given.</summary>
+        public ContactEmail(MailAddress email, string label, string note, ContactEmailType type)
+            : this(email)
+        {
+            Label = label;
+            Note = note;
+            Type = type;
+        }
+
         public MailAddress Email { get; }
+
+        public string Label { get; }
+
+        public string Note { get; }
+
+        public ContactEmailType Type { get; } = ContactEmailType.Other;
     }
 }

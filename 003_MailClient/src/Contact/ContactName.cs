@@ -14,5 +14,8 @@ namespace MailClient.Contact
         public string LastName { get; set; }
 
         public string Suffix { get; set; }
+
+        /// <summary>The name shown for the contact.</summary>
+        public string DisplayName { get; set; }
     }
 }

@@ -1,3 +1,7 @@
+// Stands in for the HTML editor library's browser control (HtmlEditorBrowser). It derives from the
+// program's own browser control, so it is built with the program; the rest of the library is
+// stubs/HtmlEditorControl. The browser here runs no scripts: the document is kept by the control
+// itself (Document), and the editor page's functions are carried out here (HtmlEditorBrowser.Page.cs).
 using System;
 using System.Web;
 using MailClient.Common.UI.Controls.CefWebBrowserEx;
@@ -10,7 +14,7 @@ namespace HtmlEditorControl
     /// typed after a trigger character (':' for emoji) and the word it would also take, or that
     /// the typing has left such a word; a suggestion picked is put in that word's place.
     /// </summary>
-    public class HtmlEditorBrowser : CefWebBrowserEx
+    public partial class HtmlEditorBrowser : CefWebBrowserEx
     {
         /// <summary>What starts a word that suggestions are offered for.</summary>
         public enum SuggestionType

@@ -6,7 +6,7 @@ using MailClient.Accounts.IM;
 namespace MailClient.IM
 {
     /// <summary>
-    /// The chat accounts' file transfers, by id.
+    /// The chat accounts' file transfers, by id; their progress and ends are raised here for all.
     /// </summary>
     public class FileTransferManager
     {
@@ -14,6 +14,18 @@ namespace MailClient.IM
 
         /// <summary>Raised when someone offers a file; a handler (the chat window) answers it.</summary>
         public event EventHandler<FileTransferRequestEventArgs> IncomingTransferRequested;
+
+        public event EventHandler<FileTransferEventArgs> TransferAdded;
+
+        public event EventHandler<FileTransferProgressEventArgs> TransferProgressChanged;
+
+        public event EventHandler<FileTransferEventArgs> TransferCompleted;
+
+        public event EventHandler<FileTransferEventArgs> TransferDeclined;
+
+        public event EventHandler<FileTransferEventArgs> TransferError;
+
+        public event EventHandler<FileTransferEventArgs> TransferCanceled;
 
         public IMFileTransfer GetFileTransfer(string id)
         {
@@ -27,6 +39,12 @@ namespace MailClient.IM
             var transfer = new IMFileTransfer(account, name, fileName, size, direction, transferId, description, to, thread);
             lock (transfers)
                 transfers[transferId] = transfer;
+            transfer.ProgressChanged += (s, e) => TransferProgressChanged?.Invoke(this, e);
+            transfer.Completed += (s, e) => TransferCompleted?.Invoke(this, new FileTransferEventArgs(transfer));
+            transfer.Declined += (s, e) => TransferDeclined?.Invoke(this, new FileTransferEventArgs(transfer));
+            transfer.ErrorOccurred += (s, e) => TransferError?.Invoke(this, new FileTransferEventArgs(transfer));
+            transfer.Canceled += (s, e) => TransferCanceled?.Invoke(this, new FileTransferEventArgs(transfer));
+            TransferAdded?.Invoke(this, new FileTransferEventArgs(transfer));
             return transfer;
         }
 

@@ -11,7 +11,7 @@ using MailClient.UI;
 using MailClient.UI.Forms;
 using MailClient.UI.Notifications;
 using MailClient.Utils;
-using MailClient.Utils.Tracing;
+using static MailClient.Utils.Tracing;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -33,7 +33,7 @@ public class DesktopReminderManager : ReminderManager
   private static formReminder? form;
   protected override bool IsShuttingDown => Marshalling.ShuttingDown;
 
-  public DesktopReminderManager(AccountManager accountManager, Settings.Settings settings)
+  public DesktopReminderManager(AccountManager accountManager, Settings.Client.Settings settings)
     : base(accountManager, settings)
   {
     // The handler is removed in Dispose. Without that, the static event would keep this instance

@@ -85,5 +85,23 @@ namespace MailClient.Resources {
                 return ResourceManager.GetString("zaltaVikTaskDialogFeatureRestrictionMoreInformationWithBrandName", resourceCulture);
             }
         }
+        
+        internal static string LicenseKeyKept {
+            get {
+                return ResourceManager.GetString("LicenseKeyKept", resourceCulture);
+            }
+        }
+        
+        internal static string RunningOnFreeLicense {
+            get {
+                return ResourceManager.GetString("RunningOnFreeLicense", resourceCulture);
+            }
+        }
+        
+        internal static string RunningLicensed {
+            get {
+                return ResourceManager.GetString("RunningLicensed", resourceCulture);
+            }
+        }
     }
 }

@@ -50,6 +50,24 @@ namespace MailClient.Resources {
             }
         }
         
+        internal static string Certificates {
+            get {
+                return ResourceManager.GetString("Certificates", resourceCulture);
+            }
+        }
+        
+        internal static string Issuer {
+            get {
+                return ResourceManager.GetString("Issuer", resourceCulture);
+            }
+        }
+        
+        internal static string NoCertificates {
+            get {
+                return ResourceManager.GetString("NoCertificates", resourceCulture);
+            }
+        }
+        
         internal static string UserID {
             get {
                 return ResourceManager.GetString("UserID", resourceCulture);

@@ -79,5 +79,119 @@ namespace MailClient.Resources {
                 return ResourceManager.GetString("ConnectionFailedCaption", resourceCulture);
             }
         }
+        
+        internal static string AttachmentDoesntContainValidPublicPGP {
+            get {
+                return ResourceManager.GetString("AttachmentDoesntContainValidPublicPGP", resourceCulture);
+            }
+        }
+        
+        internal static string AttachmentDoesntContainValidPublicSMIME {
+            get {
+                return ResourceManager.GetString("AttachmentDoesntContainValidPublicSMIME", resourceCulture);
+            }
+        }
+        
+        internal static string DoYouWantToSavePGPCertificate {
+            get {
+                return ResourceManager.GetString("DoYouWantToSavePGPCertificate", resourceCulture);
+            }
+        }
+        
+        internal static string DoYouWantToSaveSMIMECertificate {
+            get {
+                return ResourceManager.GetString("DoYouWantToSaveSMIMECertificate", resourceCulture);
+            }
+        }
+        
+        internal static string PGPKeyImport {
+            get {
+                return ResourceManager.GetString("PGPKeyImport", resourceCulture);
+            }
+        }
+        
+        internal static string PGPKeyImported {
+            get {
+                return ResourceManager.GetString("PGPKeyImported", resourceCulture);
+            }
+        }
+        
+        internal static string SMimeKeyImport {
+            get {
+                return ResourceManager.GetString("SMimeKeyImport", resourceCulture);
+            }
+        }
+        
+        internal static string SMimeKeyImported {
+            get {
+                return ResourceManager.GetString("SMimeKeyImported", resourceCulture);
+            }
+        }
+        
+        internal static string All {
+            get {
+                return ResourceManager.GetString("All", resourceCulture);
+            }
+        }
+        
+        internal static string ForwardinRecurringEventTitle {
+            get {
+                return ResourceManager.GetString("ForwardinRecurringEventTitle", resourceCulture);
+            }
+        }
+        
+        internal static string ForwardingRecurringEventDescription {
+            get {
+                return ResourceManager.GetString("ForwardingRecurringEventDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ThisOccurrence {
+            get {
+                return ResourceManager.GetString("ThisOccurrence", resourceCulture);
+            }
+        }
+        
+        internal static string From {
+            get {
+                return ResourceManager.GetString("From", resourceCulture);
+            }
+        }
+        
+        internal static string MessageCount {
+            get {
+                return ResourceManager.GetString("MessageCount", resourceCulture);
+            }
+        }
+        
+        internal static string Replied {
+            get {
+                return ResourceManager.GetString("Replied", resourceCulture);
+            }
+        }
+        
+        internal static string SendingDelayedTo {
+            get {
+                return ResourceManager.GetString("SendingDelayedTo", resourceCulture);
+            }
+        }
+        
+        internal static string To {
+            get {
+                return ResourceManager.GetString("To", resourceCulture);
+            }
+        }
+        
+        internal static string CannotSaveItemIntoSpecifiedFolder {
+            get {
+                return ResourceManager.GetString("CannotSaveItemIntoSpecifiedFolder", resourceCulture);
+            }
+        }
+        
+        internal static string TheEndDateYouEnteredOccurs {
+            get {
+                return ResourceManager.GetString("TheEndDateYouEnteredOccurs", resourceCulture);
+            }
+        }
     }
 }

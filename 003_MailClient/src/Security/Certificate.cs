@@ -49,6 +49,12 @@ namespace MailClient.Security
 
         public string FriendlyName => IsPgp ? UserIds.FirstOrDefault() ?? KeyId.ToString("X16") : X509.GetNameInfo(X509NameType.SimpleName, false);
 
+        /// <summary>The certificate's subject's name (its common name), or the OpenPGP key's first user id.</summary>
+        public string FriendlySubjectName => IsPgp ? FriendlyName : X509.GetNameInfo(X509NameType.SimpleName, false) ?? X509.Subject;
+
+        /// <summary>How the user tells the key: its name with the OpenPGP key id, or with the certificate's issuer.</summary>
+        public string FriendlyIdentification => IsPgp ? FriendlyName + " (" + KeyId.ToString("X16") + ")" : FriendlySubjectName + " (" + X509.GetNameInfo(X509NameType.SimpleName, true) + ")";
+
         public string IssuerName => X509?.Issuer;
 
         public IEnumerable<string> SerialNumbers => X509 == null ? Enumerable.Empty<string>() : new[] { X509.SerialNumber };
@@ -91,6 +97,9 @@ namespace MailClient.Security
                 result.Add(FromPgp(new PgpPublicKeyRing(secret.GetPublicKeys().SelectMany(k => k.GetEncoded()).ToArray()), secret));
             return result;
         }
+
+        /// <summary>The OpenPGP keys of armored or binary key data (as <see cref="ReadPgpKeys"/>).</summary>
+        public static List<Certificate> ManyFromPGP(Stream stream) => ReadPgpKeys(stream);
 
         /// <summary>The public key ring, ASCII armored.</summary>
         public string ExportArmoredPublicKey() => Armor(PgpPublicKeyRing.GetEncoded());

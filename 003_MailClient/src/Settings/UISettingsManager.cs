@@ -37,6 +37,9 @@ namespace MailClient.Settings
         /// Opens the settings window over the program's window on the page of the name, else on a
         /// page with a control the word leads to, else on the first page.
         /// </summary>
+        /// <summary>Raised when a settings window has closed (its changes are made).</summary>
+        public static event EventHandler SettingsChanged;
+
         public static void ShowSettings(string pageOrWord)
         {
             ShowSettings(pageOrWord, true);
@@ -51,9 +54,14 @@ namespace MailClient.Settings
             {
                 using (form)
                     form.ShowDialog(UIUtils.FindTopLevelForm());
+                SettingsChanged?.Invoke(null, EventArgs.Empty);
                 return;
             }
-            form.FormClosed += (sender, e) => form.Dispose();
+            form.FormClosed += (sender, e) =>
+            {
+                form.Dispose();
+                SettingsChanged?.Invoke(null, EventArgs.Empty);
+            };
             form.Show(UIUtils.FindTopLevelForm());
         }
     }

@@ -8,7 +8,7 @@ using MailClient.Utils;
 
 namespace MailClient.UI
 {
-    public static class UIUtils
+    public static partial class UIUtils
     {
         /// <summary>The kinds of file the program reads items from.</summary>
         public enum FileItemType
@@ -16,7 +16,11 @@ namespace MailClient.UI
             Unknown,
             VCard,
             Note,
-            Ics
+            Ics,
+            Email,
+            OutlookMessage,
+            PgpKey,
+            SMimeKey
         }
 
         /// <summary>The kind of items a file holds, by its extension.</summary>
@@ -32,6 +36,19 @@ namespace MailClient.UI
                     return FileItemType.Note;
                 case ".ics":
                     return FileItemType.Ics;
+                case ".eml":
+                    return FileItemType.Email;
+                case ".msg":
+                    return FileItemType.OutlookMessage;
+                case ".asc":
+                case ".pgp":
+                case ".gpg":
+                    return FileItemType.PgpKey;
+                case ".cer":
+                case ".crt":
+                case ".p7b":
+                case ".p7c":
+                    return FileItemType.SMimeKey;
                 default:
                     return FileItemType.Unknown;
             }
@@ -65,6 +82,12 @@ namespace MailClient.UI
                 ? new ProcessStartInfo("xdg-open", "\"" + url.Replace("\"", "%22") + "\"") { UseShellExecute = false }
                 : new ProcessStartInfo(url) { UseShellExecute = true };
             Process.Start(startInfo)?.Dispose();
+        }
+
+        /// <summary>Opens the address in the system's browser.</summary>
+        public static void OpenUrl(Uri url)
+        {
+            OpenUrl(url.AbsoluteUri);
         }
 
         /// <summary>Opens the file in the program the system has for its kind (xdg-open on Linux).</summary>

@@ -21,5 +21,32 @@ namespace MailClient.Utils
             }
             return (day ?? dateTime.ToString(culture.DateTimeFormat.ShortDatePattern, culture)) + " " + time;
         }
+
+        /// <summary>The date and time as the windows show them: the UI culture's short date and short time ("12/7/2026 14:05").</summary>
+        public static string ToUIString(this DateTime dateTime)
+        {
+            return dateTime.DateTimeToString2(false);
+        }
+
+        /// <summary>The date in the format; in the culture's full pattern when the format is not one a date can be written in.</summary>
+        public static string ToSafeString(this DateTime dateTime, string format)
+        {
+            try
+            {
+                return dateTime.ToString(format, CultureInfo.CurrentCulture);
+            }
+            catch (FormatException)
+            {
+                return dateTime.ToString(CultureInfo.CurrentCulture);
+            }
+        }
+
+        /// <summary>The UI culture's long date pattern without the year ("dddd, MMMM d").</summary>
+        public static string GetLongDateWithoutYearPattern()
+        {
+            string pattern = CultureInfo.CurrentCulture.DateTimeFormat.LongDatePattern;
+            string withoutYear = System.Text.RegularExpressions.Regex.Replace(pattern, @"[\s,./-]*y+[\s,./-]*", " ").Trim(' ', ',', '.', '/', '-');
+            return withoutYear.Length > 0 ? withoutYear : CultureInfo.CurrentCulture.DateTimeFormat.MonthDayPattern;
+        }
     }
 }

@@ -24,6 +24,24 @@ namespace MailClient.Utils
             FormLongOperation.InitOperation(parent?.FindForm(), operationName, work, cancellable);
         }
 
+        /// <summary>
+        /// Runs work under the progress window and gives its result; the default of T when it was
+        /// cancelled.
+        /// </summary>
+        public T AwaitTaskAsLongOperation<T>(string operationName, Func<CancellationToken, System.Threading.Tasks.Task<T>> work)
+        {
+            T result = default;
+            try
+            {
+                InitOperation(operationName, cancellationToken => result = work(cancellationToken).GetAwaiter().GetResult());
+            }
+            catch (System.Reflection.TargetInvocationException ex) when (ex.InnerException is OperationCanceledException)
+            {
+                return default;
+            }
+            return result;
+        }
+
         /// <summary>Runs action with the progress windows hidden, so that they don't cover what it shows.</summary>
         public void HideFormsForAction(Action action)
         {

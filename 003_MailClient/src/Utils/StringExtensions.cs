@@ -4,5 +4,8 @@ namespace MailClient.Utils
     {
         /// <summary>Whether the string is null or empty (string.IsNullOrEmpty).</summary>
         public static bool IsNullOrEmpty(this string value) => string.IsNullOrEmpty(value);
+
+        /// <summary>Splits at the separator (string.Split(string, StringSplitOptions) of later frameworks).</summary>
+        public static string[] Split(this string value, string separator, System.StringSplitOptions options) => value.Split(new[] { separator }, options);
     }
 }

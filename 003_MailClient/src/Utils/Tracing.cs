@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 
@@ -9,6 +10,24 @@ namespace MailClient.Utils
     public static class Tracing
     {
         public static string LogFolder => Path.Combine(Program.DataLocation, "Logs");
+
+        /// <summary>The reminders' trace (off unless the configuration turns it on).</summary>
+        public static readonly System.Diagnostics.TraceSwitch ReminderTrace = new System.Diagnostics.TraceSwitch("Reminders", "Reminders");
+
+        /// <summary>Whether (and how much of) what the pages' scripts tell is traced; off until switched on.</summary>
+        public static TraceSwitch JavaScriptTrace { get; } = new TraceSwitch("JavaScript", "Messages of the pages' scripts") { Level = TraceLevel.Off };
+
+        private static TextWriterTraceListener logListener;
+
+        /// <summary>Sends the program's traces to the log file at path (added to), from now on.</summary>
+        public static void InitializeLog(string path)
+        {
+            if (logListener != null)
+                return;
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            logListener = new TextWriterTraceListener(new StreamWriter(new FileStream(path, FileMode.Append, FileAccess.Write, FileShare.ReadWrite)) { AutoFlush = true });
+            Trace.Listeners.Add(logListener);
+        }
 
         /// <summary>
         /// The account's protocol log, "account protocol.log", added to and written through at

@@ -11,6 +11,15 @@ namespace MailClient.Utils
             return System.Web.MimeMapping.GetMimeMapping("file." + extension.TrimStart('.'));
         }
 
+        /// <summary>The MIME type of a file by its name's extension; application/octet-stream when unknown.</summary>
+        public static string MimeTypeFromFilename(string fileName)
+        {
+            return System.Web.MimeMapping.GetMimeMapping(string.IsNullOrEmpty(fileName) ? "file" : Path.GetFileName(fileName));
+        }
+
+        /// <summary>Whether one of the program's windows is the active one.</summary>
+        public static bool IsApplicationActive => System.Windows.Forms.Form.ActiveForm != null;
+
         /// <summary>The user's Downloads folder.</summary>
         public static string GetDownloadsPath()
         {

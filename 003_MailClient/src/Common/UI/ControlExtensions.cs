@@ -11,7 +11,7 @@ namespace MailClient.Common.UI
         /// </summary>
         public static bool IsAppInSystemDarkMode()
         {
-            string theme = Environment.GetEnvironmentVariable("GTK_THEME");
+            string theme = System.Environment.GetEnvironmentVariable("GTK_THEME");
             return theme != null && theme.IndexOf("dark", StringComparison.OrdinalIgnoreCase) >= 0;
         }
 

@@ -16,6 +16,12 @@ namespace MailClient.Common.UI
             return fonts.GetOrAdd((familyName, size, style, unit), key => new Font(key.Item1, key.Item2, key.Item3, key.Item4));
         }
 
+        /// <summary>The family's regular font of the size in points.</summary>
+        public static Font CreateFont(FontFamily family, float size)
+        {
+            return CreateFont(family.Name, size);
+        }
+
         /// <summary>The font in another style.</summary>
         public static Font CreateFont(Font font, FontStyle style)
         {

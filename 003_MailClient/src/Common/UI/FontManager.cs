@@ -7,6 +7,9 @@ namespace MailClient.Common.UI
     /// </summary>
     public static class FontManager
     {
+        /// <summary>The font of the program's windows: the system's message box font.</summary>
+        public static Font UIFont => System.Drawing.SystemFonts.MessageBoxFont;
+
         /// <summary>A caption over a dialog's content: a third larger than the font.</summary>
         public static Font GetCaptionFont(Font font)
         {

@@ -5,6 +5,38 @@ namespace MailClient.Common.UI
     /// <summary>The program's own URL schemes that its pages in the browser layer load from.</summary>
     public static class InternetProtocol
     {
+        /// <summary>The program's scheme of a message's own parts (msg:), beside the links a message holds.</summary>
+        public static class MsgProtocol
+        {
+            public const string Scheme = "msg";
+
+            /// <summary>The address a request of a page asks for, as it is to be opened: without the white space around it.</summary>
+            public static string TranslateRequestUrl(Xilium.CefGlue.CefRequest request)
+            {
+                return request.Url?.Trim();
+            }
+
+            /// <summary>
+            /// The address as an absolute URL: resolved against the base when there is one; a bare
+            /// "www." host gets http:, an e-mail address mailto:. Null when it can't be made absolute.
+            /// </summary>
+            public static string CreateAbsoluteUrl(string baseUrl, string url)
+            {
+                url = url?.Trim();
+                if (string.IsNullOrEmpty(url))
+                    return null;
+                if (System.Uri.TryCreate(url, System.UriKind.Absolute, out System.Uri absolute))
+                    return absolute.OriginalString;
+                if (!string.IsNullOrEmpty(baseUrl) && System.Uri.TryCreate(baseUrl, System.UriKind.Absolute, out System.Uri baseUri) && System.Uri.TryCreate(baseUri, url, out System.Uri resolved))
+                    return resolved.AbsoluteUri;
+                if (url.StartsWith("www.", System.StringComparison.OrdinalIgnoreCase))
+                    return "http://" + url;
+                if (url.IndexOf('@') > 0 && url.IndexOf(' ') < 0)
+                    return "mailto:" + url;
+                return null;
+            }
+        }
+
         /// <summary>The program's pictures: image:&lt;name&gt;?size=WxH[&amp;inverted=1].</summary>
         public static class ImageProtocol
         {
@@ -13,6 +45,24 @@ namespace MailClient.Common.UI
             public static string GetImageUrl(string name, Size size, bool inverted = false)
             {
                 return $"{Scheme}:{System.Uri.EscapeDataString(name)}?size={size.Width}x{size.Height}" + (inverted ? "&inverted=1" : string.Empty);
+            }
+
+            /// <summary>The picture's name in an image: URL (what GetImageUrl was given); the URL itself when it is not one.</summary>
+            public static string GetKeyFromUrl(System.ReadOnlySpan<char> url)
+            {
+                string text = url.ToString();
+                if (!text.StartsWith(Scheme + ":", System.StringComparison.OrdinalIgnoreCase))
+                    return text;
+                text = text.Substring(Scheme.Length + 1);
+                int query = text.IndexOf('?');
+                return System.Uri.UnescapeDataString(query < 0 ? text : text.Substring(0, query));
+            }
+
+            /// <summary>The program's picture of the name; null when it has none.</summary>
+            public static Image GetImage(string key)
+            {
+                using (var stream = typeof(InternetProtocol).Assembly.GetManifestResourceStream("MailClient.UI.Images." + key + ".png"))
+                    return stream == null ? null : new Bitmap(Image.FromStream(stream));
             }
         }
     }

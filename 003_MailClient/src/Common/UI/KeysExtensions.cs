@@ -9,5 +9,14 @@ namespace MailClient.Common.UI
         {
             return keys & (Keys.KeyCode | Keys.Control | Keys.Shift | Keys.Alt);
         }
+
+        /// <summary>The key without its modifiers.</summary>
+        public static Keys Code(this Keys keys) => keys & Keys.KeyCode;
+
+        /// <summary>The modifiers only (Shift, Control, Alt).</summary>
+        public static Keys Modifiers(this Keys keys) => keys & Keys.Modifiers;
+
+        /// <summary>Whether a modifier that makes the key a shortcut (Control or Alt) is held, not only Shift.</summary>
+        public static bool HasDisjointModifier(this Keys keys) => (keys & (Keys.Control | Keys.Alt)) != 0;
     }
 }

@@ -10,6 +10,9 @@ namespace MailClient.Common.UI
     {
         public static Control InvokeForm { get; private set; }
 
+        /// <summary>The program is closing (set when the application exits): no more work is posted.</summary>
+        public static bool ShuttingDown { get; set; }
+
         /// <summary>
         /// Makes InvokeForm and its window handle on the calling thread, which must be the UI thread.
         /// </summary>
@@ -51,6 +54,23 @@ namespace MailClient.Common.UI
             {
                 return null;
             }
+        }
+
+        /// <summary>
+        /// Posts action to the control's thread, to run after the message being handled, without
+        /// asking whether the control has its window yet: until it has, the action is posted
+        /// through the program's invoke form. Nothing runs for a disposed control.
+        /// </summary>
+        public static IAsyncResult SafeBeginInvokeNoCheck(this Control control, Action action)
+        {
+            if (control == null || control.IsDisposed)
+                return null;
+            var target = control.IsHandleCreated ? control : InvokeForm;
+            return SafeBeginInvoke(target, () =>
+            {
+                if (!control.IsDisposed)
+                    action();
+            });
         }
 
         /// <summary>As SafeBeginInvoke; the result's EndInvoke gives func's value.</summary>

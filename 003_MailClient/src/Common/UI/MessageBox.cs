@@ -11,7 +11,7 @@ namespace MailClient.Common.UI
     {
         public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
         {
-            return System.Windows.Forms.MessageBox.Show(UIUtils.FindTopLevelForm(), text, caption, buttons, icon);
+            return System.Windows.Forms.MessageBox.Show(MailClient.UI.UIUtils.FindTopLevelForm(), text, caption, buttons, icon);
         }
 
         public static DialogResult Show(string text, string caption)
@@ -19,10 +19,12 @@ namespace MailClient.Common.UI
             return Show(text, caption, MessageBoxButtons.OK, MessageBoxIcon.None);
         }
 
-        /// <summary>Owned by owner, else by the program's top-level window.</summary>
+        /// <summary>Owned by owner, else by the program's top-level window; shown on the owner's thread when asked from another (work running under a progress window).</summary>
         public static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon = MessageBoxIcon.None)
         {
-            return System.Windows.Forms.MessageBox.Show(owner ?? UIUtils.FindTopLevelForm(), text, caption, buttons, icon);
+            if (owner is Control control && control.IsHandleCreated && control.InvokeRequired)
+                return (DialogResult)control.Invoke((Func<DialogResult>)(() => Show(owner, text, caption, buttons, icon)));
+            return System.Windows.Forms.MessageBox.Show(owner ?? MailClient.UI.UIUtils.FindTopLevelForm(), text, caption, buttons, icon);
         }
     }
 }

@@ -25,6 +25,19 @@ namespace MailClient.Common.UI
 
         public static int Scale(Control control, int value) => Scale(GetScaleFactor(control), value);
 
+        /// <summary>The value (such as a page's coordinate, given for 96 DPI) scaled across to the control's screen.</summary>
+        public static double Scale(Control control, double value) => value * GetScaleFactor(control).Width;
+
+        /// <summary>The screen's DPI over 96, across and down.</summary>
+        public static SizeF OSScaleFactor
+        {
+            get
+            {
+                using var graphics = Graphics.FromHwnd(IntPtr.Zero);
+                return new SizeF(graphics.DpiX / 96f, graphics.DpiY / 96f);
+            }
+        }
+
         public static Size Scale(Control control, Size size)
         {
             var factor = GetScaleFactor(control);

@@ -10,5 +10,11 @@ namespace MailClient.Common.UI
         {
             TextRenderer.DrawText(dc, text, font, bounds, foreColor, flags | TextFormatFlags.NoPrefix);
         }
+
+        /// <summary>The size the text takes drawn through GDI within the size, with no prefix character.</summary>
+        public static Size MeasureText(string text, Font font, Size proposedSize, TextFormatFlags flags)
+        {
+            return TextRenderer.MeasureText(text, font, proposedSize, flags | TextFormatFlags.NoPrefix);
+        }
     }
 }

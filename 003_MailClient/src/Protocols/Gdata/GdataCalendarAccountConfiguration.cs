@@ -11,6 +11,9 @@ namespace MailClient.Protocols.Gdata
         /// <summary>Events get Google Meet meetings.</summary>
         public bool OnlineMeetingEnabled { get; set; }
 
+        /// <summary>Event descriptions are kept as plain text (escaped), not HTML.</summary>
+        public bool DisableHTMLSupportForEvents { get; set; }
+
         protected internal override IAccount CreateAccount(AccountManager manager) => new GdataCalendarAccount(manager, this);
     }
 }

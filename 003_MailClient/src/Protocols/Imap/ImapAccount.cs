@@ -1,11 +1,9 @@
-using System.Collections.Generic;
 using MailClient.Accounts;
 using MailClient.Accounts.Mail;
-using MailClient.Mail;
 
 namespace MailClient.Protocols.Imap
 {
-    public class ImapAccount : BindingAccountBase, IMailAccount
+    public class ImapAccount : MailAccount
     {
         public ImapAccount(AccountManager manager, ImapAccountConfiguration configuration)
             : base(manager, configuration)
@@ -13,9 +11,5 @@ namespace MailClient.Protocols.Imap
         }
 
         public ImapAccountConfiguration IMAPConfiguration => (ImapAccountConfiguration)Configuration;
-
-        public MailAccountConfiguration MailConfiguration => IMAPConfiguration;
-
-        public override IEnumerable<MailAddress> MailAddresses => new[] { IMAPConfiguration.EmailAddress };
     }
 }

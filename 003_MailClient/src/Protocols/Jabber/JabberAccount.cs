@@ -1,12 +1,474 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+using System.Xml.Linq;
 using MailClient.Accounts;
+using MailClient.Accounts.IM;
+using MailClient.Contact;
+using MailClient.IM;
+using MailClient.Storage.Application.Contact;
+using MailClient.VObject;
 
 namespace MailClient.Protocols.Jabber
 {
-    public class JabberAccount : Account
+    /// <summary>
+    /// A chat account over XMPP: it connects when it goes online (the configuration's host and port,
+    /// SASL PLAIN login as the user of the server domain), sends and receives messages of
+    /// conversations (type chat) and of rooms (MUC, type groupchat), typing states (XEP-0085),
+    /// corrections (XEP-0308), retractions (XEP-0424), reactions (XEP-0444), threads (the message's
+    /// thread element) and files through the server's HTTP upload (XEP-0363) sent as links (XEP-0066).
+    /// </summary>
+    public class JabberAccount : Account, IIMAccount
     {
+        private static readonly XNamespace Client = XmppClient.ClientNs;
+        private static readonly XNamespace ChatStatesNs = "http://jabber.org/protocol/chatstates";
+        private static readonly XNamespace CorrectNs = "urn:xmpp:message-correct:0";
+        private static readonly XNamespace RetractNs = "urn:xmpp:message-retract:1";
+        private static readonly XNamespace ReactionsNs = "urn:xmpp:reactions:0";
+        private static readonly XNamespace DelayNs = "urn:xmpp:delay";
+        private static readonly XNamespace OobNs = "jabber:x:oob";
+        private static readonly XNamespace MucNs = "http://jabber.org/protocol/muc";
+        private static readonly XNamespace MucUserNs = "http://jabber.org/protocol/muc#user";
+        private static readonly XNamespace DiscoInfoNs = "http://jabber.org/protocol/disco#info";
+        private static readonly XNamespace DiscoItemsNs = "http://jabber.org/protocol/disco#items";
+        private static readonly XNamespace UploadNs = "urn:xmpp:http:upload:0";
+
+        private readonly HashSet<string> joinedRooms = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<string, HashSet<string>> ownReactions = new Dictionary<string, HashSet<string>>();
+        private XmppClient client;
+
         public JabberAccount(AccountManager manager, JabberAccountConfiguration configuration)
             : base(manager, configuration)
         {
         }
+
+        public JabberAccountConfiguration JabberConfiguration => (JabberAccountConfiguration)Configuration;
+
+        public IIMAccountConfiguration IMConfiguration => JabberConfiguration;
+
+        public IMAccountCapabilities Capabilities => IMAccountCapabilities.AttachmentSendingReceiving | IMAccountCapabilities.DynamicChannels
+            | IMAccountCapabilities.ChannelAttribution | IMAccountCapabilities.MultichannelAndChat | IMAccountCapabilities.ChatStates
+            | IMAccountCapabilities.MessageEditing | IMAccountCapabilities.MessageDeleting | IMAccountCapabilities.Reactions
+            | IMAccountCapabilities.Threads;
+
+        public ChatSpecialFolderType SupportedSpecialFolderTypes => ChatSpecialFolderType.MultiChannel;
+
+        /// <summary>The XMPP domain: the configuration's server domain, else its host.</summary>
+        public string Domain => string.IsNullOrEmpty(JabberConfiguration.ServerDomain) ? JabberConfiguration.Host : JabberConfiguration.ServerDomain;
+
+        /// <summary>The user's bare address (user@domain); the user name is taken whole when it has a domain.</summary>
+        public string UserUin => JabberConfiguration.Credentials.Username.Contains("@")
+            ? JabberConfiguration.Credentials.Username
+            : JabberConfiguration.Credentials.Username + "@" + Domain;
+
+        /// <summary>The nick the user has in rooms: the local part of the address.</summary>
+        public string Nick => UserUin.Split('@')[0];
+
+        public event EventHandler<OnlineStatusEventArgs> OnlineChanged;
+
+        public event EventHandler<IMMessageEventArgs> MessageReceived;
+
+        public event EventHandler<IMMessageChangedEventArgs> MessageChanged;
+
+        public event EventHandler<IMChatStateChangedEventArgs> ChatStateChanged;
+
+        /// <summary>The rooms the user is in.</summary>
+        public IReadOnlyCollection<string> JoinedRooms
+        {
+            get
+            {
+                lock (joinedRooms)
+                    return joinedRooms.ToList();
+            }
+        }
+
+        public bool IsConnected() => client?.Connected == true;
+
+        public bool SupportsChannels() => true;
+
+        /// <summary>The connection (made or ended) of the last change of Online; completed while offline.</summary>
+        public Task Connecting { get; private set; } = Task.CompletedTask;
+
+        protected override void OnOnlineChanged(bool online)
+        {
+            Connecting = online ? ConnectAsync() : Task.Run(Disconnect);
+        }
+
+        private async Task ConnectAsync()
+        {
+            var config = JabberConfiguration;
+            var connection = new XmppClient(config.Host, config.Port == 0 ? 5222 : config.Port, Domain);
+            connection.StanzaReceived += Client_StanzaReceived;
+            connection.Disconnected += Client_Disconnected;
+            try
+            {
+                await connection.ConnectAsync(UserUin.Split('@')[0], config.Credentials.Password, "mailim-" + Guid.NewGuid().ToString("N").Substring(0, 8)).ConfigureAwait(false);
+            }
+            catch (System.Security.Authentication.AuthenticationException)
+            {
+                OfflineReason = OfflineReason.Authentication;
+                connection.Close();
+                return;
+            }
+            catch (Exception ex) when (ex is IOException || ex is System.Net.Sockets.SocketException || ex is System.Xml.XmlException)
+            {
+                OfflineReason = OfflineReason.ConnectionFailure;
+                connection.Close();
+                return;
+            }
+            OfflineReason = OfflineReason.None;
+            client = connection;
+            connection.Send(new XElement(Client + "presence"));
+            List<string> rooms;
+            lock (joinedRooms)
+                rooms = joinedRooms.ToList();
+            foreach (var room in rooms)
+                SendJoin(room);
+            OnlineChanged?.Invoke(this, new OnlineStatusEventArgs(true));
+        }
+
+        private void Disconnect()
+        {
+            var connection = client;
+            client = null;
+            connection?.Close();
+        }
+
+        private void Client_Disconnected(object sender, EventArgs e)
+        {
+            if (sender == client)
+                client = null;
+            OnlineChanged?.Invoke(this, new OnlineStatusEventArgs(false));
+        }
+
+        private XmppClient Connection => client ?? throw new IOException("The account " + Configuration.AccountName + " is not connected.");
+
+        #region Sending
+
+        public Task<string> SendMessage(IIMMessage message)
+        {
+            var channel = message.ChannelIM ?? throw new ArgumentException("The message has no conversation.");
+            var stanza = NewMessage(channel, message.Thread);
+            stanza.Add(new XElement(Client + "body", message.Message));
+            if (!string.IsNullOrEmpty(message.UniqueId))
+                stanza.Add(new XElement(CorrectNs + "replace", new XAttribute("id", message.UniqueId)));
+            stanza.Add(new XElement(ChatStatesNs + "active"));
+            Connection.Send(stanza);
+            if (!string.IsNullOrEmpty(message.UniqueId))
+                MessageChanged?.Invoke(this, new IMMessageChangedEventArgs(channel, message.UniqueId, IMMessageChange.Edited, UserUin, message.Message, null));
+            return Task.FromResult((string)stanza.Attribute("id"));
+        }
+
+        public void SendChatState(ContactIM channel, string thread, ChatStateType state)
+        {
+            var stanza = NewMessage(channel, thread);
+            stanza.Add(new XElement(ChatStatesNs + state.ToString().ToLowerInvariant()));
+            Connection.Send(stanza);
+        }
+
+        public Task DeleteMessage(ContactIM channel, IIMMessage message)
+        {
+            var stanza = NewMessage(channel, null);
+            stanza.Add(new XElement(RetractNs + "retract", new XAttribute("id", message.UniqueId)));
+            Connection.Send(stanza);
+            MessageChanged?.Invoke(this, new IMMessageChangedEventArgs(channel, message.UniqueId, IMMessageChange.Deleted, UserUin, null, null));
+            return Task.CompletedTask;
+        }
+
+        public Task AddReaction(ContactIM channel, MessageReaction reaction) => SendReactions(channel, reaction, true);
+
+        public Task DeleteReaction(ContactIM channel, MessageReaction reaction) => SendReactions(channel, reaction, false);
+
+        /// <summary>Sends the whole set of the user's reactions on the message, with the one added or taken off.</summary>
+        private Task SendReactions(ContactIM channel, MessageReaction reaction, bool add)
+        {
+            HashSet<string> mine;
+            lock (ownReactions)
+            {
+                if (!ownReactions.TryGetValue(reaction.MessageId, out mine))
+                    ownReactions[reaction.MessageId] = mine = new HashSet<string>(new MailClient.Storage.Application.IM.IMHistory(this).Find(channel.Uin, reaction.MessageId)?
+                        .Reactions.Where(r => r.UserUin == UserUin).Select(r => r.Name) ?? Enumerable.Empty<string>());
+                if (add)
+                    mine.Add(reaction.Code);
+                else
+                    mine.Remove(reaction.Code);
+                mine = new HashSet<string>(mine);
+            }
+            var stanza = NewMessage(channel, null);
+            stanza.Add(new XElement(ReactionsNs + "reactions", new XAttribute("id", reaction.MessageId),
+                mine.Select(r => new XElement(ReactionsNs + "reaction", r))));
+            Connection.Send(stanza);
+            MessageChanged?.Invoke(this, new IMMessageChangedEventArgs(channel, reaction.MessageId, IMMessageChange.Reactions, UserUin, null, mine.ToList()));
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Uploads each file to the server's HTTP upload service and sends its link (as a message whose
+        /// body is the link, with the link as out-of-band data); then the text, when there is one.
+        /// </summary>
+        public async Task SendFiles(ContactIM channel, string thread, List<(Stream, string)> files, string text)
+        {
+            string service = await FindUploadService().ConfigureAwait(false) ?? throw new IOException("The server offers no file upload.");
+            foreach (var (content, name) in files)
+            {
+                var data = new MemoryStream();
+                long size = content.CanSeek ? content.Length - content.Position : -1;
+                var transfer = IMManager.Instance.FileTransferManager.AddTransfer(this, name, name, size, FileTransferDirection.Outgoing,
+                    Connection.NewId(), null, channel.Uin, thread);
+                await transfer.CopyAsync(content, data).ConfigureAwait(false);
+                if (transfer.State != IMFileTransfer.FileTransferState.Completed)
+                    throw new IOException("The file " + name + " could not be read.");
+                string contentType = MimeKit.MimeTypes.GetMimeType(name);
+                var answer = await Connection.SendIqAsync(new XElement(Client + "iq", new XAttribute("type", "get"), new XAttribute("to", service),
+                    new XElement(UploadNs + "request", new XAttribute("filename", name), new XAttribute("size", data.Length),
+                        new XAttribute("content-type", contentType)))).ConfigureAwait(false);
+                var slot = answer.Element(UploadNs + "slot");
+                if ((string)answer.Attribute("type") != "result" || slot == null)
+                    throw new IOException("The server refused the file " + name + ".");
+                var put = slot.Element(UploadNs + "put");
+                string getUrl = (string)slot.Element(UploadNs + "get")?.Attribute("url");
+                using (var request = new HttpRequestMessage(HttpMethod.Put, (string)put.Attribute("url")))
+                {
+                    request.Content = new ByteArrayContent(data.ToArray());
+                    request.Content.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue(contentType);
+                    foreach (var header in put.Elements(UploadNs + "header"))
+                        request.Headers.TryAddWithoutValidation((string)header.Attribute("name"), header.Value);
+                    using (var http = new HttpClient())
+                    using (var response = await http.SendAsync(request).ConfigureAwait(false))
+                        response.EnsureSuccessStatusCode();
+                }
+                var stanza = NewMessage(channel, thread);
+                stanza.Add(new XElement(Client + "body", getUrl), new XElement(OobNs + "x", new XElement(OobNs + "url", getUrl)));
+                Connection.Send(stanza);
+                RaiseReceived(ReadMessage(stanza, channel, UserUin, Nick, IMFlags.Sent, DateTime.UtcNow));
+            }
+            if (!string.IsNullOrWhiteSpace(text))
+            {
+                var message = new IMMessageComposer(channel.ContactOid, MakeContact(channel, channel.Uin.Split('@')[0]), MakeContact(UserUin, Nick, IMContactType.Jabber, Configuration.ConfigurationUID), IMType.Jabber, UserUin,
+                    IMFlags.Sent, DateTime.UtcNow, thread, string.Empty, text, MessageType.SentMessage, null) { ChannelIM = channel, Account = this };
+                message.UniqueId = await SendMessage(message).ConfigureAwait(false);
+                RaiseReceived(message);
+            }
+        }
+
+        /// <summary>The server's item offering HTTP upload; null without one.</summary>
+        private async Task<string> FindUploadService()
+        {
+            var items = await Connection.SendIqAsync(new XElement(Client + "iq", new XAttribute("type", "get"), new XAttribute("to", Domain),
+                new XElement(DiscoItemsNs + "query"))).ConfigureAwait(false);
+            foreach (string jid in items.Descendants(DiscoItemsNs + "item").Select(i => (string)i.Attribute("jid")))
+            {
+                var info = await Connection.SendIqAsync(new XElement(Client + "iq", new XAttribute("type", "get"), new XAttribute("to", jid),
+                    new XElement(DiscoInfoNs + "query"))).ConfigureAwait(false);
+                if (info.Descendants(DiscoInfoNs + "feature").Any(f => (string)f.Attribute("var") == UploadNs.NamespaceName))
+                    return jid;
+            }
+            return null;
+        }
+
+        /// <summary>The server's item offering rooms (MUC); null without one.</summary>
+        private async Task<string> FindRoomService()
+        {
+            var items = await Connection.SendIqAsync(new XElement(Client + "iq", new XAttribute("type", "get"), new XAttribute("to", Domain),
+                new XElement(DiscoItemsNs + "query"))).ConfigureAwait(false);
+            foreach (string jid in items.Descendants(DiscoItemsNs + "item").Select(i => (string)i.Attribute("jid")))
+            {
+                var info = await Connection.SendIqAsync(new XElement(Client + "iq", new XAttribute("type", "get"), new XAttribute("to", jid),
+                    new XElement(DiscoInfoNs + "query"))).ConfigureAwait(false);
+                if (info.Descendants(DiscoInfoNs + "feature").Any(f => (string)f.Attribute("var") == MucNs.NamespaceName))
+                    return jid;
+            }
+            return null;
+        }
+
+        /// <summary>Makes a room of the server's room service, joins it and invites the members.</summary>
+        public async Task<IContact> OpenMultichat(ContactIM[] members)
+        {
+            string service = await FindRoomService().ConfigureAwait(false) ?? throw new IOException("The server offers no rooms.");
+            string room = "chat-" + Guid.NewGuid().ToString("N").Substring(0, 12) + "@" + service;
+            JoinRoom(room);
+            foreach (var member in members)
+            {
+                Connection.Send(new XElement(Client + "message", new XAttribute("to", room),
+                    new XElement(MucUserNs + "x", new XElement(MucUserNs + "invite", new XAttribute("to", member.Uin)))));
+            }
+            return MakeContact(room, room.Split('@')[0], IMContactType.MultiUserChannelType, Configuration.ConfigurationUID);
+        }
+
+        /// <summary>The conversation of the address; a room's address (of the server's room service) joins the room.</summary>
+        public async Task<IContact> GetChannel(string uin)
+        {
+            string bare = XmppClient.GetBareJid(uin);
+            string service = bare.Contains("@") ? bare.Substring(bare.IndexOf('@') + 1) : null;
+            if (service == null || service != await FindRoomService().ConfigureAwait(false))
+                return MakeContact(bare, bare.Split('@')[0], IMContactType.Jabber, Configuration.ConfigurationUID);
+            JoinRoom(bare);
+            return MakeContact(bare, bare.Split('@')[0], IMContactType.MultiUserChannelType, Configuration.ConfigurationUID);
+        }
+
+        /// <summary>Enters the room with the user's nick (again after each reconnection).</summary>
+        public void JoinRoom(string room)
+        {
+            lock (joinedRooms)
+                joinedRooms.Add(room);
+            SendJoin(room);
+        }
+
+        private void SendJoin(string room)
+        {
+            Connection.Send(new XElement(Client + "presence", new XAttribute("to", room + "/" + Nick),
+                new XElement(MucNs + "x", new XElement(MucNs + "history", new XAttribute("maxstanzas", "50")))));
+        }
+
+        public ChatMessageActionType GetSupportedMessageActions(IIMMessage message)
+        {
+            if (message == null || message.Flags.HasFlag(IMFlags.Deleted))
+                return ChatMessageActionType.None;
+            return message.Flags.HasFlag(IMFlags.Outgoing)
+                ? ChatMessageActionType.Edit | ChatMessageActionType.Delete | ChatMessageActionType.AddReaction
+                : ChatMessageActionType.AddReaction;
+        }
+
+        private XElement NewMessage(ContactIM channel, string thread)
+        {
+            bool room = channel.ContactType == IMContactType.MultiUserChannelType || IsRoom(channel.Uin);
+            var stanza = new XElement(Client + "message", new XAttribute("to", channel.Uin), new XAttribute("type", room ? "groupchat" : "chat"),
+                new XAttribute("id", Connection.NewId()));
+            if (!string.IsNullOrEmpty(thread))
+                stanza.Add(new XElement(Client + "thread", thread));
+            return stanza;
+        }
+
+        private bool IsRoom(string jid)
+        {
+            lock (joinedRooms)
+                return joinedRooms.Contains(XmppClient.GetBareJid(jid));
+        }
+
+        #endregion
+
+        #region Receiving
+
+        private void Client_StanzaReceived(object sender, XElement stanza)
+        {
+            if (stanza.Name != Client + "message")
+                return;
+            string type = (string)stanza.Attribute("type") ?? "normal";
+            string from = (string)stanza.Attribute("from") ?? Domain;
+            if (type == "error")
+                return;
+
+            var invite = stanza.Element(MucUserNs + "x")?.Element(MucUserNs + "invite");
+            if (invite != null)
+            {
+                JoinRoom(XmppClient.GetBareJid(from));
+                return;
+            }
+
+            bool room = type == "groupchat";
+            string channelUin = XmppClient.GetBareJid(from);
+            string senderUin = room ? from : channelUin;
+            string senderName = room ? XmppClient.GetResource(from) : channelUin.Split('@')[0];
+            // A room sends the user's own messages (and changes) back; they are known already.
+            if (room && senderName == Nick)
+                return;
+            var channel = new ContactIM(channelUin, IMType.Jabber, room ? IMContactType.MultiUserChannelType : IMContactType.Jabber);
+            string thread = (string)stanza.Element(Client + "thread");
+
+            var replace = stanza.Element(CorrectNs + "replace");
+            var retract = stanza.Element(RetractNs + "retract");
+            var reactions = stanza.Element(ReactionsNs + "reactions");
+            var body = stanza.Element(Client + "body");
+            if (retract != null)
+            {
+                MessageChanged?.Invoke(this, new IMMessageChangedEventArgs(channel, (string)retract.Attribute("id"), IMMessageChange.Deleted, senderUin, null, null));
+            }
+            else if (reactions != null)
+            {
+                MessageChanged?.Invoke(this, new IMMessageChangedEventArgs(channel, (string)reactions.Attribute("id"), IMMessageChange.Reactions, senderUin, null,
+                    reactions.Elements(ReactionsNs + "reaction").Select(r => r.Value).ToList()));
+            }
+            else if (replace != null && body != null)
+            {
+                MessageChanged?.Invoke(this, new IMMessageChangedEventArgs(channel, (string)replace.Attribute("id"), IMMessageChange.Edited, senderUin, body.Value, null));
+            }
+            else if (body != null)
+            {
+                var delay = stanza.Element(DelayNs + "delay");
+                DateTime time = delay != null
+                    ? DateTime.Parse((string)delay.Attribute("stamp"), CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal)
+                    : DateTime.UtcNow;
+                RaiseReceived(ReadMessage(stanza, channel, senderUin, senderName, IMFlags.Receive | (room ? IMFlags.Broadcast : IMFlags.None), time));
+            }
+
+            var state = stanza.Elements().FirstOrDefault(e => e.Name.Namespace == ChatStatesNs);
+            if (state != null && Enum.TryParse(state.Name.LocalName, true, out ChatStateType chatState))
+            {
+                ChatStateChanged?.Invoke(this, new IMChatStateChangedEventArgs(MakeContact(channel, channelUin.Split('@')[0]), channel,
+                    string.IsNullOrEmpty(thread) ? null : thread, MakeContact(senderUin, senderName, IMContactType.Jabber, Configuration.ConfigurationUID), chatState));
+            }
+        }
+
+        /// <summary>A message stanza as a chat message; a link sent as out-of-band data is its attachment.</summary>
+        private IMMessageComposer ReadMessage(XElement stanza, ContactIM channel, string senderUin, string senderName, IMFlags flags, DateTime time)
+        {
+            string id = (string)stanza.Attribute("id") ?? Guid.NewGuid().ToString("N");
+            string text = (string)stanza.Element(Client + "body") ?? string.Empty;
+            var attachments = new List<IMAttachment>();
+            string url = (string)stanza.Element(OobNs + "x")?.Element(OobNs + "url");
+            if (url != null)
+            {
+                string name = Uri.UnescapeDataString(new Uri(url).Segments.Last());
+                attachments.Add(new IMAttachment(AttachmentOid(id, url), name, MimeKit.MimeTypes.GetMimeType(name), null, url));
+                if (text == url)
+                    text = string.Empty;
+            }
+            string thread = (string)stanza.Element(Client + "thread") ?? string.Empty;
+            return new IMMessageComposer(channel.ContactOid, MakeContact(channel, channel.Uin.Split('@')[0]), MakeContact(senderUin, senderName, IMContactType.Jabber, Configuration.ConfigurationUID),
+                IMType.Jabber, senderUin, flags, time, thread, (string)stanza.Element(Client + "subject") ?? string.Empty, text,
+                MessageType.UserMessage | (thread.Length > 0 ? MessageType.ThreadReply : MessageType.None), id, attachments)
+            {
+                ChannelIM = channel,
+                Account = this
+            };
+        }
+
+        /// <summary>The id of a message's file: the first eight bytes of the hash of the message's id and the link.</summary>
+        private static ulong AttachmentOid(string messageId, string url)
+        {
+            using (var sha = System.Security.Cryptography.SHA1.Create())
+                return BitConverter.ToUInt64(sha.ComputeHash(System.Text.Encoding.UTF8.GetBytes(messageId + " " + url)), 0);
+        }
+
+        private void RaiseReceived(IIMMessage message)
+        {
+            MessageReceived?.Invoke(this, new IMMessageEventArgs(message));
+        }
+
+        /// <summary>
+        /// A contact standing for the address: its card has the name, the address (IMPP, and UID
+        /// xmpp:address), what the address stands for and the chat account's id.
+        /// </summary>
+        public static IContact MakeContact(string uin, string name, IMContactType contactType = IMContactType.Jabber, string accountId = null)
+        {
+            var card = new VCard { FormattedName = name };
+            card.SetValue("UID", "xmpp:" + uin);
+            card.SetValue("IMPP", "xmpp:" + uin);
+            card.SetValue(ContactIMExtensions.ContactTypeProperty, contactType.ToString());
+            if (accountId != null)
+                card.SetValue(ContactIMExtensions.AccountProperty, accountId);
+            return new ContactItem(card);
+        }
+
+        private IContact MakeContact(ContactIM channel, string name) => MakeContact(channel.Uin, name, channel.ContactType, Configuration.ConfigurationUID);
+
+        /// <summary>The chat address of a contact (its first xmpp: IMPP); null without one.</summary>
+        public static ContactIM GetContactIM(IContact contact) => contact?.PrimaryIM;
+
+        #endregion
     }
 }

@@ -3,7 +3,7 @@ using MailClient.IM;
 
 namespace MailClient.Protocols.Jabber
 {
-    public class JabberAccountConfiguration : AccountConfiguration
+    public class JabberAccountConfiguration : AccountConfiguration, IIMAccountConfiguration
     {
         public JabberAccountConfiguration()
         {
@@ -35,6 +35,8 @@ namespace MailClient.Protocols.Jabber
 
         /// <summary>The status the account goes online with.</summary>
         public OnlineStatus Status { get; set; }
+
+        public string UserStatusText { get; set; }
 
         public NotificationSettingCollection NotificationSettings { get; set; } = new NotificationSettingCollection();
 

@@ -3,7 +3,7 @@ using MailClient.Accounts.Mail;
 
 namespace MailClient.Protocols.Pop3
 {
-    public class Pop3Account : Account, IMailAccount
+    public class Pop3Account : MailAccount
     {
         public Pop3Account(AccountManager manager, Pop3AccountConfiguration configuration)
             : base(manager, configuration)
@@ -11,7 +11,5 @@ namespace MailClient.Protocols.Pop3
         }
 
         public Pop3AccountConfiguration POP3Configuration => (Pop3AccountConfiguration)Configuration;
-
-        public MailAccountConfiguration MailConfiguration => POP3Configuration;
     }
 }

@@ -3,7 +3,7 @@ using MailClient.Accounts.Mail;
 
 namespace MailClient.Protocols.Smtp
 {
-    public class SmtpAccount : Account, IMailAccount
+    public class SmtpAccount : MailAccount
     {
         public SmtpAccount(AccountManager manager, SmtpAccountConfiguration configuration)
             : base(manager, configuration)
@@ -11,7 +11,5 @@ namespace MailClient.Protocols.Smtp
         }
 
         public SmtpAccountConfiguration SMTPConfiguration => (SmtpAccountConfiguration)Configuration;
-
-        public MailAccountConfiguration MailConfiguration => SMTPConfiguration;
     }
 }

@@ -181,5 +181,855 @@ namespace MailClient.Resources.UI {
                 return ResourceManager.GetString("Stickers", resourceCulture);
             }
         }
+        
+        internal static string AttachmentOpeningFailed {
+            get {
+                return ResourceManager.GetString("AttachmentOpeningFailed", resourceCulture);
+            }
+        }
+        
+        internal static string AttachmentSavingFailed {
+            get {
+                return ResourceManager.GetString("AttachmentSavingFailed", resourceCulture);
+            }
+        }
+        
+        internal static string Cancel {
+            get {
+                return ResourceManager.GetString("Cancel", resourceCulture);
+            }
+        }
+        
+        internal static string DontAskMeAgainForThisExtension {
+            get {
+                return ResourceManager.GetString("DontAskMeAgainForThisExtension", resourceCulture);
+            }
+        }
+        
+        internal static string ErrorOccurredWhenOpeningAttachment {
+            get {
+                return ResourceManager.GetString("ErrorOccurredWhenOpeningAttachment", resourceCulture);
+            }
+        }
+        
+        internal static string ErrorOccurredWhenSavingAttachment {
+            get {
+                return ResourceManager.GetString("ErrorOccurredWhenSavingAttachment", resourceCulture);
+            }
+        }
+        
+        internal static string Name0NType1 {
+            get {
+                return ResourceManager.GetString("Name0NType1", resourceCulture);
+            }
+        }
+        
+        internal static string Open {
+            get {
+                return ResourceManager.GetString("Open", resourceCulture);
+            }
+        }
+        
+        internal static string OpeningDangerousLink {
+            get {
+                return ResourceManager.GetString("OpeningDangerousLink", resourceCulture);
+            }
+        }
+        
+        internal static string OpeningMailAttachment {
+            get {
+                return ResourceManager.GetString("OpeningMailAttachment", resourceCulture);
+            }
+        }
+        
+        internal static string QuickTextLibrary {
+            get {
+                return ResourceManager.GetString("QuickTextLibrary", resourceCulture);
+            }
+        }
+        
+        internal static string RememberChoiceForAllRemainingItems {
+            get {
+                return ResourceManager.GetString("RememberChoiceForAllRemainingItems", resourceCulture);
+            }
+        }
+        
+        internal static string Save {
+            get {
+                return ResourceManager.GetString("Save", resourceCulture);
+            }
+        }
+        
+        internal static string SignatureLibrary {
+            get {
+                return ResourceManager.GetString("SignatureLibrary", resourceCulture);
+            }
+        }
+        
+        internal static string UnnamedAttachment {
+            get {
+                return ResourceManager.GetString("UnnamedAttachment", resourceCulture);
+            }
+        }
+        
+        internal static string WouldYouLikeToOpenThe {
+            get {
+                return ResourceManager.GetString("WouldYouLikeToOpenThe", resourceCulture);
+            }
+        }
+        
+        internal static string YouAreTryingToOpenLocalFile {
+            get {
+                return ResourceManager.GetString("YouAreTryingToOpenLocalFile", resourceCulture);
+            }
+        }
+        
+        internal static string YouAreTryingToOpenUnknownUrl {
+            get {
+                return ResourceManager.GetString("YouAreTryingToOpenUnknownUrl", resourceCulture);
+            }
+        }
+            
+        internal static string PasteOptions {
+            get {
+                return ResourceManager.GetString("PasteOptions", resourceCulture);
+            }
+        }
+        
+        internal static string ImageAltText {
+            get {
+                return ResourceManager.GetString("ImageAltText", resourceCulture);
+            }
+        }
+        
+        internal static string PleaseEnterImageAlternativeText {
+            get {
+                return ResourceManager.GetString("PleaseEnterImageAlternativeText", resourceCulture);
+            }
+        }
+        
+        internal static string TheImageIsStoredRemotely {
+            get {
+                return ResourceManager.GetString("TheImageIsStoredRemotely", resourceCulture);
+            }
+        }
+        
+        internal static string TransformImage {
+            get {
+                return ResourceManager.GetString("TransformImage", resourceCulture);
+            }
+        }
+        
+        internal static string Activate {
+            get {
+                return ResourceManager.GetString("Activate", resourceCulture);
+            }
+        }
+        
+        internal static string AddToContacts {
+            get {
+                return ResourceManager.GetString("AddToContacts", resourceCulture);
+            }
+        }
+        
+        internal static string AllowTrackingPixel {
+            get {
+                return ResourceManager.GetString("AllowTrackingPixel", resourceCulture);
+            }
+        }
+        
+        internal static string AlwaysDownloadPictures {
+            get {
+                return ResourceManager.GetString("AlwaysDownloadPictures", resourceCulture);
+            }
+        }
+        
+        internal static string And {
+            get {
+                return ResourceManager.GetString("And", resourceCulture);
+            }
+        }
+        
+        internal static string AndBccTo {
+            get {
+                return ResourceManager.GetString("AndBccTo", resourceCulture);
+            }
+        }
+        
+        internal static string AndCopyTo {
+            get {
+                return ResourceManager.GetString("AndCopyTo", resourceCulture);
+            }
+        }
+        
+        internal static string Archive {
+            get {
+                return ResourceManager.GetString("Archive", resourceCulture);
+            }
+        }
+        
+        internal static string BccTo {
+            get {
+                return ResourceManager.GetString("BccTo", resourceCulture);
+            }
+        }
+        
+        internal static string Classification {
+            get {
+                return ResourceManager.GetString("Classification", resourceCulture);
+            }
+        }
+        
+        internal static string Copy {
+            get {
+                return ResourceManager.GetString("Copy", resourceCulture);
+            }
+        }
+        
+        internal static string CopyAddress {
+            get {
+                return ResourceManager.GetString("CopyAddress", resourceCulture);
+            }
+        }
+        
+        internal static string CopyTo {
+            get {
+                return ResourceManager.GetString("CopyTo", resourceCulture);
+            }
+        }
+        
+        internal static string CopyToFolder {
+            get {
+                return ResourceManager.GetString("CopyToFolder", resourceCulture);
+            }
+        }
+        
+        internal static string Delete {
+            get {
+                return ResourceManager.GetString("Delete", resourceCulture);
+            }
+        }
+        
+        internal static string DoNotShowItAgain {
+            get {
+                return ResourceManager.GetString("DoNotShowItAgain", resourceCulture);
+            }
+        }
+        
+        internal static string DownloadMessage {
+            get {
+                return ResourceManager.GetString("DownloadMessage", resourceCulture);
+            }
+        }
+        
+        internal static string DownloadPictures {
+            get {
+                return ResourceManager.GetString("DownloadPictures", resourceCulture);
+            }
+        }
+        
+        internal static string Draft {
+            get {
+                return ResourceManager.GetString("Draft", resourceCulture);
+            }
+        }
+        
+        internal static string Edit {
+            get {
+                return ResourceManager.GetString("Edit", resourceCulture);
+            }
+        }
+        
+        internal static string Encryption {
+            get {
+                return ResourceManager.GetString("Encryption", resourceCulture);
+            }
+        }
+        
+        internal static string FilterInvitations {
+            get {
+                return ResourceManager.GetString("FilterInvitations", resourceCulture);
+            }
+        }
+        
+        internal static string FilterTag {
+            get {
+                return ResourceManager.GetString("FilterTag", resourceCulture);
+            }
+        }
+        
+        internal static string FilterTrackingPixel {
+            get {
+                return ResourceManager.GetString("FilterTrackingPixel", resourceCulture);
+            }
+        }
+        
+        internal static string FilterWithNote {
+            get {
+                return ResourceManager.GetString("FilterWithNote", resourceCulture);
+            }
+        }
+        
+        internal static string FollowUp {
+            get {
+                return ResourceManager.GetString("FollowUp", resourceCulture);
+            }
+        }
+        
+        internal static string Forward {
+            get {
+                return ResourceManager.GetString("Forward", resourceCulture);
+            }
+        }
+        
+        internal static string ForwardAttachment {
+            get {
+                return ResourceManager.GetString("ForwardAttachment", resourceCulture);
+            }
+        }
+        
+        internal static string FromReceivingTheseMessages {
+            get {
+                return ResourceManager.GetString("FromReceivingTheseMessages", resourceCulture);
+            }
+        }
+        
+        internal static string GoogleGroupAndStopGettingMails {
+            get {
+                return ResourceManager.GetString("GoogleGroupAndStopGettingMails", resourceCulture);
+            }
+        }
+        
+        internal static string HasProblem {
+            get {
+                return ResourceManager.GetString("HasProblem", resourceCulture);
+            }
+        }
+        
+        internal static string Junk {
+            get {
+                return ResourceManager.GetString("Junk", resourceCulture);
+            }
+        }
+        
+        internal static string Leave {
+            get {
+                return ResourceManager.GetString("Leave", resourceCulture);
+            }
+        }
+        
+        internal static string LeaveGoogleGroup {
+            get {
+                return ResourceManager.GetString("LeaveGoogleGroup", resourceCulture);
+            }
+        }
+        
+        internal static string LeaveGoogleGroupQuestion {
+            get {
+                return ResourceManager.GetString("LeaveGoogleGroupQuestion", resourceCulture);
+            }
+        }
+        
+        internal static string LoadingAttachments {
+            get {
+                return ResourceManager.GetString("LoadingAttachments", resourceCulture);
+            }
+        }
+        
+        internal static string MarkAsRead {
+            get {
+                return ResourceManager.GetString("MarkAsRead", resourceCulture);
+            }
+        }
+        
+        internal static string MarkAsUnread {
+            get {
+                return ResourceManager.GetString("MarkAsUnread", resourceCulture);
+            }
+        }
+        
+        internal static string MeAsParticipantInConversationList {
+            get {
+                return ResourceManager.GetString("MeAsParticipantInConversationList", resourceCulture);
+            }
+        }
+        
+        internal static string MessageIncludesActivationKey {
+            get {
+                return ResourceManager.GetString("MessageIncludesActivationKey", resourceCulture);
+            }
+        }
+        
+        internal static string MessageWasNotDownloaded {
+            get {
+                return ResourceManager.GetString("MessageWasNotDownloaded", resourceCulture);
+            }
+        }
+        
+        internal static string MessageWillBeDownloaded {
+            get {
+                return ResourceManager.GetString("MessageWillBeDownloaded", resourceCulture);
+            }
+        }
+        
+        internal static string MoveToFolder {
+            get {
+                return ResourceManager.GetString("MoveToFolder", resourceCulture);
+            }
+        }
+        
+        internal static string NewMessage {
+            get {
+                return ResourceManager.GetString("NewMessage", resourceCulture);
+            }
+        }
+        
+        internal static string OnBehalfOf {
+            get {
+                return ResourceManager.GetString("OnBehalfOf", resourceCulture);
+            }
+        }
+        
+        internal static string OpenAllAttachments {
+            get {
+                return ResourceManager.GetString("OpenAllAttachments", resourceCulture);
+            }
+        }
+        
+        internal static string OpenAttachment {
+            get {
+                return ResourceManager.GetString("OpenAttachment", resourceCulture);
+            }
+        }
+        
+        internal static string OpenAttachments {
+            get {
+                return ResourceManager.GetString("OpenAttachments", resourceCulture);
+            }
+        }
+        
+        internal static string Or {
+            get {
+                return ResourceManager.GetString("Or", resourceCulture);
+            }
+        }
+        
+        internal static string Others {
+            get {
+                return ResourceManager.GetString("Others", resourceCulture);
+            }
+        }
+        
+        internal static string PasswordIsRequired {
+            get {
+                return ResourceManager.GetString("PasswordIsRequired", resourceCulture);
+            }
+        }
+        
+        internal static string PreviousMessages {
+            get {
+                return ResourceManager.GetString("PreviousMessages", resourceCulture);
+            }
+        }
+        
+        internal static string Print {
+            get {
+                return ResourceManager.GetString("Print", resourceCulture);
+            }
+        }
+        
+        internal static string QuickLookAttachment {
+            get {
+                return ResourceManager.GetString("QuickLookAttachment", resourceCulture);
+            }
+        }
+        
+        internal static string QuickLookAttachments {
+            get {
+                return ResourceManager.GetString("QuickLookAttachments", resourceCulture);
+            }
+        }
+        
+        internal static string Remove {
+            get {
+                return ResourceManager.GetString("Remove", resourceCulture);
+            }
+        }
+        
+        internal static string RemoveAttachments {
+            get {
+                return ResourceManager.GetString("RemoveAttachments", resourceCulture);
+            }
+        }
+        
+        internal static string RemoveAttachmentsQuestion {
+            get {
+                return ResourceManager.GetString("RemoveAttachmentsQuestion", resourceCulture);
+            }
+        }
+        
+        internal static string Reply {
+            get {
+                return ResourceManager.GetString("Reply", resourceCulture);
+            }
+        }
+        
+        internal static string ReplyAll {
+            get {
+                return ResourceManager.GetString("ReplyAll", resourceCulture);
+            }
+        }
+        
+        internal static string ReplyAllWithQuickText {
+            get {
+                return ResourceManager.GetString("ReplyAllWithQuickText", resourceCulture);
+            }
+        }
+        
+        internal static string ReplyWithQuickText {
+            get {
+                return ResourceManager.GetString("ReplyWithQuickText", resourceCulture);
+            }
+        }
+        
+        internal static string SaveAllAttachments {
+            get {
+                return ResourceManager.GetString("SaveAllAttachments", resourceCulture);
+            }
+        }
+        
+        internal static string SaveAs {
+            get {
+                return ResourceManager.GetString("SaveAs", resourceCulture);
+            }
+        }
+        
+        internal static string SelectAll {
+            get {
+                return ResourceManager.GetString("SelectAll", resourceCulture);
+            }
+        }
+        
+        internal static string SendReadReceipt {
+            get {
+                return ResourceManager.GetString("SendReadReceipt", resourceCulture);
+            }
+        }
+        
+        internal static string ShowOriginal {
+            get {
+                return ResourceManager.GetString("ShowOriginal", resourceCulture);
+            }
+        }
+        
+        internal static string Signature {
+            get {
+                return ResourceManager.GetString("Signature", resourceCulture);
+            }
+        }
+        
+        internal static string TheSenderRequestedReadReceipt {
+            get {
+                return ResourceManager.GetString("TheSenderRequestedReadReceipt", resourceCulture);
+            }
+        }
+        
+        internal static string To3 {
+            get {
+                return ResourceManager.GetString("To3", resourceCulture);
+            }
+        }
+        
+        internal static string ToDecryptTheMessage {
+            get {
+                return ResourceManager.GetString("ToDecryptTheMessage", resourceCulture);
+            }
+        }
+        
+        internal static string ToPreservePrivacy {
+            get {
+                return ResourceManager.GetString("ToPreservePrivacy", resourceCulture);
+            }
+        }
+        
+        internal static string TrackingPixelCanBeBlockedDescription {
+            get {
+                return ResourceManager.GetString("TrackingPixelCanBeBlockedDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TrackingPixelDescription {
+            get {
+                return ResourceManager.GetString("TrackingPixelDescription", resourceCulture);
+            }
+        }
+        
+        internal static string TranslateMessageQuestion {
+            get {
+                return ResourceManager.GetString("TranslateMessageQuestion", resourceCulture);
+            }
+        }
+        
+        internal static string TranslateMessageTooLarge {
+            get {
+                return ResourceManager.GetString("TranslateMessageTooLarge", resourceCulture);
+            }
+        }
+        
+        internal static string TranslateNever {
+            get {
+                return ResourceManager.GetString("TranslateNever", resourceCulture);
+            }
+        }
+        
+        internal static string TranslateNow {
+            get {
+                return ResourceManager.GetString("TranslateNow", resourceCulture);
+            }
+        }
+        
+        internal static string TranslatedMessage {
+            get {
+                return ResourceManager.GetString("TranslatedMessage", resourceCulture);
+            }
+        }
+        
+        internal static string TranslatingMessage {
+            get {
+                return ResourceManager.GetString("TranslatingMessage", resourceCulture);
+            }
+        }
+        
+        internal static string UnableToUnsubscribe {
+            get {
+                return ResourceManager.GetString("UnableToUnsubscribe", resourceCulture);
+            }
+        }
+        
+        internal static string UnableToUnsubscribeDetail {
+            get {
+                return ResourceManager.GetString("UnableToUnsubscribeDetail", resourceCulture);
+            }
+        }
+        
+        internal static string UndisclosedRecipients {
+            get {
+                return ResourceManager.GetString("UndisclosedRecipients", resourceCulture);
+            }
+        }
+        
+        internal static string Unsubscribe {
+            get {
+                return ResourceManager.GetString("Unsubscribe", resourceCulture);
+            }
+        }
+        
+        internal static string UnsubscribeFromList {
+            get {
+                return ResourceManager.GetString("UnsubscribeFromList", resourceCulture);
+            }
+        }
+        
+        internal static string UnsubscribeQuestion {
+            get {
+                return ResourceManager.GetString("UnsubscribeQuestion", resourceCulture);
+            }
+        }
+        
+        internal static string ViewSource {
+            get {
+                return ResourceManager.GetString("ViewSource", resourceCulture);
+            }
+        }
+        
+        internal static string ItemSavingFailed {
+            get {
+                return ResourceManager.GetString("ItemSavingFailed", resourceCulture);
+            }
+        }
+        
+        internal static string ReadOnlyEventFolderDescription {
+            get {
+                return ResourceManager.GetString("ReadOnlyEventFolderDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ReadOnlyEventFolderTitle {
+            get {
+                return ResourceManager.GetString("ReadOnlyEventFolderTitle", resourceCulture);
+            }
+        }
+    
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Chat conversation {0}.
+        /// </summary>
+        internal static string ChatConversation {
+            get {
+                return ResourceManager.GetString("ChatConversation", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Loading the chat history....
+        /// </summary>
+        internal static string ChatLoadingArchive {
+            get {
+                return ResourceManager.GetString("ChatLoadingArchive", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The chat history could not be loaded..
+        /// </summary>
+        internal static string ChatLoadingErrorMessage {
+            get {
+                return ResourceManager.GetString("ChatLoadingErrorMessage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to This account sends one file per message..
+        /// </summary>
+        internal static string ChatOneAttachmentSupported {
+            get {
+                return ResourceManager.GetString("ChatOneAttachmentSupported", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Clipboard image.
+        /// </summary>
+        internal static string ClipboardImage {
+            get {
+                return ResourceManager.GetString("ClipboardImage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to From:.
+        /// </summary>
+        internal static string From2 {
+            get {
+                return ResourceManager.GetString("From2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to {0} days ago.
+        /// </summary>
+        internal static string IntervalDaysAgo {
+            get {
+                return ResourceManager.GetString("IntervalDaysAgo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to {0} weeks ago.
+        /// </summary>
+        internal static string IntervalWeeksAgo {
+            get {
+                return ResourceManager.GetString("IntervalWeeksAgo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Message cannot be sent. The account is not connected..
+        /// </summary>
+        internal static string MessageCannotBeSend {
+            get {
+                return ResourceManager.GetString("MessageCannotBeSend", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to New chat message.
+        /// </summary>
+        internal static string NewChatMessagePopup {
+            get {
+                return ResourceManager.GetString("NewChatMessagePopup", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No messages to show.
+        /// </summary>
+        internal static string NoMessagesToShow {
+            get {
+                return ResourceManager.GetString("NoMessagesToShow", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to {0}% completed.
+        /// </summary>
+        internal static string PercentCompleted {
+            get {
+                return ResourceManager.GetString("PercentCompleted", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Show later messages.
+        /// </summary>
+        internal static string ShowLaterMessages {
+            get {
+                return ResourceManager.GetString("ShowLaterMessages", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Show older messages.
+        /// </summary>
+        internal static string ShowOlderMessages {
+            get {
+                return ResourceManager.GetString("ShowOlderMessages", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Today.
+        /// </summary>
+        internal static string Today2 {
+            get {
+                return ResourceManager.GetString("Today2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Unable to send the message.
+        /// </summary>
+        internal static string UnableToSendMessage {
+            get {
+                return ResourceManager.GetString("UnableToSendMessage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to {0} has left the conversation.
+        /// </summary>
+        internal static string UserIsGone {
+            get {
+                return ResourceManager.GetString("UserIsGone", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to {0} stopped typing.
+        /// </summary>
+        internal static string UserPausedTyping {
+            get {
+                return ResourceManager.GetString("UserPausedTyping", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Yesterday.
+        /// </summary>
+        internal static string Yesterday2 {
+            get {
+                return ResourceManager.GetString("Yesterday2", resourceCulture);
+            }
+        }
     }
 }

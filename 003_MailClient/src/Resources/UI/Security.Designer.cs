@@ -97,5 +97,41 @@ namespace MailClient.Resources.UI {
                 return ResourceManager.GetString("QRCodeFailed", resourceCulture);
             }
         }
+        
+        internal static string AppNeedsToVerifyUserIdentityWhenImportingCertificates {
+            get {
+                return ResourceManager.GetString("AppNeedsToVerifyUserIdentityWhenImportingCertificates", resourceCulture);
+            }
+        }
+        
+        internal static string CertificatesImported {
+            get {
+                return ResourceManager.GetString("CertificatesImported", resourceCulture);
+            }
+        }
+        
+        internal static string PGPKeyAlreadyImported {
+            get {
+                return ResourceManager.GetString("PGPKeyAlreadyImported", resourceCulture);
+            }
+        }
+        
+        internal static string PGPPublicKeyNotMachingSenderEmail {
+            get {
+                return ResourceManager.GetString("PGPPublicKeyNotMachingSenderEmail", resourceCulture);
+            }
+        }
+        
+        internal static string SMIMECertificateAlreadyImported {
+            get {
+                return ResourceManager.GetString("SMIMECertificateAlreadyImported", resourceCulture);
+            }
+        }
+        
+        internal static string SmimePublicKeyNotMachingSenderEmail {
+            get {
+                return ResourceManager.GetString("SmimePublicKeyNotMachingSenderEmail", resourceCulture);
+            }
+        }
     }
 }

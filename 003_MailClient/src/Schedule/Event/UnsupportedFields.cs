@@ -1,11 +1,19 @@
-using System.Collections.Generic;
+using System;
 
 namespace MailClient.Schedule.Event
 {
     /// <summary>
-    /// The fields of a event that the program keeps as they came but doesn't understand, by name.
+    /// The parts of an event an account cannot keep; None for an account that keeps them all.
     /// </summary>
-    public class UnsupportedFields : Dictionary<string, string>
+    [Flags]
+    public enum UnsupportedFields
     {
+        None = 0,
+        Attachments = 1,
+        /// <summary>Attachments added to an event already kept.</summary>
+        ModificationAttachments = 2,
+        /// <summary>Pictures of the description kept inside it.</summary>
+        LinkedResources = 4,
+        Categories = 8
     }
 }

@@ -1,11 +1,16 @@
-using System.Collections.Generic;
+using System;
 
 namespace MailClient.Schedule.Task
 {
     /// <summary>
-    /// The fields of a task that the program keeps as they came but doesn't understand, by name.
+    /// The parts of a task an account cannot keep; None for an account that keeps them all.
     /// </summary>
-    public class UnsupportedFields : Dictionary<string, string>
+    [Flags]
+    public enum UnsupportedFields
     {
+        None = 0,
+        Files = 1,
+        /// <summary>Pictures of the description kept inside it.</summary>
+        InlineLinks = 2
     }
 }

@@ -7,7 +7,7 @@ namespace MailClient.Settings.Client
     /// <summary>
     /// The program's settings for one data folder, kept as JSON in settings.json there.
     /// </summary>
-    public class Settings
+    public partial class Settings
     {
         public const string FileName = "settings.json";
 

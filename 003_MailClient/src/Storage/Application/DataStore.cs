@@ -6,10 +6,12 @@ using System.Text;
 using System.Text.Json;
 using MailClient.Accounts;
 using MailClient.Collections;
+using MailClient.Mail.Classification;
 using MailClient.Storage.Application.Contact;
 using MailClient.Storage.Application.Event;
 using MailClient.Storage.Application.Note;
 using MailClient.Storage.Application.Mail;
+using MailClient.Storage.Mail;
 using MailClient.VObject;
 
 namespace MailClient.Storage.Application
@@ -26,6 +28,13 @@ namespace MailClient.Storage.Application
         {
             public string Id { get; set; }
             public MailFlags Flags { get; set; }
+            public List<string> CategoryNames { get; set; }
+            public string Notes { get; set; }
+            public DateTime ReceivedDate { get; set; }
+            public DateTime ReplyDate { get; set; }
+            public DateTime ForwardDate { get; set; }
+            public DateTime? NotifyWhenReplied { get; set; }
+            public MailClassification Classification { get; set; }
         }
 
         private readonly string folder;
@@ -57,6 +66,9 @@ namespace MailClient.Storage.Application
         /// <summary>Raised when a folder has left the store, or its place in it (Move).</summary>
         public event EventHandler<FolderEventArgs> RemoveFolder;
 
+        /// <summary>Raised when a folder's messages or their flags have been saved.</summary>
+        public event EventHandler MailChanged;
+
         private string FoldersFile => Path.Combine(folder, "folders.json");
 
         private void Load()
@@ -64,7 +76,7 @@ namespace MailClient.Storage.Application
             if (!File.Exists(FoldersFile))
             {
                 var local = accountManager.DefaultLocalAccount;
-                foreach (var (name, type, special) in new[] { ("Inbox", ItemType.Mail, SpecialFolderType.Inbox), ("Sent", ItemType.Mail, SpecialFolderType.Sent), ("Drafts", ItemType.Mail, SpecialFolderType.Drafts), ("Trash", ItemType.Mail, SpecialFolderType.Trash), ("Contacts", ItemType.Contact, SpecialFolderType.Contacts), ("Notes", ItemType.Note, SpecialFolderType.Notes) })
+                foreach (var (name, type, special) in new[] { ("Inbox", ItemType.Mail, SpecialFolderType.Inbox), ("Sent", ItemType.Mail, SpecialFolderType.Sent), ("Drafts", ItemType.Mail, SpecialFolderType.Drafts), ("Trash", ItemType.Mail, SpecialFolderType.Trash), ("Contacts", ItemType.Contact, SpecialFolderType.Contacts), ("Notes", ItemType.Note, SpecialFolderType.Notes), ("Calendar", ItemType.Event, SpecialFolderType.Calendar), ("Tasks", ItemType.Task, SpecialFolderType.Tasks) })
                     Add(new Folder(local, name, type) { SpecialType = special });
                 return;
             }
@@ -83,10 +95,19 @@ namespace MailClient.Storage.Application
                 if (File.Exists(CalendarFile(item)))
                     foreach (var calendar in VComponent.Parse(File.ReadAllText(CalendarFile(item))))
                         foreach (var component in calendar.Components)
-                            item.EventItems.Add(new EventItem(component));
+                            item.EventItems.Add(EventItem.Create(component));
                 if (File.Exists(MailFile(item)))
                     foreach (var mail in JsonSerializer.Deserialize<List<MailRecord>>(File.ReadAllText(MailFile(item))))
-                        item.MailItems.Load(new MailItem(mail.Id, File.ReadAllText(MessageFile(item, mail.Id)), mail.Flags));
+                        item.MailItems.Load(new MailItem(mail.Id, File.ReadAllText(MessageFile(item, mail.Id)), mail.Flags)
+                        {
+                            CategoryNames = mail.CategoryNames ?? new List<string>(),
+                            NotesValue = mail.Notes,
+                            ReceivedDate = mail.ReceivedDate,
+                            ReplyDate = mail.ReplyDate,
+                            ForwardDate = mail.ForwardDate,
+                            NotifyWhenRepliedValue = mail.NotifyWhenReplied,
+                            ClassificationValue = mail.Classification
+                        });
                 Folders.Add(item);
             }
             var byId = Folders.ToDictionary(f => f.Id);
@@ -112,6 +133,14 @@ namespace MailClient.Storage.Application
             SaveFolders();
             Save(item);
             NewFolder?.Invoke(this, new FolderEventArgs(item));
+        }
+
+        /// <summary>Adds a search folder, named name, showing every account's mail that holds the address.</summary>
+        public Folder AddSearchFolder(string name, string address)
+        {
+            var search = new Folder(null, name, ItemType.Mail) { QueryTextAndFolders = new QueryTextAndFolders("\"" + address + "\"", null) };
+            Add(search);
+            return search;
         }
 
         /// <summary>Takes the folder, its folders and their items out of the store.</summary>
@@ -160,7 +189,13 @@ namespace MailClient.Storage.Application
             foreach (var mail in item.MailItems)
                 if (!File.Exists(MessageFile(item, mail.Id)))
                     File.WriteAllText(MessageFile(item, mail.Id), mail.Message);
-            File.WriteAllText(MailFile(item), JsonSerializer.Serialize(item.MailItems.Select(m => new MailRecord { Id = m.Id, Flags = m.Flags })));
+            // The messages taken out of the folder leave their files.
+            var kept = new HashSet<string>(item.MailItems.Select(m => MessageFile(item, m.Id)));
+            foreach (var file in Directory.GetFiles(Path.Combine(folder, item.Id, "mail"), "*.eml"))
+                if (!kept.Contains(file))
+                    File.Delete(file);
+            File.WriteAllText(MailFile(item), JsonSerializer.Serialize(item.MailItems.Select(m => new MailRecord { Id = m.Id, Flags = m.Flags, CategoryNames = m.CategoryNames, Notes = m.Notes, ReceivedDate = m.ReceivedDate, ReplyDate = m.ReplyDate, ForwardDate = m.ForwardDate, NotifyWhenReplied = m.NotifyWhenReplied, Classification = m.Classification })));
+            MailChanged?.Invoke(this, EventArgs.Empty);
         }
 
         internal void SaveFolders()

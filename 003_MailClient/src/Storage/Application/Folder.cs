@@ -7,7 +7,9 @@ using MailClient.Storage.Application.Contact;
 using MailClient.Storage.Application.Event;
 using MailClient.Storage.Application.Note;
 using MailClient.Storage.Application.Mail;
+using MailClient.Storage.Application.Conversation;
 using MailClient.Storage.Query;
+using MailClient.Storage.Views;
 
 namespace MailClient.Storage.Application
 {
@@ -17,7 +19,7 @@ namespace MailClient.Storage.Application
     /// folder (AssociatedCategoryName) shows items of other folders; an account's root folder
     /// (FolderCache.AccountFolder) and its all-items folder are not kept in the store.
     /// </summary>
-    public class Folder : IViewProvider
+    public partial class Folder : IViewProvider
     {
         [Flags]
         public enum FolderFlags
@@ -173,7 +175,7 @@ namespace MailClient.Storage.Application
             (target.Store ?? Store).Add(copy);
             copy.ContactItems.AddRange(ContactItems.Select(c => new ContactItem(c)).ToList(), cancellationToken);
             NoteItems.CopyRange(NoteItems.ToList(), copy, cancellationToken);
-            copy.EventItems.AddRange(EventItems.Select(e => new EventItem(VObject.VComponent.Parse(e.Component.Compose())[0])).ToList(), cancellationToken);
+            copy.EventItems.AddRange(EventItems.Select(e => EventItem.Create(VObject.VComponent.Parse(e.Component.Compose())[0])).ToList(), cancellationToken);
             foreach (var item in MailItems.ToList())
             {
                 cancellationToken.ThrowIfCancellationRequested();
@@ -200,6 +202,30 @@ namespace MailClient.Storage.Application
             Store.Move(this, (target.Type & FolderType.Root) != 0 ? null : target);
             return this;
         }
+
+        /// <summary>
+        /// A folder showing this one's messages (with its folders' for includeSubFolders) that
+        /// match the query; kept nowhere.
+        /// </summary>
+        public Folder CreateFilteredFolder(QueryCondition query, bool includeSubFolders = true)
+        {
+            return new Folder(new FolderRecord { Id = "filter:" + Id, Type = Type }, Account, () => (includeSubFolders ? Subtree(this).SelectMany(f => f.MailItems) : MailItems).Where(query.Matches).ToList());
+        }
+
+        public ICollectionView<ConversationItem> CreateConversationView(IUIDispatcher dispatcher, CancellationToken cancellationToken, ViewModifiers viewModifiers, params SortField[] sortFields)
+        {
+            return new CollectionView<ConversationItem>(() => Shown(viewModifiers).GroupBy(m => m.ConversationId).Select(g => new ConversationItem(this, g.Key, g)).ToList(), sortFields, dispatcher, Store ?? Account?.FolderCache.Store ?? Program.DataStore);
+        }
+
+        public ICollectionView<MailItem> CreateMailView(IUIDispatcher dispatcher, CancellationToken cancellationToken, ViewModifiers viewModifiers, params SortField[] sortFields)
+        {
+            return new CollectionView<MailItem>(() => Shown(viewModifiers).ToList(), sortFields, dispatcher, Store ?? Account?.FolderCache.Store ?? Program.DataStore);
+        }
+
+        /// <summary>Its messages a view shows: those marked deleted only with ShowDeleted.</summary>
+        private IEnumerable<MailItem> Shown(ViewModifiers viewModifiers) => (viewModifiers & ViewModifiers.ShowDeleted) != 0 ? MailItems : MailItems.Where(m => (m.Flags & MailFlags.Deleted) == 0);
+
+        private static IEnumerable<Folder> Subtree(Folder folder) => new[] { folder }.Concat(folder.SubFolders.SelectMany(Subtree));
 
         /// <summary>Sets the parent of a folder in the store (DataStore.Move).</summary>
         internal void SetParent(Folder parent) => parentFolder = parent;

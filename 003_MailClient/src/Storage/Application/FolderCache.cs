@@ -32,7 +32,7 @@ namespace MailClient.Storage.Application
         public Folder AllItemFolder { get; }
 
         /// <summary>The account's folder of that special type; made (as a mail folder at the top) when missing and create is set, else null.</summary>
-        public Folder GetSpecialFolder(SpecialFolderType type, bool create)
+        public Folder GetSpecialFolder(SpecialFolderType type, bool create = false)
         {
             var folder = Folders.FirstOrDefault(f => f.SpecialType == type);
             if (folder == null && create && Store != null)

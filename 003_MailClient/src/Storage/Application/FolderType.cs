@@ -8,7 +8,11 @@ namespace MailClient.Storage.Application
     {
         public const ItemType Inbox = ItemType.Mail;
 
+        public const ItemType Mail = ItemType.Mail;
+
         public const ItemType Calendar = ItemType.Event;
+
+        public const ItemType Event = ItemType.Event;
 
         public const ItemType Task = ItemType.Task;
 

@@ -9,6 +9,8 @@ namespace MailClient.Storage.Application
         Drafts,
         Trash,
         Junk,
+        /// <summary>The Junk folder, as the spam handling names it.</summary>
+        SpamFolder = Junk,
         Outbox,
         Flagged,
         /// <summary>The account's own contacts.</summary>
@@ -16,6 +18,16 @@ namespace MailClient.Storage.Application
         /// <summary>The account's own notes.</summary>
         Notes,
         /// <summary>The inboxes of every account together.</summary>
-        VirtualAccountAllInboxFolder
+        VirtualAccountAllInboxFolder,
+        /// <summary>Where mail is put away (Archive).</summary>
+        Archive,
+        /// <summary>The contacts whose mail shows its blocked (remote) content: the local account's, kept for the program.</summary>
+        UnsafeContentWhitelist,
+        /// <summary>No folder to tell of (an item in none).</summary>
+        Unspecified,
+        /// <summary>The account's own events.</summary>
+        Calendar,
+        /// <summary>The account's own tasks.</summary>
+        Tasks
     }
 }

@@ -140,7 +140,7 @@ namespace MailClient.UI.Controls
 
                 // The default insert size follows the settings. The change event below keeps it
                 // current after construction.
-                htmlEditorBrowser.DefaultImageInsertSize = (ImageSize)Settings.CommonSettings.DefaultImageSize;
+                htmlEditorBrowser.DefaultImageInsertSize = (ImageSize)CommonSettings.DefaultImageSize;
                 CommonSettings.DefaultImageSizeChanged += CommonSettings_DefaultImageSizeChanged;
                 documentSpellChecker.EditorControl = this;
                 stripButton_Spellcheck.DropDownItems.Add("");
@@ -242,7 +242,7 @@ namespace MailClient.UI.Controls
 
         private void CommonSettings_DefaultImageSizeChanged(object sender, System.EventArgs e)
         {
-            htmlEditorBrowser.DefaultImageInsertSize = (ImageSize)Settings.CommonSettings.DefaultImageSize;
+            htmlEditorBrowser.DefaultImageInsertSize = (ImageSize)CommonSettings.DefaultImageSize;
         }
 
         /// <summary>

@@ -19,6 +19,7 @@ using MailClient.Utils;
 using MailClient.Utils.Text;
 using RtfToHtml;
 using Xilium.CefGlue.WindowsForms;
+using ToolStripItem = System.Windows.Forms.ToolStripItem;
 
 namespace MailClient.UI.Controls
 {

@@ -27,7 +27,6 @@ using MailClient.Utils;
 using static MailClient.Common.UI.Controls.ControlToolStrip.ControlToolStrip;
 using MailClient.UI.Extensions;
 using MailClient.UI.DataObjects;
-using MailClient.UI.Environment;
 
 namespace MailClient.UI.Controls
 {
@@ -802,8 +801,8 @@ namespace MailClient.UI.Controls
 				var index = coords?.IndexOf('|') ?? 0;
 				if (index > 0)
 				{
-					int.TryParse(coords.AsSpan(0, index), out int x);
-					int.TryParse(coords.AsSpan(index + 1), out int y);
+					int.TryParse(coords.Substring(0, index), out int x);
+					int.TryParse(coords.Substring(index + 1), out int y);
 
 					x = ScaleUtils.Scale(this, x);
 					y = ScaleUtils.Scale(this, y);

@@ -36,6 +36,7 @@ using Xilium.CefGlue;
 using HtmlEditorControl;
 using HtmlEditorControl.Util;
 using MailClient.UI.Forms.UISettings;
+using MailClient.Settings;
 using System.Drawing.Imaging;
 
 using MessageBox = MailClient.Common.UI.MessageBox;

@@ -40,6 +40,17 @@ namespace MailClient.UI.DataObjects
             return effects.Any(e => e != DragDropEffects.None) ? DragDropEffects.Copy : DragDropEffects.None;
         }
 
+        /// <summary>Data of the attachments: as files (their descriptors), as the attachments (MailAttachmentItems), and as their names.</summary>
+        public static MailAttachmentDataObject Create(IEnumerable<Attachment> attachments)
+        {
+            var list = attachments.ToList();
+            var data = new MailAttachmentDataObject();
+            data.SetData(GetFileDescriptors(list).ToArray());
+            data.SetData("MailAttachmentItems", list);
+            data.SetData(DataFormats.UnicodeText, GetTextRepresentation(list));
+            return data;
+        }
+
         /// <summary>The attachments' file names, a line each.</summary>
         public static string GetTextRepresentation(IEnumerable<Attachment> attachments)
         {

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -13,6 +15,28 @@ namespace MailClient.UI.DataObjects
         {
             return (dataObject.GetData(DataFormats.FileDrop) as string[] ?? new string[0])
                 .Where(f => Path.GetExtension(f).Equals(".eml", System.StringComparison.OrdinalIgnoreCase)).ToArray();
+        }
+
+        /// <summary>The messages as message files, each named after its subject.</summary>
+        public static MailDataObject Create<TMail>(IEnumerable<TMail> mails)
+            where TMail : MailClient.Mail.IMail
+        {
+            var data = new MailDataObject();
+            data.SetData(mails.Select(mail => (IFileDescriptor)new FileDescriptor { Name = MailClient.UI.Mail.CommonOperations.GenerateFileNameSimple(mail), GetStream = () =>
+            {
+                var stream = new MemoryStream();
+                mail.MimeMessage.WriteTo(stream);
+                stream.Position = 0;
+                return stream;
+            } }).ToArray());
+            return data;
+        }
+
+        /// <summary>Whether a receiver is to move the messages (cut) or copy them; the "Preferred DropEffect" format.</summary>
+        public DragDropEffects PreferredDropEffect
+        {
+            get => GetData("Preferred DropEffect") is MemoryStream stream && stream.Length >= 4 ? (DragDropEffects)BitConverter.ToInt32(stream.ToArray(), 0) : DragDropEffects.None;
+            set => SetData("Preferred DropEffect", new MemoryStream(BitConverter.GetBytes((int)value)));
         }
 
         public static ItemType GetCompatibleItemTypes(IDataObject dataObject)

@@ -34,7 +34,7 @@ namespace MailClient.UI.DataObjects
                 .SelectMany(f => VComponent.Parse(File.ReadAllText(f)))
                 .SelectMany(calendar => calendar.Components)
                 .Where(c => (c.Name.ToUpperInvariant() == "VEVENT" && (folder.Type & ItemType.Event) != 0) || (c.Name.ToUpperInvariant() == "VTODO" && (folder.Type & ItemType.Task) != 0))
-                .Select(c => new EventItem(c)).ToList();
+                .Select(c => EventItem.Create(c)).ToList();
             if (items.Count == 0)
                 return DragDropEffects.None;
             folder.EventItems.AddRange(items, CancellationToken.None);

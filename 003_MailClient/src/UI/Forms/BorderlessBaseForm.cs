@@ -23,5 +23,17 @@ namespace MailClient.UI.Forms
             if (IconLight != null)
                 Icon = IconLight;
         }
+
+        /// <summary>The window takes the colours of the active theme when it loads.</summary>
+        protected override void OnLoad(System.EventArgs e)
+        {
+            base.OnLoad(e);
+            setTheme(MailClient.Common.UI.Themes.ThemeManager.Instance.GetActiveTheme(this));
+        }
+
+        /// <summary>Gives the window the theme's colours; a window with its own colours overrides it.</summary>
+        protected virtual void setTheme(MailClient.Common.UI.Themes.IColorTheme theme)
+        {
+        }
     }
 }

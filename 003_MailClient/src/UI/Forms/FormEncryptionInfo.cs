@@ -14,5 +14,13 @@ namespace MailClient.UI.Forms
                 : Security_base.EncryptedFor + Environment.NewLine + string.Join(Environment.NewLine, message.RecipientKeyIds.Select(DescribeKey)))
         {
         }
+
+        /// <summary>The certificates an S/MIME message was encrypted for.</summary>
+        public FormEncryptionInfo(EncryptionInfo encryption)
+            : base(Security_base.EncryptionInformation, encryption == null || encryption.Recipients.Count == 0
+                ? Security_base.NotEncrypted
+                : Security_base.EncryptedFor + Environment.NewLine + string.Join(Environment.NewLine, encryption.Recipients))
+        {
+        }
     }
 }

@@ -63,6 +63,12 @@ namespace MailClient.UI.Forms
             InitOperation(null, operationName, work);
         }
 
+        /// <summary>Runs work that cannot be cancelled under the window.</summary>
+        public static void InitOperation(string operationName, Action work)
+        {
+            InitOperation(null, operationName, cancellationToken => work(), false);
+        }
+
         /// <summary>Runs action with the long operation windows now open hidden, so that what it shows is not covered.</summary>
         public static void HideFormsForAction(Action action)
         {

@@ -13,6 +13,14 @@ namespace MailClient.UI.Forms
         {
         }
 
+        /// <summary>Who signed an S/MIME message (its signers' certificates) and whether the signature holds.</summary>
+        public FormSignatureInfo(SignatureInfo signature)
+            : base(Security_base.SignatureInformation, signature == null ? Security_base.NotSigned
+                : string.Join(Environment.NewLine, signature.Certificates.Select(c => string.Format(Security_base.SignedBy, c.FriendlyIdentification))
+                    .Concat(new[] { signature.IsValid ? Security_base.SignatureValid : Security_base.SignatureInvalid })))
+        {
+        }
+
         private static string Describe(PGPDecodedMessage message, string senderAddress)
         {
             if (message.SignerKeyId is not long keyId)

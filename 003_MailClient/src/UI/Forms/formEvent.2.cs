@@ -26,7 +26,6 @@ using MailClient.Storage.Application.Schedule;
 using MailClient.Storage.Data;
 using MailClient.Storage.Schedule.Data;
 using MailClient.UI.Controls;
-using MailClient.UI.Controls.ControlHtmlEditor;
 using MailClient.UI.Controls.ControlMessageEditor;
 using MailClient.UI.Controls.ToolStripButtons;
 using MailClient.UI.Controls.ToolStripMenuItems;
@@ -52,6 +51,7 @@ using MailClient.Schedule.Recurrence;
 using MailClient.Schedule.Event;
 using MailClient.Storage.Mail;
 using Xilium.CefGlue.WindowsForms;
+using UnsupportedFields = MailClient.Schedule.Event.UnsupportedFields;
 
 namespace MailClient.UI.Forms
 {

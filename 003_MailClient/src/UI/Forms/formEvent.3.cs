@@ -40,7 +40,6 @@ using MailClient.UI.Controls;
 using MailClient.UI.Telemetry;
 using MailClient.VObject.Components;
 using MailClient.VObject.Properties;
-using MailMessage = MailClient.VObject.Components.MailMessage;
 using MessageBox = MailClient.Common.UI.MessageBox;
 using System.Text.Json;
 
@@ -61,7 +60,7 @@ public partial class formEvent : UI.Forms.BorderlessBaseFormWithToolbar
 			// When the HTML carries no markup beyond its text, the inner HTML is kept as is;
 			// otherwise the full document HTML is stored so the styling survives.
 			string text2 = ((innerHtmlText == text) ? innerHtmlText : innerDocumentHtml);
-			if (!base.SupportsHtml)
+			if (!SupportsHtml)
 			{
 				text2 = HtmlConversion.HtmlConversion.HtmlEscape(text);
 			}

@@ -84,17 +84,14 @@ using MailClient.UI.Controls.ComboBoxPopup;
 using MailClient.UI.Controls.ContactControls;
 using MailClient.UI.Controls.HtmlEditor;
 using MailClient.UI.Controls.MailControls.Search;
-using MailClient.UI.Controls.RichTextBox;
 using MailClient.UI.Controls.TextBox;
 using MailClient.UI.Controls.ToolStripButtons;
 using MailClient.UI.Controls.ToolStripMenuItems;
 using MailClient.UI.Dialogs;
-using MailClient.UI.Folder;
 using MailClient.UI.Forms.MailForms.Bulk;
 using MailClient.UI.Forms.MailForms.ReceivedOrSent;
 using MailClient.UI.Forms.MailForms.ReceivedOrSent.Bulk;
 using MailClient.UI.Mail;
-using MailClient.UI.Resources;
 using MailClient.UI.Schedule;
 using MailClient.UI.SchedulingUtils;
 using MailClient.UI.Settings;
@@ -111,13 +108,12 @@ using MailClient.VObject.Types;
 using MailClient.WebView;
 using MailClient.Contact.UI;
 using MailClient.Contact.UI.Dialogs;
-using Image = MailClient.MultiResImageResources.Image;
 using MessageBox = MailClient.Common.UI.MessageBox;
 
-using InlineMarkup = MailClient.Mail.Content.Markup.InlineMarkup;
 using String = System.String;
 using Task = System.Threading.Tasks.Task;
-using MarkupToken = MailClient.Mail.Content.Markup.MarkupToken;
+using UnsupportedFields = MailClient.Schedule.Event.UnsupportedFields;
+using CommonOperations = MailClient.UI.Schedule.CommonOperations;
 
 namespace MailClient.UI.Forms {
     [AppContextForm]

@@ -1,3 +1,4 @@
+using System.Windows.Forms;
 using Xilium.CefGlue.WindowsForms;
 using MailClient.Accounts;
 using MailClient.Accounts.TrustedSenders;
@@ -8,6 +9,7 @@ using MailClient.Common;
 using MailClient.Common.Filters;
 using MailClient.Common.Security;
 using MailClient.Common.UI;
+using MailClient.Common.UI.Controls;
 using MailClient.Common.UI.Extensions.ControlToolStrip;
 using MailClient.Common.UI.Themes;
 using MailClient.Contact;

@@ -56,7 +56,6 @@ using MailClient.UI.Mail;
 using MailClient.UI.Mail.Composing;
 using MailClient.UI.Mail.Rendering;
 using MailClient.UI.Presenters;
-using MailClient.UI.WebClient;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -64,6 +63,7 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Timers;
 using System.Windows.Forms;
+using ToolStripItem = System.Windows.Forms.ToolStripItem;
 
 namespace MailClient.UI.Forms {
     public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGroupEditable, IToolStripEditable,IEnvelopeFactory, IComposeWindowEncryptionButtons {

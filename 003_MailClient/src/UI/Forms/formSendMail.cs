@@ -19,6 +19,7 @@ using MailClient.Protocols.Exchange;
 using MailClient.Protocols.TurkCell;
 using MailClient.Providers.Client;
 using MailClient.Resources;
+using MailClient.Schedule;
 using MailClient.Schedule.Recurrence;
 using MailClient.Security;
 using MailClient.Storage;
@@ -36,12 +37,12 @@ using MailClient.UI.Controls;
 using MailClient.UI.Mail;
 using MailClient.UI.Mail.Composing;
 using MailClient.UI.Security;
-using MailClient.UI.Utils;
 using MailClient.Utils;
 using MailClient.Providers.Security;
 using MailClient.Common.DateTimeParsing;
 using MailClient.HtmlTextTemplating;
 using MailClient.HtmlTextTemplating.Mail;
+using MessageFlags = MailClient.Storage.Mail.MailFlags;
 
 namespace MailClient.UI.Forms
 {
@@ -456,7 +457,7 @@ namespace MailClient.UI.Forms
 			string documentContents;
 			// Plaintext compose still loads HTML, reduced to plain formatting with composer CSS,
 			// so the editor keeps a single document model.
-			if (newMail.MessageFormat == MessageFormatType.Plaintext)
+			if (newMail.MessageFormat == MessageFormatType.Plain)
 				documentContents = HtmlConversion.HtmlConversion.MakePlainHtml(document, MailCss.GetCssAsArray(MailCssType.Composer));
 			else
 			{
@@ -486,7 +487,7 @@ namespace MailClient.UI.Forms
 			Stream document = Mail.Composing.Utils.GetDocumentWithTemplateAndSignature(template, signature, bodyHtml, MailCss.Provider, AppendEmSignature);
 			document.Seek(0, SeekOrigin.Begin);
 			string documentContents;
-			if (NewMail.MessageFormat == MessageFormatType.Plaintext)
+			if (NewMail.MessageFormat == MessageFormatType.Plain)
 				documentContents = HtmlConversion.HtmlConversion.MakePlainHtml(document, MailCss.GetCssAsArray(MailCssType.Composer));
 			else
 			{

@@ -16,6 +16,8 @@ public partial class formTask : BorderlessBaseFormWithToolbar
 	public enum FocusedUIItem
 	{
 		Unset,
+		Description,
+		Attendees,
 		Subject,
 		Notes,
 		Assign,

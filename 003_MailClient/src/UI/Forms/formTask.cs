@@ -43,9 +43,10 @@ namespace MailClient.UI.Forms
 	using MailClient.UI.Controls.ToolStripMenuItems;
 	using MailClient.UI.Mail;
 	using MailClient.UI.Schedule;
-	using MailClient.UI.Utils;
 	using MailClient.Utils;
 	using MailClient.VObject;
+	using CommonOperations = MailClient.UI.Schedule.CommonOperations;
+	using UISettingsManager = MailClient.Settings.UISettingsManager;
 
 	[AppContextForm]
 	public partial class formTask : BorderlessBaseFormWithToolbar
@@ -78,13 +79,6 @@ namespace MailClient.UI.Forms
 		private TimeZoneInfo DueTimezone = TimeZoneInfo.Local;
 		private TimeZoneInfo oldStartTimeZone;
 		private FormMode formMode;
-
-		public enum FocusedUIItem
-		{
-			Unset,
-			Description,
-			Attendees,
-		}
 
 		private FocusedUIItem focusedItem;
 
@@ -455,8 +449,8 @@ namespace MailClient.UI.Forms
 				Program.MoveToFolderHistory.SetupMenuItemEvents(this.menuItem_Menu_Task_MoveToFolder, FolderType.Task, folder => MoveOrCopyToFolder(folder, true));
 				Program.CopyToFolderHistory.SetupMenuItemEvents(this.menuItem_Menu_Task_CopyToFolder, FolderType.Task, folder => MoveOrCopyToFolder(folder, false));
 
-				stripButton_QuickTexts.ImageList = MailClient.MultiResImageResources.Quicktext;
-				stripButton_Signatures.ImageList = MailClient.MultiResImageResources.Signature;
+				stripButton_QuickTexts.ImageList = MultiResImageResources.Quicktext;
+				stripButton_Signatures.ImageList = MultiResImageResources.Signature;
 
 				UISettingsManager.SettingsChanged += this.UISettingsManager_SettingsChanged;
 			}

@@ -9,6 +9,33 @@ namespace MailClient.UI.Forms
     public class wizardRule
     {
         /// <summary>
+        /// Makes a rule that moves the mail of these senders into a folder the user picks, shows
+        /// it and keeps it among the user's rules when the user agrees.
+        /// </summary>
+        public static void ShowWizard(System.Windows.Forms.IWin32Window parent, MailClient.Accounts.IServerRulesAccount account, IEnumerable<MailClient.Mail.MailAddress> addresses)
+        {
+            var rule = new UIRule();
+            foreach (var address in addresses)
+                rule.From.Add(address.Address);
+            if (rule.From.Count == 0)
+                return;
+            rule.name = string.Join(", ", rule.From);
+
+            using (var frm = new formSelectFolder(formSelectFolder.LastSelectedMailFolder, MailClient.Storage.Application.FolderType.Inbox, false, false))
+            {
+                if (frm.ShowDialog(parent) != System.Windows.Forms.DialogResult.OK || frm.SelectedFolder == null)
+                    return;
+                rule.MoveToFolder = frm.SelectedFolder.Path;
+            }
+
+            var html = new StringBuilder();
+            BuildRulePreviewHtml(rule, null, html);
+            if (MailClient.Common.UI.MessageBox.Show(parent, MailClient.HtmlConversion.HtmlConversion.MakePlainTextFromHtml(html.ToString()), rule.name,
+                System.Windows.Forms.MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.OK)
+                Program.MailFilterManager.UserRules.Add(new LocalRule { Type = RuleType.User, ComposeRuleXml = rule.Serialize() });
+        }
+
+        /// <summary>
         /// Writes the rule as HTML: its conditions, then its actions, a line each. The values are
         /// links (href: linkPrefix, "#" without one, then the part's name) that lead to their choice.
         /// </summary>

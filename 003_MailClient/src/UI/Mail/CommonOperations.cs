@@ -20,7 +20,6 @@ using MailClient.HtmlOperations.Sanitization;
 using MailClient.Import.Msg;
 using MailClient.Logging.Services;
 using MailClient.Mail;
-using MailClient.Mail.MailComposer;
 using MailClient.MultiScaleImages;
 using MailClient.Net.Smtp;
 using MailClient.Printing.Mail;

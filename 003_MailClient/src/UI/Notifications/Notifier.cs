@@ -5,7 +5,7 @@ namespace MailClient.UI.Notifications
     /// <summary>
     /// The notifications waiting for the user, oldest first, for the notification views to show.
     /// </summary>
-    public class Notifier
+    public partial class Notifier
     {
         public static Notifier Instance { get; } = new Notifier();
 

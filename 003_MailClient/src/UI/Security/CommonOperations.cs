@@ -4,9 +4,12 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading.Tasks;
 using System.Windows.Forms;
+using MailClient.Mail;
 using MailClient.Security;
 using MailClient.Security.Keybook.Client;
+using MailClient.UI.Forms;
 using MessageBox = MailClient.Common.UI.MessageBox;
 
 namespace MailClient.UI.Security
@@ -80,6 +83,60 @@ namespace MailClient.UI.Security
             {
                 MessageBox.Show(owner, string.Format(Resources.UI.Security.KeybookUploadFailed, e.Message), Resources.UI.Security.Keybook, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
+        }
+
+        /// <summary>
+        /// The message decoded (its S/MIME signature checked and taken off, or it decrypted) in
+        /// the background; the message itself when it can't be decoded. The passphrase sources
+        /// are for keys that ask one; interactive lets them ask the user.
+        /// </summary>
+        public static Task<IMail> CreateDecoderWithCallbacksAsync(IMail mail, SecurityManager securityManager, IPassphraseSourceUIInteraction passphraseSource, IPassphraseSourceUIInteraction uiInteraction, bool interactive)
+        {
+            return Task.Run<IMail>(() =>
+            {
+                try
+                {
+                    return DecoderFactory.CreateDecoder(mail, securityManager);
+                }
+                catch (Exception e) when (e is Org.BouncyCastle.Cms.CmsException || e is MimeKit.Cryptography.PrivateKeyNotFoundException || e is FormatException || e is NotSupportedException)
+                {
+                    return mail;
+                }
+            });
+        }
+
+        /// <summary>Keeps the certificates of the message's signers; how many were put in the store is shown.</summary>
+        public static void AddCertificateFromSignatureToStore(SignatureInfo signature, IWin32Window owner)
+        {
+            if (signature != null)
+                AddToStore(owner, signature.Certificates);
+        }
+
+        /// <summary>Keeps the certificates and keys the message carries as attachments.</summary>
+        public static void AddCertificateToStore(IMail mail, IWin32Window owner)
+        {
+            AddToStore(owner, MailCertificates.FromMail(mail));
+        }
+
+        /// <summary>Shows the certificates of the message's signers.</summary>
+        public static void ViewCertificates(IWin32Window owner, SignatureInfo signature)
+        {
+            using (var form = new FormCertificatesInfo(signature?.Certificates ?? new List<Certificate>()))
+                form.ShowDialog(owner);
+        }
+
+        /// <summary>Shows the certificates and keys the message carries as attachments.</summary>
+        public static void ViewCertificates(IWin32Window owner, IMail mail)
+        {
+            using (var form = new FormCertificatesInfo(MailCertificates.FromMail(mail)))
+                form.ShowDialog(owner);
+        }
+
+        private static void AddToStore(IWin32Window owner, IReadOnlyCollection<Certificate> certificates)
+        {
+            foreach (Certificate certificate in certificates)
+                Program.SecurityManager.AddCertificate(certificate);
+            MessageBox.Show(owner, string.Format(Resources.UI.Security.CertificatesImported, certificates.Count), Resources.UI_base.SMimeKeyImport, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
     }
 }

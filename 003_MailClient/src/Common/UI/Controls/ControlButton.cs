@@ -16,6 +16,7 @@ namespace MailClient.Common.UI.Controls
 
         private readonly ContextMenuStrip dropDown = new ContextMenuStrip();
         private bool isHighlighted;
+        private MailClient.Common.UI.ImageList.ImageList imageList;
 
         public ControlButton()
         {
@@ -37,6 +38,18 @@ namespace MailClient.Common.UI.Controls
         }
 
         public ToolStripItemCollection DropDownItems => dropDown.Items;
+
+        /// <summary>The button's picture, given as an ImageList of sizes: the one for 16 by 16 is shown beside the text.</summary>
+        public MailClient.Common.UI.ImageList.ImageList ImageList
+        {
+            get => imageList;
+            set
+            {
+                imageList = value;
+                Image = value?.GetSuitableImageForSize(ScaleUtils.Scale(this, new Size(16, 16)), false);
+                TextImageRelation = TextImageRelation.ImageBeforeText;
+            }
+        }
 
         public bool DropDownSplit { get; set; } = true;
 

@@ -24,6 +24,11 @@ namespace MailClient.Common.UI.ImageList
             }
         }
 
+        public Image GetSuitableImageForSize(Size size)
+        {
+            return GetImage(size, false, Color.Empty, Color.Empty);
+        }
+
         public Image GetSuitableImageForSize(Size size, bool inverted)
         {
             return GetImage(size, inverted, Color.Empty, Color.Empty);

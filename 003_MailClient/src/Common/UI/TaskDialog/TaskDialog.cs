@@ -20,6 +20,12 @@ namespace MailClient.Common.UI.TaskDialog
 
         public MessageBoxIcon MainIcon { get; set; }
 
+        /// <summary>A picture shown in place of MainIcon's (such as the icon of a file's kind).</summary>
+        public Image CustomMainIcon { get; set; }
+
+        /// <summary>A picture, in several sizes, shown in place of MainIcon's; CustomMainIcon comes first.</summary>
+        public MailClient.Common.UI.ImageList.ImageList CustomMainIconList { get; set; }
+
         public TaskDialogButton[] Buttons { get; set; } = new TaskDialogButton[0];
 
         /// <summary>The system's buttons, after Buttons; their ids are their DialogResult values.</summary>
@@ -41,8 +47,19 @@ namespace MailClient.Common.UI.TaskDialog
         /// Shows the dialog modally over owner and returns the id of the button clicked, or Cancel
         /// when it was closed otherwise.
         /// </summary>
+        public int Show(IWin32Window owner, out bool verificationFlagChecked)
+        {
+            int result = Show(owner);
+            verificationFlagChecked = VerificationFlagChecked;
+            return result;
+        }
+
         public int Show(IWin32Window owner)
         {
+            // Asked from work running off the owner's thread (under a progress window), the
+            // dialog is shown on the owner's thread.
+            if (owner is Control ownerControl && ownerControl.IsHandleCreated && ownerControl.InvokeRequired)
+                return (int)ownerControl.Invoke((System.Func<int>)(() => Show(owner)));
             int clicked = Cancel;
             using var form = new Form
             {
@@ -65,8 +82,9 @@ namespace MailClient.Common.UI.TaskDialog
                 MessageBoxIcon.Question => SystemIcons.Question,
                 _ => null
             };
-            if (icon != null)
-                layout.Controls.Add(new PictureBox { Image = icon.ToBitmap(), SizeMode = PictureBoxSizeMode.AutoSize }, 0, 0);
+            var picture = CustomMainIcon ?? CustomMainIconList?.GetSuitableImageForSize(new Size(32, 32), false) ?? icon?.ToBitmap();
+            if (picture != null)
+                layout.Controls.Add(new PictureBox { Image = picture, SizeMode = PictureBoxSizeMode.AutoSize }, 0, 0);
             var instruction = new Label { Text = MainInstruction, AutoSize = true, MaximumSize = new Size(420, 0), Margin = new Padding(3, 3, 3, 9) };
             instruction.Font = new Font(instruction.Font.FontFamily, instruction.Font.Size * 1.25f, FontStyle.Bold);
             layout.Controls.Add(instruction, 1, 0);
@@ -78,7 +96,7 @@ namespace MailClient.Common.UI.TaskDialog
                 layout.Controls.Add(verification, 1, 2);
             }
             var buttons = new FlowLayoutPanel { AutoSize = true, Anchor = AnchorStyles.Right, Margin = new Padding(0, 12, 0, 0) };
-            var common = new[] { (TaskDialogCommonButtons.Yes, DialogResult.Yes, Resources.TaskDialog.Yes), (TaskDialogCommonButtons.No, DialogResult.No, Resources.TaskDialog.No) }
+            var common = new[] { (TaskDialogCommonButtons.Yes, DialogResult.Yes, Resources.TaskDialog.Yes), (TaskDialogCommonButtons.No, DialogResult.No, Resources.TaskDialog.No), (TaskDialogCommonButtons.Cancel, DialogResult.Cancel, Resources.TaskDialog.Cancel) }
                 .Where(c => CommonButtons.HasFlag(c.Item1)).Select(c => new TaskDialogButton((int)c.Item2, c.Item3));
             foreach (var button in Buttons.Concat(common))
             {

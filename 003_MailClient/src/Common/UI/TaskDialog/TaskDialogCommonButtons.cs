@@ -8,6 +8,7 @@ namespace MailClient.Common.UI.TaskDialog
     {
         None = 0,
         Yes = 1,
-        No = 2
+        No = 2,
+        Cancel = 4
     }
 }

@@ -18,5 +18,11 @@ namespace MailClient.Common.UI.Themes
         {
             return BrandingUtils.GetDefaultColorTheme();
         }
+
+        /// <summary>The theme in force for what asks (a control, or any other sender).</summary>
+        public IColorTheme GetActiveTheme(object owner)
+        {
+            return BrandingUtils.GetDefaultColorTheme();
+        }
     }
 }

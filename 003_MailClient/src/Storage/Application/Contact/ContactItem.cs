@@ -23,6 +23,14 @@ namespace MailClient.Storage.Application.Contact
 
         public VCard Card { get; }
 
+        public ContactType Type => ContactCard.GetContactType(Card);
+
+        public System.Collections.Generic.IEnumerable<ContactEmail> Emails => ContactCard.GetEmails(Card);
+
+        public System.Collections.Generic.IEnumerable<ContactMember> Members => ContactCard.GetMembers(Card);
+
+        public ContactName Name => ContactCard.GetName(Card);
+
         /// <summary>The folder holding the item; null before it is put in one.</summary>
         public Folder Folder { get; internal set; }
 
@@ -32,6 +40,12 @@ namespace MailClient.Storage.Application.Contact
         public string Caption => FirstNonEmpty(Card.FormattedName, Card.Organization, Card.Emails.FirstOrDefault()) ?? string.Empty;
 
         public string Organization => Card.Organization;
+
+        /// <summary>The name the contact is known by (its formatted name, else its organization); null without one.</summary>
+        public string BaseCaption => FirstNonEmpty(Card.FormattedName, Card.Organization);
+
+        /// <summary>The picture kept for its first address; null without one.</summary>
+        public System.Drawing.Image Avatar => Program.AvatarManager?.GetAvatar(Card.Emails.FirstOrDefault());
 
         /// <summary>The card's X-FILE-AS name, else the caption.</summary>
         public string FileAs => FirstNonEmpty(Card.GetValue("X-FILE-AS"), Caption) ?? string.Empty;

@@ -1,6 +1,8 @@
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
+using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Windows.Forms;
 using DarkModeForms;
 using MailClient.Accounts.AutoDiscover;
 using MailClient.Common.UI;
@@ -32,12 +34,9 @@ using TuDo;
 using Xilium.CefGlue;
 using Control = System.Windows.Forms.Control;
 using DialogResult = System.Windows.Forms.DialogResult;
-using ItemChangeEventArgs = MailClient.Accounts.IM.ItemChangeEventArgs;
-using ItemChangeType = MailClient.Common.UI.Lists.ItemChangeType;
 using MessageBox = MailClient.Common.UI.MessageBox;
 using MessageBoxButtons = System.Windows.Forms.MessageBoxButtons;
 using MessageBoxIcon = System.Windows.Forms.MessageBoxIcon;
-using Workspaces = MailClient.Accounts.Workspaces;
 
 namespace MailClient.UI.Controls.Chat;
 

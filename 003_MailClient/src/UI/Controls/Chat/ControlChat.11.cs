@@ -2,6 +2,7 @@ using System.Data;
 using System.Drawing.Printing;
 using System.Globalization;
 using System.Web;
+using System.Windows.Forms;
 using MailClient.Accounts;
 using MailClient.Attachments;
 using MailClient.Common.UI.Controls.CefWebBrowserEx;
@@ -15,12 +16,10 @@ using MailClient.Storage.Application.IM;
 using MailClient.Storage.Views;
 using MailClient.UI.Controls.Chat.Collect.Supplement;
 using MailClient.UI.Controls.Chat.ContactApproval;
-using MailClient.UI.Controls.Common;
 using MailClient.UI.Events;
 using Bitmap = System.Drawing.Bitmap;
 using DataObject = System.Windows.Forms.DataObject;
 using Rectangle = System.Drawing.Rectangle;
-using View = MailClient.Storage.Views.View;
 
 namespace MailClient.UI.Controls.Chat;
 

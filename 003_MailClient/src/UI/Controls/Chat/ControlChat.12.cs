@@ -10,7 +10,6 @@ using MailClient.Contact;
 using MailClient.Contact.Groups;
 using MailClient.HtmlOperations;
 using MailClient.IM;
-using MailClient.InternetProtocol;
 using MailClient.Settings.Client;
 using MailClient.Storage.Application.IM;
 using MailClient.Storage.Json;

@@ -1,4 +1,3 @@
-using MailClient.Abstractions.Utils;
 using MailClient.Accounts;
 using MailClient.Accounts.IM;
 using MailClient.Attachments;
@@ -15,7 +14,6 @@ using MailClient.Mail;
 using MailClient.Security;
 using MailClient.Storage;
 using MailClient.Storage.Application.Contact;
-using MailClient.Storage.Application.Messaging;
 using MailClient.Storage.Extensions;
 using MailClient.Storage.Models.Messaging;
 using MailClient.Storage.Views;

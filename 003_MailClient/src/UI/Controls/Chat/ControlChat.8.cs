@@ -22,7 +22,6 @@ using MailClient.Common.UI.Forms;
 using MailClient.Common.UI.HtmlEditor;
 using MailClient.Contact;
 using MailClient.Data.Settings.UI.Mail;
-using MailClient.Graphics;
 using MailClient.HtmlOperations;
 using MailClient.IM;
 using MailClient.IM.ReactionConstants;

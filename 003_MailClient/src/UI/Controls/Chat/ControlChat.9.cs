@@ -20,7 +20,6 @@ using Xilium.CefGlue.WindowsForms;
 using Xilium.CefGlue.Common.Browser;
 using Xilium.CefGlue.Common.Browser.DomNodes;
 
-using DialogResult = MailClient.UI.Forms.Controls.Utils.TaskDialog.DialogResult;
 using Timer = System.Windows.Forms.Timer;
 using MailClient.Accounts;
 using MailClient.Accounts.IM;
@@ -36,7 +35,6 @@ using MailClient.UI.Forms.Controls.Dictionary;
 using MailClient.IM;
 using MailClient.Utils.Text;
 
-using static MailClient.Filters.IndirectSearchUtils;
 
 namespace MailClient.UI.Controls.Chat
 {

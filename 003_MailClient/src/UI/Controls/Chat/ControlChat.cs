@@ -1,4 +1,3 @@
-using InternetProtocol;
 using MailClient.Accounts;
 using MailClient.Accounts.Attachments;
 using MailClient.Accounts.IM;

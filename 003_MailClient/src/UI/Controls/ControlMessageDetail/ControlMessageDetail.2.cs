@@ -3,10 +3,8 @@ using MailClient.Common.Preview;
 using MailClient.Common.UI;
 using MailClient.Common.UI.Controls;
 using MailClient.Common.UI.Controls.CefWebBrowserEx;
-using MailClient.Common.UI.Marshalling;
 using MailClient.Common.UI.Preview;
 using MailClient.Common.UI.Properties;
-using MailClient.CultureInfo;
 using MailClient.Mail;
 using MailClient.Resources.UI;
 using MailClient.Security;
@@ -372,7 +370,7 @@ namespace MailClient.UI.Controls.ControlMessageDetail
                     {
                         // An InvalidOperationException while opening the compose window is
                         // ignored, so the click then has no visible effect.
-                        formSendMail.CreateNew(email, acc).Show();
+                        formSendMail.CreateNew(email.ToString(), acc).Show();
                     }
                     catch (InvalidOperationException ex)
                     {
@@ -582,7 +580,7 @@ namespace MailClient.UI.Controls.ControlMessageDetail
             // is passed.
             MailDisplayInfo md = getMailDisplayInfoFromAttachmentIds(messageArguments.GetString(1));
             if (info.Count > 0)
-                CommonOperations.OpenOrSaveAttachment(GetDialogOwner(), info[0], md?.MailEnvelope.From.Address);
+                UI.Mail.CommonOperations.OpenOrSaveAttachment(GetDialogOwner(), info[0], md?.MailEnvelope.From.Address);
         }
 
         private void OnAttachmentContextMenu(Xilium.CefGlue.CefProcessMessage message, Xilium.CefGlue.CefListValue messageArguments)

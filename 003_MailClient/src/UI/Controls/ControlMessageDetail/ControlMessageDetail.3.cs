@@ -34,6 +34,7 @@ using MailClient.Storage.Storage;
 using MailClient.Storage.Storage.Data;
 using MailClient.Storage.Storage.Data.Mail;
 using MailClient.Storage.Views;
+using MailClient.Storage.Mail;
 using MailClient.UI.Commands;
 using MailClient.UI.Dialogs;
 using MailClient.UI.Forms;

@@ -17,6 +17,7 @@ using System.Collections.Concurrent;
 using MailClient.Mailboxes;
 using System.Drawing;
 using System.Runtime.InteropServices;
+using CefWebBrowserEx = MailClient.Common.UI.Controls.CefWebBrowserEx;
 
 namespace MailClient.UI.Controls.ControlMessageDetail;
 

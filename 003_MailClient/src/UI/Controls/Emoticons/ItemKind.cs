@@ -4,6 +4,8 @@ namespace MailClient.UI.Controls.Emoticons
 	public enum ItemKind
 	{
 		Gif,
-		Sticker
+		Sticker,
+		/// <summary>Text (an emoji) to put in as it is.</summary>
+		Text
 	}
 }

@@ -8,14 +8,14 @@ namespace MailClient.UI.Controls.Emoticons
 		public ItemSelectedEventArgs(ItemKind kind, string value, string html)
 		{
 			Kind = kind;
-			Value = value;
-			Html = html;
+			ItemText = value;
+			ItemHtml = html;
 		}
 
 		public ItemKind Kind { get; }
 
-		public string Value { get; }
+		public string ItemText { get; }
 
-		public string Html { get; }
+		public string ItemHtml { get; }
 	}
 }

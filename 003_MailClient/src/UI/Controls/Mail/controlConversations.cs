@@ -9,13 +9,13 @@ using MailClient.ApplicationServices;
 using MailClient.Common.UI;
 using MailClient.Common.UI.Controls;
 using MailClient.Storage;
+using MailClient.Storage.Application;
 using MailClient.Storage.Application.Snippet;
 using MailClient.Storage.Data;
 using MailClient.Storage.Filter;
 using MailClient.Storage.Long;
 using MailClient.Storage.Query;
 using MailClient.UI.Categories;
-using MailClient.UI.Mail.Snippet;
 
 namespace MailClient.UI.Controls.Mail;
 

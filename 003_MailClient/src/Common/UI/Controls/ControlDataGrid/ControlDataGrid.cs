@@ -13,7 +13,7 @@ namespace MailClient.Common.UI.Controls.ControlDataGrid
     /// (DataGridColumn) show the objects' properties. Rows can stand in groups under headers, follow
     /// the list they come from, and mark words in their text.
     /// </summary>
-    public class ControlDataGrid : DataGridView
+    public partial class ControlDataGrid : DataGridView
     {
         public enum ToolTipMode
         {
@@ -51,6 +51,8 @@ namespace MailClient.Common.UI.Controls.ControlDataGrid
         private int updateCount;
         private ToolTipMode tooltipMode;
         private GridStyleFormat gridStyle;
+        private DataGridColumnCollection columnCollection;
+        private bool reloading;
 
         public ControlDataGrid()
         {
@@ -64,6 +66,9 @@ namespace MailClient.Common.UI.Controls.ControlDataGrid
         }
 
         public event EventHandler<DrawDataGridCellEventArgs> DrawCell;
+
+        /// <summary>The grid's columns, as DataGridColumns.</summary>
+        public new DataGridColumnCollection Columns => columnCollection ??= new DataGridColumnCollection(base.Columns);
 
         /// <summary>Asks for the text of a cell of a column with UseCustomBinding.</summary>
         public event EventHandler<DataGridCellNeedValueEventArgs> CellNeedText;
@@ -256,30 +261,56 @@ namespace MailClient.Common.UI.Controls.ControlDataGrid
             if (updateCount > 0 || IsDisposed)
                 return;
             var selected = new HashSet<object>(SelectedItems);
+            // The rows are made anew with the same objects selected: SelectionChanged is raised
+            // once afterwards, and only when the selection is not what it was.
+            reloading = true;
+            try
+            {
+                FillRows(selected);
+            }
+            finally
+            {
+                reloading = false;
+            }
+            if (!selected.SetEquals(SelectedItems))
+                OnSelectionChanged(EventArgs.Empty);
+        }
+
+        private void FillRows(HashSet<object> selected)
+        {
+            subItemRows.Clear();
             Rows.Clear();
             // Rows come once there are columns to hold them (EndUpdate after the columns are set).
             if (source == null || Columns.Count == 0)
                 return;
+            if (MultiLine)
+                RaiseRefreshMultilineContentPositions();
             var items = source();
-            var groups = groupBy == null
-                ? new[] { (Header: (string)null, Items: items) }
-                : items.GroupBy(groupBy).Select(g => (Header: g.Key, Items: (IEnumerable<object>)g)).ToArray();
+            (string Header, IEnumerable<object> Items)[] groups;
+            if (groupBy != null)
+                groups = items.GroupBy(groupBy).Select(g => (Header: g.Key, Items: (IEnumerable<object>)g)).ToArray();
+            else if (GroupByColumn != null)
+                groups = items.GroupBy(item => GetText(GroupByColumn, item) ?? string.Empty).Select(g => (Header: GetGroupTitle(g.Key, g.ToList()), Items: (IEnumerable<object>)g)).ToArray();
+            else
+                groups = new[] { (Header: (string)null, Items: items) };
             foreach (var group in groups)
             {
                 if (group.Header != null)
                     AddHeaderRow(group.Header);
                 foreach (var item in group.Items)
                 {
-                    int index = Rows.Add(Columns.Cast<DataGridViewColumn>().Select(c => GetText(c as DataGridColumn, item)).ToArray());
+                    int index = Rows.Add(base.Columns.Cast<DataGridViewColumn>().Select(c => GetText(c as DataGridColumn, item)).ToArray());
                     Rows[index].Tag = item;
                     Rows[index].Selected = selected.Contains(item);
+                    if (subItemsExpandedItem != null && Equals(item, subItemsExpandedItem))
+                        AddSubItemRows(item, selected);
                 }
             }
         }
 
         private void AddHeaderRow(string text)
         {
-            var column = Columns.Cast<DataGridViewColumn>().FirstOrDefault(c => c is not DataGridColumn d || (!d.UseBindingImages && d.DisplayMode == DataGridColumn.DisplayModeType.FromBinding));
+            var column = base.Columns.Cast<DataGridViewColumn>().FirstOrDefault(c => c is not DataGridColumn d || (!d.UseBindingImages && d.DisplayMode == DataGridColumn.DisplayModeType.FromBinding));
             int index = Rows.Add();
             var row = Rows[index];
             row.Tag = new GroupHeader { Text = text };
@@ -297,7 +328,7 @@ namespace MailClient.Common.UI.Controls.ControlDataGrid
             return TypeDescriptor.GetProperties(item)[column.Binding]?.GetValue(item);
         }
 
-        private string GetText(DataGridColumn column, object item)
+        internal string GetText(DataGridColumn column, object item)
         {
             if (column != null && (column.UseBindingImages || column.DisplayMode != DataGridColumn.DisplayModeType.FromBinding))
                 return null;
@@ -312,6 +343,8 @@ namespace MailClient.Common.UI.Controls.ControlDataGrid
 
         protected override void OnSelectionChanged(EventArgs e)
         {
+            if (reloading)
+                return;
             if (!AllowGroupHeaderSelection)
             {
                 foreach (DataGridViewRow row in SelectedRows)
@@ -384,7 +417,7 @@ namespace MailClient.Common.UI.Controls.ControlDataGrid
         {
             base.OnCellDoubleClick(e);
             if (e.RowIndex >= 0 && Rows[e.RowIndex].Tag is not GroupHeader)
-                CellDoubleClicked?.Invoke(this, new DataGridCellClickedEventArgs(e.ColumnIndex >= 0 ? Columns[e.ColumnIndex] as DataGridColumn : null, Rows[e.RowIndex].Tag));
+                CellDoubleClicked?.Invoke(this, new DataGridCellClickedEventArgs(e.ColumnIndex >= 0 ? ColumnFor(e.RowIndex, e.ColumnIndex) : null, Rows[e.RowIndex].Tag));
         }
 
         protected override void OnCellToolTipTextNeeded(DataGridViewCellToolTipTextNeededEventArgs e)
@@ -392,7 +425,7 @@ namespace MailClient.Common.UI.Controls.ControlDataGrid
             base.OnCellToolTipTextNeeded(e);
             if (tooltipMode != ToolTipMode.Custom || e.RowIndex < 0 || e.ColumnIndex < 0)
                 return;
-            var args = new DataGridNeedToolTipEventArgs(Columns[e.ColumnIndex] as DataGridColumn, Rows[e.RowIndex].Tag);
+            var args = new DataGridNeedToolTipEventArgs(ColumnFor(e.RowIndex, e.ColumnIndex), Rows[e.RowIndex].Tag);
             CellNeedToolTip?.Invoke(this, args);
             e.ToolTipText = args.Action == CustomToolTipAction.Show ? args.Text : string.Empty;
         }
@@ -400,11 +433,20 @@ namespace MailClient.Common.UI.Controls.ControlDataGrid
         protected override void OnCellPainting(DataGridViewCellPaintingEventArgs e)
         {
             base.OnCellPainting(e);
-            if (e.Handled || e.RowIndex < 0 || e.ColumnIndex < 0 || Columns[e.ColumnIndex] is not DataGridColumn column)
+            if (e.Handled || e.RowIndex < 0 || e.ColumnIndex < 0 || ColumnFor(e.RowIndex, e.ColumnIndex) is not DataGridColumn column)
                 return;
             var row = Rows[e.RowIndex];
             if (row.Tag is GroupHeader)
                 return;
+            if (MultiLine)
+            {
+                // The row's content is drawn over the whole row once its cells are painted (OnRowPostPaint).
+                bool rowSelected = (e.State & DataGridViewElementStates.Selected) != 0;
+                using (var rowBack = new SolidBrush(rowSelected ? e.CellStyle.SelectionBackColor : e.CellStyle.BackColor))
+                    e.Graphics.FillRectangle(rowBack, e.CellBounds);
+                e.Handled = true;
+                return;
+            }
             bool selected = (e.State & DataGridViewElementStates.Selected) != 0 && column.AllowSelection;
             using var back = new SolidBrush(selected ? e.CellStyle.SelectionBackColor : e.CellStyle.BackColor);
             var padding = e.CellStyle.Padding;
@@ -448,7 +490,7 @@ namespace MailClient.Common.UI.Controls.ControlDataGrid
             e.Handled = true;
         }
 
-        private Image GetImage(DataGridColumn column, object item)
+        internal Image GetImage(DataGridColumn column, object item)
         {
             if (!string.IsNullOrEmpty(column.Binding))
                 return GetValue(column, item) as Image;

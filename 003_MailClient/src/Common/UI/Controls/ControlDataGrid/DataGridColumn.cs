@@ -18,6 +18,7 @@ namespace MailClient.Common.UI.Controls.ControlDataGrid
 
         private HorizontalAlignment horizontalAlign;
         private VerticalAlignment contentVerticalAlign = VerticalAlignment.Center;
+        private bool showSortArrow = true;
 
         public DataGridColumn(string caption, int width)
             : this(caption, caption, width)
@@ -66,6 +67,27 @@ namespace MailClient.Common.UI.Controls.ControlDataGrid
                 Resizable = value ? DataGridViewTriState.False : DataGridViewTriState.NotSet;
             }
         }
+
+        /// <summary>Where the column's content goes in a row of the grid's multi-line layout; null: not shown there.</summary>
+        public MultiLineContentPosition MultiLineContentPosition { get; set; }
+
+        /// <summary>Typing a letter in the grid moves to the next row whose text in this column starts with it.</summary>
+        public bool UseLetterLookup { get; set; }
+
+        /// <summary>Whether the column's header shows the arrow of the way the list is sorted by it.</summary>
+        public bool ShowSortArrow
+        {
+            get => showSortArrow;
+            set
+            {
+                showSortArrow = value;
+                if (!value)
+                    HeaderCell.SortGlyphDirection = SortOrder.None;
+            }
+        }
+
+        /// <summary>The column is one of the grid's SubItemsColumns (it shows the sub-items of an expanded row).</summary>
+        public bool IsSubItemColumn { get; set; }
 
         /// <summary>False: the column's cells are not drawn as selected in a selected row.</summary>
         public bool AllowSelection { get; set; } = true;

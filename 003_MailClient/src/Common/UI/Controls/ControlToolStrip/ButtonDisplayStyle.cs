@@ -4,6 +4,12 @@ namespace MailClient.Common.UI.Controls.ControlToolStrip
     public enum ButtonDisplayStyle
     {
         /// <summary>Its image only; its text is its tooltip.</summary>
-        Image
+        Image,
+
+        /// <summary>Its text only.</summary>
+        Text,
+
+        /// <summary>Its image with its text beside it.</summary>
+        ImageAndText
     }
 }

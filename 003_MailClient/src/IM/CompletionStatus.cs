@@ -1,0 +1,9 @@
+namespace MailClient.IM
+{
+    /// <summary>How a sending ended.</summary>
+    public enum CompletionStatus
+    {
+        Success,
+        Error
+    }
+}

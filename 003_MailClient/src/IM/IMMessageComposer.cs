@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using MailClient.Accounts;
+using MailClient.Contact;
+
+namespace MailClient.IM
+{
+    /// <summary>
+    /// A chat message being made: a new one to send, a correction of one sent (UniqueId is the id
+    /// of the one corrected), or a draft kept in the history.
+    /// </summary>
+    public class IMMessageComposer : IIMMessage
+    {
+        public IMMessageComposer(ulong contactOid, IContact channel, IContact contact, IMType imType, string uin, IMFlags flags,
+            DateTime time, string thread, string subject, string message, MessageType messageType, string uniqueId,
+            IEnumerable<IMAttachment> attachments = null, IEnumerable<ItemReaction> reactions = null, IMThreadInfo threadInfo = null)
+        {
+            ContactOid = contactOid;
+            Channel = channel;
+            Sender = contact;
+            IMType = imType;
+            UserUIN = uin;
+            Flags = flags;
+            Time = time;
+            Thread = thread ?? string.Empty;
+            Subject = subject;
+            Message = message;
+            MessageType = messageType;
+            UniqueId = uniqueId;
+            Attachments = (attachments ?? Enumerable.Empty<IMAttachment>()).ToList();
+            Reactions = (reactions ?? Enumerable.Empty<ItemReaction>()).ToList();
+            ThreadInfo = threadInfo;
+        }
+
+        public ulong ContactOid { get; }
+
+        public IMType IMType { get; }
+
+        public string UniqueId { get; set; }
+
+        public string Message { get; }
+
+        public DateTime Time { get; }
+
+        public IMFlags Flags { get; }
+
+        public MessageType MessageType { get; }
+
+        public IContact Channel { get; }
+
+        /// <summary>The conversation's address: the one the channel's card gives, else the uin.</summary>
+        public ContactIM ChannelIM { get; set; }
+
+        public IContact Sender { get; }
+
+        public string UserUIN { get; }
+
+        public string Thread { get; }
+
+        public IMThreadInfo ThreadInfo { get; }
+
+        public IReadOnlyList<ItemReaction> Reactions { get; }
+
+        public IReadOnlyList<IMAttachment> Attachments { get; }
+
+        public bool HasAttachments => Attachments.Count > 0;
+
+        public IIMAccount Account { get; set; }
+
+        public string Subject { get; }
+    }
+}

@@ -1,0 +1,24 @@
+namespace MailClient.IM
+{
+    /// <summary>
+    /// A reaction (an emoji) one user put on a message.
+    /// </summary>
+    public class ItemReaction
+    {
+        public ItemReaction(string name, string userUin)
+        {
+            Name = name;
+            UserUin = userUin;
+        }
+
+        /// <summary>The emoji itself, or the short name of a custom one.</summary>
+        public string Name { get; }
+
+        public string UserUin { get; }
+
+        /// <summary>The picture of a custom emoji; null for a standard one.</summary>
+        public string CustomUrl { get; set; }
+
+        public string ShortName => Name;
+    }
+}

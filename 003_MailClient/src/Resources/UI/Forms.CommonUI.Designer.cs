@@ -1,0 +1,12 @@
+namespace MailClient.Resources.UI {
+    
+    
+    internal partial class Forms {
+        
+        internal static string SelectFolder {
+            get {
+                return ResourceManager.GetString("SelectFolder", resourceCulture);
+            }
+        }
+    }
+}

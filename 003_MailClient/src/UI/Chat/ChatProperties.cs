@@ -1,0 +1,49 @@
+using MailClient.Accounts;
+using MailClient.Contact;
+using MailClient.IM;
+
+namespace MailClient.UI.Chat
+{
+    /// <summary>
+    /// The conversation a chat view shows: the account, the person or channel, the thread, and where
+    /// the view starts.
+    /// </summary>
+    public class ChatProperties
+    {
+        public ChatProperties(IIMAccount account, IContact contact, ContactIM contactIM, string thread)
+        {
+            IMAccount = account;
+            Contact = contact;
+            ContactIM = contactIM;
+            Thread = string.IsNullOrEmpty(thread) ? null : thread;
+        }
+
+        public IIMAccount IMAccount { get; }
+
+        /// <summary>The person or channel chatted with.</summary>
+        public IContact Contact { get; }
+
+        public ContactIM ContactIM { get; }
+
+        /// <summary>The thread shown; null for the conversation itself.</summary>
+        public string Thread { get; }
+
+        /// <summary>Thread replies are shown under their messages.</summary>
+        public bool ShowThreadReplies { get; set; }
+
+        /// <summary>Only the messages that mention the user are shown.</summary>
+        public bool ShowMyMentions { get; set; }
+
+        /// <summary>Each message links to its channel (when messages of several channels are shown).</summary>
+        public bool ShowChannelLink { get; set; }
+
+        /// <summary>The message the view jumps to once shown; null for the newest.</summary>
+        public string MessageId { get; set; }
+
+        /// <summary>The text to highlight in the message jumped to.</summary>
+        public string TextToHighlight { get; set; }
+
+        /// <summary>Messages can be answered in threads.</summary>
+        public bool CanReplyToMessage => IMAccount.Capabilities.HasFlag(IMAccountCapabilities.Threads);
+    }
+}
