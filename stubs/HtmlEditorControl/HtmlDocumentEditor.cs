@@ -126,6 +126,26 @@ namespace HtmlEditorControl
             return offset - 1;
         }
 
+        /// <summary>The offset past the tags next to the offset, forwards or backwards.</summary>
+        public int SkipTags(int offset, bool forward)
+        {
+            offset = Clamp(offset);
+            if (forward)
+            {
+                while (offset < html.Length && html[offset] == '<')
+                {
+                    int close = html.IndexOf('>', offset);
+                    offset = close < 0 ? html.Length : close + 1;
+                }
+            }
+            else
+            {
+                while (offset > 0 && html[offset - 1] == '>')
+                    offset = Math.Max(0, html.LastIndexOf('<', offset - 1));
+            }
+            return offset;
+        }
+
         public void Undo() => Step(undo, redo);
 
         public void Redo() => Step(redo, undo);

@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # The chat server of the tests: Debian's prosody (XMPP), installed when missing, run with a config of its
-# own on 127.0.0.1 (plain login allowed without TLS, MUC rooms at conference.localhost, file sharing at
-# upload.localhost over plain HTTP) and the users ann, bob and carol (password "secret") of the domain
+# own on 127.0.0.1 (plain login allowed without TLS, MUC rooms at conference.localhost, message archives
+# of users and rooms, file sharing at upload.localhost over plain HTTP) and the users ann, bob and carol (password "secret") of the domain
 # localhost. Prints the client port once the server listens, then stays until it is killed (it stops
 # prosody then). Usage: bash stubs/Prosody/prosody.sh > port_file &
 set -euo pipefail
@@ -33,8 +33,10 @@ authentication = "internal_plain"
 modules_enabled = { "roster"; "saslauth"; "disco"; "ping"; "register"; "carbons"; "mam"; "http" }
 modules_disabled = { "s2s"; "tls" }
 muc_room_locking = false
+default_archive_policy = true
 VirtualHost "localhost"
 Component "conference.localhost" "muc"
+  modules_enabled = { "muc_mam" }
 Component "upload.localhost" "http_file_share"
   http_file_share_size_limit = 10485760
 CFG

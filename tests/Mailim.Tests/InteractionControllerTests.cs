@@ -40,7 +40,8 @@ namespace MailClient.Tests
             var task = Task.Run(work);
             UiThread.Run(() =>
             {
-                var answered = new HashSet<Form>();
+                // Windows other tests left open are not this work's.
+                var answered = new HashSet<Form>(Application.OpenForms.Cast<Form>());
                 var timer = new System.Windows.Forms.Timer { Interval = 100 };
                 timer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Visible && answered.Add(f)).ToList().ForEach(answer);
                 timer.Start();

@@ -55,19 +55,20 @@ namespace MailClient.Accounts
 
         /// <summary>
         /// The contacts whose mail shows its blocked content (the sender whitelist): an internal
-        /// contacts folder of the local account, made when first asked for.
+        /// contacts folder of the store that belongs to no account (so no account's folders show
+        /// it), made when first asked for.
         /// </summary>
         public MailClient.Storage.Application.Folder UnsafeContentWhitelistFolder
         {
             get
             {
-                var local = DefaultLocalAccount;
-                var folder = local?.FolderCache.GetSpecialFolder(MailClient.Storage.Application.SpecialFolderType.UnsafeContentWhitelist);
-                if (folder == null && local?.FolderCache.Store != null)
+                var store = DefaultLocalAccount?.FolderCache.Store;
+                var folder = store?.Folders.FirstOrDefault(f => f.SpecialType == MailClient.Storage.Application.SpecialFolderType.UnsafeContentWhitelist);
+                if (folder == null && store != null)
                 {
-                    folder = new MailClient.Storage.Application.Folder(local, "Unsafe content whitelist", MailClient.Storage.Application.ItemType.Contact) { SpecialType = MailClient.Storage.Application.SpecialFolderType.UnsafeContentWhitelist };
+                    folder = new MailClient.Storage.Application.Folder(null, "Unsafe content whitelist", MailClient.Storage.Application.ItemType.Contact) { SpecialType = MailClient.Storage.Application.SpecialFolderType.UnsafeContentWhitelist };
                     folder.dataObject.Flags |= MailClient.Storage.Application.Folder.FolderFlags.Internal;
-                    local.FolderCache.Store.Add(folder);
+                    store.Add(folder);
                 }
                 return folder;
             }

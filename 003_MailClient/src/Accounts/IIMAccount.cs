@@ -1,9 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using System.Threading.Tasks;
+using System.Windows.Forms;
+using MailClient.Accounts.IM;
 using MailClient.Contact;
 using MailClient.IM;
+using MailClient.Storage.Application;
 
 namespace MailClient.Accounts
 {
@@ -66,5 +70,64 @@ namespace MailClient.Accounts
 
         /// <summary>What the user may do to the message in this account.</summary>
         ChatMessageActionType GetSupportedMessageActions(IIMMessage message);
+
+        /// <summary>What the user (or, given, the user of the address) may do in the channel; Empty asks of the account in general.</summary>
+        ChatChannelActionType GetSupportedChannelActions(ChannelInfo channel, string userUin);
+
+        /// <summary>The formatting its messages may carry.</summary>
+        ChatAllowedTextFormatting AllowedTextFormatting { get; }
+
+        /// <summary>The server's own emoji: name to picture URL.</summary>
+        IReadOnlyDictionary<string, string> CustomEmoji { get; }
+
+        /// <summary>The only reactions the server takes; empty when any emoji may be one.</summary>
+        IEnumerable<string> AllowedReactions { get; }
+
+        /// <summary>The newest emoji version the server shows; null for all.</summary>
+        double? MaxEmojiVersion { get; }
+
+        /// <summary>The account's folders of the type (its chat contacts for contacts).</summary>
+        IEnumerable<Folder> GetHomeSet(ItemType type);
+
+        /// <summary>A link of the service as the program's own (chat addresses open their chat); null keeps the link.</summary>
+        string TransformUriToLocal(Uri uri);
+
+        /// <summary>The text of an encrypted message; empty when it can't be read.</summary>
+        string DecryptMessage(IIMMessage message);
+
+        /// <summary>Forgets the passphrase of the account's encrypted messages.</summary>
+        void ClearPassphrase();
+
+        /// <summary>Whether the thread has replies the user has not read.</summary>
+        bool IsThreadUnread(string channelUin, string thread);
+
+        /// <summary>Records the last message of the conversation (or thread) the user has read.</summary>
+        void SetLastRead(ContactIM channel, string messageId, string thread);
+
+        /// <summary>The replies of the thread (the page after the cursor; null for the first).</summary>
+        Task<ChatPage> GetThreadReplies(string uin, string thread, string cursor, CancellationToken cancellationToken);
+
+        /// <summary>Deletes the conversation's history.</summary>
+        void DeleteHistory(IMType type, string uin);
+
+        /// <summary>Marks the message saved (kept among the user's saved messages).</summary>
+        Task SaveMessage(string messageId, string uin);
+
+        Task UnsaveMessage(string messageId, string uin);
+
+        /// <summary>
+        /// Reads the server's archive of the conversation: at most max messages before the time,
+        /// oldest first (raising ArchiveMessagesLoaded).
+        /// </summary>
+        Task<IReadOnlyList<IIMMessage>> LoadArchive(ContactIM channel, DateTime before, int max, CancellationToken cancellationToken);
+
+        /// <summary>The server's archive of a conversation was read.</summary>
+        event EventHandler<IMChatArchiveLoadedEventArgs> ArchiveMessagesLoaded;
+
+        /// <summary>Downloads a message's file (when needed) and saves a copy where the user chooses.</summary>
+        void DownloadAttachment(IMAccountAttachment attachment, Control owner);
+
+        /// <summary>Downloads a file the server offers and saves it where the user chooses.</summary>
+        void DownloadAttachment(AttachmentInfo attachment, Control owner);
     }
 }

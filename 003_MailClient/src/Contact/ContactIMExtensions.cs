@@ -16,6 +16,8 @@ namespace MailClient.Contact
 
         public const string AccountProperty = "X-IM-ACCOUNT";
 
+        public const string OnlineStatusProperty = "X-IM-STATUS";
+
         extension(IContact contact)
         {
             /// <summary>Its chat addresses (those of the xmpp: scheme).</summary>
@@ -41,6 +43,37 @@ namespace MailClient.Contact
 
             /// <summary>A channel's members: the UIDs of their contacts (the card's URLs).</summary>
             public IEnumerable<ContactHomepage> URIs => contact.Card.Properties.Where(p => p.Name == "URL").Select(p => new ContactHomepage(p.Value)).ToList();
+
+            /// <summary>Who may see the contact (the card's CLASS).</summary>
+            public ContactPrivacyClass PrivacyClass => new ContactPrivacyClass(contact.Card.GetValue("CLASS"));
+
+            /// <summary>The presence the chat account last saw of the contact; null when it saw none.</summary>
+            public MailClient.IM.OnlineStatus? OnlineStatus => Enum.TryParse(contact.Card.GetValue(OnlineStatusProperty), out MailClient.IM.OnlineStatus status) ? status : null;
+
+            /// <summary>The first mail address; null without one.</summary>
+            public string PrimaryEmailAddress => contact.Card.Emails.FirstOrDefault();
+        }
+
+        /// <summary>The channel the contact stands for (by its first chat address).</summary>
+        public static MailClient.IM.ChannelInfo GetChannelInfo(this IContact contact)
+        {
+            var im = contact.PrimaryIM;
+            return im == null ? MailClient.IM.ChannelInfo.Empty : new MailClient.IM.ChannelInfo(im.Uin, im.ContactType);
+        }
+
+        /// <summary>GetChannelInfo, or Empty for no contact.</summary>
+        public static MailClient.IM.ChannelInfo GetChannelInfoOrEmpty(this IContact contact) => contact == null ? MailClient.IM.ChannelInfo.Empty : contact.GetChannelInfo();
+
+        /// <summary>The item whose UID is the one given; null without one.</summary>
+        public static MailClient.Storage.Application.Contact.ContactItem FindItemByComponentUid(this MailClient.Storage.Application.Contact.ContactItemCollection items, string componentUid)
+        {
+            return items.FirstOrDefault(i => i.ComponentUid == componentUid);
+        }
+
+        /// <summary>The item of the chat address given; null without one.</summary>
+        public static MailClient.Storage.Application.Contact.ContactItem FindItemByUniqueId(this MailClient.Storage.Application.Contact.ContactItemCollection items, string uin)
+        {
+            return items.FirstOrDefault(i => i.InstantMessengers.Any(im => im.Uin == uin));
         }
     }
 }

@@ -20,9 +20,15 @@ namespace MailClient.Contact
         Channel = 32,
         /// <summary>A person of an account whose conversations are kept as chats on the server.</summary>
         CalDav = 64,
+        /// <summary>A chat of several people made by inviting them.</summary>
+        GroupChat = 128,
+        /// <summary>An invitation into a channel not yet accepted.</summary>
+        ChannelInvitation = 256,
+        /// <summary>Another name of Jabber.</summary>
+        Xmpp = Jabber,
         /// <summary>Any person.</summary>
         IMChannelType = Jabber | CalDav,
         /// <summary>Any kind of channel.</summary>
-        ChatChannel = HashChannelType | MultiUserChannelType | TeamChannelType | Group | Channel
+        ChatChannel = HashChannelType | MultiUserChannelType | TeamChannelType | Group | Channel | GroupChat
     }
 }

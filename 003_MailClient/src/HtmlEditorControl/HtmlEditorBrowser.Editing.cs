@@ -26,6 +26,7 @@ namespace HtmlEditorControl
         private int indent;
         private HtmlFontProperty paintedFormat;
         private bool loading;
+        private bool imageSelected;
 
         public HtmlEditorBrowser()
         {
@@ -322,11 +323,21 @@ namespace HtmlEditorControl
                     if (Document.SelectionLength == 0)
                     {
                         // Only the character itself goes, not the tags between it and the caret.
-                        bool forward = e.KeyCode == Keys.Delete;
-                        int start = forward ? Document.StepOffset(Document.StepOffset(caret, true), false) : Document.StepOffset(caret, false);
-                        int end = Document.StepOffset(start, true);
-                        if (end <= start || (forward ? end <= caret : start >= caret))
-                            return;
+                        int start, end;
+                        if (e.KeyCode == Keys.Delete)
+                        {
+                            start = Document.SkipTags(caret, true);
+                            if (start >= Document.Html.Length)
+                                return;
+                            end = Document.StepOffset(start, true);
+                        }
+                        else
+                        {
+                            end = Document.SkipTags(caret, false);
+                            if (end == 0)
+                                return;
+                            start = Document.StepOffset(end, false);
+                        }
                         Document.Select(start, end - start);
                     }
                     Document.ReplaceSelection(string.Empty);
@@ -465,6 +476,12 @@ namespace HtmlEditorControl
                 font = paintedFormat;
                 paintedFormat = null;
                 PaintFormatCancelled?.Invoke(this, EventArgs.Empty);
+            }
+            // The page tells the editor when the selection leaves the image it was on.
+            if (imageSelected && !Document.FindEnclosingElement("img", out _, out _))
+            {
+                imageSelected = false;
+                notifyEditor("imageUnselected");
             }
             SelectionChanged?.Invoke(this, EventArgs.Empty);
         }
@@ -633,8 +650,44 @@ namespace HtmlEditorControl
                 Document.GetAttribute(start, "width") != null ? ImageSize.Custom : ImageSize.Original;
             int.TryParse(Document.GetAttribute(start, "width"), out int width);
             int.TryParse(Document.GetAttribute(start, "height"), out int height);
-            property.RealSize = new Size(width, height);
+            Size natural = naturalSize(property.Src);
+            property.RealSize = width > 0 && height > 0 ? new Size(width, height) : realSize ? natural : new Size(width, height);
+            if (!natural.IsEmpty)
+            {
+                property.MaxImageSize = natural.Width >= presetWidth(ImageSize.Large) ? ImageSize.Large :
+                    natural.Width >= presetWidth(ImageSize.Medium) ? ImageSize.Medium :
+                    natural.Width >= presetWidth(ImageSize.Small) ? ImageSize.Small : ImageSize.Original;
+            }
             callback(property);
+        }
+
+        /// <summary>The width, in pixels, an image is shown at in a preset size.</summary>
+        private static int presetWidth(ImageSize size) => size == ImageSize.Small ? 320 : size == ImageSize.Medium ? 640 : 1024;
+
+        /// <summary>The size of the picture of a file or data: source; empty for another (a web address is not fetched for it) or when it can't be read.</summary>
+        private static Size naturalSize(string src)
+        {
+            if (string.IsNullOrEmpty(src) || !(src.StartsWith("file:", StringComparison.OrdinalIgnoreCase) || src.StartsWith("data:", StringComparison.OrdinalIgnoreCase)))
+                return Size.Empty;
+            var handler = MailClient.UI.Mail.ImageHandlers.ImageHandlerFactory.GetImageHandler(src);
+            Stream stream = null;
+            try
+            {
+                stream = handler?.GetDataStream();
+                if (stream == null)
+                    return Size.Empty;
+                using (var image = Image.FromStream(stream))
+                    return image.Size;
+            }
+            catch (Exception e) when (e is ArgumentException || e is IOException || e is FormatException)
+            {
+                return Size.Empty;
+            }
+            finally
+            {
+                if (stream != null)
+                    handler.CloseDataStream(stream);
+            }
         }
 
         public void SetImageSize(ImageSize size)
@@ -701,6 +754,7 @@ namespace HtmlEditorControl
             if (start >= 0)
             {
                 Document.Select(start, Document.SelectionStart - start);
+                imageSelected = true;
                 notifyEditor("imageSelected");
             }
         }

@@ -80,6 +80,22 @@ namespace HtmlEditorControl
         public void GetWordAt(Point point, bool select, bool trim, bool includePunctuation, Action<string> callback)
         {
             string word = Document.GetWordAtCaret(out _, out int start);
+            if (!includePunctuation)
+            {
+                int first = 0, last = word.Length;
+                while (first < last && !char.IsLetterOrDigit(word[first]))
+                    first++;
+                while (last > first && !char.IsLetterOrDigit(word[last - 1]))
+                    last--;
+                start += first;
+                word = word.Substring(first, last - first);
+            }
+            if (trim)
+            {
+                int before = word.Length - word.TrimStart().Length;
+                start += before;
+                word = word.Trim();
+            }
             if (select)
                 Document.Select(start, word.Length);
             callback(word);

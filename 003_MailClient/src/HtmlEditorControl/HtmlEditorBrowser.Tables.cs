@@ -36,7 +36,7 @@ namespace HtmlEditorControl
             Document.ReplaceSelection(sb.ToString());
         }
 
-        /// <summary>Asks for a table's size ("rows x columns") and puts it in; in a table, asks for its size to add rows and columns to.</summary>
+        /// <summary>Asks for a table's size ("rows x columns") and puts a table of that size in.</summary>
         public void InsertOrEditTable()
         {
             using (var form = new FormInputBox(HtmlEditingResources.InsertTable, HtmlEditingResources.TableSizePrompt, "2 x 2"))

@@ -48,6 +48,6 @@ namespace MailClient.HtmlOperations
         }
 
         /// <summary>The value as JavaScript: true or false.</summary>
-        public static string ToJS(bool value) => value ? "true" : "false";
+        public static string ToJS(this bool value) => value ? "true" : "false";
     }
 }

@@ -33,5 +33,14 @@ namespace MailClient.IM
         public string LaterCursor { get; }
 
         public string Error { get; }
+
+        /// <summary>The error as the user is told it; null without one.</summary>
+        public string LocalizedError => Error;
+
+        /// <summary>Older pages follow this one.</summary>
+        public bool HasMorePages => OlderCursor != null;
+
+        /// <summary>The server's archive is still being read for it.</summary>
+        public bool ArchiveLoading { get; set; }
     }
 }

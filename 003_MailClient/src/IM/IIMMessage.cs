@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using MailClient.Accounts;
+using MailClient.Accounts.IM;
 using MailClient.Contact;
 
 namespace MailClient.IM
@@ -42,7 +43,7 @@ namespace MailClient.IM
 
         IReadOnlyList<ItemReaction> Reactions { get; }
 
-        IReadOnlyList<IMAttachment> Attachments { get; }
+        IReadOnlyList<IMAccountAttachment> Attachments { get; }
 
         bool HasAttachments { get; }
 

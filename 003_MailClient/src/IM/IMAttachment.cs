@@ -1,22 +1,26 @@
 using System.IO;
+using System.Text.Json.Serialization;
+using MailClient.Accounts.IM;
+using MailClient.Attachments;
 
 namespace MailClient.IM
 {
     /// <summary>
-    /// A file of a chat message, kept in the chat history's folder once it has come.
+    /// A file of a chat message as the history keeps it: where the server offers it (Url), and where
+    /// it is kept here once downloaded (Path, in the conversation's files folder).
     /// </summary>
-    public class IMAttachment
+    public class IMAttachment : IMAccountAttachment
     {
-        public IMAttachment(ulong oid, string filename, string contentType, string path, string url)
+        public IMAttachment(ulong oid, string filename, string contentType, string path, string url, long size)
         {
             Oid = oid;
             Filename = filename;
             ContentType = contentType;
             Path = path;
             Url = url;
+            Size = size;
         }
 
-        /// <summary>Its id within the account's history.</summary>
         public ulong Oid { get; }
 
         public string Filename { get; }
@@ -29,8 +33,23 @@ namespace MailClient.IM
         /// <summary>Where the server offers it.</summary>
         public string Url { get; }
 
+        /// <summary>Its size in bytes; -1 while it is not known.</summary>
+        public long Size { get; }
+
+        [JsonIgnore]
+        public AttachmentType AttachmentType => AttachmentType.File;
+
+        [JsonIgnore]
+        public string ReferenceUri => Url;
+
+        [JsonIgnore]
+        public string ContentId => null;
+
+        [JsonIgnore]
+        public IAttachmentsItem ParentItem => null;
+
         /// <summary>The file's content; empty while it is not here.</summary>
-        [System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore]
         public Stream ContentStream => Path != null && File.Exists(Path) ? File.OpenRead(Path) : (Stream)new MemoryStream();
     }
 }

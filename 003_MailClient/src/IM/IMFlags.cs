@@ -25,6 +25,22 @@ namespace MailClient.IM
         Deleted = 32,
         /// <summary>Corrected by its sender after it was sent.</summary>
         Edited = 64,
-        SavedMessage = 128
+        SavedMessage = 128,
+        /// <summary>Marked by the user as important.</summary>
+        Starred = 256,
+        /// <summary>Told by the chat system, not by a user.</summary>
+        SystemMessage = 512,
+        /// <summary>Handed to the server, not yet confirmed.</summary>
+        Sending = 1024,
+        /// <summary>Shown once and not kept.</summary>
+        SecretMessage = 2048,
+        /// <summary>A reply in a thread.</summary>
+        Reply = 4096,
+        /// <summary>Its attachment is text shown in a monospace font.</summary>
+        MonospaceAttachment = 8192,
+        /// <summary>Its attachment is HTML shown as the message.</summary>
+        HtmlAttachment = 16384,
+        /// <summary>A message that deletes itself after a while.</summary>
+        EdelMessage = 32768
     }
 }

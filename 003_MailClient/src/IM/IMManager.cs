@@ -10,9 +10,9 @@ using MailClient.Accounts;
 using MailClient.Accounts.IM;
 using MailClient.Collections;
 using MailClient.Contact;
+using MailClient.Emoji.Slack;
 using MailClient.Protocols.Jabber;
 using MailClient.Storage.Application.IM;
-using MailClient.UI.Chat;
 
 namespace MailClient.IM
 {
@@ -111,7 +111,7 @@ namespace MailClient.IM
                         break;
                     case IMMessageChange.Reactions:
                         message.ReactionList.RemoveAll(r => r.UserUin == e.UserUin);
-                        message.ReactionList.AddRange(e.Reactions.Select(r => new ItemReaction(r, e.UserUin)));
+                        message.ReactionList.AddRange(e.Reactions.Select(r => new ItemReaction(SlackEmojiParser.Instance.GetSlackEmojiShortName(r) ?? r, e.UserUin)));
                         break;
                 }
             });
@@ -137,7 +137,8 @@ namespace MailClient.IM
             var toSend = new IMMessageComposer(channel.ContactOid, message.Channel, message.Sender, channel.IMType, account.UserUin,
                 IMFlags.Sent | (channel.ContactType == IMContactType.MultiUserChannelType ? IMFlags.Broadcast : IMFlags.None), message.Time,
                 message.Thread, message.Subject, message.Message,
-                MessageType.SentMessage | (string.IsNullOrEmpty(message.Thread) ? MessageType.None : MessageType.ThreadReply), message.UniqueId)
+                MessageType.SentMessage | (string.IsNullOrEmpty(message.Thread) ? MessageType.None : MessageType.ThreadReply), message.UniqueId,
+                message.Attachments, message.Reactions, message.ThreadInfo)
             {
                 ChannelIM = channel,
                 Account = account
@@ -221,7 +222,7 @@ namespace MailClient.IM
                 ShowThreadReplies = showThreadReplies,
                 MessageId = messageId
             };
-            ChatStarted?.Invoke(this, new ChatStartedEventArgs(owner, properties, new LocalHistoryProvider(account, channelIM.Uin, thread, messageId)));
+            ChatStarted?.Invoke(this, new ChatStartedEventArgs(owner, properties, new LocalHistoryProvider(account, channelIM, thread, messageId)));
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MailClient.Accounts;
+using MailClient.Accounts.IM;
 using MailClient.Contact;
 
 namespace MailClient.IM
@@ -12,9 +13,17 @@ namespace MailClient.IM
     /// </summary>
     public class IMMessageComposer : IIMMessage
     {
+        /// <summary>A message of the conversation of the local contact with the id (a number).</summary>
         public IMMessageComposer(ulong contactOid, IContact channel, IContact contact, IMType imType, string uin, IMFlags flags,
             DateTime time, string thread, string subject, string message, MessageType messageType, string uniqueId,
-            IEnumerable<IMAttachment> attachments = null, IEnumerable<ItemReaction> reactions = null, IMThreadInfo threadInfo = null)
+            IEnumerable<IMAccountAttachment> attachments = null)
+            : this(contactOid.ToString("x16"), channel, contact, imType, uin, flags, time, thread, subject, message, messageType, uniqueId, attachments, null, null)
+        {
+        }
+
+        public IMMessageComposer(string contactOid, IContact channel, IContact contact, IMType imType, string uin, IMFlags flags,
+            DateTime time, string thread, string subject, string message, MessageType messageType, string uniqueId,
+            IEnumerable<IMAccountAttachment> attachments, IEnumerable<ItemReaction> reactions, IMThreadInfo threadInfo)
         {
             ContactOid = contactOid;
             Channel = channel;
@@ -28,12 +37,13 @@ namespace MailClient.IM
             Message = message;
             MessageType = messageType;
             UniqueId = uniqueId;
-            Attachments = (attachments ?? Enumerable.Empty<IMAttachment>()).ToList();
+            Attachments = (attachments ?? Enumerable.Empty<IMAccountAttachment>()).ToList();
             Reactions = (reactions ?? Enumerable.Empty<ItemReaction>()).ToList();
             ThreadInfo = threadInfo;
         }
 
-        public ulong ContactOid { get; }
+        /// <summary>The id of the local contact of the conversation.</summary>
+        public string ContactOid { get; }
 
         public IMType IMType { get; }
 
@@ -62,7 +72,7 @@ namespace MailClient.IM
 
         public IReadOnlyList<ItemReaction> Reactions { get; }
 
-        public IReadOnlyList<IMAttachment> Attachments { get; }
+        public IReadOnlyList<IMAccountAttachment> Attachments { get; }
 
         public bool HasAttachments => Attachments.Count > 0;
 

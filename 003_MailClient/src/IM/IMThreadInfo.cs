@@ -15,5 +15,8 @@ namespace MailClient.IM
 
         /// <summary>When the last reply came (UTC).</summary>
         public DateTime LastReply { get; set; }
+
+        /// <summary>Which of its replies the user is told of.</summary>
+        public ChatNotificationsType Subscription { get; set; }
     }
 }

@@ -11,7 +11,7 @@ namespace MailClient.IM
             UserUin = userUin;
         }
 
-        /// <summary>The emoji itself, or the short name of a custom one.</summary>
+        /// <summary>The emoji's short name (as "thumbsup"); the emoji itself when it has none.</summary>
         public string Name { get; }
 
         public string UserUin { get; }
@@ -20,5 +20,8 @@ namespace MailClient.IM
         public string CustomUrl { get; set; }
 
         public string ShortName => Name;
+
+        /// <summary>The skin tone of the emoji (1 to 5); 0 for none.</summary>
+        public int SkinTone { get; set; }
     }
 }

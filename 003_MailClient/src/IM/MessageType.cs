@@ -26,6 +26,18 @@ namespace MailClient.IM
         ThreadParent = 256,
         PhoneCall = 512,
         /// <summary>Kept in the local history only (a draft).</summary>
-        Database = 1024
+        Database = 1024,
+        /// <summary>Told by the server (someone joined, the topic changed...), not written by a user.</summary>
+        ServerMessage = 2048,
+        /// <summary>A thread was started on the message.</summary>
+        ThreadAdded = 4096,
+        /// <summary>It quotes (answers) another message of a thread.</summary>
+        Quote = 8192,
+        /// <summary>A plain text line (of a file transfer, a notice...).</summary>
+        Text = 16384,
+        /// <summary>An invitation into a channel.</summary>
+        GroupInvitation = 32768,
+        /// <summary>Written in a public channel.</summary>
+        ChannelPublic = 65536
     }
 }

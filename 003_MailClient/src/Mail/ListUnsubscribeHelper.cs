@@ -9,7 +9,7 @@ namespace MailClient.Mail
     {
         /// <summary>
         /// The first address of List-Unsubscribe the program can use (mailto, http or https).
-        /// leaveMode tells a Google group, which one leaves rather than unsubscribes from.
+        /// leaveMode tells a group of googlegroups.com, which one leaves rather than unsubscribes from.
         /// </summary>
         public static bool TryGetListUnsubscribeUri(IReadOnlyDictionary<string, string> headers, out Uri uri, out bool leaveMode)
         {

@@ -2,12 +2,12 @@ using System;
 using System.IO;
 using MimeKit;
 using MsgReader.Outlook;
-using OutlookStorage = MsgReader.Outlook.Storage;
+using MsgStorage = MsgReader.Outlook.Storage;
 
 namespace MailClient.Mail
 {
     /// <summary>
-    /// A mail read from an Outlook .msg file: MsgReader reads it, and its fields, bodies and
+    /// A mail read from a .msg file (a MAPI message): MsgReader reads it, and its fields, bodies and
     /// attachments are put in a MimeKit message.
     /// </summary>
     public class MsgParser : MimeMessageMail
@@ -18,11 +18,11 @@ namespace MailClient.Mail
 
         private static MimeMessage Convert(Stream stream)
         {
-            using (var msg = new OutlookStorage.Message(stream))
+            using (var msg = new MsgStorage.Message(stream))
                 return Convert(msg);
         }
 
-        private static MimeMessage Convert(OutlookStorage.Message msg)
+        private static MimeMessage Convert(MsgStorage.Message msg)
         {
             var message = new MimeMessage();
             message.Subject = msg.Subject ?? string.Empty;
@@ -30,7 +30,7 @@ namespace MailClient.Mail
                 message.Date = msg.SentOn.Value;
             if (!string.IsNullOrEmpty(msg.Sender?.Email))
                 message.From.Add(new MailboxAddress(msg.Sender.DisplayName ?? string.Empty, msg.Sender.Email));
-            foreach (OutlookStorage.Recipient recipient in msg.Recipients)
+            foreach (MsgStorage.Recipient recipient in msg.Recipients)
             {
                 if (string.IsNullOrEmpty(recipient.Email))
                     continue;
@@ -58,7 +58,7 @@ namespace MailClient.Mail
                 builder.TextBody = msg.BodyText;
             foreach (object item in msg.Attachments)
             {
-                if (item is OutlookStorage.Attachment attachment && attachment.Data != null)
+                if (item is MsgStorage.Attachment attachment && attachment.Data != null)
                 {
                     string name = string.IsNullOrEmpty(attachment.FileName) ? "attachment" : attachment.FileName;
                     MimeEntity part = attachment.IsInline && !string.IsNullOrEmpty(attachment.ContentId)
@@ -67,7 +67,7 @@ namespace MailClient.Mail
                     if (!string.IsNullOrEmpty(attachment.ContentId))
                         part.ContentId = attachment.ContentId;
                 }
-                else if (item is OutlookStorage.Message embedded)
+                else if (item is MsgStorage.Message embedded)
                 {
                     MimeMessage inner = Convert(embedded);
                     builder.Attachments.Add(new MessagePart { Message = inner, ContentDisposition = new MimeKit.ContentDisposition(MimeKit.ContentDisposition.Attachment) { FileName = (string.IsNullOrWhiteSpace(inner.Subject) ? "message" : inner.Subject) + ".eml" } });

@@ -231,12 +231,24 @@ namespace MailClient.Schedule
                 if (snooze != null)
                     return TryParseUtc(snooze.Properties.First(p => p.Name == "TRIGGER").RawValue, out var snoozed) ? snoozed : (DateTime?)null;
                 var alarm = MainAlarm;
-                if (alarm == null || alarm.GetValue("ACKNOWLEDGED") != null)
+                if (alarm == null)
                     return null;
+                DateTime? acknowledged = alarm.GetDateTime("ACKNOWLEDGED");
                 if (ReminderDateTimeUTC != DateTime.MaxValue)
-                    return ReminderDateTimeUTC;
-                DateTime start = Component.Name == "VTODO" && Start == DateTime.MinValue ? EndUTC : StartUTC;
-                return start == DateTime.MinValue ? (DateTime?)null : start - ReminderAdvance;
+                    return acknowledged == null ? ReminderDateTimeUTC : (DateTime?)null;
+                if (Component.Name == "VTODO" && Start == DateTime.MinValue)
+                    return acknowledged == null && EndUTC != DateTime.MinValue ? EndUTC - ReminderAdvance : (DateTime?)null;
+                if (Start == DateTime.MinValue)
+                    return null;
+                // The first start of the series whose reminder comes after the last one put away
+                // (a single item has one start: once put away, nothing waits).
+                foreach (var occurrence in recurrence.GetOccurrences(Start, StartTimeZone).Take(10000))
+                {
+                    DateTime due = TimeZoneConvert.ConvertTimeToUtc(occurrence, StartTimeZone) - ReminderAdvance;
+                    if (acknowledged == null || due > acknowledged)
+                        return due;
+                }
+                return null;
             }
         }
 
@@ -245,7 +257,9 @@ namespace MailClient.Schedule
         public void DismissReminder()
         {
             Component.Components.RemoveAll(c => c.Name == "VALARM" && IsSnooze(c));
-            MainAlarm?.SetDateTime("ACKNOWLEDGED", DateTime.UtcNow);
+            // The reminder waiting (a series': its start's) is put away, and those before it.
+            DateTime? due = ReminderDueUTC;
+            MainAlarm?.SetDateTime("ACKNOWLEDGED", due != null && due > DateTime.UtcNow ? due : DateTime.UtcNow);
             ReminderChanged();
         }
 

@@ -11,7 +11,7 @@ namespace MailClient.Utils
         {
             get
             {
-                string folder = Path.Combine(Path.GetTempPath(), "Mailim-" + Environment.UserName);
+                string folder = Path.Combine(Path.GetTempPath(), ThisAssembly.AssemblyName + "-" + Environment.UserName);
                 Directory.CreateDirectory(folder);
                 return folder;
             }

@@ -17,11 +17,19 @@ namespace MailClient.Accounts.IM
             Preparing,
             /// <summary>The file is going through.</summary>
             Sending,
+            /// <summary>Another name of Sending.</summary>
+            Transferring = Sending,
             Completed,
+            /// <summary>Another name of Completed, for a file that came.</summary>
+            Received = Completed,
             Canceled,
             Declined,
             CouldNotConnect,
-            ErrorOccurred
+            /// <summary>Another name of CouldNotConnect: the other side is offline.</summary>
+            Offline = CouldNotConnect,
+            ErrorOccurred,
+            /// <summary>Another name of ErrorOccurred.</summary>
+            Error = ErrorOccurred
         }
 
         private readonly CancellationTokenSource stop = new CancellationTokenSource();

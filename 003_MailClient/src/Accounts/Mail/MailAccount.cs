@@ -27,8 +27,26 @@ namespace MailClient.Accounts.Mail
         /// <summary>The addresses it sends as.</summary>
         public override IEnumerable<MailAddress> MailAddresses => new[] { MailConfiguration.EmailAddress };
 
-        /// <summary>Its folders are kept in the local store, which makes any special folder asked for.</summary>
-        public bool CanHaveSpecialFolder(SpecialFolderType type) => true;
+        /// <summary>
+        /// Whether it keeps the kind of item a folder of that special type holds (the store makes
+        /// the folder when asked): contacts, notes, events, tasks, else mail.
+        /// </summary>
+        public bool CanHaveSpecialFolder(SpecialFolderType type)
+        {
+            switch (type)
+            {
+                case SpecialFolderType.Contacts:
+                    return AccountUtils.SupportsItemType(this, ItemType.Contact);
+                case SpecialFolderType.Notes:
+                    return AccountUtils.SupportsItemType(this, ItemType.Note);
+                case SpecialFolderType.Calendar:
+                    return AccountUtils.SupportsItemType(this, ItemType.Event);
+                case SpecialFolderType.Tasks:
+                    return AccountUtils.SupportsItemType(this, ItemType.Task);
+                default:
+                    return AccountUtils.SupportsItemType(this, ItemType.Mail);
+            }
+        }
 
         /// <summary>
         /// Sends every message of the Outbox to the SMTP server, each to the recipients its

@@ -20,6 +20,13 @@ namespace MailClient.Common.UI
             return font.SizeInPoints.ToString("0.##", culture) + "pt";
         }
 
+        /// <summary>Puts the text on the clipboard (nothing for an empty text).</summary>
+        public static void SetTextToClipboard(string text)
+        {
+            if (!string.IsNullOrEmpty(text))
+                Clipboard.SetText(text);
+        }
+
         /// <summary>Lets the user pick a colour, starting from the one given; OK puts the picked one in color.</summary>
         public static DialogResult ShowColorDialog(IWin32Window owner, ref Color color)
         {

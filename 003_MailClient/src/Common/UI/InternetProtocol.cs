@@ -42,9 +42,50 @@ namespace MailClient.Common.UI
         {
             public const string Scheme = "image";
 
-            public static string GetImageUrl(string name, Size size, bool inverted = false)
+            /// <summary>Pictures added while the program runs (avatars...), by name.</summary>
+            private static readonly System.Collections.Generic.Dictionary<string, Image> addedImages = new System.Collections.Generic.Dictionary<string, Image>();
+
+            /// <summary>Picture lists added while the program runs, by name: a list gives its picture of the size asked.</summary>
+            private static readonly System.Collections.Generic.Dictionary<string, MailClient.Common.UI.ImageList.ImageList> addedImageLists = new System.Collections.Generic.Dictionary<string, MailClient.Common.UI.ImageList.ImageList>();
+
+            /// <param name="flip">The picture inverted (for dark themes).</param>
+            public static string GetImageUrl(string name, Size size, bool flip = false)
             {
-                return $"{Scheme}:{System.Uri.EscapeDataString(name)}?size={size.Width}x{size.Height}" + (inverted ? "&inverted=1" : string.Empty);
+                return $"{Scheme}:{System.Uri.EscapeDataString(name)}?size={size.Width}x{size.Height}" + (flip ? "&inverted=1" : string.Empty);
+            }
+
+            /// <summary>Gives the name a picture list (its pictures then serve the name at any size).</summary>
+            public static void AddImageList(string name, MailClient.Common.UI.ImageList.ImageList imageList)
+            {
+                lock (addedImages)
+                    addedImageLists[name] = imageList;
+            }
+
+            /// <summary>Gives the name the picture, in place of any it had.</summary>
+            public static void AddOrReplaceImage(string key, Image image)
+            {
+                lock (addedImages)
+                    addedImages[key] = image;
+            }
+
+            /// <summary>Takes the picture of the name away, when there is one.</summary>
+            public static void RemoveImageIfExists(string key)
+            {
+                lock (addedImages)
+                    addedImages.Remove(key);
+            }
+
+            /// <summary>The picture of the name at the size (inverted): an added picture, else one of an added list, else the program's own.</summary>
+            public static Image GetImage(string key, Size size, bool inverted)
+            {
+                lock (addedImages)
+                {
+                    if (addedImages.TryGetValue(key, out var image))
+                        return image;
+                    if (addedImageLists.TryGetValue(key, out var list))
+                        return list.GetSuitableImageForSize(size, inverted);
+                }
+                return GetImage(key);
             }
 
             /// <summary>The picture's name in an image: URL (what GetImageUrl was given); the URL itself when it is not one.</summary>
@@ -58,9 +99,14 @@ namespace MailClient.Common.UI
                 return System.Uri.UnescapeDataString(query < 0 ? text : text.Substring(0, query));
             }
 
-            /// <summary>The program's picture of the name; null when it has none.</summary>
+            /// <summary>The picture added for the name, else the program's picture of the name; null when it has none.</summary>
             public static Image GetImage(string key)
             {
+                lock (addedImages)
+                {
+                    if (addedImages.TryGetValue(key, out var added))
+                        return added;
+                }
                 using (var stream = typeof(InternetProtocol).Assembly.GetManifestResourceStream("MailClient.UI.Images." + key + ".png"))
                     return stream == null ? null : new Bitmap(Image.FromStream(stream));
             }

@@ -4,13 +4,18 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Threading;
 using System.Threading.Tasks;
+using System.Windows.Forms;
 using System.Xml.Linq;
 using MailClient.Accounts;
 using MailClient.Accounts.IM;
 using MailClient.Contact;
+using MailClient.Emoji.Slack;
 using MailClient.IM;
+using MailClient.Storage.Application;
 using MailClient.Storage.Application.Contact;
+using MailClient.Storage.Application.IM;
 using MailClient.VObject;
 
 namespace MailClient.Protocols.Jabber
@@ -36,15 +41,27 @@ namespace MailClient.Protocols.Jabber
         private static readonly XNamespace DiscoInfoNs = "http://jabber.org/protocol/disco#info";
         private static readonly XNamespace DiscoItemsNs = "http://jabber.org/protocol/disco#items";
         private static readonly XNamespace UploadNs = "urn:xmpp:http:upload:0";
+        private static readonly XNamespace RosterNs = "jabber:iq:roster";
+        private static readonly XNamespace MamNs = "urn:xmpp:mam:2";
+        private static readonly XNamespace ForwardNs = "urn:xmpp:forward:0";
+        private static readonly XNamespace DataNs = "jabber:x:data";
+        private static readonly XNamespace RsmNs = "http://jabber.org/protocol/rsm";
 
         private readonly HashSet<string> joinedRooms = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, HashSet<string>> ownReactions = new Dictionary<string, HashSet<string>>();
+        private readonly Dictionary<string, HashSet<string>> roomOccupants = new Dictionary<string, HashSet<string>>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<string, List<XElement>> archiveQueries = new Dictionary<string, List<XElement>>();
+        private readonly Dictionary<string, string> lastRead = new Dictionary<string, string>();
         private XmppClient client;
 
         public JabberAccount(AccountManager manager, JabberAccountConfiguration configuration)
             : base(manager, configuration)
         {
+            ContactsFolder = new Folder(this, "Chat contacts", ItemType.Contact);
         }
+
+        /// <summary>The people of the user's roster and the occupants of the rooms the user is in.</summary>
+        public Folder ContactsFolder { get; }
 
         public JabberAccountConfiguration JabberConfiguration => (JabberAccountConfiguration)Configuration;
 
@@ -122,6 +139,7 @@ namespace MailClient.Protocols.Jabber
             }
             OfflineReason = OfflineReason.None;
             client = connection;
+            await LoadRoster().ConfigureAwait(false);
             connection.Send(new XElement(Client + "presence"));
             List<string> rooms;
             lock (joinedRooms)
@@ -166,7 +184,7 @@ namespace MailClient.Protocols.Jabber
         public void SendChatState(ContactIM channel, string thread, ChatStateType state)
         {
             var stanza = NewMessage(channel, thread);
-            stanza.Add(new XElement(ChatStatesNs + state.ToString().ToLowerInvariant()));
+            stanza.Add(new XElement(ChatStatesNs + ToXmppChatState(state)));
             Connection.Send(stanza);
         }
 
@@ -191,7 +209,7 @@ namespace MailClient.Protocols.Jabber
             {
                 if (!ownReactions.TryGetValue(reaction.MessageId, out mine))
                     ownReactions[reaction.MessageId] = mine = new HashSet<string>(new MailClient.Storage.Application.IM.IMHistory(this).Find(channel.Uin, reaction.MessageId)?
-                        .Reactions.Where(r => r.UserUin == UserUin).Select(r => r.Name) ?? Enumerable.Empty<string>());
+                        .Reactions.Where(r => r.UserUin == UserUin).Select(r => SlackEmojiParser.Instance.GetEmojiByShortName(r.Name)?.Characters ?? r.Name) ?? Enumerable.Empty<string>());
                 if (add)
                     mine.Add(reaction.Code);
                 else
@@ -249,7 +267,7 @@ namespace MailClient.Protocols.Jabber
             if (!string.IsNullOrWhiteSpace(text))
             {
                 var message = new IMMessageComposer(channel.ContactOid, MakeContact(channel, channel.Uin.Split('@')[0]), MakeContact(UserUin, Nick, IMContactType.Jabber, Configuration.ConfigurationUID), IMType.Jabber, UserUin,
-                    IMFlags.Sent, DateTime.UtcNow, thread, string.Empty, text, MessageType.SentMessage, null) { ChannelIM = channel, Account = this };
+                    IMFlags.Sent, DateTime.UtcNow, thread, string.Empty, text, MessageType.SentMessage, null, null, null, null) { ChannelIM = channel, Account = this };
                 message.UniqueId = await SendMessage(message).ConfigureAwait(false);
                 RaiseReceived(message);
             }
@@ -296,7 +314,7 @@ namespace MailClient.Protocols.Jabber
                 Connection.Send(new XElement(Client + "message", new XAttribute("to", room),
                     new XElement(MucUserNs + "x", new XElement(MucUserNs + "invite", new XAttribute("to", member.Uin)))));
             }
-            return MakeContact(room, room.Split('@')[0], IMContactType.MultiUserChannelType, Configuration.ConfigurationUID);
+            return GetRoomContact(room);
         }
 
         /// <summary>The conversation of the address; a room's address (of the server's room service) joins the room.</summary>
@@ -307,7 +325,7 @@ namespace MailClient.Protocols.Jabber
             if (service == null || service != await FindRoomService().ConfigureAwait(false))
                 return MakeContact(bare, bare.Split('@')[0], IMContactType.Jabber, Configuration.ConfigurationUID);
             JoinRoom(bare);
-            return MakeContact(bare, bare.Split('@')[0], IMContactType.MultiUserChannelType, Configuration.ConfigurationUID);
+            return GetRoomContact(bare);
         }
 
         /// <summary>Enters the room with the user's nick (again after each reconnection).</summary>
@@ -333,6 +351,206 @@ namespace MailClient.Protocols.Jabber
                 : ChatMessageActionType.AddReaction;
         }
 
+        public ChatChannelActionType GetSupportedChannelActions(ChannelInfo channel, string userUin)
+        {
+            var actions = ChatChannelActionType.SendMessage | ChatChannelActionType.SendReaction | ChatChannelActionType.DownloadFile;
+            return channel.IsMultiUser ? actions | ChatChannelActionType.InviteToChannel : actions;
+        }
+
+        /// <summary>XMPP bodies are plain text.</summary>
+        public ChatAllowedTextFormatting AllowedTextFormatting => ChatAllowedTextFormatting.NoFormatting;
+
+        /// <summary>An XMPP server has no emoji of its own.</summary>
+        public IReadOnlyDictionary<string, string> CustomEmoji { get; } = new Dictionary<string, string>();
+
+        /// <summary>Any emoji may be a reaction (XEP-0444).</summary>
+        public IEnumerable<string> AllowedReactions { get; } = new string[0];
+
+        public double? MaxEmojiVersion => null;
+
+        public IEnumerable<Folder> GetHomeSet(ItemType type) => type == ItemType.Contact ? new[] { ContactsFolder } : new Folder[0];
+
+        /// <summary>An xmpp: link opens the chat with its address (mentionchannel://host?contactId=address).</summary>
+        public string TransformUriToLocal(Uri uri)
+        {
+            if (!uri.Scheme.Equals("xmpp", StringComparison.OrdinalIgnoreCase))
+                return null;
+            string address = uri.OriginalString.Substring(5).Split('?')[0].TrimStart('/');
+            return "mentionchannel://host?contactId=" + Uri.EscapeDataString(address);
+        }
+
+        /// <summary>The account sends and receives no encrypted messages: the text is the message's own.</summary>
+        public string DecryptMessage(IIMMessage message) => message.Message;
+
+        /// <summary>The account keeps no passphrase: nothing to forget.</summary>
+        public void ClearPassphrase()
+        {
+        }
+
+        /// <summary>Unread: a reply of someone else is newer than the last one read in the thread (any, when none was read).</summary>
+        public bool IsThreadUnread(string channelUin, string thread)
+        {
+            if (string.IsNullOrEmpty(thread))
+                return false;
+            var messages = new IMHistory(this).GetMessages(channelUin);
+            string read;
+            lock (lastRead)
+                lastRead.TryGetValue(channelUin + "/" + thread, out read);
+            var readTime = messages.FirstOrDefault(m => m.UniqueId == read)?.Time ?? DateTime.MinValue;
+            return messages.Any(m => m.Thread == thread && m.Flags.HasFlag(IMFlags.Incoming) && m.Time > readTime);
+        }
+
+        public void SetLastRead(ContactIM channel, string messageId, string thread)
+        {
+            lock (lastRead)
+                lastRead[channel.Uin + "/" + (thread ?? string.Empty)] = messageId;
+            if (string.IsNullOrEmpty(thread))
+                IMManager.Instance.SetLastRead(channel, messageId);
+        }
+
+        /// <summary>The thread's replies the history keeps (the server keeps threads only as messages).</summary>
+        public Task<ChatPage> GetThreadReplies(string uin, string thread, string cursor, CancellationToken cancellationToken)
+        {
+            var replies = new IMHistory(this).GetMessages(uin).Where(m => m.Thread == thread).Cast<IIMMessage>();
+            return Task.FromResult(new ChatPage(replies, null, false, null, null));
+        }
+
+        public void DeleteHistory(IMType type, string uin)
+        {
+            IMManager.Instance.DeleteHistory(this, new ContactIM(uin, type, IMContactType.Jabber));
+        }
+
+        public Task SaveMessage(string messageId, string uin) => SetSaved(messageId, uin, true);
+
+        public Task UnsaveMessage(string messageId, string uin) => SetSaved(messageId, uin, false);
+
+        private Task SetSaved(string messageId, string uin, bool saved)
+        {
+            if (new IMHistory(this).Update(uin, messageId, m => m.Flags = saved ? m.Flags | IMFlags.SavedMessage : m.Flags & ~IMFlags.SavedMessage) == null)
+                throw new InvalidOperationException("The message is not in the history.");
+            return Task.CompletedTask;
+        }
+
+        public event EventHandler<IMChatArchiveLoadedEventArgs> ArchiveMessagesLoaded;
+
+        /// <summary>
+        /// Reads the server's archive (XEP-0313) of the conversation: at most max messages before the
+        /// time, oldest first; the user's own are outgoing. Raises ArchiveMessagesLoaded.
+        /// </summary>
+        public async Task<IReadOnlyList<IIMMessage>> LoadArchive(ContactIM channel, DateTime before, int max, CancellationToken cancellationToken)
+        {
+            bool room = channel.ContactType == IMContactType.MultiUserChannelType;
+            string queryId = Connection.NewId();
+            var results = new List<XElement>();
+            lock (archiveQueries)
+                archiveQueries[queryId] = results;
+            var form = new XElement(DataNs + "x", new XAttribute("type", "submit"),
+                new XElement(DataNs + "field", new XAttribute("var", "FORM_TYPE"), new XAttribute("type", "hidden"), new XElement(DataNs + "value", MamNs.NamespaceName)),
+                new XElement(DataNs + "field", new XAttribute("var", "end"), new XElement(DataNs + "value", before.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture))));
+            if (!room)
+                form.Add(new XElement(DataNs + "field", new XAttribute("var", "with"), new XElement(DataNs + "value", channel.Uin)));
+            var iq = new XElement(Client + "iq", new XAttribute("type", "set"),
+                new XElement(MamNs + "query", new XAttribute("queryid", queryId), form,
+                    new XElement(RsmNs + "set", new XElement(RsmNs + "max", max), new XElement(RsmNs + "before"))));
+            if (room)
+                iq.SetAttributeValue("to", channel.Uin);
+            XElement answer;
+            try
+            {
+                answer = await Connection.SendIqAsync(iq, cancellationToken).ConfigureAwait(false);
+            }
+            finally
+            {
+                lock (archiveQueries)
+                    archiveQueries.Remove(queryId);
+            }
+            if ((string)answer.Attribute("type") != "result")
+                throw new IOException("The server refused to read its archive.");
+            var messages = new List<IIMMessage>();
+            lock (results)
+            {
+                foreach (var forwarded in results)
+                {
+                    var stanza = forwarded.Element(Client + "message");
+                    if (stanza?.Element(Client + "body") == null)
+                        continue;
+                    string from = (string)stanza.Attribute("from") ?? UserUin;
+                    bool mine = room ? XmppClient.GetResource(from) == Nick : XmppClient.GetBareJid(from).Equals(UserUin, StringComparison.OrdinalIgnoreCase);
+                    var time = DateTime.Parse((string)forwarded.Element(DelayNs + "delay")?.Attribute("stamp") ?? DateTime.UtcNow.ToString("o"), CultureInfo.InvariantCulture,
+                        DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal);
+                    string senderUin = mine ? UserUin : room ? from : channel.Uin;
+                    string senderName = mine ? Nick : room ? XmppClient.GetResource(from) : channel.Uin.Split('@')[0];
+                    var flags = (mine ? IMFlags.Sent : IMFlags.Receive) | (room ? IMFlags.Broadcast : IMFlags.None);
+                    messages.Add(ReadMessage(stanza, channel, senderUin, senderName, flags, time));
+                }
+            }
+            ArchiveMessagesLoaded?.Invoke(this, new IMChatArchiveLoadedEventArgs(channel, messages));
+            return messages;
+        }
+
+        public void DownloadAttachment(IMAccountAttachment attachment, Control owner) => IMManager.Instance.DownloadAttachment(attachment.Oid, this, owner);
+
+        /// <summary>Downloads the file from the server into a place the user chooses.</summary>
+        public async void DownloadAttachment(AttachmentInfo attachment, Control owner)
+        {
+            using (var dialog = new SaveFileDialog { FileName = attachment.Filename, RestoreDirectory = true })
+            {
+                if (dialog.ShowDialog(owner) != DialogResult.OK)
+                    return;
+                try
+                {
+                    using (var http = new HttpClient())
+                    using (var source = await http.GetStreamAsync(attachment.Url))
+                    using (var target = File.Create(dialog.FileName))
+                        await source.CopyToAsync(target);
+                }
+                catch (Exception ex) when (ex is IOException || ex is HttpRequestException)
+                {
+                    MessageBox.Show(owner, ex.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
+            }
+        }
+
+        /// <summary>The user's roster: its people go into the contacts folder.</summary>
+        private async Task LoadRoster()
+        {
+            var answer = await Connection.SendIqAsync(new XElement(Client + "iq", new XAttribute("type", "get"), new XElement(RosterNs + "query"))).ConfigureAwait(false);
+            foreach (var item in answer.Descendants(RosterNs + "item"))
+            {
+                string jid = (string)item.Attribute("jid");
+                AddContact(jid, (string)item.Attribute("name") ?? jid.Split('@')[0], IMContactType.Jabber);
+            }
+        }
+
+        /// <summary>A contact of the address in the contacts folder (made when there is none).</summary>
+        private ContactItem AddContact(string uin, string name, IMContactType contactType)
+        {
+            lock (ContactsFolder)
+            {
+                var existing = ContactsFolder.ContactItems.FindItemByComponentUid("xmpp:" + uin);
+                if (existing != null)
+                    return existing;
+                var contact = (ContactItem)MakeContact(uin, name, contactType, Configuration.ConfigurationUID);
+                ContactsFolder.ContactItems.Add(contact);
+                return contact;
+            }
+        }
+
+        /// <summary>The room's contact: its members (URL) are the occupants the user has seen in it.</summary>
+        public IContact GetRoomContact(string room)
+        {
+            var contact = MakeContact(room, room.Split('@')[0], IMContactType.MultiUserChannelType, Configuration.ConfigurationUID);
+            lock (roomOccupants)
+            {
+                if (roomOccupants.TryGetValue(room, out var occupants))
+                {
+                    foreach (string nick in occupants.OrderBy(n => n))
+                        contact.Card.Properties.Add(new VProperty("URL", "xmpp:" + room + "/" + nick));
+                }
+            }
+            return contact;
+        }
+
         private XElement NewMessage(ContactIM channel, string thread)
         {
             bool room = channel.ContactType == IMContactType.MultiUserChannelType || IsRoom(channel.Uin);
@@ -355,8 +573,26 @@ namespace MailClient.Protocols.Jabber
 
         private void Client_StanzaReceived(object sender, XElement stanza)
         {
+            if (stanza.Name == Client + "presence")
+            {
+                ReadPresence(stanza);
+                return;
+            }
             if (stanza.Name != Client + "message")
                 return;
+            var archived = stanza.Element(MamNs + "result");
+            if (archived != null)
+            {
+                List<XElement> results;
+                lock (archiveQueries)
+                    archiveQueries.TryGetValue((string)archived.Attribute("queryid") ?? string.Empty, out results);
+                if (results != null && archived.Element(ForwardNs + "forwarded") is XElement forwarded)
+                {
+                    lock (results)
+                        results.Add(forwarded);
+                }
+                return;
+            }
             string type = (string)stanza.Attribute("type") ?? "normal";
             string from = (string)stanza.Attribute("from") ?? Domain;
             if (type == "error")
@@ -406,11 +642,97 @@ namespace MailClient.Protocols.Jabber
             }
 
             var state = stanza.Elements().FirstOrDefault(e => e.Name.Namespace == ChatStatesNs);
-            if (state != null && Enum.TryParse(state.Name.LocalName, true, out ChatStateType chatState))
+            if (state != null && FromXmppChatState(state.Name.LocalName) is ChatStateType chatState)
             {
                 ChatStateChanged?.Invoke(this, new IMChatStateChangedEventArgs(MakeContact(channel, channelUin.Split('@')[0]), channel,
                     string.IsNullOrEmpty(thread) ? null : thread, MakeContact(senderUin, senderName, IMContactType.Jabber, Configuration.ConfigurationUID), chatState));
             }
+        }
+
+        /// <summary>The XMPP chat state (XEP-0085) the user's state is sent as.</summary>
+        private static string ToXmppChatState(ChatStateType state)
+        {
+            switch (state)
+            {
+                case ChatStateType.Composing:
+                case ChatStateType.Typing:
+                case ChatStateType.TypingContinue:
+                    return "composing";
+                case ChatStateType.Paused:
+                case ChatStateType.TypingStopped:
+                    return "paused";
+                case ChatStateType.Inactive:
+                    return "inactive";
+                case ChatStateType.Gone:
+                case ChatStateType.Disconnected:
+                    return "gone";
+                default:
+                    return "active";
+            }
+        }
+
+        /// <summary>What someone else's XMPP chat state tells; null for one unknown.</summary>
+        private static ChatStateType? FromXmppChatState(string state)
+        {
+            switch (state)
+            {
+                case "composing":
+                    return ChatStateType.Typing;
+                case "paused":
+                case "inactive":
+                    return ChatStateType.None;
+                case "active":
+                    return ChatStateType.Active;
+                case "gone":
+                    return ChatStateType.Disconnected;
+                default:
+                    return null;
+            }
+        }
+
+        /// <summary>An occupant entering a room the user is in becomes a contact of it; one leaving is no longer among its members.</summary>
+        private void ReadPresence(XElement stanza)
+        {
+            string from = (string)stanza.Attribute("from");
+            if (from == null)
+                return;
+            if (stanza.Element(MucUserNs + "x") == null)
+            {
+                ReadPersonPresence(stanza, from);
+                return;
+            }
+            string room = XmppClient.GetBareJid(from);
+            string nick = XmppClient.GetResource(from);
+            if (nick.Length == 0)
+                return;
+            lock (roomOccupants)
+            {
+                if (!roomOccupants.TryGetValue(room, out var occupants))
+                    roomOccupants[room] = occupants = new HashSet<string>();
+                if ((string)stanza.Attribute("type") == "unavailable")
+                    occupants.Remove(nick);
+                else
+                    occupants.Add(nick);
+            }
+            if ((string)stanza.Attribute("type") != "unavailable")
+                AddContact(from, nick, IMContactType.Jabber);
+        }
+
+        /// <summary>A person's presence is kept on the person's contact (made when there is none).</summary>
+        private void ReadPersonPresence(XElement stanza, string from)
+        {
+            string bare = XmppClient.GetBareJid(from);
+            string type = (string)stanza.Attribute("type");
+            if (bare.Equals(UserUin, StringComparison.OrdinalIgnoreCase) || (type != null && type != "unavailable"))
+                return;
+            var status = type == "unavailable" ? OnlineStatus.Offline
+                : (string)stanza.Element(Client + "show") switch
+                {
+                    "away" or "xa" => OnlineStatus.Away,
+                    "dnd" => OnlineStatus.DoNotDisturb,
+                    _ => OnlineStatus.Online
+                };
+            AddContact(bare, bare.Split('@')[0], IMContactType.Jabber).Card.SetValue(ContactIMExtensions.OnlineStatusProperty, status.ToString());
         }
 
         /// <summary>A message stanza as a chat message; a link sent as out-of-band data is its attachment.</summary>
@@ -418,19 +740,19 @@ namespace MailClient.Protocols.Jabber
         {
             string id = (string)stanza.Attribute("id") ?? Guid.NewGuid().ToString("N");
             string text = (string)stanza.Element(Client + "body") ?? string.Empty;
-            var attachments = new List<IMAttachment>();
+            var attachments = new List<IMAccountAttachment>();
             string url = (string)stanza.Element(OobNs + "x")?.Element(OobNs + "url");
             if (url != null)
             {
                 string name = Uri.UnescapeDataString(new Uri(url).Segments.Last());
-                attachments.Add(new IMAttachment(AttachmentOid(id, url), name, MimeKit.MimeTypes.GetMimeType(name), null, url));
+                attachments.Add(new IMAttachment(AttachmentOid(id, url), name, MimeKit.MimeTypes.GetMimeType(name), null, url, -1));
                 if (text == url)
                     text = string.Empty;
             }
             string thread = (string)stanza.Element(Client + "thread") ?? string.Empty;
             return new IMMessageComposer(channel.ContactOid, MakeContact(channel, channel.Uin.Split('@')[0]), MakeContact(senderUin, senderName, IMContactType.Jabber, Configuration.ConfigurationUID),
                 IMType.Jabber, senderUin, flags, time, thread, (string)stanza.Element(Client + "subject") ?? string.Empty, text,
-                MessageType.UserMessage | (thread.Length > 0 ? MessageType.ThreadReply : MessageType.None), id, attachments)
+                MessageType.UserMessage | (thread.Length > 0 ? MessageType.ThreadReply : MessageType.None), id, attachments, null, null)
             {
                 ChannelIM = channel,
                 Account = this

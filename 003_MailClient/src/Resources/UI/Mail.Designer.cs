@@ -217,5 +217,11 @@ namespace MailClient.Resources.UI {
                 return ResourceManager.GetString("RepliedOnHeader", resourceCulture);
             }
         }
+        
+        internal static string NewMessage {
+            get {
+                return ResourceManager.GetString("NewMessage", resourceCulture);
+            }
+        }
     }
 }

@@ -565,5 +565,17 @@ namespace MailClient.Resources.UI {
                 return ResourceManager.GetString("Visibility", resourceCulture);
             }
         }
+        
+        internal static string HoursShort {
+            get {
+                return ResourceManager.GetString("HoursShort", resourceCulture);
+            }
+        }
+        
+        internal static string MinutesShort {
+            get {
+                return ResourceManager.GetString("MinutesShort", resourceCulture);
+            }
+        }
     }
 }

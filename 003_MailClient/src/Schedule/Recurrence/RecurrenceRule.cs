@@ -67,6 +67,54 @@ namespace MailClient.Schedule.Recurrence
             Changed?.Invoke();
         }
 
+        /// <summary>
+        /// The starts of the series beginning at start (given in timeZone): start itself, then every
+        /// Interval days, weeks (on ByDay, else start's week day), months or years, up to Count
+        /// starts or Until; only start for a rule that does not repeat.
+        /// </summary>
+        public IEnumerable<DateTime> GetOccurrences(DateTime start, TimeZoneInfo timeZone)
+        {
+            int made = 0;
+            bool Ended(DateTime occurrence) => (count > 0 && made >= count)
+                || (until > DateTime.MinValue && MailClient.Schedule.TimeZone.TimeZoneConvert.ConvertTimeToUtc(occurrence, timeZone) > until);
+            if (frequency == RecurrenceFrequency.None)
+            {
+                yield return start;
+                yield break;
+            }
+            int periodsPerYear = frequency == RecurrenceFrequency.Daily ? 365 : frequency == RecurrenceFrequency.Weekly ? 52 : frequency == RecurrenceFrequency.Monthly ? 12 : 1;
+            for (int period = 0; ; period++)
+            {
+                // Dates end with the year 9999.
+                if (start.Year + (long)period * interval / periodsPerYear > 9990)
+                    yield break;
+                IEnumerable<DateTime> starts;
+                switch (frequency)
+                {
+                    case RecurrenceFrequency.Daily:
+                        starts = new[] { start.AddDays((double)period * interval) };
+                        break;
+                    case RecurrenceFrequency.Weekly:
+                        DateTime weekStart = start.Date.AddDays(-(int)start.DayOfWeek + 7.0 * period * interval) + start.TimeOfDay;
+                        starts = (byDay.Count == 0 ? new List<DayOfWeek> { start.DayOfWeek } : byDay).OrderBy(d => d).Select(d => weekStart.AddDays((int)d)).Where(d => d >= start);
+                        break;
+                    case RecurrenceFrequency.Monthly:
+                        starts = new[] { start.AddMonths(period * interval) };
+                        break;
+                    default:
+                        starts = new[] { start.AddYears(period * interval) };
+                        break;
+                }
+                foreach (var occurrence in starts)
+                {
+                    if (Ended(occurrence))
+                        yield break;
+                    made++;
+                    yield return occurrence;
+                }
+            }
+        }
+
         /// <summary>The RRULE value; null when the item does not repeat.</summary>
         public override string ToString()
         {

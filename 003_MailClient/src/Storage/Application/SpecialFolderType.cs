@@ -21,7 +21,7 @@ namespace MailClient.Storage.Application
         VirtualAccountAllInboxFolder,
         /// <summary>Where mail is put away (Archive).</summary>
         Archive,
-        /// <summary>The contacts whose mail shows its blocked (remote) content: the local account's, kept for the program.</summary>
+        /// <summary>The contacts whose mail shows its blocked (remote) content, kept for the program (in no account).</summary>
         UnsafeContentWhitelist,
         /// <summary>No folder to tell of (an item in none).</summary>
         Unspecified,

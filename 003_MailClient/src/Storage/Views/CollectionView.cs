@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
+using MailClient.Common.UI;
 using MailClient.Storage.Application;
 using MailClient.Storage.Query;
 
@@ -67,7 +68,11 @@ namespace MailClient.Storage.Views
             if (refreshPending)
                 return;
             refreshPending = true;
-            dispatcher.BeginInvoke(new Action(Refresh));
+            // A window's control posts it once it has a handle (through the program's invoke
+            // window before) and not at all once it is gone.
+            var posted = dispatcher is System.Windows.Forms.Control control ? control.SafeBeginInvokeNoCheck(Refresh) : dispatcher.BeginInvoke(new Action(Refresh));
+            if (posted == null)
+                refreshPending = false;
         }
 
         private void Refresh()

@@ -10,10 +10,13 @@ namespace MailClient.UI.BalloonDetail
     /// detail control (made with the arguments given, then given the value it tells of) and
     /// doesn't take the focus.
     /// </summary>
-    public class BalloonManager
+    public class BalloonManager : IDisposable
     {
         private sealed class BalloonForm : Form
         {
+            /// <summary>The balloon takes the focus when shown.</summary>
+            public bool Activate { get; set; }
+
             public BalloonForm()
             {
                 FormBorderStyle = FormBorderStyle.None;
@@ -24,7 +27,7 @@ namespace MailClient.UI.BalloonDetail
                 AutoSizeMode = AutoSizeMode.GrowAndShrink;
             }
 
-            protected override bool ShowWithoutActivation => true;
+            protected override bool ShowWithoutActivation => !Activate;
         }
 
         private readonly Control owner;
@@ -34,6 +37,24 @@ namespace MailClient.UI.BalloonDetail
         {
             this.owner = owner;
         }
+
+        /// <summary>A balloon was shown.</summary>
+        public event EventHandler BalloonShown;
+
+        /// <summary>The balloon shown was hidden.</summary>
+        public event EventHandler BalloonHidden;
+
+        /// <summary>The room around the detail control inside the balloon.</summary>
+        public Padding DetailPadding { get; set; }
+
+        /// <summary>The balloon takes the focus when shown (so keys go to it).</summary>
+        public bool FocusBalloon { get; set; }
+
+        /// <summary>The balloon hides once the mouse leaves it.</summary>
+        public bool HideBalloonOnMouseLeave { get; set; }
+
+        /// <summary>The balloon keeps the system's colours rather than the theme's form background.</summary>
+        public bool IgnoreThemeBackground { get; set; }
 
         /// <summary>The detail control of the balloon shown; null when none is shown.</summary>
         public Control CurrentBalloon { get; private set; }
@@ -50,12 +71,16 @@ namespace MailClient.UI.BalloonDetail
         /// </summary>
         public T ShowBalloon<T>(object value, Control control, Rectangle rect, BalloonAlignment alignment, params object[] args) where T : Control
         {
-            HideBalloon();
+            ForceHideBalloon();
             var ctor = typeof(T).GetConstructors().FirstOrDefault(c => c.GetParameters().Length == args.Length);
             var detail = (T)(ctor != null ? ctor.Invoke(args) : Activator.CreateInstance(typeof(T)));
             (detail as MailClient.UI.Controls.DetailControls.ControlBalloonTextDetail)?.SetValue(value);
 
-            balloon = new BalloonForm();
+            balloon = new BalloonForm { Activate = FocusBalloon, Padding = DetailPadding };
+            if (!IgnoreThemeBackground)
+                balloon.BackColor = MailClient.Common.UI.Themes.ThemeManager.Instance.GetActiveTheme(owner).FormBackground;
+            if (HideBalloonOnMouseLeave)
+                detail.MouseLeave += (sender, e) => { if (balloon != null && !balloon.Bounds.Contains(Cursor.Position)) HideBalloon(); };
             detail.Dock = DockStyle.Fill;
             balloon.Controls.Add(detail);
             var target = new Rectangle(control.PointToScreen(rect.Location), rect.Size);
@@ -77,10 +102,20 @@ namespace MailClient.UI.BalloonDetail
             CurrentBalloon = detail;
             CurrentValue = value;
             balloon.Show(owner.FindForm());
+            BalloonShown?.Invoke(this, EventArgs.Empty);
             return detail;
         }
 
+        /// <summary>Hides the balloon shown, unless the mouse is over it or it has the focus.</summary>
         public void HideBalloon()
+        {
+            if (balloon == null || balloon.Bounds.Contains(Cursor.Position) || balloon.ContainsFocus)
+                return;
+            ForceHideBalloon();
+        }
+
+        /// <summary>Hides the balloon shown, whatever the mouse and the focus are doing.</summary>
+        public void ForceHideBalloon()
         {
             if (balloon == null)
                 return;
@@ -89,6 +124,9 @@ namespace MailClient.UI.BalloonDetail
             balloon = null;
             CurrentBalloon = null;
             CurrentValue = null;
+            BalloonHidden?.Invoke(this, EventArgs.Empty);
         }
+
+        public void Dispose() => ForceHideBalloon();
     }
 }

@@ -26,8 +26,8 @@ namespace MailClient.UI.Controls
                 if (Advance.TotalDays >= 1 && Advance.TotalDays % 1 == 0)
                     return Advance.TotalDays == 1 ? "1 " + Resources.UI.ScheduleForms.Day : Advance.TotalDays + " " + Resources.UI.ScheduleForms.Days;
                 if (Advance.TotalHours >= 1 && Advance.TotalHours % 1 == 0)
-                    return Advance.TotalHours + " h";
-                return Advance.TotalMinutes + " min";
+                    return string.Format(Resources.UI.ScheduleForms.HoursShort, Advance.TotalHours);
+                return string.Format(Resources.UI.ScheduleForms.MinutesShort, Advance.TotalMinutes);
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -32,6 +33,9 @@ namespace MailClient.UI.Controls
         public IEnumerable<IAttachment> Attachments => attachments;
 
         public bool HasItems => attachments.Count > 0;
+
+        /// <summary>Whether a file is being dragged out of the strip (so a drop of it back on its own window is ignored).</summary>
+        public bool Dragging { get; private set; }
 
         /// <summary>Shows the attachments the item has (it reads them when one is opened or saved).</summary>
         public void LoadAttachments(IAttachmentsItem item)
@@ -103,8 +107,14 @@ namespace MailClient.UI.Controls
         protected override void OnDragEnter(DragEventArgs drgevent)
         {
             base.OnDragEnter(drgevent);
-            if (drgevent.Data.GetDataPresent(DataFormats.FileDrop))
-                drgevent.Effect = DragDropEffects.Copy;
+            OnDragEnterFromControl(drgevent);
+        }
+
+        /// <summary>A drag over this strip or over a control that hands its drags to it: files are taken as a copy.</summary>
+        public void OnDragEnterFromControl(DragEventArgs e)
+        {
+            if (!Dragging && e.Data != null && e.Data.GetDataPresent(DataFormats.FileDrop))
+                e.Effect = DragDropEffects.Copy;
         }
 
         protected override void OnDragDrop(DragEventArgs drgevent)
@@ -143,6 +153,18 @@ namespace MailClient.UI.Controls
                 Tag = attachment
             };
             link.LinkClicked += (sender, e) => Open(attachment);
+            Point pressedAt = Point.Empty;
+            link.MouseDown += (sender, e) => pressedAt = e.Button == MouseButtons.Left ? e.Location : Point.Empty;
+            link.MouseMove += (sender, e) =>
+            {
+                if (pressedAt == Point.Empty || e.Button != MouseButtons.Left)
+                    return;
+                var drag = SystemInformation.DragSize;
+                if (Math.Abs(e.X - pressedAt.X) < drag.Width && Math.Abs(e.Y - pressedAt.Y) < drag.Height)
+                    return;
+                pressedAt = Point.Empty;
+                DragOut(link, attachment);
+            };
             var menu = new Common.UI.Controls.ContextMenuStripEx();
             menu.Items.Add(Resources.UI.Controls_base.Open, null, (sender, e) => Open(attachment));
             menu.Items.Add(Resources.UI.Controls_base.SaveAs, null, (sender, e) => MailClient.UI.Attachments.CommonOperations.SaveAttachment(FindForm(), parentItem, attachment));
@@ -153,6 +175,24 @@ namespace MailClient.UI.Controls
             });
             link.ContextMenuStrip = menu;
             return link;
+        }
+
+        /// <summary>Drags the attachment out as a file: its content is written to a temporary file first.</summary>
+        private void DragOut(Control link, IAttachment attachment)
+        {
+            string path = Utils.TemporaryFilesManager.GetTemporaryFileName(attachment.Filename ?? "attachment");
+            using (var content = attachment.ContentStream)
+            using (var file = File.Create(path))
+                content.CopyTo(file);
+            Dragging = true;
+            try
+            {
+                link.DoDragDrop(new DataObject(DataFormats.FileDrop, new[] { path }), DragDropEffects.Copy);
+            }
+            finally
+            {
+                Dragging = false;
+            }
         }
 
         private void Open(IAttachment attachment)

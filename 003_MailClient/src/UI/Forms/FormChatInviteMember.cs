@@ -15,6 +15,7 @@ using MailClient.Storage.Application;
 using MailClient.Storage.Application.Contact;
 using MailClient.Storage.Query.TextConversion;
 using MailClient.UI.Controls.TextBox;
+using MailClient.Utils;
 using MailClient.Common.UI.Controls.ControlDataGrid;
 using System.Collections;
 using MailClient.Collections;

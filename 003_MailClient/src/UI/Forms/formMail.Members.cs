@@ -242,6 +242,7 @@ namespace MailClient.UI.Forms
             menuItem_Actions_MarkAsUnread.Visible = stripButton_MarkAsUnread.Visibility == ControlToolStrip.ToolStripItemVisibility.Visible;
             menuItem_Actions_MoveToJunk.Visible = stripButton_MoveToJunk.Visibility == ControlToolStrip.ToolStripItemVisibility.Visible;
             menuItem_Actions_MoveToInbox.Visible = stripButton_MoveToInbox.Visibility == ControlToolStrip.ToolStripItemVisibility.Visible;
+            menuItem_Actions_MoveToArchive.Visible = stripButton_MoveToArchive.Visibility == ControlToolStrip.ToolStripItemVisibility.Visible;
 
             foreach (ToolStripPair pair in mailToolStripPairs)
             {

@@ -25,13 +25,16 @@ namespace MailClient.UI.Forms
             // controls docked last are laid out first, so the pane is added first.
             messageDetail = new MailClient.UI.Controls.ControlMessageDetail.ControlMessageDetail { Dock = DockStyle.Fill };
             Controls.Add(messageDetail);
-            conversations = new MailClient.UI.Controls.Mail.controlConversations { Dock = DockStyle.Left, Width = 380, BoundMessageDetail = messageDetail };
+            conversations = new MailClient.UI.Controls.Mail.controlConversations { Dock = DockStyle.Left, Width = 440, BoundMessageDetail = messageDetail };
             Controls.Add(new Splitter { Dock = DockStyle.Left });
             Controls.Add(conversations);
             // The left pane: the accounts with their folders. Added before the menu, so the menu
             // docks first, across the top.
             folders = new MailClient.UI.Controls.Folders.controlFolders { Dock = DockStyle.Left, Width = 260 };
             folders.TreeView.AfterSelect += Folders_AfterSelect;
+            // A folder the tree selected as it was made (the one selected last time) is shown too.
+            if (folders.SelectedFolder != null)
+                Folders_AfterSelect(folders.TreeView, EventArgs.Empty);
             Controls.Add(new Splitter { Dock = DockStyle.Left });
             Controls.Add(folders);
             // Tools > Settings opens the settings window.

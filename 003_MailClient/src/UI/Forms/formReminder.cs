@@ -29,7 +29,7 @@ namespace MailClient.UI.Forms
             InitializeComponent();
             foreach (var time in SnoozeTimes)
                 combo_Snooze.Items.Add(time.TotalDays >= 1 ? time.TotalDays + " " + (time.TotalDays == 1 ? Resources.UI.ScheduleForms.Day : Resources.UI.ScheduleForms.Days)
-                    : time.TotalHours >= 1 ? time.TotalHours + " h" : time.TotalMinutes + " min");
+                    : time.TotalHours >= 1 ? string.Format(Resources.UI.ScheduleForms.HoursShort, time.TotalHours) : string.Format(Resources.UI.ScheduleForms.MinutesShort, time.TotalMinutes));
             combo_Snooze.SelectedIndex = 0;
             RefreshButtons();
         }

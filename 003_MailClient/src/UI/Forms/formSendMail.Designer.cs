@@ -56,10 +56,13 @@ namespace MailClient.UI.Forms
                 this.stripButton_WatchForReply,
                 this.toolStripButton_Menu});
             this.stripButton_Signatures.Name = "stripButton_Signatures";
+            this.stripButton_Signatures.Style = ButtonDisplayStyle.ImageAndText;
             this.stripButton_Signatures.Text = "Signature";
             this.stripButton_QuickTexts.Name = "stripButton_QuickTexts";
+            this.stripButton_QuickTexts.Style = ButtonDisplayStyle.ImageAndText;
             this.stripButton_QuickTexts.Text = "Quick text";
             this.stripButton_WatchForReply.Name = "stripButton_WatchForReply";
+            this.stripButton_WatchForReply.Style = ButtonDisplayStyle.ImageAndText;
             this.stripButton_WatchForReply.Text = "Watch for reply";
             this.stripButton_WatchForReply.DropDownItems.Add(this.menuItem_WatchForReply_NotifyWhenReplied);
             this.stripButton_WatchForReply.DropDownItems.Add(this.menuItem_WatchForReply_NotifyWhenNotReplied);
@@ -119,6 +122,7 @@ namespace MailClient.UI.Forms
             this.textTo.ContainedControl.Click += this.textTo_ContainedControl_Click;
             this.toolStripLookButtonCc.Name = "toolStripLookButtonCc";
             this.toolStripLookButtonCc.Text = "Cc";
+            this.toolStripLookButtonCc.Style = ButtonDisplayStyle.Text;
             this.toolStripLookButtonCc.Visible = false;
             this.textCC.Dock = DockStyle.Fill;
             this.textCC.Name = "textCC";
@@ -126,6 +130,7 @@ namespace MailClient.UI.Forms
             this.textCC.Visible = false;
             this.toolStripLookButtonBcc.Name = "toolStripLookButtonBcc";
             this.toolStripLookButtonBcc.Text = "Bcc";
+            this.toolStripLookButtonBcc.Style = ButtonDisplayStyle.Text;
             this.toolStripLookButtonBcc.Visible = false;
             this.textBCC.Dock = DockStyle.Fill;
             this.textBCC.Name = "textBCC";
@@ -136,6 +141,7 @@ namespace MailClient.UI.Forms
             this.label_Subject.Text = "Subject";
             this.textSubject.Dock = DockStyle.Fill;
             this.textSubject.Name = "textSubject";
+            this.textSubject.TextChanged += this.textSubject_TextChanged;
             this.label_Attachments.AutoSize = true;
             this.label_Attachments.Name = "label_Attachments";
             this.label_Attachments.Text = "Attachments";
@@ -157,6 +163,7 @@ namespace MailClient.UI.Forms
             this.Controls.Add(this.tableLayout_Header);
             this.Controls.Add(this.toolStrip_Main);
             this.Name = "formSendMail";
+            this.Text = MailClient.Resources.UI.Mail.NewMessage;
             this.StartPosition = FormStartPosition.CenterScreen;
             this.tableLayout_Header.ResumeLayout(false);
             this.tableLayout_Header.PerformLayout();

@@ -180,6 +180,12 @@ namespace MailClient.UI.Forms
         /// <summary>The editor's context menu has no quick text entry.</summary>
         private ToolStripMenuItem getEditorQuickTextMenuItem() => null;
 
+        /// <summary>The window is titled with the subject ("New message" without one).</summary>
+        private void textSubject_TextChanged(object sender, EventArgs e)
+        {
+            Text = string.IsNullOrWhiteSpace(textSubject.Text) ? Resources.UI.Mail.NewMessage : textSubject.Text;
+        }
+
         private void textTo_ContainedControl_Click(object sender, EventArgs e)
         {
             ShowCcBcc();

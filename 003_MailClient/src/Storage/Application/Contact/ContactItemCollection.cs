@@ -17,18 +17,32 @@ namespace MailClient.Storage.Application.Contact
             this.folder = folder;
         }
 
+        /// <summary>While AddRange adds, which saves once at its end.</summary>
+        private bool adding;
+
+        /// <summary>A contact added to a folder of the store is saved at once (not while the store reads it).</summary>
         protected override void InsertItem(int index, ContactItem item)
         {
             item.Folder = folder;
             base.InsertItem(index, item);
+            if (!adding && folder.Store != null && folder.Store.Folders.Contains(folder))
+                folder.Store.Save(folder);
         }
 
         public void AddRange(IEnumerable<ContactItem> items, CancellationToken cancellationToken)
         {
-            foreach (var item in items)
+            adding = true;
+            try
             {
-                cancellationToken.ThrowIfCancellationRequested();
-                Add(item);
+                foreach (var item in items)
+                {
+                    cancellationToken.ThrowIfCancellationRequested();
+                    Add(item);
+                }
+            }
+            finally
+            {
+                adding = false;
             }
             folder.Store?.Save(folder);
         }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Serialization;
 using MailClient.Accounts;
+using MailClient.Accounts.IM;
 using MailClient.Contact;
 using MailClient.IM;
 using MailClient.Protocols.Jabber;
@@ -51,7 +52,7 @@ namespace MailClient.Storage.Application.IM
         public IReadOnlyList<ItemReaction> Reactions => ReactionList;
 
         [JsonIgnore]
-        public IReadOnlyList<IMAttachment> Attachments => AttachmentList;
+        public IReadOnlyList<IMAccountAttachment> Attachments => AttachmentList;
 
         [JsonIgnore]
         public bool HasAttachments => AttachmentList.Count > 0;
@@ -64,6 +65,14 @@ namespace MailClient.Storage.Application.IM
 
         [JsonIgnore]
         public IContact Sender => UserUIN == null ? null : JabberAccount.MakeContact(UserUIN, SenderName ?? UserUIN, IMContactType.Jabber, Account?.Configuration.ConfigurationUID);
+
+        /// <summary>The message's id in the program: the account's id, the message's id and the uin of who wrote it, joined by '_'.</summary>
+        [JsonIgnore]
+        public string Uid => $"{AccountId}_{UniqueId}_{UserUIN}";
+
+        /// <summary>The uin of who wrote it, as the account knows it.</summary>
+        [JsonIgnore]
+        public string AccountUid => UserUIN;
 
         /// <summary>The id of the account whose history holds it.</summary>
         [JsonIgnore]
@@ -101,7 +110,7 @@ namespace MailClient.Storage.Application.IM
                 Subject = message.Subject ?? string.Empty,
                 ThreadInfo = message.ThreadInfo,
                 ReactionList = message.Reactions.ToList(),
-                AttachmentList = message.Attachments.ToList(),
+                AttachmentList = message.Attachments.OfType<IMAttachment>().ToList(),
                 Account = message.Account
             };
         }

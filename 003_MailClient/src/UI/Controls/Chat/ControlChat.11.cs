@@ -14,6 +14,7 @@ using MailClient.Resources;
 using MailClient.Storage;
 using MailClient.Storage.Application.IM;
 using MailClient.Storage.Views;
+using MailClient.Utils;
 using MailClient.UI.Controls.Chat.Collect.Supplement;
 using MailClient.UI.Controls.Chat.ContactApproval;
 using MailClient.UI.Events;
@@ -234,11 +235,11 @@ public partial class ControlChat : UserControl, IUIDispatcher
                 }
                 else if (page.HasError)
                 {
-                    this.ShowErrorMessage(UI.Controls_base.ChatLoadingErrorMessage);
+                    this.ShowErrorMessage(Resources.UI.Controls_base.ChatLoadingErrorMessage);
                 }
                 else if (!messages.Any() && !page.ArchiveLoading && !this.IsThread)
                 {
-                    this.ShowErrorMessage(UI.Controls_base.NoMessagesToShow);
+                    this.ShowErrorMessage(Resources.UI.Controls_base.NoMessagesToShow);
                 }
 
                 this.UpdateDatesAndAvatars();
@@ -282,7 +283,7 @@ public partial class ControlChat : UserControl, IUIDispatcher
             }
             catch (Exception ex)
             {
-                UI.MessageBox.Show(this, string.Format(UI.Chat.SaveMessageError, ex.Message), UI.Chat.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                Common.UI.MessageBox.Show(this, string.Format(Resources.UI.Chat.SaveMessageError, ex.Message), Resources.UI.Chat.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
     }
@@ -311,7 +312,7 @@ public partial class ControlChat : UserControl, IUIDispatcher
 
             if (!this.Properties.IMAccount.IsConnected())
             {
-                UI.MessageBox.Show(this.ParentForm, UI.Controls_base.MessageCannotBeSend, UI.Controls_base.UnableToSendMessage, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                Common.UI.MessageBox.Show(this.ParentForm, Resources.UI.Controls_base.MessageCannotBeSend, Resources.UI.Controls_base.UnableToSendMessage, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
 
@@ -325,7 +326,7 @@ public partial class ControlChat : UserControl, IUIDispatcher
                 // and nothing is cleared.
                 if (this.Properties.IMAccount.Capabilities.HasFlag(IMAccountCapabilities.SUPPORTS_ONLY_ONE_ATTACHMENT_PER_MESSAGE) && attachments.Count > 1)
                 {
-                    UI.MessageBox.Show(this.ParentForm, UI.Controls_base.ChatOneAttachmentSupported, UI.Controls_base.UnableToSendMessage, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    Common.UI.MessageBox.Show(this.ParentForm, Resources.UI.Controls_base.ChatOneAttachmentSupported, Resources.UI.Controls_base.UnableToSendMessage, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
 

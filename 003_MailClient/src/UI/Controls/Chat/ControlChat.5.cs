@@ -32,6 +32,7 @@ using MailClient.Interop;
 using MailClient.Protocols.IceWarp.Parsers;
 using MailClient.Utils.Cooking;
 using MailClient.Resources.UI;
+using UIAvatar = MailClient.UI.Avatar;
 
 
 #nullable enable

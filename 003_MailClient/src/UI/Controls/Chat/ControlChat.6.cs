@@ -55,6 +55,7 @@ using MailClient.Storage.Application.IM;
 using MailClient.Commands.AppCommands;
 using MailClient.Mail;
 using MailClient.Interop;
+using UIAvatar = MailClient.UI.Avatar;
 
 namespace MailClient.UI.Controls.Chat
 {

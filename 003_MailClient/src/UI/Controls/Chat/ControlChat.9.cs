@@ -14,6 +14,7 @@ using System.Windows.Forms;
 
 using Xilium.CefGlue.Common.Browser.Enums;
 using MailClient.Common.UI.Controls.CefWebBrowserEx;
+using MailClient.Common.UI;
 
 using Xilium.CefGlue.WindowsForms.Event;
 using Xilium.CefGlue.WindowsForms;

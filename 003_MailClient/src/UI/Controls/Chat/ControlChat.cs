@@ -1,3 +1,4 @@
+using static MailClient.Common.UI.InternetProtocol;
 using MailClient.Accounts;
 using MailClient.Accounts.Attachments;
 using MailClient.Accounts.IM;
@@ -16,8 +17,6 @@ using MailClient.Resources.UI;
 using MailClient.Storage.Views;
 using MailClient.Storage.Application.Contact;
 using MailClient.UI.BalloonDetail;
-using MailClient.UI.Chat;
-using MailClient.UI.Chat.BalloonDetail;
 using MailClient.UI.Controls.Emoticons;
 using MailClient.UI.Controls.ModernActivityIndicator;
 using MailClient.UI.EditHistory;
@@ -44,9 +43,7 @@ using Xilium.CefGlue;
 using MailClient.Storage.Application.IM;
 using MailClient.IM.IncomingCalendar;
 using MailClient.IM.TextMessageFormatting.Helpers;
-using MailClient.UI.Chat.ControlProperties;
 using MailClient.UI.Controls.HtmlAttachmentsTable;
-using MailClient.UI.Chat.BalloonDetail.Views;
 using Xilium.CefGlue.WindowsForms;
 using MailClient.UI.MediaViewing;
 
@@ -455,7 +452,7 @@ namespace MailClient.UI.Controls.Chat
 			editingMessageId is null;
 
 		public bool CanSendMessage => Account is not null &&
-			!Account.GetSupportedChannelActions((this.Channel as ContactItem).GetChannelInfoOrEmpty(), null).HasFlag(ChatChannelActionType.SendMessage);
+			Account.GetSupportedChannelActions((this.Channel as ContactItem).GetChannelInfoOrEmpty(), null).HasFlag(ChatChannelActionType.SendMessage);
 
 		#endregion
 

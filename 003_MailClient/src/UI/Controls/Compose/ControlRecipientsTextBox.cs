@@ -19,14 +19,14 @@ namespace MailClient.UI.Controls.Compose
             textBox.Dock = DockStyle.Fill;
             textBox.BorderStyle = BorderStyle.FixedSingle;
             ContainedControl.Dock = DockStyle.Right;
-            ContainedControl.AutoSize = true;
+            ContainedControl.Width = 70;
             Controls.Add(textBox);
             Controls.Add(ContainedControl);
             Height = textBox.PreferredHeight;
         }
 
         /// <summary>The button shown inside the field.</summary>
-        public Button ContainedControl { get; } = new Button { FlatStyle = FlatStyle.Flat };
+        public Button ContainedControl { get; } = new Button();
 
         public override string Text
         {

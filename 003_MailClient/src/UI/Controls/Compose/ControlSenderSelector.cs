@@ -25,7 +25,12 @@ namespace MailClient.UI.Controls.Compose
 
             public MailAddress Sender { get; }
 
-            public override string ToString() => string.IsNullOrEmpty(Sender.Name) ? Sender.Address : Sender.Name + " <" + Sender.Address + ">";
+            public override string ToString()
+            {
+                if (string.IsNullOrEmpty(Sender.Address))
+                    return Account.Configuration.AccountName;
+                return string.IsNullOrEmpty(Sender.Name) ? Sender.Address : Sender.Name + " <" + Sender.Address + ">";
+            }
         }
 
         public ControlSenderSelector()
@@ -33,21 +38,17 @@ namespace MailClient.UI.Controls.Compose
             DropDownStyle = ComboBoxStyle.DropDownList;
         }
 
-        /// <summary>Lists the mail accounts that have an address, and selects account's entry (else the first).</summary>
+        /// <summary>Lists the mail accounts with their addresses, and selects account's entry (else the first).</summary>
         public void LoadAccounts(MailAccount account)
         {
             Items.Clear();
             foreach (MailAccount mailAccount in Program.AccountManager.Accounts.OfType<MailAccount>())
-            {
-                MailAddress address = mailAccount.MailConfiguration.EmailAddress;
-                if (address != null && !string.IsNullOrEmpty(address.Address))
-                    Items.Add(new SenderEntry(mailAccount, address));
-            }
+                Items.Add(new SenderEntry(mailAccount, mailAccount.MailConfiguration.EmailAddress ?? new MailAddress()));
 
             SelectedItem = Items.Cast<SenderEntry>().FirstOrDefault(e => ReferenceEquals(e.Account, account)) ?? Items.Cast<SenderEntry>().FirstOrDefault();
         }
 
-        /// <summary>The selected entry; null when no account has an address.</summary>
+        /// <summary>The selected entry; null when there is no mail account.</summary>
         public SenderEntry SelectedMailAddress => SelectedItem as SenderEntry;
 
         public MailAccount SelectedAccount => SelectedMailAddress?.Account;

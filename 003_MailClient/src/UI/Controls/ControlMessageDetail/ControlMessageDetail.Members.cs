@@ -1147,7 +1147,7 @@ namespace MailClient.UI.Controls.ControlMessageDetail
             {
                 foreach (var cancellation in messageCancellations.Values)
                     cancellation.Cancel();
-                balloonManager.HideBalloon();
+                balloonManager.Dispose();
                 antiphishingLinkView.Dispose();
                 menuMessage.Dispose();
                 components?.Dispose();

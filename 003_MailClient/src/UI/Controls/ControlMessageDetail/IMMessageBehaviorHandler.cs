@@ -72,7 +72,7 @@ internal class IMMessageBehaviorHandler : MessageBehaviorHandlerBase<IMMessageDi
         htmlWriter.WriteLine("<div class='first-line'>");
         // od
         htmlWriter.WriteLine("<span class='from'>");
-        HtmlConversion.HtmlConversion.WriteAsHtmlEscapedString(htmlWriter, Resources.UI.Controls_base.From2);
+        htmlWriter.WriteAsHtmlEscapedString(Resources.UI.Controls_base.From2);
         htmlWriter.Write(" ");
         htmlWriter.Write(addressFrom);
         htmlWriter.WriteLine("</span>");
@@ -85,7 +85,7 @@ internal class IMMessageBehaviorHandler : MessageBehaviorHandlerBase<IMMessageDi
         htmlWriter.WriteLine("</div>");
         // za
 
-        HtmlConversion.HtmlConversion.WriteAsHtmlEscapedString(htmlWriter, Resources.UI.Controls_base.To3);
+        htmlWriter.WriteAsHtmlEscapedString(Resources.UI.Controls_base.To3);
         htmlWriter.Write(" ");
         htmlWriter.Write(userTo);
     }
@@ -137,7 +137,7 @@ internal class IMMessageBehaviorHandler : MessageBehaviorHandlerBase<IMMessageDi
             // even when no language is known.
             if (!string.IsNullOrEmpty(displayInfo.DetectedLanguage))
                 Program.TranslateHelper.TranslateDefaultActions.SetTranslateAction(
-                    displayInfo.DetectedLanguage, TranslateDefaultActions.TranslateActionType.NeverTranslate);
+                    displayInfo.DetectedLanguage, TranslateDefaultActions.TranslateActionType.Never);
 
             parentControl.WebBrowser.ExecuteJavaScript($"hideAdditionalInfo('{JsUtils.JavaScriptStringEncodeNoXmlEmbed(messageId, false)}', 'info_translate');");
         }

@@ -6,6 +6,7 @@ using MailClient.Mail;
 using MailClient.Storage.Application;
 using MailClient.Streams;
 using MailClient.UI.Mail;
+using MailClient.UI.Mail.Composing;
 using MailClient.Utils;
 
 namespace MailClient.UI.Controls.ControlMessageDetail;
@@ -13,7 +14,7 @@ namespace MailClient.UI.Controls.ControlMessageDetail;
 /// <summary>
 /// Wraps a list of chat messages in a generated HTML mail, so the normal mail view can show them.
 /// </summary>
-public class IMMessageDisplayInfo : MessageDisplayInfo
+public partial class IMMessageDisplayInfo : MessageDisplayInfo
 {
     private readonly IEnumerable<ICommunicationItem> messages;
 

@@ -19,6 +19,7 @@ namespace MailClient.UI.Controls.Mail
             /// <summary>The first address of the shown folder's account: shown as "me".</summary>
             private MailAddress myAddress;
 
+            /// <summary>The count badge's font (FontCache's: shared, not disposed here).</summary>
             private Font messageCountFont;
             private Bitmap bitmapArrowDown;
             private Bitmap bitmapArrowRight;
@@ -124,7 +125,6 @@ namespace MailClient.UI.Controls.Mail
                 conversationsControl.DataGrid.CellNeedForegroundColor -= DataGrid_CellNeedForegroundColor;
                 conversationsControl.DataGrid.DrawCell -= DataGrid_DrawCell;
                 conversationsControl.DataGrid.NeedGroupTitle -= NeedGroupTitle;
-                messageCountFont?.Dispose();
                 bitmapArrowDown?.Dispose();
                 bitmapArrowRight?.Dispose();
             }

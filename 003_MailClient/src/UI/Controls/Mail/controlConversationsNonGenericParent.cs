@@ -35,6 +35,9 @@ namespace MailClient.UI.Controls.Mail
         public controlConversationsNonGenericParent()
         {
             DataGrid.MultiSelect = true;
+            DataGrid.FullRowSelect = true;
+            // The columns share the list's width (the glyph columns keep theirs).
+            DataGrid.AutomaticallyResizeColumnsToFit = true;
             DataGrid.CellNeedText += DataGrid_CellNeedText;
             DataGrid.CellNeedImage += DataGrid_CellNeedImage;
             DataGrid.CellDoubleClicked += (sender, e) => behaviour?.OnOpen(sender, e);
@@ -219,6 +222,7 @@ namespace MailClient.UI.Controls.Mail
             {
                 viewCancellation?.Cancel();
                 view?.Dispose();
+                (behaviour as IDisposable)?.Dispose();
             }
             base.Dispose(disposing);
         }

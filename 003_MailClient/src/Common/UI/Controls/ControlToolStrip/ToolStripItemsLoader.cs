@@ -36,7 +36,8 @@ namespace MailClient.Common.UI.Controls.ControlToolStrip
 
         private string Key => string.IsNullOrEmpty(SettingsKey) ? ToolStrip?.Name : SettingsKey;
 
-        private bool IsIgnored(ToolStripItem item)
+        /// <summary>Whether the item is in one of the IgnoredGroups (left as the code made it).</summary>
+        public bool IsIgnored(ToolStripItem item)
         {
             var ignored = (IgnoredGroups ?? string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
             return !string.IsNullOrEmpty(item.GroupKey) && ignored.Contains(item.GroupKey);

@@ -1,8 +1,10 @@
+using System.Linq;
 using MailClient.Accounts;
 using MailClient.Contact;
-using MailClient.IM;
+using MailClient.Storage.Application;
+using MailClient.Storage.Application.IM;
 
-namespace MailClient.UI.Chat
+namespace MailClient.IM
 {
     /// <summary>
     /// The conversation a chat view shows: the account, the person or channel, the thread, and where
@@ -42,6 +44,27 @@ namespace MailClient.UI.Chat
 
         /// <summary>The text to highlight in the message jumped to.</summary>
         public string TextToHighlight { get; set; }
+
+        /// <summary>The account's chat contacts (members of channels are found there).</summary>
+        public Folder ContactFolder => IMAccount.GetHomeSet(ItemType.Contact).First();
+
+        /// <summary>In a thread: the message it started from, shown first.</summary>
+        public IIMMessage ThreadMessage { get; set; }
+
+        /// <summary>With thread replies shown: the reply to jump to once shown.</summary>
+        public IMMessage ThreadSelectedMessage { get; set; }
+
+        /// <summary>The jump to ThreadSelectedMessage was made.</summary>
+        public bool ThreadAnchorJumpedTo { get; set; }
+
+        /// <summary>The message selected once the history is shown; null for none.</summary>
+        public string PreselectedMessageId { get; set; }
+
+        /// <summary>Showing the messages records the newest as read.</summary>
+        public bool UpdateLastRead { get; set; } = true;
+
+        /// <summary>Only starred messages are shown.</summary>
+        public bool ShowStarred { get; set; }
 
         /// <summary>Messages can be answered in threads.</summary>
         public bool CanReplyToMessage => IMAccount.Capabilities.HasFlag(IMAccountCapabilities.Threads);

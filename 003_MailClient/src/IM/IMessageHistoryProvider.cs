@@ -1,9 +1,8 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using MailClient.IM;
 
-namespace MailClient.UI.Chat
+namespace MailClient.IM
 {
     /// <summary>
     /// Hands a conversation's history to the chat view page by page: older pages as the user scrolls
@@ -34,5 +33,8 @@ namespace MailClient.UI.Chat
         void Reset();
 
         ChatMessageActionType GetSupportedMessageActions(IIMMessage message);
+
+        /// <summary>What the user may do in the channel.</summary>
+        ChatChannelActionType GetSupportedChannelActions(ChannelInfo channel);
     }
 }

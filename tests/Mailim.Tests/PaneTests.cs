@@ -1,0 +1,444 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using MailClient.Common.UI;
+using MailClient.Common.UI.Controls.ControlDataGrid;
+using MailClient.Storage.Application;
+using MailClient.Storage.Application.Conversation;
+using MailClient.Storage.Application.Mail;
+using MailClient.Storage.Mail;
+using MailClient.UI.Controls.ControlMessageDetail;
+using MailClient.UI.Controls.DetailControls;
+using MailClient.UI.Controls.Mail;
+using MailClient.UI.Forms;
+using Xunit;
+
+namespace MailClient.Tests
+{
+    /// <summary>
+    /// The main window's mail view: the conversation list of the folder selected in the tree and
+    /// the reading pane of the conversation selected in it (issue 11).
+    /// </summary>
+    public class PaneTests
+    {
+        private const string Me = "me@example.org";
+
+        private static Folder Start()
+        {
+            TestFolders.Use();
+            if (Marshalling.InvokeForm == null)
+                Marshalling.CreateInvokeForm();
+            Program.Initialize(new[] { "/dblocation", Path.Combine(TestFolders.Root, "pane-" + Guid.NewGuid()) });
+            var local = Program.AccountManager.DefaultLocalAccount;
+            local.MailConfiguration.EmailAddress = new MailClient.Mail.MailAddress(Me, "Me");
+            return Program.DataStore.Folders.First(f => f.SpecialType == SpecialFolderType.Inbox && f.Account == local);
+        }
+
+        private static MailItem Mail(string id, string from, string to, string subject, string extraHeaders = "", string body = "Hello", string inReplyTo = null)
+        {
+            string thread = inReplyTo == null ? string.Empty : $"In-Reply-To: <{inReplyTo}>\r\nReferences: <{inReplyTo}>\r\n";
+            return new MailItem($"From: {from}\r\nTo: {to}\r\nSubject: {subject}\r\nMessage-ID: <{id}>\r\nDate: Mon, 7 Dec 2026 10:{id.Length:00}:00 +0000\r\n{thread}{extraHeaders}Content-Type: text/html; charset=utf-8\r\n\r\n<html><body>{body}</body></html>");
+        }
+
+        /// <summary>The main window with the folder selected in its tree.</summary>
+        private static void InMainWindow(Folder folder, Action<formMain, controlConversations, ControlMessageDetail> act)
+        {
+            using var form = new formMain();
+            form.Show();
+            Application.DoEvents();
+            form.Folders.SelectedFolder = folder;
+            Application.DoEvents();
+            act(form, form.Conversations, form.MessageDetail);
+            form.Close();
+        }
+
+        private static List<object> Rows(controlConversations list) => list.DataGrid.Rows.Cast<DataGridViewRow>().Select(r => r.Tag).ToList();
+
+        /// <summary>A left click on the cell of the item's row in the named column, as the grid gets it.</summary>
+        private static void Click(controlConversations list, object item, string columnName, Point? inCell = null)
+        {
+            var row = list.DataGrid.Rows.Cast<DataGridViewRow>().First(r => Equals(r.Tag, item));
+            var column = list.DataGrid.Columns.Cast<DataGridViewColumn>().First(c => c.Name == columnName && c.Visible);
+            var point = inCell ?? new Point(2, 2);
+            Reflect.Call(list.DataGrid, "OnCellMouseClick", new DataGridViewCellMouseEventArgs(column.Index, row.Index, point.X, point.Y, new MouseEventArgs(MouseButtons.Left, 1, point.X, point.Y, 0)));
+            Application.DoEvents();
+        }
+
+        private static void SelectRow(controlConversations list, object item)
+        {
+            list.DataGrid.SelectedItems = new[] { item };
+            Application.DoEvents();
+        }
+
+        /// <summary>Answers the message box that a timer finds open with the button of the text.</summary>
+        private static void AnswerMessageBox(string button, List<string> texts = null)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name.Contains("MessageBox"));
+                if (box == null)
+                    return;
+                timer.Dispose();
+                texts?.Add(box.Text);
+                AllControls(box).OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick();
+            };
+            timer.Start();
+        }
+
+        private static IEnumerable<Control> AllControls(Control parent) => parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(AllControls(c)));
+
+        private static void Pump(Func<bool> until, int seconds = 10)
+        {
+            for (var end = DateTime.Now.AddSeconds(seconds); !until() && DateTime.Now < end; Thread.Sleep(20))
+                Application.DoEvents();
+        }
+
+        [Fact]
+        public void TheInboxShowsItsConversationsWithTheirCountMeAndTheQuickFilters()
+        {
+            UiThread.Run(() =>
+            {
+                var inbox = Start();
+                inbox.MailItems.Add(Mail("a@x", "Ann <ann@example.org>", Me, "Plans"));
+                inbox.MailItems.Add(Mail("bb@x", Me, "ann@example.org", "Re: Plans", inReplyTo: "a@x"));
+                var noted = Mail("ccc@x", "Bob <bob@example.org>", Me, "Lunch");
+                inbox.MailItems.Add(noted);
+                noted.Notes = "Call Bob";
+
+                InMainWindow(inbox, (form, list, pane) =>
+                {
+                    var rows = Rows(list).OfType<ConversationItem>().ToList();
+                    Assert.Equal(2, rows.Count);
+                    var thread = rows.Single(c => c.MessageCount == 2);
+                    var behaviour = Reflect.Field<object>(list, "behaviour");
+                    var countColumn = (DataGridColumn)Reflect.Call(behaviour, "CreateDataGridColumn", "MessageCount");
+                    Assert.Equal("2", Reflect.Call(behaviour, "GetCellText", -1, countColumn, thread));
+                    var people = (DataGridColumn)Reflect.Call(behaviour, "CreateDataGridColumn", "Senders");
+                    Assert.Equal("Ann, me", Reflect.Call(behaviour, "GetCellText", -1, people, thread));
+
+                    // A click on the count badge of the subject expands the thread to its mails.
+                    list.DataGrid.Refresh();
+                    var badge = Reflect.Field<System.Drawing.Rectangle>(behaviour, "messageCountRect");
+                    var row = list.DataGrid.Rows.Cast<DataGridViewRow>().First(r => Equals(r.Tag, thread));
+                    var subject = list.DataGrid.Columns["Subject"];
+                    var cell = list.DataGrid.GetCellDisplayRectangle(subject.Index, row.Index, false);
+                    Click(list, thread, "Subject", new Point(badge.X - cell.X + 2, 3));
+                    Assert.Equal(thread, list.DataGrid.SubItemsExpandedItem);
+                    Assert.Equal(2, Rows(list).OfType<MailItem>().Count());
+
+                    // The note filter keeps the noted conversation; a second click clears it.
+                    var withNote = Reflect.Field<ToolStripMenuItem>(list, "menuItem_Filter_WithNote");
+                    withNote.PerformClick();
+                    Assert.Equal(new[] { "Lunch" }, Rows(list).OfType<ConversationItem>().Select(c => c.Subject));
+                    withNote.PerformClick();
+                    Assert.Equal(2, Rows(list).OfType<ConversationItem>().Count());
+                    Assert.Null(list.CurrentFilter);
+
+                    // A double-click opens the conversation in its window.
+                    var lunch = list.DataGrid.Rows.Cast<DataGridViewRow>().First(r => (r.Tag as ConversationItem)?.Subject == "Lunch");
+                    SelectRow(list, lunch.Tag);
+                    Reflect.Call(list.DataGrid, "OnCellDoubleClick", new DataGridViewCellEventArgs(list.DataGrid.Columns["Subject"].Index, lunch.Index));
+                    Pump(() => Application.OpenForms.OfType<formMail>().Any());
+                    var window = Application.OpenForms.OfType<formMail>().Single();
+                    window.Close();
+                });
+            });
+        }
+
+        [Fact]
+        public void TheRowGlyphsFlagMarkReadAndMoveToTrash()
+        {
+            UiThread.Run(() =>
+            {
+                var inbox = Start();
+                var first = Mail("a@x", "ann@example.org", Me, "Plans");
+                var reply = Mail("bb@x", "bob@example.org", Me, "Re: Plans", inReplyTo: "a@x");
+                var other = Mail("ccc@x", "bob@example.org", Me, "Lunch");
+                foreach (var mail in new[] { first, reply, other })
+                    inbox.MailItems.Add(mail);
+
+                InMainWindow(inbox, (form, list, pane) =>
+                {
+                    var thread = Rows(list).OfType<ConversationItem>().Single(c => c.MessageCount == 2);
+                    Click(list, thread, "Flag");
+                    Assert.True(inbox.MailItems.Single(m => m.Id == reply.Id).Flagged);
+                    Assert.False(inbox.MailItems.Single(m => m.Id == first.Id).Flagged);
+
+                    Click(list, thread, "Icon");
+                    Assert.All(inbox.MailItems.Where(m => m.ConversationId == thread.ConversationId), m => Assert.False(m.IsUnread));
+                    thread = Rows(list).OfType<ConversationItem>().Single(c => c.MessageCount == 2);
+                    Click(list, thread, "Icon");
+                    Assert.All(inbox.MailItems.Where(m => m.ConversationId == thread.ConversationId), m => Assert.True(m.IsUnread));
+
+                    var lunch = Rows(list).OfType<ConversationItem>().Single(c => c.Subject == "Lunch");
+                    Click(list, lunch, "Trash");
+                    var trash = Program.DataStore.Folders.First(f => f.SpecialType == SpecialFolderType.Trash && f.Account == inbox.Account);
+                    Assert.DoesNotContain(inbox.MailItems, m => m.Id == other.Id);
+                    Assert.Contains(trash.MailItems, m => m.MimeMessage.Subject == "Lunch");
+                });
+            });
+        }
+
+        [Fact]
+        public void TheReadingPaneShowsTheHeaderNoteAndAttachmentsAndMarksReadAfterTheInterval()
+        {
+            UiThread.Run(() =>
+            {
+                var inbox = Start();
+                Program.Settings.MarkMessagesRead = true;
+                Program.Settings.MarkInterval = 1;
+                var mail = new MailItem("From: Ann <ann@example.org>\r\nTo: Me <me@example.org>\r\nCc: bob@example.org\r\nSubject: Report\r\nMessage-ID: <r@x>\r\n"
+                    + "Content-Type: multipart/mixed; boundary=b\r\n\r\n--b\r\nContent-Type: text/plain\r\n\r\nSee the file.\r\n--b\r\nContent-Type: text/plain; name=notes.txt\r\nContent-Disposition: attachment; filename=notes.txt\r\n\r\nnotes\r\n--b--\r\n");
+                inbox.MailItems.Add(mail);
+                mail.Notes = new string('n', 600);
+                var draft = Mail("d@x", "me@example.org", "", "Unsent");
+                inbox.MailItems.Add(draft);
+                draft.Flags |= MailFlags.Draft;
+
+                InMainWindow(inbox, (form, list, pane) =>
+                {
+                    SelectRow(list, Rows(list).OfType<ConversationItem>().Single(c => c.Subject == "Report"));
+                    string html = pane.DocumentHtml;
+                    Assert.Contains("class='from'", html);
+                    Assert.Contains(">Ann<", html);
+                    Assert.Contains("href='mailto:me@example.org'", html);
+                    Assert.Contains("href='mailto:bob@example.org'", html);
+                    Assert.Contains("notes.txt", html);
+                    Assert.Contains("additional_info attachments shown", html);
+                    var js = new System.Text.StringBuilder();
+                    var handler = Reflect.Field<object>(pane, "mailBehaviorHandler");
+                    ((IMessageBehaviorHandler)handler).WriteMessageHeader(pane.DisplayedMessages.Values.Single(), "r", new StringWriter(), js);
+                    Assert.Contains(new string('n', 512) + "…'", js.ToString());
+                    Assert.DoesNotContain(new string('n', 513), js.ToString());
+
+                    // Read once the interval has passed.
+                    var stored = inbox.MailItems.Single(m => m.Id == mail.Id);
+                    Assert.True(stored.IsUnread);
+                    Pump(() => !stored.IsUnread, 5);
+                    Assert.False(stored.IsUnread);
+
+                    SelectRow(list, Rows(list).OfType<ConversationItem>().Single(c => c.Subject == "Unsent"));
+                    Assert.Contains("[" + MailClient.Resources.UI.Controls_base.Draft + "]", pane.DocumentHtml);
+                    Assert.Contains(MailClient.Resources.UI.Controls_base.UndisclosedRecipients, pane.DocumentHtml);
+                });
+            });
+        }
+
+        [Fact]
+        public void AReadOnlyFolderKeepsItsMailsUnread()
+        {
+            UiThread.Run(() =>
+            {
+                var inbox = Start();
+                Program.Settings.MarkMessagesRead = true;
+                Program.Settings.MarkInterval = 0;
+                inbox.MailItems.Add(Mail("a@x", "ann@example.org", Me, "Plans"));
+                inbox.IsReadOnly = true;
+                InMainWindow(inbox, (form, list, pane) =>
+                {
+                    SelectRow(list, Rows(list).OfType<ConversationItem>().Single());
+                    Application.DoEvents();
+                    Assert.True(inbox.MailItems.Single().IsUnread);
+                });
+            });
+        }
+
+        [Fact]
+        public void TheBannersActionsUnblockWhitelistSendTheReceiptAndUnsubscribe()
+        {
+            UiThread.Run(() =>
+            {
+                var inbox = Start();
+                var smtpPort = Environment.GetEnvironmentVariable("MAILIM_SMTP_PORT");
+                var maildir = Environment.GetEnvironmentVariable("MAILIM_SMTP_MAILDIR");
+                Assert.False(string.IsNullOrEmpty(smtpPort), "MAILIM_SMTP_PORT names the SMTP stand-in (.ci/test starts it)");
+                var local = Program.AccountManager.DefaultLocalAccount;
+                local.MailConfiguration.SmtpServer = "127.0.0.1";
+                local.MailConfiguration.SmtpPort = int.Parse(smtpPort);
+                Program.Settings.SendImmediately = true;
+
+                var pictures = Mail("p@x", "ann@example.org", Me, "Pictures", "Disposition-Notification-To: ann@example.org\r\nList-Unsubscribe: <mailto:leave@lists.example.org?subject=unsubscribe>\r\n",
+                    "<img src='http://pictures.example.org/a.png'>");
+                inbox.MailItems.Add(pictures);
+                var web = Mail("w@x", "news@example.org", Me, "News", "List-Unsubscribe: <https://lists.example.org/leave>\r\n");
+                inbox.MailItems.Add(web);
+                var plain = Mail("n@x", "bob@example.org", Me, "Plain");
+                inbox.MailItems.Add(plain);
+
+                InMainWindow(inbox, (form, list, pane) =>
+                {
+                    SelectRow(list, Rows(list).OfType<ConversationItem>().Single(c => c.Subject == "Pictures"));
+                    string id = pane.DisplayedMessages.Keys.Single();
+                    var info = (MailDisplayInfo)pane.DisplayedMessages[id];
+                    Assert.Contains("info_unsafe_content shown", pane.DocumentHtml);
+                    Assert.Contains("info_receipt shown", pane.DocumentHtml);
+                    Assert.DoesNotContain("pictures.example.org", pane.DocumentHtml.Substring(pane.DocumentHtml.IndexOf("mail_body")));
+
+                    pane.OpenLink("info:unsafe/", id);
+                    Assert.True(info.DisplayUnsafeContent);
+                    Assert.True((info.MailItem.Flags & MailFlags.UnsafeContentUnblocked) != 0);
+
+                    pane.OpenLink("info:unsafe_always/", id);
+                    Assert.Contains(Program.AccountManager.UnsafeContentWhitelistFolder.ContactItems, c => c.Card.Emails.Contains("ann@example.org"));
+
+                    int before = Directory.Exists(Path.Combine(maildir, "new")) ? Directory.GetFiles(Path.Combine(maildir, "new")).Length : 0;
+                    pane.OpenLink("info:receipt_send/", id);
+                    Pump(() => Directory.Exists(Path.Combine(maildir, "new")) && Directory.GetFiles(Path.Combine(maildir, "new")).Length > before);
+                    Assert.Contains(Directory.GetFiles(Path.Combine(maildir, "new")).Select(File.ReadAllText), text => text.Contains("Read: Pictures"));
+
+                    pane.OpenLink("info:receipt_dismiss/", id);
+                    Assert.True((info.MailItem.Flags & MailFlags.OutNoMDNSentFlagged) != 0);
+
+                    // By mail: the request goes out through the SMTP server.
+                    AnswerMessageBox("Yes");
+                    pane.OpenLink("info:unsubscribe/", id);
+                    Pump(() => Directory.GetFiles(Path.Combine(maildir, "new")).Select(File.ReadAllText).Any(t => t.Contains("leave@lists.example.org")));
+                    Assert.Contains(Directory.GetFiles(Path.Combine(maildir, "new")).Select(File.ReadAllText), t => t.Contains("leave@lists.example.org"));
+
+                    // By web: the system browser (xdg-open) gets the address.
+                    string bin = Path.Combine(TestFolders.Root, "bin-" + Guid.NewGuid());
+                    Directory.CreateDirectory(bin);
+                    string opened = Path.Combine(bin, "opened");
+                    File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$1\" >> '" + opened + "'\n");
+                    System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(bin, "xdg-open")).WaitForExit();
+                    string path = Environment.GetEnvironmentVariable("PATH");
+                    Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
+                    try
+                    {
+                        SelectRow(list, Rows(list).OfType<ConversationItem>().Single(c => c.Subject == "News"));
+                        AnswerMessageBox("Yes");
+                        pane.OpenLink("info:unsubscribe/", pane.DisplayedMessages.Keys.Single());
+                        Pump(() => File.Exists(opened));
+                        Assert.Contains("https://lists.example.org/leave", File.ReadAllText(opened));
+                    }
+                    finally
+                    {
+                        Environment.SetEnvironmentVariable("PATH", path);
+                    }
+
+                    // No List-Unsubscribe header: it can't be done.
+                    SelectRow(list, Rows(list).OfType<ConversationItem>().Single(c => c.Subject == "Plain"));
+                    var texts = new List<string>();
+                    AnswerMessageBox("OK", texts);
+                    pane.OpenLink("info:unsubscribe/", pane.DisplayedMessages.Keys.Single());
+                    Assert.Contains(texts, t => t.Contains(MailClient.Resources.UI.Controls_base.UnableToUnsubscribe));
+                });
+            });
+        }
+
+        [Fact]
+        public void TheMessageMenuRepliesMarksMovesAndDeletes()
+        {
+            UiThread.Run(() =>
+            {
+                var inbox = Start();
+                var mail = Mail("a@x", "ann@example.org", Me, "Plans");
+                inbox.MailItems.Add(mail);
+                var projects = new Folder(inbox.Account, "Projects", ItemType.Mail);
+                Program.DataStore.Add(projects);
+
+                InMainWindow(inbox, (form, list, pane) =>
+                {
+                    SelectRow(list, Rows(list).OfType<ConversationItem>().Single());
+                    string id = pane.DisplayedMessages.Keys.Single();
+                    ToolStripItem Item(string text) => pane.GetMessageMenu(id).Items.Cast<ToolStripItem>().First(i => i.Text == text);
+                    var stored = inbox.MailItems.Single();
+
+                    // Shown, so read (MarkInterval 0).
+                    Assert.False(stored.IsUnread);
+                    Item(MailClient.Resources.UI.Controls_base.MarkAsUnread).PerformClick();
+                    Assert.True(stored.IsUnread);
+                    Item(MailClient.Resources.UI.Controls_base.MarkAsRead).PerformClick();
+                    Assert.False(stored.IsUnread);
+                    Item(MailClient.Resources.UI.Controls_base.FollowUp).PerformClick();
+                    Assert.True(stored.Flagged);
+
+                    Item(MailClient.Resources.UI.Controls_base.Reply).PerformClick();
+                    Pump(() => Application.OpenForms.OfType<formSendMail>().Any());
+                    var reply = Application.OpenForms.OfType<formSendMail>().Single();
+                    reply.Close();
+
+                    Item(MailClient.Resources.UI.Controls_base.ViewSource).PerformClick();
+                    var source = Application.OpenForms.OfType<formSource>().Single();
+                    Assert.Contains("Message-ID: <a@x>", source.SourceText);
+                    source.Close();
+
+                    // The folder dialog: Cancel leaves the mail where it is.
+                    UiThread.CloseDialogsDuring(() => Item(MailClient.Resources.UI.Controls_base.MoveToFolder).PerformClick());
+                    Assert.Single(inbox.MailItems);
+
+                    Item(MailClient.Resources.UI.Controls_base.Delete).PerformClick();
+                    Pump(() => inbox.MailItems.Count == 0);
+                    Assert.Empty(inbox.MailItems);
+                });
+            });
+        }
+
+        [Fact]
+        public void FindAndHighlightWorkOnThePanesDocument()
+        {
+            UiThread.Run(() =>
+            {
+                var inbox = Start();
+                inbox.MailItems.Add(Mail("a@x", "ann@example.org", Me, "Plans", body: "The budget is the budget."));
+                InMainWindow(inbox, (form, list, pane) =>
+                {
+                    SelectRow(list, Rows(list).OfType<ConversationItem>().Single());
+                    Reflect.WhenOpen<FormWebBrowserSearch>(search =>
+                    {
+                        search.SearchText = "budget";
+                        Assert.True(pane.WebBrowser.Browser.FindCount >= 2);
+                        search.SearchText = "holiday";
+                        Assert.Equal(0, pane.WebBrowser.Browser.FindCount);
+                        search.Close();
+                    });
+                    pane.Find();
+                    Assert.Null(pane.WebBrowser.Browser.FindText);
+
+                    pane.HighlightText(new[] { "budget" }, false);
+                    Assert.NotNull(Reflect.Field<object>(pane, "afterLoadSearchTextAction"));
+                    Assert.Contains("function getHighlightor", pane.DocumentHtml);
+                });
+            });
+        }
+
+        [Fact]
+        public void AMailtoLinkOpensTheComposerAndAnAddressShowsItsBalloon()
+        {
+            UiThread.Run(() =>
+            {
+                var inbox = Start();
+                inbox.MailItems.Add(Mail("a@x", "Ann <ann@example.org>", Me, "Plans"));
+                InMainWindow(inbox, (form, list, pane) =>
+                {
+                    SelectRow(list, Rows(list).OfType<ConversationItem>().Single());
+                    pane.OpenLink("mailto:bob@example.org", pane.DisplayedMessages.Keys.Single());
+                    var composer = Application.OpenForms.OfType<formSendMail>().Single();
+                    composer.Close();
+
+                    // The page's contactMailEnter for the sender's link.
+                    using var message = Xilium.CefGlue.CefProcessMessage.Create(MailClient.Common.UI.Controls.CefWebBrowserEx.CefWebBrowserEx.FunctionCallbackMessage);
+                    var args = message.Arguments;
+                    args.SetString(0, "contactMailEnter");
+                    args.SetString(2, "Ann");
+                    args.SetString(3, "mailto:ann@example.org");
+                    args.SetString(4, "from");
+                    var rect = Xilium.CefGlue.CefDictionaryValue.Create();
+                    rect.SetDouble("left", 10);
+                    rect.SetDouble("top", 10);
+                    rect.SetDouble("width", 40);
+                    rect.SetDouble("height", 12);
+                    args.SetDictionary(5, rect);
+                    Reflect.Call(pane, "webBrowser_JsFunctionCallback", message, pane.WebBrowser.Browser.GetMainFrame());
+                    var balloon = Assert.IsType<ControlSidebarContactDetails>(pane.BalloonManager.CurrentBalloon);
+                    Assert.Equal("ann@example.org", balloon.Address.Address);
+                });
+            });
+        }
+    }
+}
