@@ -228,7 +228,7 @@ namespace MailClient.Reminders
                 return;
             DateTime now = DateTime.Now;
             MailItem? next = null;
-            foreach (var mail in account.FolderCache.Folders.SelectMany(f => f.MailItems.ToList()).Where(m => m.NotifyWhenReplied != null && m.ReplyDate == null))
+            foreach (var mail in account.FolderCache.Folders.SelectMany(f => f.MailItems.ToList()).Where(m => m.NotifyWhenReplied != null && m.ReplyDate == DateTime.MinValue))
             {
                 if (mail.NotifyWhenReplied!.Value <= now)
                 {
@@ -260,7 +260,7 @@ namespace MailClient.Reminders
             {
                 foreach (var mail in account.FolderCache.Folders.SelectMany(f => f.MailItems.ToList()).Where(m => m.NotifyWhenReplied != null))
                 {
-                    if (mail.ReplyDate != null)
+                    if (mail.ReplyDate != DateTime.MinValue)
                         mail.NotifyWhenReplied = null;
                     else
                         any = true;

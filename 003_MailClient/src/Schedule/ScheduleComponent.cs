@@ -46,6 +46,16 @@ namespace MailClient.Schedule
         /// <summary>The iCalendar component (VEVENT, VTODO).</summary>
         public VComponent Component { get; }
 
+        /// <summary>The item alone as the text of an iCalendar file.</summary>
+        public string ToCalendarText()
+        {
+            var calendar = new VComponent("VCALENDAR");
+            calendar.SetValue("VERSION", "2.0");
+            calendar.SetValue("PRODID", "-//" + System.Windows.Forms.Application.ProductName + "//EN");
+            calendar.Components.Add(Component);
+            return calendar.Compose();
+        }
+
         /// <summary>The folder holding the item; null before it is put in one.</summary>
         public Folder Folder { get; internal set; }
 

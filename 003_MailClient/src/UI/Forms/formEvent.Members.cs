@@ -622,7 +622,7 @@ namespace MailClient.UI.Forms
                 using (var dialog = new SaveFileDialog { Filter = "iCalendar (*.ics)|*.ics", FileName = string.Concat((saved.Summary.Length > 0 ? saved.Summary : defaultTitle).Select(c => Path.GetInvalidFileNameChars().Contains(c) ? '_' : c)) + ".ics" })
                 {
                     if (dialog.ShowDialog(this) == DialogResult.OK)
-                        File.WriteAllText(dialog.FileName, ToCalendarText(saved));
+                        File.WriteAllText(dialog.FileName, saved.ToCalendarText());
                 }
             }, false, ref item);
         }
@@ -633,17 +633,8 @@ namespace MailClient.UI.Forms
             if (evnt == null)
                 return;
             string fileName = Path.Combine(Path.GetTempPath(), evnt.Uid + ".ics");
-            File.WriteAllText(fileName, ToCalendarText(evnt));
+            File.WriteAllText(fileName, evnt.ToCalendarText());
             UIUtils.OpenFileInDefaultApp(fileName);
-        }
-
-        private static string ToCalendarText(ScheduleComponent item)
-        {
-            var calendar = new VComponent("VCALENDAR");
-            calendar.SetValue("VERSION", "2.0");
-            calendar.SetValue("PRODID", "-//" + System.Windows.Forms.Application.ProductName + "//EN");
-            calendar.Components.Add(item.Component);
-            return calendar.Compose();
         }
 
         /// <summary>Deletes the saved event and closes the window.</summary>

@@ -534,7 +534,7 @@ namespace MailClient.UI.Forms
             using (var dialog = new SaveFileDialog { Filter = "iCalendar (*.ics)|*.ics", FileName = string.Concat((task.Summary.Length > 0 ? task.Summary : defaultTitle).Select(c => Path.GetInvalidFileNameChars().Contains(c) ? '_' : c)) + ".ics" })
             {
                 if (dialog.ShowDialog(this) == DialogResult.OK)
-                    File.WriteAllText(dialog.FileName, ToCalendarText(task));
+                    File.WriteAllText(dialog.FileName, task.ToCalendarText());
             }
         }
 
@@ -543,17 +543,8 @@ namespace MailClient.UI.Forms
             if (task == null)
                 return;
             string fileName = Path.Combine(Path.GetTempPath(), task.Uid + ".ics");
-            File.WriteAllText(fileName, ToCalendarText(task));
+            File.WriteAllText(fileName, task.ToCalendarText());
             UIUtils.OpenFileInDefaultApp(fileName);
-        }
-
-        private static string ToCalendarText(ScheduleComponent item)
-        {
-            var calendar = new VComponent("VCALENDAR");
-            calendar.SetValue("VERSION", "2.0");
-            calendar.SetValue("PRODID", "-//" + System.Windows.Forms.Application.ProductName + "//EN");
-            calendar.Components.Add(item.Component);
-            return calendar.Compose();
         }
 
         private void menuItem_Menu_Task_Delete_Click(object sender, EventArgs e)
