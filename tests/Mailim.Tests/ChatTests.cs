@@ -55,9 +55,13 @@ namespace MailClient.Tests
         private static void Start()
         {
             TestFolders.Use();
-            if (Marshalling.InvokeForm == null)
-                Marshalling.CreateInvokeForm();
-            Program.Initialize(new[] { "/dblocation", Path.Combine(TestFolders.Root, "chat-" + Guid.NewGuid()) });
+            // On the program's UI thread, as the other tests: the invoke form belongs to it.
+            UiThread.Run(() =>
+            {
+                if (Marshalling.InvokeForm == null)
+                    Marshalling.CreateInvokeForm();
+                Program.Initialize(new[] { "/dblocation", Path.Combine(TestFolders.Root, "chat-" + Guid.NewGuid()) });
+            });
         }
 
         /// <summary>A Jabber account of the program for the user, online on the test server.</summary>

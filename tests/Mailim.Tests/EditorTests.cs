@@ -21,9 +21,13 @@ namespace MailClient.Tests
         private static void Start()
         {
             TestFolders.Use();
-            if (Marshalling.InvokeForm == null)
-                Marshalling.CreateInvokeForm();
-            Program.Initialize(new[] { "/dblocation", Path.Combine(TestFolders.Root, "editor-" + Guid.NewGuid()) });
+            // On the program's UI thread, as the other tests: the invoke form belongs to it.
+            UiThread.Run(() =>
+            {
+                if (Marshalling.InvokeForm == null)
+                    Marshalling.CreateInvokeForm();
+                Program.Initialize(new[] { "/dblocation", Path.Combine(TestFolders.Root, "editor-" + Guid.NewGuid()) });
+            });
         }
 
         /// <summary>On the UI thread: an editor in a shown window, its document loaded as the composer loads it.</summary>
