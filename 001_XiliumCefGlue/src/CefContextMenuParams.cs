@@ -1,11 +1,7 @@
 namespace Xilium.CefGlue
 {
-	/// <summary>What a context menu is opened on: the kind of media under the point and the link there.</summary>
-	public sealed class CefContextMenuParams
+	/// <summary>The parameters of a context menu the browser opens (see ContextMenuParams).</summary>
+	public sealed class CefContextMenuParams : ContextMenuParams
 	{
-		public CefContextMenuMediaType MediaType { get; set; }
-
-		/// <summary>The URL of the link under the point; null when there is none.</summary>
-		public string LinkUrl { get; set; }
 	}
 }

@@ -23,6 +23,12 @@ namespace Xilium.CefGlue
 			Browser.WebView?.StringByEvaluatingJavaScriptFromString(code);
 		}
 
+		/// <summary>Selects all of the frame's page.</summary>
+		public void SelectAll()
+		{
+			Browser.WebView?.SelectAll();
+		}
+
 		/// <summary>
 		/// Sends a message from the frame's page to the browser process, whose client receives it
 		/// (CefClient.OnProcessMessageReceived, from the renderer): what the page's scripts reach as

@@ -34,6 +34,21 @@ namespace Xilium.CefGlue
 
 	public enum CefContextMenuMediaType { None, Image, Video, Audio, File, Plugin }
 
+	/// <summary>What can be done with the editable text or selection a context menu is opened on.</summary>
+	[System.Flags]
+	public enum CefContextMenuEditState
+	{
+		None = 0,
+		CanUndo = 1 << 0,
+		CanRedo = 1 << 1,
+		CanCut = 1 << 2,
+		CanCopy = 1 << 3,
+		CanPaste = 1 << 4,
+		CanDelete = 1 << 5,
+		CanSelectAll = 1 << 6,
+		CanTranslate = 1 << 7
+	}
+
 	public enum CefWindowOpenDisposition
 	{
 		Unknown, CurrentTab, SingletonTab, NewForegroundTab, NewBackgroundTab, NewPopup, NewWindow, SaveToDisk, OffTheRecord, IgnoreAction

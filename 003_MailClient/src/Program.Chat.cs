@@ -2,6 +2,9 @@ namespace MailClient
 {
     public static partial class Program
     {
+        /// <summary>True once the program is closing (the windows stop looking up chat items then).</summary>
+        public static bool ShuttingDown => MailClient.Common.UI.Marshalling.ShuttingDown;
+
         /// <summary>The chat manager follows the chat accounts (from before they go online, so nothing they receive is missed).</summary>
         private static void InitializeChat()
         {

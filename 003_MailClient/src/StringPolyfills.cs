@@ -11,6 +11,16 @@ namespace System
             {
                 return string.Join(separator.ToString(), value, startIndex, count);
             }
+
+            public static string Join(char separator, System.Collections.Generic.IEnumerable<string> values)
+            {
+                return string.Join(separator.ToString(), values);
+            }
+
+            public static string Join<T>(char separator, System.Collections.Generic.IEnumerable<T> values)
+            {
+                return string.Join(separator.ToString(), values);
+            }
         }
     }
 }

@@ -129,5 +129,17 @@ namespace MailClient.Accounts
 
         /// <summary>Downloads a file the server offers and saves it where the user chooses.</summary>
         void DownloadAttachment(AttachmentInfo attachment, Control owner);
+
+        /// <summary>The file a document the service shares stands for, to be downloaded; null when the service gives none.</summary>
+        Task<AttachmentInfo> ConvertSharedDocumentToFileAttachment(MailClient.IM.SharedContentDocument document);
+
+        /// <summary>
+        /// Answers the request of inviterUin to add the user as a contact (a request to join the
+        /// server with isJoinRequest); the task given ends once the answer is done.
+        /// </summary>
+        Task<Task> ApproveContact(string inviterUin, string contactOid, bool isJoinRequest, ApprovalAction action);
+
+        /// <summary>Takes back the user's own request to contactOid (to join the server with isJoinRequest); the task given ends once it is done.</summary>
+        Task<Task> CancelApproveRequest(string inviterUin, string contactOid, bool isJoinRequest);
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 
 namespace MailClient.Collections
 {
@@ -8,11 +9,20 @@ namespace MailClient.Collections
     /// </summary>
     public class NotifyCollectionChangedEventArgs<T> : EventArgs
     {
+        /// <summary>The change is told by the lists given: both Replace, new items Add, old items Remove, none Reset.</summary>
         public NotifyCollectionChangedEventArgs(IList<T> newItems, IList<T> oldItems)
+            : this(newItems != null ? oldItems != null ? NotifyCollectionChangedAction.Replace : NotifyCollectionChangedAction.Add : oldItems != null ? NotifyCollectionChangedAction.Remove : NotifyCollectionChangedAction.Reset, newItems, oldItems)
         {
+        }
+
+        public NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction action, IList<T> newItems, IList<T> oldItems)
+        {
+            Action = action;
             NewItems = newItems;
             OldItems = oldItems;
         }
+
+        public NotifyCollectionChangedAction Action { get; }
 
         public IList<T> NewItems { get; }
 

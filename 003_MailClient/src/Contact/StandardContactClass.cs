@@ -9,6 +9,8 @@ namespace MailClient.Contact
         /// <summary>A channel the user only reads (nothing can be sent to it).</summary>
         ReceiveOnly,
         /// <summary>A conversation the user deleted (or left): nothing can be sent to it.</summary>
-        Trash
+        Trash,
+        /// <summary>A channel member the service has disabled (shown as such in the channel).</summary>
+        Blocked
     }
 }

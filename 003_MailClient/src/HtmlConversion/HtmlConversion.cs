@@ -8,6 +8,9 @@ namespace MailClient.HtmlConversion
 {
     public static class HtmlConversion
     {
+        /// <summary>Finds the links in text: web addresses with their scheme (http, https, ftp) or starting with "www.".</summary>
+        public static readonly Regex LinkDetectionRegularExpression = new Regex(@"\b(?:(?:https?|ftp)://|www\.)[^\s<>""']+[^\s<>""'.,;:!?)\]]", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+
         /// <summary>
         /// The text of HTML without its tags (so links keep their text, not their targets), entities
         /// decoded; line breaks and block ends become new lines, or spaces when singleLine.

@@ -235,21 +235,48 @@ namespace HtmlEditorControl
             Document.ReplaceSelection(string.Empty);
         }
 
-        /// <summary>Asks the handlers to paste; when none made the paste, the clipboard's text is put in.</summary>
+        /// <summary>
+        /// Asks the handlers to paste; when none made the paste, the clipboard's text is put in.
+        /// Without EnablePaste it is a plain paste.
+        /// </summary>
         public void Paste()
         {
-            var e = new PasteNeededEventArgs(PasteMode.Paste);
-            PasteNeeded?.Invoke(this, e);
-            if (e.Mode == PasteMode.Paste)
-                pasteClipboardText();
+            if (!EnablePaste)
+            {
+                PastePlain();
+                return;
+            }
+            askToPaste(PasteMode.Paste);
         }
 
         /// <summary>Asks the handlers, then puts the clipboard's text in, without formatting.</summary>
         public void PastePlain()
         {
-            var e = new PasteNeededEventArgs(PasteMode.PastePlain);
-            PasteNeeded?.Invoke(this, e);
-            if (e.Mode == PasteMode.PastePlain)
+            askToPaste(PasteMode.PastePlain);
+        }
+
+        /// <summary>
+        /// Asks the handlers (PasteNeeded) to paste, then puts the clipboard's text in when they left
+        /// the mode as it was. A paste a handler asks for while it is being asked goes in at once.
+        /// </summary>
+        private void askToPaste(PasteMode mode)
+        {
+            if (askingPaste)
+            {
+                pasteClipboardText();
+                return;
+            }
+            var e = new PasteNeededEventArgs(mode);
+            askingPaste = true;
+            try
+            {
+                PasteNeeded?.Invoke(this, e);
+            }
+            finally
+            {
+                askingPaste = false;
+            }
+            if (e.Mode == mode)
                 pasteClipboardText();
         }
 
@@ -288,6 +315,7 @@ namespace HtmlEditorControl
                 return;
             SetSelectedText(e.KeyChar.ToString());
             e.Handled = true;
+            tellSuggestion();
         }
 
         /// <summary>Line breaks, deleting, moving the caret and the editing shortcuts.</summary>
@@ -296,6 +324,13 @@ namespace HtmlEditorControl
             base.OnKeyDown(e);
             if (e.Handled)
                 return;
+            handleKeyDown(e);
+            if (e.Handled && !e.Control)
+                tellSuggestion();
+        }
+
+        private void handleKeyDown(KeyEventArgs e)
+        {
             e.Handled = true;
             int caret = Document.SelectionStart;
             if (e.Control)
@@ -308,9 +343,9 @@ namespace HtmlEditorControl
                     case Keys.A: SelectAll(); return;
                     case Keys.Z: Undo(); return;
                     case Keys.Y: Redo(); return;
-                    case Keys.B: FormatBold(); return;
-                    case Keys.I: FormatItalic(); return;
-                    case Keys.U: FormatUnderline(); return;
+                    case Keys.B: if (ShortcutsFormattingEnabled) FormatBold(); return;
+                    case Keys.I: if (ShortcutsFormattingEnabled) FormatItalic(); return;
+                    case Keys.U: if (ShortcutsFormattingEnabled) FormatUnderline(); return;
                 }
             }
             switch (e.KeyCode)
@@ -494,7 +529,11 @@ namespace HtmlEditorControl
 
         public void InsertDateTime() => SetSelectedText(DateTime.Now.ToString());
 
-        public void AddMention() => SetSelectedText("@");
+        public void AddMention()
+        {
+            SetSelectedText("@");
+            tellSuggestion();
+        }
 
         /// <summary>Asks for a symbol and puts it in.</summary>
         public void InsertSymbol()
@@ -768,6 +807,7 @@ namespace HtmlEditorControl
                 return;
             WebView?.MainFrame.LoadHtmlString(DocumentHtml, null);
             Modified?.Invoke(this, EventArgs.Empty);
+            tellContentHeight();
         }
     }
 }

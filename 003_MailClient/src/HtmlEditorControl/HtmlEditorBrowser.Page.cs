@@ -18,6 +18,7 @@ namespace HtmlEditorControl
         private const int LineHeight = 16, CharWidth = 7;
 
         private static readonly Regex callPattern = new Regex(@"\G\s*(if\s*\(\s*typeof\s*\(\s*(?<guard>\w+)\s*\)\s*!==?\s*'undefined'\s*\)\s*)?(?<name>\w+)\s*\(", RegexOptions.Compiled);
+        private static readonly Regex assignmentPattern = new Regex(@"\G\s*(var\s+)?(?<name>\w+)\s*=\s*(?<value>true|false|-?[0-9.]+|'(?:[^'\\]|\\.)*')\s*;?", RegexOptions.Compiled);
         private static readonly Regex placeholderPattern = new Regex(@"document\.body\.setAttribute\('placeholder',\s*'(?<v>(?:[^'\\]|\\.)*)'\)", RegexOptions.Compiled);
 
         /// <summary>Raised when the browser has been made.</summary>
@@ -140,6 +141,17 @@ namespace HtmlEditorControl
             int pos = 0;
             while (pos < script.Length)
             {
+                var assignment = assignmentPattern.Match(script, pos);
+                if (assignment.Success)
+                {
+                    // A page variable set (sendOnEnter = true;).
+                    var literal = new List<object>();
+                    int start = 0;
+                    readArguments(assignment.Groups["value"].Value + ")", ref start, literal);
+                    pageVariables[assignment.Groups["name"].Value] = literal.Count > 0 ? literal[0] : null;
+                    pos = assignment.Index + assignment.Length;
+                    continue;
+                }
                 var call = callPattern.Match(script, pos);
                 if (!call.Success)
                     break;
@@ -172,6 +184,12 @@ namespace HtmlEditorControl
                     return caret.X + "|" + caret.Y;
                 case "getSelectedNodeBounds":
                     return selectedImageBounds();
+                case "canSendOnEnterPress":
+                    return canSendOnEnterPress();
+                case "insertNewMention":
+                    SetSelectedText("@");
+                    tellSuggestion();
+                    return null;
                 default:
                     return null;
             }
@@ -202,14 +220,16 @@ namespace HtmlEditorControl
         /// <summary>The word typed after the type's trigger character, and that character, become the HTML.</summary>
         private void replaceSuggestion(string type, string html)
         {
-            if (type != SuggestionType.Colon.ToString() || html == null)
+            char trigger = type == SuggestionType.Colon.ToString() ? ':' : type == SuggestionType.At.ToString() ? '@' : type == SuggestionType.Hash.ToString() ? '#' : '\0';
+            if (trigger == '\0' || html == null)
                 return;
             int caret = Document.SelectionStart;
-            int start = Document.Html.LastIndexOf(':', Math.Max(0, caret - 1));
+            int start = Document.Html.LastIndexOf(trigger, Math.Max(0, caret - 1));
             if (start < 0 || Document.Html.Substring(start, caret - start).IndexOfAny(new[] { ' ', '<', '>', '\n' }) >= 0)
                 return;
             Document.Select(start, caret - start);
             Document.ReplaceSelection(html);
+            suggestionTyped = null;
         }
 
         /// <summary>Selects the next (or previous) placeholder from the caret, going round the document.</summary>

@@ -11,8 +11,9 @@ namespace HtmlEditorControl
 {
     /// <summary>
     /// The browser of the HTML editor. Its page tells, with the Suggestion message, the word being
-    /// typed after a trigger character (':' for emoji) and the word it would also take, or that
-    /// the typing has left such a word; a suggestion picked is put in that word's place.
+    /// typed after a trigger character (':' for emoji, '@' for a mention, '#' for a channel) and
+    /// the word it would also take, or that the typing has left such a word; a suggestion picked
+    /// is put in that word's place.
     /// </summary>
     public partial class HtmlEditorBrowser : CefWebBrowserEx
     {
@@ -20,7 +21,13 @@ namespace HtmlEditorControl
         public enum SuggestionType
         {
             /// <summary>':', an emoji's name.</summary>
-            Colon
+            Colon,
+
+            /// <summary>'@', a contact's name (a chat mention).</summary>
+            At,
+
+            /// <summary>'#', a channel's name.</summary>
+            Hash
         }
 
         /// <summary>The page's message: the SuggestionType's name, the word typed (none when the typing has left it), and a second guess at it.</summary>

@@ -13,11 +13,12 @@ namespace MailClient.HtmlOperations
         }
 
         /// <summary>
-        /// The text as the inside of a JavaScript string literal: backslashes, quotes, line ends
-        /// and other control characters escaped, the rest as it is; in double quotes with
-        /// addDoubleQuotes.
+        /// The text as the inside of a JavaScript string literal: backslashes (unless
+        /// escapeBackslashes is false, for text whose backslashes are escapes already), quotes,
+        /// line ends and other control characters escaped, the rest as it is; in double quotes
+        /// with addDoubleQuotes.
         /// </summary>
-        public static string JavaScriptStringEncodeNoXmlEmbed(string text, bool addDoubleQuotes = false)
+        public static string JavaScriptStringEncodeNoXmlEmbed(this string text, bool addDoubleQuotes = false, bool escapeBackslashes = true)
         {
             var builder = new StringBuilder();
             if (addDoubleQuotes)
@@ -26,7 +27,7 @@ namespace MailClient.HtmlOperations
             {
                 switch (c)
                 {
-                    case '\\': builder.Append("\\\\"); break;
+                    case '\\': builder.Append(escapeBackslashes ? "\\\\" : "\\"); break;
                     case '\'': builder.Append("\\'"); break;
                     case '"': builder.Append("\\\""); break;
                     case '\n': builder.Append("\\n"); break;

@@ -45,8 +45,19 @@ namespace MailClient.IM
         /// <summary>The text to highlight in the message jumped to.</summary>
         public string TextToHighlight { get; set; }
 
+        /// <summary>The text highlighted in every message shown (a search's words); null for none.</summary>
+        public string HighlightText { get; set; }
+
+        /// <summary>The chat settings the view follows.</summary>
+        public ChatSettings Settings { get; } = new ChatSettings();
+
         /// <summary>The account's chat contacts (members of channels are found there).</summary>
         public Folder ContactFolder => IMAccount.GetHomeSet(ItemType.Contact).First();
+
+        /// <summary>The account's chat messages (its history, Folder.ChatMessageItems); kept nowhere.</summary>
+        public Folder ChatFolder => chatFolder ?? (chatFolder = new Folder(IMAccount, "Chat", ItemType.None));
+
+        private Folder chatFolder;
 
         /// <summary>In a thread: the message it started from, shown first.</summary>
         public IIMMessage ThreadMessage { get; set; }

@@ -47,6 +47,9 @@ namespace MailClient.IM
 
         bool HasAttachments { get; }
 
+        /// <summary>A document of the service the message shares (in place of a file); null for none.</summary>
+        SharedContentDocument SharedContent { get; }
+
         IIMAccount Account { get; }
 
         string Subject { get; }

@@ -76,6 +76,9 @@ namespace MailClient.IM
 
         public bool HasAttachments => Attachments.Count > 0;
 
+        /// <summary>A message being written shares no document.</summary>
+        public SharedContentDocument SharedContent => null;
+
         public IIMAccount Account { get; set; }
 
         public string Subject { get; }

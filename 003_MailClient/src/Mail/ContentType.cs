@@ -27,6 +27,9 @@ namespace MailClient.Mail
         /// <summary>Type and subtype, lower case ("text/plain").</summary>
         public string MediaType { get; }
 
+        /// <summary>The media type without its subtype, lower case ("text").</summary>
+        public string Type => MediaType.Split('/')[0];
+
         /// <summary>The charset parameter; null without one.</summary>
         public string CharSet { get; }
 

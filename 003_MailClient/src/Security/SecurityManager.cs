@@ -31,6 +31,18 @@ namespace MailClient.Security
                 certificates.Add(Certificate.FromX509(new X509Certificate2(File.ReadAllBytes(file))));
         }
 
+        /// <summary>The program's security manager (the one Program.Initialize makes).</summary>
+        public static SecurityManager Instance => Program.SecurityManager;
+
+        /// <summary>The actions the user is permitted to take.</summary>
+        public UserAction PermittedActions { get; set; } = UserAction.PrimaryActions;
+
+        /// <summary>Whether the user is permitted all of the actions.</summary>
+        public bool CheckUserPermissions(UserAction actions)
+        {
+            return (PermittedActions & actions) == actions;
+        }
+
         /// <summary>Asks the user for the passphrases of private keys.</summary>
         public IPassphraseSourceUIInteraction PassphraseSource { get; }
 

@@ -27,6 +27,15 @@ namespace MailClient.UI
             return new Avatar(picture, GetInitials(name), fallbackColor ?? colors[(int)((uint)GetStableHash(name) % colors.Length)]);
         }
 
+        /// <summary>
+        /// The picture of a chat (a group's or a channel's contact): the photo of its card, else the
+        /// one kept for its chat address, else its initials.
+        /// </summary>
+        public static Avatar GetChatAvatar(IContact contact)
+        {
+            return GetAvatarWithFallback(contact, contact?.PrimaryIM?.Uin, Program.AvatarManager);
+        }
+
         /// <summary>The first letters of the first and last words: "Ann Lee" gives "AL".</summary>
         public static string GetInitials(string name)
         {

@@ -268,5 +268,27 @@ namespace MailClient.UI
         internal static ImageList Up => Get("Up");
 
         internal static ImageList WatchOutline => Get("WatchOutline");
+
+        internal static ImageList Threads => Get("Threads");
+
+        internal static ImageList Reminder => Get("Reminder");
+
+        internal static ImageList NewContact => Get("NewContact");
+
+        internal static ImageList Share => Get("Share");
+
+        internal static ImageList Star => Get("Star");
+
+        internal static ImageList Edit => Get("Edit");
+
+        internal static ImageList Encrypt => Get("Encrypt");
+
+        internal static ImageList Open => Get("Open");
+
+        internal static ImageList EncryptSmall => Get("EncryptSmall");
+
+        internal static ImageList Topic => Get("Topic");
+
+        internal static ImageList Refresh => Get("Refresh");
     }
 }

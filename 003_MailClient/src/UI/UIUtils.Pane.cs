@@ -9,6 +9,20 @@ namespace MailClient.UI
 {
     public static partial class UIUtils
     {
+        /// <summary>Has the system's shell carry out the verb on the file or address (Open: OpenUrl), away from the window's thread.</summary>
+        public static System.Threading.Tasks.Task ShellExecute(this Control owner, string target, ShellVerb verb)
+        {
+            return System.Threading.Tasks.Task.Run(() =>
+            {
+                switch (verb)
+                {
+                    case ShellVerb.Open:
+                        OpenUrl(target);
+                        break;
+                }
+            });
+        }
+
         /// <summary>The calendar new events of the account go to: its first folder of events, else the default calendar.</summary>
         public static Folder GetDefaultFolderCalendar(IAccount account)
         {

@@ -22,6 +22,35 @@ namespace MailClient.Utils
             return (day ?? dateTime.ToString(culture.DateTimeFormat.ShortDatePattern, culture)) + " " + time;
         }
 
+        /// <summary>
+        /// How long ago the past time was, in days: "today", "yesterday", "3 days ago", then in
+        /// weeks ("2 weeks ago") from seven days on.
+        /// </summary>
+        public static string ConvertPastIntervalToString2(DateTime dateTime)
+        {
+            int days = (DateTime.Today - dateTime.Date).Days;
+            if (days <= 0)
+                return Resources.UI_base.Today.ToLower(CultureInfo.CurrentCulture);
+            if (days == 1)
+                return Resources.UI_base.Yesterday.ToLower(CultureInfo.CurrentCulture);
+            if (days < 7)
+                return string.Format(Resources.UI.Controls_base.IntervalDaysAgo, days);
+            return string.Format(Resources.UI.Controls_base.IntervalWeeksAgo, days / 7);
+        }
+
+        /// <summary>
+        /// The day of the week of the time, in the current culture, for a time of the last week
+        /// (within six days before today); otherwise empty, or with dateOtherwise the culture's
+        /// short date.
+        /// </summary>
+        public static string DateTimeToWeekDay(DateTime dateTime, bool dateOtherwise)
+        {
+            int days = (DateTime.Today - dateTime.Date).Days;
+            if (days >= 0 && days < 7)
+                return CultureInfo.CurrentCulture.DateTimeFormat.GetDayName(dateTime.DayOfWeek);
+            return dateOtherwise ? dateTime.ToString(CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern, CultureInfo.CurrentCulture) : string.Empty;
+        }
+
         /// <summary>The date and time as the windows show them: the UI culture's short date and short time ("12/7/2026 14:05").</summary>
         public static string ToUIString(this DateTime dateTime)
         {

@@ -7,5 +7,11 @@ namespace MailClient.Utils
 
         /// <summary>Splits at the separator (string.Split(string, StringSplitOptions) of later frameworks).</summary>
         public static string[] Split(this string value, string separator, System.StringSplitOptions options) => value.Split(new[] { separator }, options);
+
+        /// <summary>Splits at the separator (string.Split(string) of later frameworks).</summary>
+        public static string[] Split(this string value, string separator) => value.Split(new[] { separator }, System.StringSplitOptions.None);
+
+        /// <summary>Whether the string is null, empty or only white space (string.IsNullOrWhiteSpace).</summary>
+        public static bool IsNullOrEmptyOrWhitespace(this string value) => string.IsNullOrWhiteSpace(value);
     }
 }

@@ -8,6 +8,17 @@ namespace MailClient.Utils
 {
     public static class TextHelpers
     {
+        /// <summary>Appends the image as a data: URI in the format ("data:image/png;base64,...").</summary>
+        public static void AppendDataURIImage(StringBuilder builder, System.Drawing.Image image, System.Drawing.Imaging.ImageFormat format)
+        {
+            using (var stream = new System.IO.MemoryStream())
+            {
+                image.Save(stream, format);
+                string mimeType = System.Drawing.Imaging.ImageCodecInfo.GetImageEncoders().FirstOrDefault(codec => codec.FormatID == format.Guid)?.MimeType ?? "image/png";
+                builder.Append("data:").Append(mimeType).Append(";base64,").Append(Convert.ToBase64String(stream.GetBuffer(), 0, (int)stream.Length));
+            }
+        }
+
         /// <summary>
         /// The HTML to paste from clipboard data: the fragment of its HTML (the CF_HTML
         /// StartFragment/EndFragment part, or the body) without scripts, meta data, comments and

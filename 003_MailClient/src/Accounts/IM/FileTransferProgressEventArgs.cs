@@ -11,5 +11,8 @@ namespace MailClient.Accounts.IM
         }
 
         public IMFileTransfer FileTransfer { get; }
+
+        /// <summary>How many bytes of the file have come so far.</summary>
+        public long BytesReceived => FileTransfer.BytesReceived;
     }
 }

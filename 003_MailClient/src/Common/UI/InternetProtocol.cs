@@ -68,6 +68,24 @@ namespace MailClient.Common.UI
                     addedImages[key] = image;
             }
 
+            /// <summary>Gives the name the picture; the name has none yet (ContainsKey).</summary>
+            public static void AddImage(string key, Image image)
+            {
+                lock (addedImages)
+                    addedImages.Add(key, image);
+            }
+
+            /// <summary>Whether the name has a picture added (or a picture list); with includeOwn, also one of the program's own pictures.</summary>
+            public static bool ContainsKey(string key, bool includeOwn)
+            {
+                lock (addedImages)
+                {
+                    if (addedImages.ContainsKey(key) || addedImageLists.ContainsKey(key))
+                        return true;
+                }
+                return includeOwn && typeof(InternetProtocol).Assembly.GetManifestResourceInfo("MailClient.UI.Images." + key + ".png") != null;
+            }
+
             /// <summary>Takes the picture of the name away, when there is one.</summary>
             public static void RemoveImageIfExists(string key)
             {

@@ -18,5 +18,12 @@ namespace MailClient.Common.UI
 
         /// <summary>Whether a modifier that makes the key a shortcut (Control or Alt) is held, not only Shift.</summary>
         public static bool HasDisjointModifier(this Keys keys) => (keys & (Keys.Control | Keys.Alt)) != 0;
+
+        /// <summary>Whether the key (its code with its modifiers) is a paste shortcut: Ctrl+V or Shift+Insert.</summary>
+        public static bool IsPaste(this Keys keys)
+        {
+            var key = keys.Compat();
+            return key == (Keys.Control | Keys.V) || key == (Keys.Shift | Keys.Insert);
+        }
     }
 }

@@ -434,6 +434,39 @@ namespace MailClient.Protocols.Jabber
         public event EventHandler<IMChatArchiveLoadedEventArgs> ArchiveMessagesLoaded;
 
         /// <summary>
+        /// Answers inviterUin's subscription request (RFC 6121): Accept sends presence "subscribed"
+        /// and asks for the inviter's presence back ("subscribe"); Reject sends "unsubscribed". A
+        /// Jabber server has no requests to join it, so isJoinRequest changes nothing.
+        /// </summary>
+        public Task<Task> ApproveContact(string inviterUin, string contactOid, bool isJoinRequest, ApprovalAction action)
+        {
+            if (action == ApprovalAction.Accept)
+            {
+                client.Send(new XElement(Client + "presence", new XAttribute("to", inviterUin), new XAttribute("type", "subscribed")));
+                client.Send(new XElement(Client + "presence", new XAttribute("to", inviterUin), new XAttribute("type", "subscribe")));
+            }
+            else
+            {
+                client.Send(new XElement(Client + "presence", new XAttribute("to", inviterUin), new XAttribute("type", "unsubscribed")));
+            }
+
+            return Task.FromResult(Task.CompletedTask);
+        }
+
+        /// <summary>A document shared over XMPP is a link to a file (XEP-0066): the file at its address, under its name.</summary>
+        public Task<AttachmentInfo> ConvertSharedDocumentToFileAttachment(SharedContentDocument document)
+        {
+            return Task.FromResult(new AttachmentInfo(document.Name, "application/octet-stream", document.Url));
+        }
+
+        /// <summary>Takes back the user's own subscription request to contactOid (presence "unsubscribe").</summary>
+        public Task<Task> CancelApproveRequest(string inviterUin, string contactOid, bool isJoinRequest)
+        {
+            client.Send(new XElement(Client + "presence", new XAttribute("to", contactOid), new XAttribute("type", "unsubscribe")));
+            return Task.FromResult(Task.CompletedTask);
+        }
+
+        /// <summary>
         /// Reads the server's archive (XEP-0313) of the conversation: at most max messages before the
         /// time, oldest first; the user's own are outgoing. Raises ArchiveMessagesLoaded.
         /// </summary>

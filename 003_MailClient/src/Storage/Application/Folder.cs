@@ -209,7 +209,9 @@ namespace MailClient.Storage.Application
         /// </summary>
         public Folder CreateFilteredFolder(QueryCondition query, bool includeSubFolders = true)
         {
-            return new Folder(new FolderRecord { Id = "filter:" + Id, Type = Type }, Account, () => (includeSubFolders ? Subtree(this).SelectMany(f => f.MailItems) : MailItems).Where(query.Matches).ToList());
+            var filtered = new Folder(new FolderRecord { Id = "filter:" + Id, Type = Type }, Account, () => (includeSubFolders ? Subtree(this).SelectMany(f => f.MailItems) : MailItems).Where(query.Matches).ToList());
+            filtered.SetChatFilter(this, query);
+            return filtered;
         }
 
         public ICollectionView<ConversationItem> CreateConversationView(IUIDispatcher dispatcher, CancellationToken cancellationToken, ViewModifiers viewModifiers, params SortField[] sortFields)

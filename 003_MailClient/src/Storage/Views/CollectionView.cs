@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
+using MailClient.Collections;
 using MailClient.Common.UI;
 using MailClient.Storage.Application;
 using MailClient.Storage.Query;
@@ -33,7 +34,7 @@ namespace MailClient.Storage.Views
                 store.MailChanged += Store_MailChanged;
         }
 
-        public event NotifyCollectionChangedEventHandler CollectionChanged;
+        public event EventHandler<NotifyCollectionChangedEventArgs<T>> CollectionChanged;
 
         public int Count => items.Count;
 
@@ -70,16 +71,22 @@ namespace MailClient.Storage.Views
             refreshPending = true;
             // A window's control posts it once it has a handle (through the program's invoke
             // window before) and not at all once it is gone.
-            var posted = dispatcher is System.Windows.Forms.Control control ? control.SafeBeginInvokeNoCheck(Refresh) : dispatcher.BeginInvoke(new Action(Refresh));
-            if (posted == null)
-                refreshPending = false;
+            if (dispatcher is System.Windows.Forms.Control control)
+            {
+                if (control.SafeBeginInvokeNoCheck(Refresh) == null)
+                    refreshPending = false;
+            }
+            else
+            {
+                dispatcher.Dispatch(new Action(Refresh));
+            }
         }
 
         private void Refresh()
         {
             refreshPending = false;
             items = Read();
-            CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+            CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs<T>(NotifyCollectionChangedAction.Reset, null, null));
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.IO;
 using System.Reflection;
 using System.Web;
@@ -24,6 +25,20 @@ namespace MailClient.UI.Controls
 
         private const string ColorCss = "body { color: #000000; background-color: #ffffff; }";
 
+        /// <summary>The page of an editor in text box mode: no margins round the text, and no room kept below it.</summary>
+        private const string TextBoxCss = "html, body { margin: 0; padding: 2px 4px; overflow-y: auto; }";
+
+        /// <summary>
+        /// An emoticon picked goes in as the text that writes it (":-)"), shown as its picture where the
+        /// message is read; off, as the emoji character itself.
+        /// </summary>
+        [DefaultValue(true)]
+        public bool UseImageEmoticons { get; set; } = true;
+
+        /// <summary>The editor is a text box of a few lines (the chat's): its documents get no page margins.</summary>
+        [DefaultValue(false)]
+        public bool TextBoxMode { get; set; }
+
         /// <summary>Loads the document with the composer's and the editor's style sheets.</summary>
         public void LoadDocument(string html, bool caretAtStart)
         {
@@ -48,10 +63,19 @@ namespace MailClient.UI.Controls
             }
             if (cssAppendType == CssAppendType.AllWithColor)
                 WebBrowser.InsertStyle(ColorCss);
+            if (TextBoxMode)
+                WebBrowser.InsertStyle(TextBoxCss);
             if (caretAtStart)
                 WebBrowser.Select(0, 0);
             else
                 WebBrowser.SetCaretOnEnd();
+        }
+
+        protected override void OnEmoticonInsert(object sender, EmoticonInsertEventArgs e)
+        {
+            if (!UseImageEmoticons)
+                e.InsertText = e.Emoticon.Emoji;
+            base.OnEmoticonInsert(sender, e);
         }
 
         /// <summary>The editor's own style sheet (quotes, placeholders, the empty editor's placeholder text).</summary>

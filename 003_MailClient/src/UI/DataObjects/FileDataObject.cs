@@ -16,12 +16,26 @@ namespace MailClient.UI.DataObjects
             return dataObject.GetData(BaseDataObject.FileDescriptorsFormat) is IFileDescriptor[];
         }
 
-        /// <summary>Writes each promised file to a new temporary folder and gives its path to received.</summary>
-        public static void ReceivePromisedFiles(IDataObject dataObject, Action<string> received)
+        /// <summary>Whether the data holds files with their contents (not on disk: BaseDataObject.FileDescriptorsFormat).</summary>
+        public static bool IsFileDataObject(IDataObject dataObject)
         {
-            if (dataObject.GetData(BaseDataObject.FileDescriptorsFormat) is IFileDescriptor[] descriptors)
-                foreach (string file in WriteFiles(descriptors))
-                    received(file);
+            return dataObject.GetData(BaseDataObject.FileDescriptorsFormat) is IFileDescriptor[];
+        }
+
+        /// <summary>The files the data holds, written to a new temporary folder; none when it holds none.</summary>
+        public static string[] SaveFilesToTemp(IWin32Window owner, IDataObject dataObject)
+        {
+            return dataObject.GetData(BaseDataObject.FileDescriptorsFormat) is IFileDescriptor[] descriptors ? WriteFiles(descriptors) : new string[0];
+        }
+
+        /// <summary>Writes each promised file to a new temporary folder and gives its path to received; false when the data promises none.</summary>
+        public static bool ReceivePromisedFiles(IDataObject dataObject, Action<string> received)
+        {
+            if (dataObject.GetData(BaseDataObject.FileDescriptorsFormat) is not IFileDescriptor[] descriptors)
+                return false;
+            foreach (string file in WriteFiles(descriptors))
+                received(file);
+            return true;
         }
 
         /// <summary>The files written to a new temporary folder, under their names made safe for it.</summary>

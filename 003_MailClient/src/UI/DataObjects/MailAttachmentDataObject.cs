@@ -21,6 +21,12 @@ namespace MailClient.UI.DataObjects
             return dataObject.GetDataPresent("MailAttachmentItems");
         }
 
+        /// <summary>The attachments of mail messages the data holds (MailAttachmentItems); none when it holds none.</summary>
+        public static IEnumerable<Attachment> GetAttachments(IDataObject dataObject)
+        {
+            return dataObject.GetData("MailAttachmentItems") as List<Attachment> ?? new List<Attachment>();
+        }
+
         /// <summary>
         /// The attachments put in the folder as the items they are, as files dropped on it would be
         /// (messages, contacts, events and tasks, notes); None for no folder or none taken.

@@ -8,6 +8,12 @@ namespace MailClient.UI.Extensions
 {
     public static class ImageExtensions
     {
+        /// <summary>Appends the image as a data: URI (see the overload on the image).</summary>
+        public static void GetBase64EncodedImageSource(this StringBuilder sb, Image image, string fileName, long length)
+        {
+            image.GetBase64EncodedImageSource(sb, fileName, length);
+        }
+
         /// <summary>
         /// Writes the image as a data: URI, in the format the file name's extension names (PNG for
         /// another), to put in a document as an image's source.

@@ -117,12 +117,12 @@ namespace MailClient.UI.Forms
                 loadMail(mail);
         }
 
-        private void mailItemsView_CollectionChanged(object? sender, NotifyCollectionChangedEventArgs e)
+        private void mailItemsView_CollectionChanged(object? sender, MailClient.Collections.NotifyCollectionChangedEventArgs<MailItem> e)
         {
             refreshToolStripButtons();
         }
 
-        private void conversationItemsView_CollectionChanged(object? sender, NotifyCollectionChangedEventArgs e)
+        private void conversationItemsView_CollectionChanged(object? sender, MailClient.Collections.NotifyCollectionChangedEventArgs<ConversationItem> e)
         {
             refreshToolStripButtons();
         }

@@ -13,5 +13,15 @@ namespace MailClient.Utils.Text
                 builder.Append(buffer, 0, read);
             return builder;
         }
+
+        /// <summary>Appends what is left in the stream, Base64-encoded.</summary>
+        public static StringBuilder AppendAsBase64String(this StringBuilder builder, Stream stream)
+        {
+            using (var memory = new MemoryStream())
+            {
+                stream.CopyTo(memory);
+                return builder.Append(System.Convert.ToBase64String(memory.GetBuffer(), 0, (int)memory.Length));
+            }
+        }
     }
 }

@@ -64,5 +64,92 @@ namespace MailClient.Common.UI.Themes
         Color ScrollbarThumb { get; }
 
         Color ScrollbarThumbHover { get; }
+
+        /// <summary>The text of links.</summary>
+        Color Link { get; }
+
+        /// <summary>The top of the sidebar's background when it is maximized (the chat's threads in a dark theme).</summary>
+        Color SidebarMaximizedBackgroundStart { get; }
+
+        /// <summary>The text of a disabled label.</summary>
+        Color LabelDisabled { get; }
+
+        Color TextBoxBackground { get; }
+
+        Color TextBoxForeground { get; }
+
+        Color UnfocusedInputControlBorder { get; }
+
+        Color FocusedInputControlBorder { get; }
+
+        /// <summary>The background of found words.</summary>
+        Color HighlightColor { get; }
+
+        /// <summary>The background and text of popups.</summary>
+        Color PopupBackground { get; }
+
+        Color PopupText { get; }
+
+        /// <summary>The colours of the button that stands out (the chat's send button).</summary>
+        ButtonColors HighlightedButtonColors { get; }
+
+        /// <summary>A mention of someone in a chat message, and a mention of the user.</summary>
+        Color ChatMentionBackColor { get; }
+
+        Color ChatMentionForeColor { get; }
+
+        Color ChatMentionMeBackColor { get; }
+
+        Color ChatMentionMeForeColor { get; }
+
+        /// <summary>A reaction under a chat message, and a reaction of the user.</summary>
+        Color ChatReactionBackColor { get; }
+
+        Color ChatReactionForeColor { get; }
+
+        Color ChatReactionMeBackColor { get; }
+
+        Color ChatReactionMeForeColor { get; }
+
+        /// <summary>The box of a chat message's thread.</summary>
+        Color ChatThreadBoxBackColor { get; }
+
+        Color ChatThreadBoxBorderColor { get; }
+
+        int ChatThreadBoxCornerRadius { get; }
+
+        /// <summary>The text of the replies link of a chat message's thread.</summary>
+        Color ChatThreadReplyForeColor { get; }
+
+        Color ChatStarredMessageBackColor { get; }
+
+        Color ChatSelectedMessageBackColor { get; }
+
+        Color ChatSelectedMessageForeColor { get; }
+
+        /// <summary>The menu shown over a chat message.</summary>
+        Color ChatMessageMenuBackground { get; }
+
+        Color ChatMessageMenuForeground { get; }
+
+        Color ChatMessageMenuBorderColor { get; }
+
+        Color ChatMessageMenuItemHoverBackColor { get; }
+
+        Color ChatMessageMenuTooltipBackColor { get; }
+
+        Color ChatMessageMenuTooltipForeColor { get; }
+
+        int ChatMessageSendButtonCornerRadius { get; }
+
+        /// <summary>The line and the label of the date between chat messages.</summary>
+        Color ChatDateSeparatorLine { get; }
+
+        Color ChatDateSeparatorBackground { get; }
+
+        Color ChatDateSeparatorForeground { get; }
+
+        /// <summary>The line above the first unread chat message.</summary>
+        Color ChatNewMessageSeparatorColor { get; }
     }
 }

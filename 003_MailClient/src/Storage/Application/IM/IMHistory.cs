@@ -6,6 +6,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.Json;
 using MailClient.Accounts;
+using MailClient.Collections;
 using MailClient.IM;
 
 namespace MailClient.Storage.Application.IM
@@ -22,6 +23,25 @@ namespace MailClient.Storage.Application.IM
         public IMHistory(IIMAccount account)
         {
             this.account = account;
+        }
+
+        /// <summary>Messages were kept in (Add) or taken out of (Remove) the history of an account (the sender).</summary>
+        public static event EventHandler<NotifyCollectionChangedEventArgs<IMMessage>> MessagesChanged;
+
+        /// <summary>The messages of all the account's conversations.</summary>
+        public List<IMMessage> GetAllMessages()
+        {
+            var list = new List<IMMessage>();
+            lock (FileLock)
+            {
+                if (!Directory.Exists(Folder))
+                    return list;
+                foreach (string path in Directory.GetFiles(Folder, "*.json"))
+                    list.AddRange(JsonSerializer.Deserialize<List<IMMessage>>(File.ReadAllText(path)) ?? new List<IMMessage>());
+            }
+            foreach (var message in list)
+                message.Account = account;
+            return list;
         }
 
         /// <summary>The account's history folder.</summary>
@@ -74,6 +94,7 @@ namespace MailClient.Storage.Application.IM
                 messages.Add(kept);
                 Save(kept.ChannelUin, messages);
             }
+            MessagesChanged?.Invoke(account, new NotifyCollectionChangedEventArgs<IMMessage>(new[] { kept }, null));
             return kept;
         }
 
@@ -98,12 +119,17 @@ namespace MailClient.Storage.Application.IM
         /// <summary>Takes the message out of the history (a draft that is sent or emptied).</summary>
         public void Remove(string channelUin, string uniqueId)
         {
+            List<IMMessage> removed;
             lock (FileLock)
             {
                 var messages = GetMessages(channelUin);
-                if (messages.RemoveAll(m => m.UniqueId == uniqueId) > 0)
-                    Save(channelUin, messages);
+                removed = messages.Where(m => m.UniqueId == uniqueId).ToList();
+                if (removed.Count == 0)
+                    return;
+                messages.RemoveAll(m => m.UniqueId == uniqueId);
+                Save(channelUin, messages);
             }
+            MessagesChanged?.Invoke(account, new NotifyCollectionChangedEventArgs<IMMessage>(null, removed));
         }
 
         /// <summary>The message holding the file with the id, and the file; nulls when no conversation has it.</summary>
@@ -132,12 +158,16 @@ namespace MailClient.Storage.Application.IM
         /// <summary>Deletes the conversation's history and its files.</summary>
         public void Delete(string channelUin)
         {
+            List<IMMessage> removed;
             lock (FileLock)
             {
+                removed = GetMessages(channelUin);
                 File.Delete(GetPath(channelUin));
                 if (Directory.Exists(GetFilesFolder(channelUin)))
                     Directory.Delete(GetFilesFolder(channelUin), true);
             }
+            if (removed.Count > 0)
+                MessagesChanged?.Invoke(account, new NotifyCollectionChangedEventArgs<IMMessage>(null, removed));
         }
     }
 }

@@ -57,6 +57,9 @@ namespace MailClient.Storage.Application.IM
         [JsonIgnore]
         public bool HasAttachments => AttachmentList.Count > 0;
 
+        /// <summary>A document of the service the message shares; null for none (the protocol sets it).</summary>
+        public SharedContentDocument SharedContent { get; set; }
+
         [JsonIgnore]
         public ContactIM ChannelIM => new ContactIM(ChannelUin, IMType.Jabber, ChannelType);
 

@@ -21,6 +21,9 @@ namespace MailClient.UI.Controls.Chat
 
         public override bool AtLeastTwoCharacters { get; set; }
 
+        /// <summary>The chat account of the conversation whose editor this follows.</summary>
+        public MailClient.Accounts.IIMAccount Account { get; set; }
+
         /// <summary>With AtLeastTwoCharacters, none for a single character.</summary>
         protected override Task<IEnumerable<EmojiItem>> GetSuggestionsAsync(string text, string fallbackText, CancellationToken cancellationToken)
         {

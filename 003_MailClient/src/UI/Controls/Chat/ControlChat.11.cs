@@ -69,7 +69,7 @@ public partial class ControlChat : UserControl, IUIDispatcher
                         // false, so an outer caller's setting survives adding the replies.
                         var dontScroll = this.dontScroll;
                         this.dontScroll = true;
-                        this.AddThreadReplies(new(message), false);
+                        this.AddThreadReplies(new[] { message }, false);
                         this.dontScroll = dontScroll;
                     }
                 }

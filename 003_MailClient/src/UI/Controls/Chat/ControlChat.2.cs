@@ -707,9 +707,9 @@ public partial class ControlChat : UserControl, MailClient.Storage.Views.IUIDisp
 		await this.AwaitJavaScript("if (typeof downloadedReactionBuffer === 'function')   { downloadedReactionBuffer    = undefined; }");
 		// The full body was replaced, so the chat scripts are injected again on every FullBody
 		// change.
-		this.AddScriptsFile("MailClient.UI.Controls.Chat.ControlChat.Scripts.js", "ChatScripts", this.webBrowser);
-		this.AddScriptsFile("MailClient.UI.Controls.SharedJS.Highlightor.js", "Scripts", this.webBrowser);
-		this.AddScriptsFile("MailClient.UI.Controls.Chat.ControlChat.EmojiScripts.js", "EmojiScripts", this.webBrowser);
+		AddScriptsFile("MailClient.UI.Controls.Chat.ControlChat.Scripts.js", "ChatScripts", this.webBrowser);
+		AddScriptsFile("MailClient.UI.Controls.SharedJS.Highlightor.js", "Scripts", this.webBrowser);
+		AddScriptsFile("MailClient.UI.Controls.Chat.ControlChat.EmojiScripts.js", "EmojiScripts", this.webBrowser);
 		this.UpdateReactions();
 		if (!this.Properties.ShowThreadReplies || this.threadReplies.Count <= 0)
 		{

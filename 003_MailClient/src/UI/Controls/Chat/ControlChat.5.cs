@@ -176,7 +176,7 @@ public partial class ControlChat : UserControl, IUIDispatcher
                     SlackEmojiParser.SlackEmoji? emoji = SlackEmojiParser.Instance.GetEmojiByShortName(emojiName);
 
                     if (emoji != null) {
-                        string texted = string.Join('-', Encoding.UTF8.GetBytes(emoji.ToString()!));
+                        string texted = string.Join("-", Encoding.UTF8.GetBytes(emoji.ToString()!));
                         string jsName = HttpUtility.JavaScriptStringEncode(reaction.Name);
 
                         sb.Append($"<a href=\"reaction://{texted}\" class=\"\" " + 
@@ -451,8 +451,8 @@ public partial class ControlChat : UserControl, IUIDispatcher
 
     private string GetMessageVersionId(IIMMessage message) 
     {
-        string reactions = message.Reactions.Count == 0 ? "" : string.Join(',', message.Reactions.Select(r => r.Name + r.ShortName + r.UserUin + r.CustomUrl + r.SkinTone));
-        string attachments = message.Attachments.Count == 0 ? "" : string.Join(',', message.Attachments.Select(att => att.AttachmentType.ToString() + att.Filename + att.Size + att.ReferenceUri + att.ContentType));
+        string reactions = message.Reactions.Count == 0 ? "" : string.Join(",", message.Reactions.Select(r => r.Name + r.ShortName + r.UserUin + r.CustomUrl + r.SkinTone));
+        string attachments = message.Attachments.Count == 0 ? "" : string.Join(",", message.Attachments.Select(att => att.AttachmentType.ToString() + att.Filename + att.Size + att.ReferenceUri + att.ContentType));
         string threadInfo = message.ThreadInfo == null ? "" : string.Join(",", message.ThreadInfo.ReplyUsers) + message.ThreadInfo.Subscription.ToString() + message.ThreadInfo.ReplyCount;
 
         var data = message.UniqueId + message.Flags.ToString() + message.Message + message.Thread + message.MessageType.ToString() + message.Subject + reactions + attachments + threadInfo;

@@ -257,7 +257,7 @@ public partial class ControlChat : UserControl, IUIDispatcher
         // The order matters. Scrolling is frozen and the "show older" element is hidden before the
         // fetch, then the loading marker is shown. This keeps the view stable while messages are
         // added above.
-        StopScroll(disableHtml: true);
+        StopScroll(true);
         DisableHtmlElement(showOlderMessagesClass);
         EnableHtmlElement(loadingClass);
         CancellationToken token = tokenSource.Token;
@@ -272,7 +272,7 @@ public partial class ControlChat : UserControl, IUIDispatcher
         // Replies are fetched only for the newly loaded page and added without moving the scroll
         // position.
         List<IIMMessage> threadRepliesForMessages = await GetThreadRepliesForMessages(olderMessages.Messages);
-        AddThreadReplies(threadRepliesForMessages, updateScroll: false);
+        AddThreadReplies(threadRepliesForMessages, false);
         DisableHtmlElement(loadingClass);
         if (olderMessages.HasError)
         {
@@ -292,7 +292,7 @@ public partial class ControlChat : UserControl, IUIDispatcher
 
     private async Task LoadLaterMessages()
     {
-        StopScroll(disableHtml: true);
+        StopScroll(true);
         // The page script keeps its scroll position while later messages are appended below. The
         // flag is reset only when messages actually arrived.
         webBrowser.ExecuteJavaScript("keepScroll = true;");
@@ -328,7 +328,7 @@ public partial class ControlChat : UserControl, IUIDispatcher
             // While editingMessageId is set, attachments are cleared and disabled, because an edit
             // replaces only the message body.
             editingMessageId = message.UniqueId;
-            SetVisibility(stripButton_CancelEdit, value: true);
+            SetVisibility(stripButton_CancelEdit, true);
             controlAttachments.ClearAttachments();
             controlAttachments.Enabled = false;
             stripButton_Attachment.Enabled = false;

@@ -98,7 +98,7 @@ namespace MailClient.UI.Controls.Chat
                 foreach (IAttachment attachment in AttachmentDataObject.GetAttachments(data))
                 {
                     string filename = TemporaryFilesManager.GetTemporaryFileName(attachment.Filename, false);
-                    Attachments.CommonOperations.SaveAttachment(
+                    UI.Attachments.CommonOperations.SaveAttachment(
                         this,
                         attachment.ParentItem,
                         attachment,
@@ -185,7 +185,7 @@ namespace MailClient.UI.Controls.Chat
             {
                 e.Handled = true;
                 e.SuppressKeyPress = true;
-                await Send();
+                Send();
             }
         }
 

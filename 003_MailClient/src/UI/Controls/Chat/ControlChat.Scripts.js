@@ -55,6 +55,12 @@ function updateMessage(id, html) {
     el.remove();
 }
 
+// Takes the message (its id without the "msg_" of its element) out of the page.
+function deleteMessage(id) {
+    var el = document.getElementById('msg_' + id);
+    if (el) el.remove();
+}
+
 function addThreadReply(containerId, html) {
     var container = document.getElementById(containerId);
     if (!container) return;

@@ -29,6 +29,10 @@ namespace MailClient.UI.Controls.Mail
         /// <summary>Above 0 while the rows are being made anew: their selection changes are not the user's.</summary>
         private int reloading;
 
+        void IUIDispatcher.Dispatch(Delegate methodDelegate, params object[] parameters) => Common.UI.Marshalling.SafeBeginInvoke(this, () => methodDelegate.DynamicInvoke(parameters));
+
+        bool IUIDispatcher.CheckAccess() => !Common.UI.Marshalling.SafeInvokeRequired(this);
+
         /// <summary>The rows are to be made anew (the store changed the conversations).</summary>
         private bool reloadPending;
 
@@ -116,7 +120,7 @@ namespace MailClient.UI.Controls.Mail
         /// The store changed the conversations: the rows are made anew once the work in hand (a
         /// click, a selection, the reading pane marking a mail read) is done, not inside it.
         /// </summary>
-        private void View_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        private void View_CollectionChanged(object sender, NotifyCollectionChangedEventArgs<ConversationItem> e)
         {
             if (reloadPending || IsDisposed)
                 return;

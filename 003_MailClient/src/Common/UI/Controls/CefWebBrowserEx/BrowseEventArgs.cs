@@ -15,5 +15,8 @@ namespace MailClient.Common.UI.Controls.CefWebBrowserEx
         public CefFrame Frame { get; }
 
         public CefRequest Request { get; }
+
+        /// <summary>The address the browser is about to go to.</summary>
+        public string Uri => Request.Url;
     }
 }

@@ -105,11 +105,29 @@ namespace MailClient.Common.UI.Controls.CefWebBrowserEx
             if (url == "about:blank")
                 SetDocumentHtml(string.Empty);
             else
-                BeforeBrowse?.Invoke(this, new BrowseEventArgs(Browser?.GetMainFrame(), new CefRequest { Url = url }));
+            {
+                var frame = Browser?.GetMainFrame();
+                var args = new BrowseEventArgs(frame, new CefRequest { Url = url });
+                BeforeBrowse?.Invoke(this, args);
+                if (!args.Cancel)
+                    LoadError?.Invoke(this, new LoadErrorEventArgs(frame, "The browser loads no pages from addresses.", url));
+            }
+        }
+
+        /// <summary>A navigation of this browser: the frame and the request; Cancel stops it.</summary>
+        public class BrowseEventArgs : global::MailClient.Common.UI.Controls.CefWebBrowserEx.BrowseEventArgs
+        {
+            public BrowseEventArgs(CefFrame frame, CefRequest request)
+                : base(frame, request)
+            {
+            }
         }
 
         /// <summary>Raised before the browser goes to an address; Cancel keeps it where it is.</summary>
-        public event EventHandler<BrowseEventArgs> BeforeBrowse;
+        public event EventHandler<global::MailClient.Common.UI.Controls.CefWebBrowserEx.BrowseEventArgs> BeforeBrowse;
+
+        /// <summary>Raised when an address the browser was to go to could not be loaded.</summary>
+        public event EventHandler<LoadErrorEventArgs> LoadError;
 
         /// <summary>Raised before the browser's context menu opens (a right click); Cancel keeps the browser's own menu closed.</summary>
         public event EventHandler<BeforeContextMenuOpenEventArgs> BeforeContextMenuOpen;
@@ -119,17 +137,75 @@ namespace MailClient.Common.UI.Controls.CefWebBrowserEx
 
         private int zoom = 100;
 
-        /// <summary>The page's zoom, in percent.</summary>
+        /// <summary>The page's zoom, in percent, kept between MinZoom and MaxZoom.</summary>
         public int Zoom
         {
             get => zoom;
             set
             {
+                value = Math.Max(MinZoom, Math.Min(MaxZoom, value));
                 if (zoom == value)
                     return;
                 zoom = value;
                 ZoomChanged?.Invoke(this, EventArgs.Empty);
             }
+        }
+
+        /// <summary>The least zoom, in percent.</summary>
+        public int MinZoom { get; set; } = 10;
+
+        /// <summary>The greatest zoom, in percent.</summary>
+        public int MaxZoom { get; set; } = 500;
+
+        /// <summary>How much ZoomIn and ZoomOut change the zoom, in percent.</summary>
+        public int ZoomStep { get; set; } = 10;
+
+        /// <summary>Zooms in by ZoomStep.</summary>
+        public void ZoomIn() => Zoom += ZoomStep;
+
+        /// <summary>Zooms out by ZoomStep.</summary>
+        public void ZoomOut() => Zoom -= ZoomStep;
+
+        /// <summary>The settings the browser is made with: BackgroundColor is what the control shows behind its page.</summary>
+        public CefBrowserSettings BrowserSettings { get; } = new CefBrowserSettings();
+
+        /// <summary>The colour the control is painted with before a page shows; Empty leaves the control's BackColor.</summary>
+        public new System.Drawing.Color DefaultBackColor
+        {
+            get => defaultBackColor;
+            set
+            {
+                defaultBackColor = value;
+                if (!value.IsEmpty)
+                    BackColor = value;
+            }
+        }
+
+        private System.Drawing.Color defaultBackColor = System.Drawing.Color.Empty;
+
+        protected override void OnPaintBackground(System.Windows.Forms.PaintEventArgs e)
+        {
+            var background = BrowserSettings.BackgroundColor;
+            if (background.A == 0)
+            {
+                base.OnPaintBackground(e);
+                return;
+            }
+            using (var brush = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(background.A, background.R, background.G, background.B)))
+                e.Graphics.FillRectangle(brush, ClientRectangle);
+        }
+
+        /// <summary>Copies the page's selection to the clipboard.</summary>
+        public void Copy()
+        {
+            WebView?.Copy();
+        }
+
+        /// <summary>How GetCleanedInnerHtml cleans the page's HTML: Default gives "" for a body of only white space; ReturnAllText gives such a body as it is.</summary>
+        public enum HtmlCleanType
+        {
+            Default,
+            ReturnAllText
         }
 
         /// <summary>What is under the point, for the context menu (nothing, in a page the browser does not lay out).</summary>
@@ -172,6 +248,70 @@ namespace MailClient.Common.UI.Controls.CefWebBrowserEx
         public void ExecuteJavaScript(string script)
         {
             WebView?.StringByEvaluatingJavaScriptFromString(script);
+        }
+
+        /// <summary>Runs the script, named (as a script file) by scriptName, in the main frame.</summary>
+        public void ExecuteJavaScript(string script, string scriptName)
+        {
+            Browser?.GetMainFrame().ExecuteJavaScript(script, scriptName, 0);
+        }
+
+        /// <summary>
+        /// Runs the script; the callback gets a message whose first argument is the script's
+        /// value as a string, and none when the script gives nothing.
+        /// </summary>
+        public void EvaluateJavaScript(string script, Action<CefProcessMessage> callback)
+        {
+            string value = WebView?.StringByEvaluatingJavaScriptFromString(script);
+            var message = CefProcessMessage.Create("EvaluateJavaScript");
+            if (!string.IsNullOrEmpty(value))
+                message.Arguments.SetString(0, value);
+            callback?.Invoke(message);
+        }
+
+        /// <summary>Runs the script; the callback gets its value (as the callback of EvaluateJavaScript with the value and the message).</summary>
+        public void EvaluateJavaScript(string script, Action<object> callback)
+        {
+            EvaluateJavaScript(script, (value, message) => callback?.Invoke(value));
+        }
+
+        /// <summary>
+        /// Runs the script; the callback gets its value (true or false for "true" and "false",
+        /// else the string; null when it gives nothing) and the message EvaluateJavaScript gives.
+        /// </summary>
+        public void EvaluateJavaScript(string script, Action<object, CefProcessMessage> callback)
+        {
+            EvaluateJavaScript(script, message =>
+            {
+                object value = null;
+                using (var arguments = message.Arguments)
+                {
+                    if (arguments.Count > 0)
+                    {
+                        string text = arguments.GetString(0);
+                        value = text == "true" ? true : text == "false" ? (object)false : text;
+                    }
+                }
+                callback?.Invoke(value, message);
+            });
+        }
+
+        /// <summary>A message to the page's renderer, of the name: add its arguments, then send it.</summary>
+        public WebBrowserMessage CreateMessage(string name)
+        {
+            return new WebBrowserMessage(this, name);
+        }
+
+        /// <summary>Removes from the page the style elements of the title.</summary>
+        public void RemoveStyleWithTitle(string title)
+        {
+            ExecuteJavaScript("Array.prototype.forEach.call(document.querySelectorAll('style[title=' + " + HttpUtility.JavaScriptStringEncode(title, true) + " + ']'), function(s) { s.parentNode.removeChild(s); });");
+        }
+
+        /// <summary>Adds to the head of the frame's page a style element of the title with the CSS.</summary>
+        public void AppendStyle(string css, string title, CefFrame frame)
+        {
+            frame?.ExecuteJavaScript("(function() { var s = document.createElement('style'); s.title = " + HttpUtility.JavaScriptStringEncode(title, true) + "; s.textContent = " + HttpUtility.JavaScriptStringEncode(css, true) + "; document.head.appendChild(s); })();", frame.Url, 0);
         }
 
         /// <summary>

@@ -245,7 +245,7 @@ namespace MailClient.Common.UI.Controls.ControlDataGrid
                 var bounds = GetMultilineCellBoundaries(column, e.RowIndex, rowBounds, true, e.Graphics);
                 if (bounds.Width <= 0 || bounds.Height <= 0)
                     continue;
-                var args = new DrawDataGridCellEventArgs(column, row.Tag, e.Graphics, bounds, bounds, rowBounds, back);
+                var args = new DrawDataGridCellEventArgs(column, row.Tag, e.Graphics, bounds, bounds, rowBounds, back, style.Font, selected ? style.SelectionForeColor : style.ForeColor);
                 DrawCell?.Invoke(this, args);
                 if (args.Handled)
                     continue;

@@ -67,6 +67,12 @@ namespace MailClient.Common.UI.Controls.ControlDataGrid
 
         public event EventHandler<DrawDataGridCellEventArgs> DrawCell;
 
+        /// <summary>Asks the DrawCell handlers to draw a cell drawn outside the grid (a combo box that paints its items as the grid's rows).</summary>
+        internal void RaiseDrawCell(DrawDataGridCellEventArgs e)
+        {
+            DrawCell?.Invoke(this, e);
+        }
+
         /// <summary>The grid's columns, as DataGridColumns.</summary>
         public new DataGridColumnCollection Columns => columnCollection ??= new DataGridColumnCollection(base.Columns);
 
@@ -452,7 +458,7 @@ namespace MailClient.Common.UI.Controls.ControlDataGrid
             var padding = e.CellStyle.Padding;
             var client = new Rectangle(e.CellBounds.X + padding.Left, e.CellBounds.Y + padding.Top, e.CellBounds.Width - padding.Horizontal, e.CellBounds.Height - padding.Vertical);
             var rowBounds = new Rectangle(0, e.CellBounds.Y, Columns.GetColumnsWidth(DataGridViewElementStates.Visible), e.CellBounds.Height);
-            var args = new DrawDataGridCellEventArgs(column, row.Tag, e.Graphics, e.CellBounds, client, rowBounds, back);
+            var args = new DrawDataGridCellEventArgs(column, row.Tag, e.Graphics, e.CellBounds, client, rowBounds, back, e.CellStyle.Font, selected ? e.CellStyle.SelectionForeColor : e.CellStyle.ForeColor);
             DrawCell?.Invoke(this, args);
             if (args.Handled)
             {

@@ -13,7 +13,9 @@ namespace MailClient.Common.UI.Controls.ControlDataGrid
             FromBinding,
             FromCustomRenderer,
             /// <summary>An image: what DrawCell draws, else the bound image.</summary>
-            Bitmap
+            Bitmap,
+            /// <summary>As Bitmap.</summary>
+            Image
         }
 
         private HorizontalAlignment horizontalAlign;
@@ -48,7 +50,7 @@ namespace MailClient.Common.UI.Controls.ControlDataGrid
             set
             {
                 field = value;
-                ReadOnly = value == EditModeType.NotEditable;
+                ReadOnly = value == EditModeType.NotEditable || value == EditModeType.NoEdit;
             }
         }
 

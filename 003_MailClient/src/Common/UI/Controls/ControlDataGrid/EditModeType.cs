@@ -3,6 +3,8 @@ namespace MailClient.Common.UI.Controls.ControlDataGrid
     /// <summary>Whether a column's cells can be edited.</summary>
     public enum EditModeType
     {
-        NotEditable
+        NotEditable,
+        /// <summary>As NotEditable.</summary>
+        NoEdit
     }
 }

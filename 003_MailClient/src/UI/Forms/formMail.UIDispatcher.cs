@@ -1,0 +1,14 @@
+using System;
+using MailClient.Common.UI;
+using MailClient.Storage.Views;
+
+namespace MailClient.UI.Forms
+{
+    public partial class formMail
+    {
+        /// <summary>Queues the delegate to the window's thread without waiting for it.</summary>
+        void IUIDispatcher.Dispatch(Delegate methodDelegate, params object[] parameters) => Marshalling.SafeBeginInvoke(this, () => methodDelegate.DynamicInvoke(parameters));
+
+        bool IUIDispatcher.CheckAccess() => !Marshalling.SafeInvokeRequired(this);
+    }
+}
