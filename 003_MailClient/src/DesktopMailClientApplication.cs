@@ -81,12 +81,21 @@ namespace MailClient
         }
         public void NewContact() { }
         public void NewNote() { }
-        public void NewChatMessage() { }
+        /// <summary>/newchatmessage: the new-chat dialog over the chat accounts; the contact chosen gets a chat.</summary>
+        public void NewChatMessage()
+        {
+            var main = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OfType<formMain>(System.Windows.Forms.Application.OpenForms)) ?? new formMain();
+            main.Show();
+            FormChatInviteMember.ShowNewMessage(main, System.Linq.Enumerable.FirstOrDefault(Program.AccountManager.LocalIMAccounts));
+        }
         public void Import(string source, string path) { }
 
         public void NewFormMain(UIElement startupUI)
         {
-            new formMain().Show();
+            var main = new formMain();
+            main.Show();
+            if (startupUI == UIElement.Chat)
+                main.ShowChatView();
         }
     }
 }

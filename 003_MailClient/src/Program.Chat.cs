@@ -9,6 +9,15 @@ namespace MailClient
         private static void InitializeChat()
         {
             MailClient.IM.IMManager.Instance.Attach(AccountManager);
+            MailClient.IM.IMManager.Instance.ChatStarted += (sender, e) =>
+            {
+                var main = e.Owner?.FindForm() as MailClient.UI.Forms.formMain
+                    ?? System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OfType<MailClient.UI.Forms.formMain>(System.Windows.Forms.Application.OpenForms))
+                    ?? new MailClient.UI.Forms.formMain();
+                main.Show();
+                main.ShowChatView(e.Properties, e.HistoryProvider);
+                e.Handled = true;
+            };
         }
     }
 }

@@ -327,5 +327,30 @@ namespace MailClient.Tests
             }
             Assert.Equal(new[] { "from bob", "from carol", "from ann" }, new IMHistory(ann).GetMessages(room.Uin).Select(m => m.Message));
         }
+
+        [Fact]
+        public void StartChatShowsTheChannelInTheMainWindowsChatView()
+        {
+            Start();
+            var bob = Online("bob");
+            UiThread.Run(() =>
+            {
+                var main = new MailClient.UI.Forms.formMain();
+                try
+                {
+                    main.Show();
+                    IMManager.Instance.StartChat(main, bob, JabberAccount.MakeContact("ann@localhost", "ann", accountId: bob.Configuration.ConfigurationUID));
+
+                    Assert.True(main.ChatView.Visible);
+                    Assert.Equal("ann@localhost", main.ChatView.Properties.ContactIM.Uin);
+                    Assert.Same(bob, main.ChatView.Properties.IMAccount);
+                    Assert.False(main.MessageDetail.Visible);
+                }
+                finally
+                {
+                    main.Close();
+                }
+            });
+        }
     }
 }

@@ -6,6 +6,7 @@ using System.Web;
 using System.Windows.Forms;
 using MailClient.Accounts;
 using MailClient.Common.UI;
+using MailClient.Common.UI.Controls.CefWebBrowserEx;
 using MailClient.Contact;
 using MailClient.HtmlOperations;
 using MailClient.IM;
@@ -261,12 +262,38 @@ namespace MailClient.UI.Controls.Chat
             return Marshalling.SafeInvokeRequired(this);
         }
 
+        /// <summary>Set while WebBrowser_DocumentChange runs.</summary>
+        private bool handlingDocumentChange;
+
         /// <summary>Once created, the browser writes the chat page into its first blank page and asks this control of the resources the page loads.</summary>
         protected override void OnCreateControl()
         {
             base.OnCreateControl();
-            webBrowser.DocumentChange += WebBrowser_DocumentChange;
+            webBrowser.DocumentChange += webBrowser_DocumentChangeOnce;
             webBrowser.BeforeBrowse += Browser_BeforeResourceLoad;
+        }
+
+        /// <summary>
+        /// WebBrowser_DocumentChange for the browser's document steps, except those its own writing
+        /// of the chat document raises while it runs (the browser's frame stays at about:blank, so
+        /// they would make it write the document again and again).
+        /// </summary>
+        private void webBrowser_DocumentChangeOnce(object sender, CefWebBrowserEx.DocumentChangeEventArgs e)
+        {
+            if (handlingDocumentChange)
+            {
+                return;
+            }
+
+            handlingDocumentChange = true;
+            try
+            {
+                WebBrowser_DocumentChange(sender, e);
+            }
+            finally
+            {
+                handlingDocumentChange = false;
+            }
         }
     }
 }
