@@ -18,15 +18,34 @@ namespace MailClient
             UIUtils.ShowNewMessage(to);
         }
 
-        /// <summary>A URL of the program's own scheme is the redirect of a sign-in in the system browser.</summary>
+        /// <summary>
+        /// A mailto URL opens the composer (as /mailurl); a URL of the program's own scheme is the
+        /// redirect of a sign-in in the system browser; any other goes to the system browser.
+        /// </summary>
         public void OpenUrl(string url)
         {
-            if (Uri.TryCreate(url, UriKind.Absolute, out var uri) && uri.Scheme.Equals(BrandingUtils.ApplicationUriScheme, StringComparison.OrdinalIgnoreCase))
-                InteractionController.ProcessOAuthUri(uri);
+            if (url.StartsWith("mailto:", StringComparison.OrdinalIgnoreCase))
+                UIUtils.ShowNewMessage(url.Substring(7));
+            else if (Uri.TryCreate(url, UriKind.Absolute, out var uri))
+            {
+                if (uri.Scheme.Equals(BrandingUtils.ApplicationUriScheme, StringComparison.OrdinalIgnoreCase))
+                    InteractionController.ProcessOAuthUri(uri);
+                else
+                    UIUtils.OpenUrl(uri);
+            }
         }
 
-        public void Subscribe(string url) { }
-        /// <summary>Opens a file in its window by its kind: a mail (.eml, .msg) in the reading window.</summary>
+        /// <summary>/subscribe: the calendar at the URL becomes a WebCal subscription; one that can't be read is told.</summary>
+        public void Subscribe(string url)
+        {
+            if (!MailClient.Protocols.WebCal.WebCalAccount.Subscribe(Program.AccountManager, url))
+                MailClient.Common.UI.MessageBox.Show(MailClient.Resources.UI.Forms.ErrorOccurredDuringDownloading + Environment.NewLine + url,
+                    MailClient.Resources.UI.Forms.DownloadError, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+        }
+        /// <summary>
+        /// Opens a file in its window by its kind: a mail (.eml, .msg) in the reading window, an
+        /// event (.ics) in the event window; a card (.vcf) is imported into the default contacts.
+        /// </summary>
         public void OpenFile(string fileName)
         {
             switch (UIUtils.GetItemType(fileName))
@@ -35,6 +54,25 @@ namespace MailClient
                 case UIUtils.FileItemType.OutlookMessage:
                     openMailFile(fileName);
                     break;
+                case UIUtils.FileItemType.Ics:
+                    openCalendarFile(fileName);
+                    break;
+                case UIUtils.FileItemType.VCard:
+                    FileSwitches.ImportCards(new[] { fileName });
+                    break;
+            }
+        }
+
+        private static void openCalendarFile(string fileName)
+        {
+            try
+            {
+                FileSwitches.ShowCalendarFile(fileName);
+            }
+            catch (System.IO.IOException ex)
+            {
+                MailClient.Common.UI.MessageBox.Show(string.Format(MailClient.Resources.UI.Forms.OpeningFileError, fileName, ex.Message),
+                    MailClient.Resources.UI.Forms.ErrorTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
 
@@ -60,7 +98,23 @@ namespace MailClient
                     MailClient.Resources.UI.Forms.ErrorTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
-        public void MapiSendMail(string fileName) { }
+        /// <summary>
+        /// The composer on the message another program handed over in the file (a temporary .eml,
+        /// deleted when the composer closes).
+        /// </summary>
+        public void MapiSendMail(string fileName)
+        {
+            try
+            {
+                var mail = new MailClient.Storage.Application.Mail.MailItem(System.IO.File.ReadAllText(fileName));
+                formSendMail.CreateFromExternalAsync(mail, null, fileName).GetAwaiter().GetResult().Restore();
+            }
+            catch (System.IO.IOException ex)
+            {
+                MailClient.Common.UI.MessageBox.Show(string.Format(MailClient.Resources.UI.Forms.OpeningMessageError, fileName, ex.Message),
+                    MailClient.Resources.UI.Forms.ErrorTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+            }
+        }
         /// <summary>/newevent: a new event of the default calendar, starting at the next half hour.</summary>
         public void NewEvent()
         {
@@ -79,8 +133,21 @@ namespace MailClient
             if (folder != null)
                 MailClient.UI.Forms.formTask.ShowTaskForm(folder);
         }
-        public void NewContact() { }
-        public void NewNote() { }
+        /// <summary>/newcontact: a new contact of the default contacts folder.</summary>
+        public void NewContact()
+        {
+            var folder = UIUtils.GetDefaultFolderContact();
+            if (folder != null)
+                formContact.ShowContactForm(folder);
+        }
+
+        /// <summary>/newnote: a new note of the default notes folder.</summary>
+        public void NewNote()
+        {
+            var folder = UIUtils.GetDefaultFolderNote();
+            if (folder != null)
+                formNote.ShowNoteForm(folder);
+        }
         /// <summary>/newchatmessage: the new-chat dialog over the chat accounts; the contact chosen gets a chat.</summary>
         public void NewChatMessage()
         {
@@ -88,14 +155,18 @@ namespace MailClient
             main.Show();
             FormChatInviteMember.ShowNewMessage(main, System.Linq.Enumerable.FirstOrDefault(Program.AccountManager.LocalIMAccounts));
         }
-        public void Import(string source, string path) { }
+        /// <summary>/import source path: the files at path imported into the default folder of their kind (FileSwitches.Import).</summary>
+        public void Import(string source, string path)
+        {
+            if (!FileSwitches.Import(source, path))
+                System.Windows.Forms.MessageBox.Show(MailClient.Resources.UI.Forms.InvalidCommandLineParameter);
+        }
 
         public void NewFormMain(UIElement startupUI)
         {
             var main = new formMain();
             main.Show();
-            if (startupUI == UIElement.Chat)
-                main.ShowChatView();
+            main.ShowView(startupUI);
         }
     }
 }

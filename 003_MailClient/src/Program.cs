@@ -84,6 +84,10 @@ namespace MailClient
             var mainForm = new formMain();
             Context.MainForm = mainForm;
             mainForm.Show();
+            // A main-view switch (/mainmail ... /mainchat) names the view the window shows.
+            UIElement? startupUI = CmdArgsParser.ParseMainFormStartupUI(args.ToList());
+            if (startupUI != null)
+                mainForm.ShowView(startupUI.Value);
             Application.Run(Context);
         }
 

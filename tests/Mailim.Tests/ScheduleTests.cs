@@ -62,26 +62,6 @@ namespace MailClient.Tests
 
         private static string CalendarText(Folder folder) => File.ReadAllText(Path.Combine(Program.DataLocation, "store", folder.Id, "calendar.ics"));
 
-        /// <summary>Answers the message box a timer finds open with OK, keeping its text.</summary>
-        private static void AnswerMessageBox(List<string> texts)
-        {
-            var timer = new System.Windows.Forms.Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name.Contains("MessageBox"));
-                if (box == null)
-                    return;
-                timer.Dispose();
-                // The message is drawn by the box, kept in one of its fields rather than a control.
-                texts.Add(string.Join(" ", All(box).Select(c => c.Text).Concat(box.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
-                    .Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(box)))));
-                All(box).OfType<Button>().First().PerformClick();
-            };
-            timer.Start();
-        }
-
-        private static IEnumerable<Control> All(Control parent) => parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
-
         private static void Pump(Func<bool> until, int seconds = 5)
         {
             for (var end = DateTime.Now.AddSeconds(seconds); !until() && DateTime.Now < end; Thread.Sleep(20))
@@ -132,19 +112,12 @@ namespace MailClient.Tests
                 form = Opened<formEvent>();
                 Reflect.Field<TextBox>(form, "text_General_Summary").Text = "Backwards";
                 Reflect.Field<MailClient.Common.UI.Controls.DateTimePicker.DateTimePicker>(form, "date_General_EndDate").NullableValue = DateTime.Today.AddDays(-2);
-                var texts = new List<string>();
-                AnswerMessageBox(texts);
-                Click(form, "stripButton_ActionButton_Click");
-                Assert.Contains(MailClient.Resources.UI_base.TheEndDateYouEnteredOccurs, texts.Single());
+                Assert.Contains(MailClient.Resources.UI_base.TheEndDateYouEnteredOccurs, UiThread.AnswerMessageBox(() => Click(form, "stripButton_ActionButton_Click")));
                 Assert.Single(Calendar.EventItems);
                 CloseAll();
 
                 Calendar.IsReadOnly = true;
-                texts.Clear();
-                AnswerMessageBox(texts);
-                Switch("/newevent");
-                Pump(() => texts.Count > 0);
-                Assert.Contains(MailClient.Resources.UI.Controls_base.ReadOnlyEventFolderDescription, texts.Single());
+                Assert.Contains(MailClient.Resources.UI.Controls_base.ReadOnlyEventFolderDescription, UiThread.AnswerMessageBox(() => Switch("/newevent")));
                 Assert.Empty(Application.OpenForms.OfType<formEvent>());
                 CloseAll();
             });

@@ -62,5 +62,32 @@ namespace MailClient.Tests
             timer.Stop();
             return captions;
         }
+
+        /// <summary>
+        /// On the UI thread: runs action while a timer answers the message box it opens with its
+        /// first button; gives the box's texts (its caption, controls and message).
+        /// </summary>
+        public static string AnswerMessageBox(Action action)
+        {
+            var texts = new List<string>();
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name.Contains("MessageBox"));
+                if (box == null)
+                    return;
+                timer.Dispose();
+                texts.Add(string.Join(" ", All(box).Select(c => c.Text).Concat(box.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(box)))));
+                All(box).OfType<Button>().First().PerformClick();
+            };
+            timer.Start();
+            action();
+            for (var end = DateTime.Now.AddSeconds(5); texts.Count == 0 && DateTime.Now < end; Thread.Sleep(20))
+                Application.DoEvents();
+            return Xunit.Assert.Single(texts);
+        }
+
+        private static IEnumerable<Control> All(Control parent) => parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
     }
 }

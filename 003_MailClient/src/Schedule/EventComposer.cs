@@ -60,6 +60,13 @@ namespace MailClient.Schedule
                 Attachments.Add(attachment);
         }
 
+        /// <summary>An event as its calendar (vCalendar, e.g. read from an .ics file) holds it: its VEVENT, unchanged.</summary>
+        public EventComposer(VComponent component, VComponent vCalendar)
+            : base(component)
+        {
+            VCalendar = vCalendar;
+        }
+
         /// <summary>The calendar the event came in; null for none.</summary>
         public VComponent VCalendar { get; }
 

@@ -325,6 +325,15 @@ namespace MailClient.Resources.UI {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Minutes from now:.
+        /// </summary>
+        internal static string RemindMeMinutes {
+            get {
+                return ResourceManager.GetString("RemindMeMinutes", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Remind me.
         /// </summary>
         internal static string RemindMeTooltip {

@@ -61,5 +61,23 @@ namespace MailClient.Resources.UI {
                 return ResourceManager.GetString("CopyingContacts", resourceCulture);
             }
         }
+        
+        internal static string NewContact {
+            get {
+                return ResourceManager.GetString("NewContact", resourceCulture);
+            }
+        }
+        
+        internal static string Email {
+            get {
+                return ResourceManager.GetString("Email", resourceCulture);
+            }
+        }
+        
+        internal static string Phone {
+            get {
+                return ResourceManager.GetString("Phone", resourceCulture);
+            }
+        }
     }
 }

@@ -1165,6 +1165,12 @@ namespace MailClient.Resources.UI {
             }
         }
         
+        internal static string OpeningFileError {
+            get {
+                return ResourceManager.GetString("OpeningFileError", resourceCulture);
+            }
+        }
+        
         internal static string OpeningTooManyItems {
             get {
                 return ResourceManager.GetString("OpeningTooManyItems", resourceCulture);

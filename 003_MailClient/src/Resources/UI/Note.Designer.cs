@@ -61,5 +61,11 @@ namespace MailClient.Resources.UI {
                 return ResourceManager.GetString("CopyingNotes", resourceCulture);
             }
         }
+        
+        internal static string NewNote {
+            get {
+                return ResourceManager.GetString("NewNote", resourceCulture);
+            }
+        }
     }
 }

@@ -17,7 +17,7 @@ namespace MailClient.UI.Forms
             MinimizeBox = MaximizeBox = false;
             ShowInTaskbar = false;
             ClientSize = new System.Drawing.Size(320, 360);
-            var close = new Button { Text = "Close", DialogResult = DialogResult.Cancel, Dock = DockStyle.Bottom };
+            var close = new Button { Text = MailClient.Resources.UI.Forms.Close, DialogResult = DialogResult.Cancel, Dock = DockStyle.Bottom };
             Controls.Add(members);
             Controls.Add(close);
             CancelButton = close;

@@ -12,13 +12,13 @@ namespace MailClient.UI.Forms
 
         public FormChatRemindMe()
         {
-            Text = "Remind me";
+            Text = MailClient.Resources.UI.Chat.RemindMeTooltip;
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MinimizeBox = MaximizeBox = false;
             StartPosition = FormStartPosition.CenterParent;
-            var label = new Label { Text = "Minutes from now:", Dock = DockStyle.Top, AutoSize = true };
-            var ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
-            var cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Bottom };
+            var label = new Label { Text = MailClient.Resources.UI.Chat.RemindMeMinutes, Dock = DockStyle.Top, AutoSize = true };
+            var ok = new Button { Text = MailClient.Resources.UI.HtmlEditorDialogs.OK, DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
+            var cancel = new Button { Text = MailClient.Resources.UI.Forms.Cancel, DialogResult = DialogResult.Cancel, Dock = DockStyle.Bottom };
             Controls.Add(minutes);
             Controls.Add(label);
             Controls.Add(cancel);
@@ -50,7 +50,7 @@ namespace MailClient.UI.Forms
             {
                 timer.Stop();
                 timer.Dispose();
-                MailClient.Common.UI.MessageBox.Show(UIUtils.FindTopLevelForm(), MailClient.HtmlConversion.HtmlConversion.MakePlainTextFromHtml(message.Message), "Reminder", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MailClient.Common.UI.MessageBox.Show(UIUtils.FindTopLevelForm(), MailClient.HtmlConversion.HtmlConversion.MakePlainTextFromHtml(message.Message), MailClient.Resources.UI.Forms.Reminder, MessageBoxButtons.OK, MessageBoxIcon.Information);
             };
             timer.Start();
         }

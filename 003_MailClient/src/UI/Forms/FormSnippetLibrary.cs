@@ -23,7 +23,7 @@ namespace MailClient.UI.Forms
             ClientSize = new System.Drawing.Size(640, 400);
             StartPosition = FormStartPosition.CenterParent;
 
-            var buttonOk = new Button { Text = "OK", AutoSize = true, DialogResult = DialogResult.OK };
+            var buttonOk = new Button { Text = MailClient.Resources.UI.HtmlEditorDialogs.OK, AutoSize = true, DialogResult = DialogResult.OK };
             var buttonCancel = new Button { Text = Resources.UI.Controls_base.Cancel, AutoSize = true, DialogResult = DialogResult.Cancel };
             var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true, FlowDirection = FlowDirection.RightToLeft };
             buttons.Controls.AddRange(new Control[] { buttonCancel, buttonOk });

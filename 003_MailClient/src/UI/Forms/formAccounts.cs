@@ -12,7 +12,7 @@ namespace MailClient.UI.Forms
             using (var form = new Form { Text = account.IMConfiguration.ToString(), ClientSize = new System.Drawing.Size(420, 480), StartPosition = FormStartPosition.CenterParent, MinimizeBox = false, MaximizeBox = false, ShowInTaskbar = false })
             {
                 var grid = new PropertyGrid { Dock = DockStyle.Fill, SelectedObject = account.IMConfiguration };
-                var ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
+                var ok = new Button { Text = MailClient.Resources.UI.HtmlEditorDialogs.OK, DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
                 form.Controls.Add(grid);
                 form.Controls.Add(ok);
                 form.AcceptButton = ok;

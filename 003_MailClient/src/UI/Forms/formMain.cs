@@ -59,6 +59,7 @@ namespace MailClient.UI.Forms
         private void Folders_AfterSelect(object sender, EventArgs e)
         {
             var folder = folders.SelectedFolder;
+            HideChatView();
             if (folder != null && (folder.Type & ItemType.Mail) != 0)
             {
                 if (folder != conversations.Folder)

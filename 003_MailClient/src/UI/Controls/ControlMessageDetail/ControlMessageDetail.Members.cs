@@ -319,8 +319,8 @@ namespace MailClient.UI.Controls.ControlMessageDetail
 
         private void WritePage(TextWriter html, StringBuilder js)
         {
-            mainCss ??= ReadResource("ControlMessageDetail.css");
-            pageScript ??= ReadResource("Highlightor.js") + Environment.NewLine + ReadResource("ControlMessageDetail.js");
+            mainCss ??= ReadResource("ControlMessageDetail.ControlMessageDetail.css");
+            pageScript ??= ReadResource("SharedJS.Highlightor.js") + Environment.NewLine + ReadResource("ControlMessageDetail.ControlMessageDetail.js");
 
             html.WriteLine("<!DOCTYPE html>");
             html.WriteLine("<html><head><meta charset='utf-8'/>");
@@ -498,7 +498,7 @@ namespace MailClient.UI.Controls.ControlMessageDetail
 
         private static string ReadResource(string name)
         {
-            using (var stream = typeof(ControlMessageDetail).Assembly.GetManifestResourceStream("MailClient.UI.Controls.ControlMessageDetail." + name))
+            using (var stream = typeof(ControlMessageDetail).Assembly.GetManifestResourceStream("MailClient.UI.Controls." + name))
             {
                 if (stream == null)
                     return string.Empty;
