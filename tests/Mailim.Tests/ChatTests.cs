@@ -20,7 +20,7 @@ namespace MailClient.Tests
     /// The chat accounts of the program over the test XMPP server (stubs/Prosody/prosody.sh: users ann,
     /// bob and carol of localhost; see StartServer).
     /// </summary>
-    public class ChatTests : IDisposable
+    public partial class ChatTests : IDisposable
     {
         private readonly List<JabberAccount> accounts = new List<JabberAccount>();
 

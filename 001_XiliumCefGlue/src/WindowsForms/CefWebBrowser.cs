@@ -5,7 +5,7 @@ namespace Xilium.CefGlue.WindowsForms
 {
 	/// <summary>
 	/// A Windows Forms control that shows a browser. When its window is made it makes its web view
-	/// (WebView) and its browser (Browser), loads a blank page and raises LoadEnd. Messages the
+	/// (WebView) and its browser (Browser), loads a blank page, raising LoadStarted, then LoadEnd. Messages the
 	/// pages send to the browser process come to OnProcessMessageReceived.
 	/// </summary>
 	public class CefWebBrowser : Control
@@ -50,6 +50,7 @@ namespace Xilium.CefGlue.WindowsForms
 			Browser = new CefBrowser(new Client(this), new CefWindowInfo(), new CefBrowserSettings());
 			Browser.WebView = WebView;
 			WebView.MainFrame.LoadHtmlString("", null);
+			OnLoadStarted(Browser.GetMainFrame());
 			BeginInvoke((Action)(() => LoadEnd?.Invoke(this, new LoadEndEventArgs(Browser.GetMainFrame()))));
 		}
 

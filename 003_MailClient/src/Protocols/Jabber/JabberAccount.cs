@@ -60,7 +60,7 @@ namespace MailClient.Protocols.Jabber
             ContactsFolder = new Folder(this, "Chat contacts", ItemType.Contact);
         }
 
-        /// <summary>The people of the user's roster and the occupants of the rooms the user is in.</summary>
+        /// <summary>The people of the user's roster, those who have typed to the user (the same contact each time) and the occupants of the rooms the user is in.</summary>
         public Folder ContactsFolder { get; }
 
         public JabberAccountConfiguration JabberConfiguration => (JabberAccountConfiguration)Configuration;
@@ -84,6 +84,9 @@ namespace MailClient.Protocols.Jabber
 
         /// <summary>The nick the user has in rooms: the local part of the address.</summary>
         public string Nick => UserUin.Split('@')[0];
+
+        /// <summary>The account's name (as the lists of accounts show it).</summary>
+        public override string ToString() => Configuration.AccountName;
 
         public event EventHandler<OnlineStatusEventArgs> OnlineChanged;
 
@@ -459,10 +462,13 @@ namespace MailClient.Protocols.Jabber
             return Task.FromResult(new AttachmentInfo(document.Name, "application/octet-stream", document.Url));
         }
 
-        /// <summary>Takes back the user's own subscription request to contactOid (presence "unsubscribe").</summary>
+        /// <summary>Takes back the user's own subscription request to the contact of contactOid, at its address in the roster (presence "unsubscribe").</summary>
         public Task<Task> CancelApproveRequest(string inviterUin, string contactOid, bool isJoinRequest)
         {
-            client.Send(new XElement(Client + "presence", new XAttribute("to", contactOid), new XAttribute("type", "unsubscribe")));
+            var contact = ContactsFolder.ContactItems.FirstOrDefault(c => c.PrimaryIM?.ContactOid == contactOid)?.PrimaryIM;
+            if (contact == null)
+                return Task.FromResult(Task.CompletedTask);
+            client.Send(new XElement(Client + "presence", new XAttribute("to", contact.Uin), new XAttribute("type", "unsubscribe")));
             return Task.FromResult(Task.CompletedTask);
         }
 
@@ -678,7 +684,7 @@ namespace MailClient.Protocols.Jabber
             if (state != null && FromXmppChatState(state.Name.LocalName) is ChatStateType chatState)
             {
                 ChatStateChanged?.Invoke(this, new IMChatStateChangedEventArgs(MakeContact(channel, channelUin.Split('@')[0]), channel,
-                    string.IsNullOrEmpty(thread) ? null : thread, MakeContact(senderUin, senderName, IMContactType.Jabber, Configuration.ConfigurationUID), chatState));
+                    string.IsNullOrEmpty(thread) ? null : thread, AddContact(senderUin, senderName, IMContactType.Jabber), chatState));
             }
         }
 

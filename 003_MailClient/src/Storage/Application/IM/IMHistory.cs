@@ -104,16 +104,19 @@ namespace MailClient.Storage.Application.IM
         /// <summary>Changes the message of the conversation with the id and keeps it; returns it, or null when there is none.</summary>
         public IMMessage Update(string channelUin, string uniqueId, Action<IMMessage> change)
         {
+            IMMessage message;
             lock (FileLock)
             {
                 var messages = GetMessages(channelUin);
-                var message = messages.FirstOrDefault(m => m.UniqueId == uniqueId);
+                message = messages.FirstOrDefault(m => m.UniqueId == uniqueId);
                 if (message == null)
                     return null;
                 change(message);
                 Save(channelUin, messages);
-                return message;
             }
+            // Told as taken out and kept again, as it now is.
+            MessagesChanged?.Invoke(account, new NotifyCollectionChangedEventArgs<IMMessage>(new[] { message }, new[] { message }));
+            return message;
         }
 
         /// <summary>Takes the message out of the history (a draft that is sent or emptied).</summary>

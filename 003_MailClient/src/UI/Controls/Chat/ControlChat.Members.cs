@@ -63,19 +63,27 @@ namespace MailClient.UI.Controls.Chat
                 return;
             }
 
-            if (FindMessage(message.UniqueId, true) == null)
+            var current = FindMessage(message.UniqueId, true);
+            if (current == null)
             {
                 RemoveMessage(message);
                 ExecuteJavaScript($"if (typeof deleteMessage === 'function') deleteMessage({JsUtils.JavaScriptStringEncode(message.UniqueId, true)});");
                 return;
             }
 
-            if (message.Channel?.ComponentUid != Channel?.ComponentUid && !Properties.ShowMyMentions)
+            if (current.Channel?.ComponentUid != Channel?.ComponentUid && !Properties.ShowMyMentions)
             {
                 return;
             }
 
-            RefreshMessage(message);
+            // The messages shown hold it as it now is (Ctrl+Up edits its present text).
+            int index = messages.FindIndex(m => m.UniqueId == current.UniqueId);
+            if (index >= 0)
+            {
+                messages[index] = current;
+            }
+
+            RefreshMessage(current);
         }
 
         /// <summary>Shows the messages received (arriving in order) at the end of the page.</summary>
@@ -113,12 +121,9 @@ namespace MailClient.UI.Controls.Chat
                 return;
             }
 
+            // The selection stays: DeleteMessageAsync deletes the selected message after taking it out.
             messages?.RemoveAll(m => m.UniqueId == message.UniqueId);
             threadReplies?.RemoveAll(m => m.UniqueId == message.UniqueId);
-            if (SelectedMessage?.UniqueId == message.UniqueId)
-            {
-                SelectedMessage = null;
-            }
         }
 
         /// <summary>Runs the script in the chat page.</summary>
@@ -275,8 +280,7 @@ namespace MailClient.UI.Controls.Chat
 
         /// <summary>
         /// WebBrowser_DocumentChange for the browser's document steps, except those its own writing
-        /// of the chat document raises while it runs (the browser's frame stays at about:blank, so
-        /// they would make it write the document again and again).
+        /// of the chat document raises while it runs (the browser here raises them at once, inside it).
         /// </summary>
         private void webBrowser_DocumentChangeOnce(object sender, CefWebBrowserEx.DocumentChangeEventArgs e)
         {

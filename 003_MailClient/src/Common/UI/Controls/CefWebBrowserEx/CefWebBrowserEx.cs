@@ -46,8 +46,12 @@ namespace MailClient.Common.UI.Controls.CefWebBrowserEx
 
         public CefWebBrowserEx()
         {
-            LoadEnd += (sender, e) => RaiseDocumentLoaded();
+            // The first blank page's steps; a document set before its end replaced it (and told its own steps).
+            LoadEnd += (sender, e) => { if (!documentSet) RaiseDocumentLoaded(); };
         }
+
+        /// <summary>Set once SetDocumentHtml has made a document the page's.</summary>
+        private bool documentSet;
 
         /// <summary>
         /// Raised for each step of a document's load: the first blank page, and each document set
@@ -91,7 +95,12 @@ namespace MailClient.Common.UI.Controls.CefWebBrowserEx
         {
             if (WebView == null)
                 return;
-            OnLoadStarted(Browser?.GetMainFrame());
+            // A document written is at a data: address (unless the frame was given one); an empty one is the blank page.
+            var frame = Browser.GetMainFrame();
+            if (html.Length == 0 || frame.Url == "about:blank")
+                frame.Url = html.Length == 0 ? "about:blank" : "data:text/html,";
+            OnLoadStarted(frame);
+            documentSet = true;
             WebView.MainFrame.LoadHtmlString(html, null);
             RaiseDocumentLoaded();
         }

@@ -1,0 +1,278 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using MailClient.Accounts;
+using MailClient.Common.UI.Controls.CefWebBrowserEx;
+using MailClient.Contact;
+using MailClient.IM;
+using MailClient.Protocols.Jabber;
+using MailClient.Storage.Application.IM;
+using MailClient.UI.Controls.Chat;
+using MailClient.UI.Controls.TextBox;
+using MailClient.UI.Forms;
+using Xunit;
+
+namespace MailClient.Tests
+{
+    /// <summary>The chat view (ControlChat) in the main window, as IMManager.StartChat shows it.</summary>
+    public partial class ChatTests
+    {
+        private static void PumpUntil(Func<bool> done, double seconds = 10)
+        {
+            for (var until = DateTime.Now.AddSeconds(seconds); !done() && DateTime.Now < until; Thread.Sleep(10))
+                Application.DoEvents();
+        }
+
+        /// <summary>On the UI thread: a main window for each account showing its chat with the user (or room), for the test's act.</summary>
+        private static void InChats(Action<ControlChat[]> act, params (JabberAccount Account, string With)[] chats)
+        {
+            UiThread.Run(() =>
+            {
+                var mains = new List<formMain>();
+                try
+                {
+                    foreach (var (account, with) in chats)
+                    {
+                        var main = new formMain();
+                        mains.Add(main);
+                        main.Show();
+                        IMManager.Instance.StartChat(main, account, with.Contains("@conference.") ? account.GetRoomContact(with)
+                            : JabberAccount.MakeContact(with, with.Split('@')[0], accountId: account.Configuration.ConfigurationUID));
+                    }
+                    act(mains.Select(m => m.ChatView).ToArray());
+                }
+                finally
+                {
+                    mains.ForEach(m => m.Close());
+                }
+            });
+        }
+
+        private static void InChat(JabberAccount account, string with, Action<ControlChat> act) => InChats(c => act(c[0]), (account, with));
+
+        /// <summary>Types the text in the chat's composer, key by key.</summary>
+        private static void Type(ControlChat chat, string text)
+        {
+            foreach (char c in text)
+                Reflect.Call(chat.TextBox.WebBrowser, "OnKeyPress", new KeyPressEventArgs(c));
+        }
+
+        /// <summary>Clicks the composer's send button.</summary>
+        private static void ClickSend(ControlChat chat) => Reflect.Call(Reflect.Field<object>(chat, "stripButton_Send"), "OnClick", EventArgs.Empty);
+
+        private static List<IIMMessage> Shown(ControlChat chat) => Reflect.Field<List<IIMMessage>>(chat, "messages");
+
+        [Fact]
+        public void OlderMessagesLoadInTheViewOnLoadOlder()
+        {
+            Start();
+            var bob = Online("bob");
+            var history = new IMHistory(bob);
+            var start = new DateTime(2026, 1, 1, 8, 0, 0, DateTimeKind.Utc);
+            for (int i = 0; i < 45; i++)
+                history.AddIMMessage(new IMMessageComposer(0, JabberAccount.MakeContact("ann@localhost", "ann"), null, IMType.Jabber, "ann@localhost",
+                    IMFlags.Receive, start.AddHours(i), null, string.Empty, "m" + i, MessageType.UserMessage, "id" + i) { ChannelIM = new ContactIM("ann@localhost") });
+
+            InChat(bob, "ann@localhost", chat =>
+            {
+                PumpUntil(() => Shown(chat).Count == 30);
+                Assert.Equal(Enumerable.Range(15, 30).Select(i => "m" + i), Shown(chat).Select(m => m.Message));
+                Reflect.Field<CefWebBrowserEx>(chat, "webBrowser").Load("loadolder://showoldermessages");
+                PumpUntil(() => Shown(chat).Count == 45);
+                Assert.Equal(Enumerable.Range(0, 45).Select(i => "m" + i), Shown(chat).OrderBy(m => m.Time).Select(m => m.Message));
+                // Read again from the newest, the messages shown are not shown twice.
+                chat.HistoryProvider.Reset();
+                Reflect.Field<CefWebBrowserEx>(chat, "webBrowser").Load("loadolder://showoldermessages");
+                PumpUntil(() => false, 1);
+                Assert.Equal(45, Shown(chat).Count);
+            });
+        }
+    
+
+        [Fact]
+        public void BobsViewShowsAnnTypingUntilSheStops()
+        {
+            Start();
+            var ann = Online("ann");
+            var bob = Online("bob");
+            InChats(chats =>
+            {
+                var label = Reflect.Field<Control>(chats[1], "labelTyping");
+                Type(chats[0], "hel");
+                PumpUntil(() => label.Text.Length > 0);
+                Assert.Equal("ann is typing", label.Text);
+                // Her pause (the composer's activity timer, 8 s) ends it.
+                PumpUntil(() => label.Text.Length == 0, 15);
+                Assert.Equal(string.Empty, label.Text);
+            }, (ann, "bob@localhost"), (bob, "ann@localhost"));
+        }
+
+        [Fact]
+        public void BobsViewSeesAnnsMessageEditedReactedToAndDeleted()
+        {
+            Start();
+            var ann = Online("ann");
+            var bob = Online("bob");
+            InChats(chats =>
+            {
+                var (annChat, bobChat) = (chats[0], chats[1]);
+                IIMMessage Seen(ControlChat chat, Func<IIMMessage, bool> match)
+                {
+                    PumpUntil(() => Shown(chat).Any(match));
+                    return Shown(chat).Single(match);
+                }
+
+                // Unique: the server's archive has the messages of earlier runs.
+                string text = "helo" + Guid.NewGuid().ToString("N").Substring(0, 6);
+                Type(annChat, text);
+                ClickSend(annChat);
+                var sent = Seen(bobChat, m => m.Message == text);
+                Assert.Equal("ann", sent.Sender.Caption);
+
+                // Ctrl+Up takes her last message into the composer; what she sends then replaces it.
+                Seen(annChat, m => m.Message == text);
+                Reflect.Call(annChat.TextBox.WebBrowser, "OnPreviewKeyDown", new PreviewKeyDownEventArgs(Keys.Control | Keys.Up));
+                Type(annChat, "!");
+                ClickSend(annChat);
+                Assert.True(Seen(bobChat, m => m.UniqueId == sent.UniqueId && m.Message == text + "!").Flags.HasFlag(IMFlags.Edited));
+
+                // Bob's reaction, then taken back, as Ann's view shows them.
+                bobChat.AddMessageReaction(Seen(bobChat, m => m.UniqueId == sent.UniqueId), "👍").Wait();
+                Assert.Equal("bob@localhost", Seen(annChat, m => m.UniqueId == sent.UniqueId && m.Reactions.Any()).Reactions.Single().UserUin);
+                bobChat.AddMessageReaction(Seen(bobChat, m => m.UniqueId == sent.UniqueId && m.Reactions.Any()), "👍").Wait();
+                Seen(annChat, m => m.UniqueId == sent.UniqueId && !m.Reactions.Any());
+
+                annChat.SelectMessage(Seen(annChat, m => m.UniqueId == sent.UniqueId));
+                annChat.DeleteSelectedMessageAsync().Wait();
+                PumpUntil(() => Shown(bobChat).All(m => m.UniqueId != sent.UniqueId || m.Flags.HasFlag(IMFlags.Deleted)));
+                Assert.DoesNotContain(Shown(bobChat), m => m.UniqueId == sent.UniqueId && !m.Flags.HasFlag(IMFlags.Deleted));
+            }, (ann, "bob@localhost"), (bob, "ann@localhost"));
+        }
+    
+
+        [Fact]
+        public void AFileAttachedAndSentReachesBobsViewAndOpensThere()
+        {
+            Start();
+            var ann = Online("ann");
+            var bob = Online("bob");
+            string file = Path.Combine(TestFolders.Root, "report-" + Guid.NewGuid().ToString("N").Substring(0, 6) + ".txt");
+            File.WriteAllText(file, "the report");
+            InChats(chats =>
+            {
+                var (annChat, bobChat) = (chats[0], chats[1]);
+                // What the attachment button's file dialog ends with: the file chosen attached.
+                Reflect.Field<MailClient.UI.Controls.ControlAttachmentsNonMail>(annChat, "controlAttachments").AddAttachments(file);
+                ClickSend(annChat);
+                PumpUntil(() => Shown(bobChat).Any(m => m.HasAttachments && m.Attachments.Single().Filename == Path.GetFileName(file)));
+                var attachment = Shown(bobChat).Single(m => m.HasAttachments && m.Attachments.Single().Filename == Path.GetFileName(file)).Attachments.Single();
+
+                // The link of the file in Bob's view: it is fetched into his data folder and handed to the system's opener
+                // (whose error box, without one here, is closed).
+                var timer = new System.Windows.Forms.Timer { Interval = 200 };
+                timer.Tick += (sender, e) => Application.OpenForms.Cast<Form>().Where(f => !(f is formMain)).ToList().ForEach(f => f.Close());
+                timer.Start();
+                Reflect.Field<CefWebBrowserEx>(bobChat, "webBrowser").Load("openfile://" + attachment.Oid);
+                PumpUntil(() => new IMHistory(bob).FindAttachment(attachment.Oid).Item2?.Path != null, 5);
+                timer.Dispose();
+                Assert.Equal("the report", File.ReadAllText(new IMHistory(bob).FindAttachment(attachment.Oid).Item2.Path));
+            }, (ann, "bob@localhost"), (bob, "ann@localhost"));
+        }
+
+        [Fact]
+        public void NewChatMessageListsTheChatAccountsAndChoosingBobStartsHisChat()
+        {
+            Start();
+            var ann = Online("ann");
+            var bob = Online("bob");
+            // Each lets the other see their presence: Bob is among Ann's chat contacts.
+            ann.ApproveContact("bob@localhost", null, false, ApprovalAction.Accept);
+            bob.ApproveContact("ann@localhost", null, false, ApprovalAction.Accept);
+            Assert.True(SpinWait.SpinUntil(() => ann.ContactsFolder.ContactItems.Any(c => c.PrimaryIM?.Uin == "bob@localhost"), Wait));
+            UiThread.Run(() =>
+            {
+                var accounts = new List<object>();
+                Reflect.WhenOpen<FormChatInviteMember>(form =>
+                {
+                    accounts.AddRange(Reflect.Field<ComboBox>(form, "comboBoxWithDataGrid1").Items.Cast<object>());
+                    var contacts = Reflect.Field<ControlContactTextBox>(form, "controlContactTextBox1");
+                    Reflect.Call(contacts, "ChooseSuggestion", contacts.SuggestionProvider.GetSuggestions("bob", 10).Single(), ConfirmationSource.EnterKey);
+                    Reflect.Call(form, "controlButtonOk_Click", null, EventArgs.Empty);
+                });
+                CmdArgsParser.ProcessCmdArgs(new List<string> { "/newchatmessage" }, new DesktopMailClientApplication(), a => { }, false);
+                var main = Application.OpenForms.OfType<formMain>().Single();
+                PumpUntil(() => main.ChatView.Visible);
+                Assert.Equal(new object[] { ann, bob }, accounts);
+                Assert.Equal("bob@localhost", main.ChatView.Properties.ContactIM.Uin);
+                Assert.Same(ann, main.ChatView.Properties.IMAccount);
+                main.Close();
+            });
+        }
+
+        [Fact]
+        public void AnnsRoomViewShowsThreeUsersAndMentionsItsMembers()
+        {
+            Start();
+            var ann = Online("ann");
+            var bob = Online("bob");
+            var carol = Online("carol");
+            string uin = JabberAccount.GetContactIM(ann.OpenMultichat(new[] { new ContactIM("bob@localhost"), new ContactIM("carol@localhost") }).Result).Uin;
+            Assert.True(SpinWait.SpinUntil(() => bob.JoinedRooms.Contains(uin) && carol.JoinedRooms.Contains(uin) && ann.GetRoomContact(uin).URIs.Count() == 3, Wait));
+            Thread.Sleep(500);
+            InChat(ann, uin, chat =>
+            {
+                foreach (var (from, text) in new[] { (bob, "from bob"), (carol, "from carol") })
+                    Send(from, Text(from, uin, text));
+                Type(chat, "from ann");
+                ClickSend(chat);
+                PumpUntil(() => Shown(chat).Count == 3);
+                Assert.Equal(new[] { "from bob", "from carol", "from ann" }, Shown(chat).Select(m => m.Message));
+
+                Type(chat, " @");
+                var mentions = Reflect.Field<ChatAtMentionPopupWindowHelper>(chat, "atMentionPopupHelper");
+                PumpUntil(() => mentions.Suggestions.Count > 0);
+                // The room's members (at most ten).
+                Assert.Subset(new HashSet<string>(mentions.Suggestions.Select(c => c.Contact.Caption)), new HashSet<string> { "bob", "carol" });
+                Assert.InRange(mentions.Suggestions.Count, 2, 10);
+            });
+        }
+    
+
+        [Fact]
+        public void AChatTranscriptShowsInTheReadingPaneAsAMailWhoseChatLinkOpensTheChat()
+        {
+            Start();
+            var ann = Online("ann");
+            var bob = Online("bob");
+            Send(ann, Text(ann, "bob@localhost", "transcript " + Guid.NewGuid()));
+            UiThread.Run(() =>
+            {
+                var main = new formMain();
+                try
+                {
+                    main.Show();
+                    var transcript = new IMHistory(ann).GetMessages("bob@localhost");
+                    var pane = main.MessageDetail;
+                    var info = new MailClient.UI.Controls.ControlMessageDetail.IMMessageDisplayInfo(pane, "bob", transcript);
+                    MailClient.UI.Controls.ControlMessageDetail.IMessageBehaviorHandler handler = new MailClient.UI.Controls.ControlMessageDetail.IMMessageBehaviorHandler(pane,
+                        new MailClient.Avatar.DesktopAvatarManager(Program.AvatarManager), new MailClient.UI.Controls.ControlMessageDetail.MessageAvatarCache());
+                    var header = new StringWriter();
+                    handler.WriteMessageHeader(info, "chat1", header, new System.Text.StringBuilder());
+                    Assert.Contains("Chat conversation " + transcript[0].Date.ToLocalTime().ToString("d"), header.ToString());
+                    Assert.Contains("<a href='action:chat/chat1'>", header.ToString());
+
+                    handler.PerformAction(info, "chat", "chat1");
+                    Assert.True(main.ChatView.Visible);
+                    Assert.Equal("bob@localhost", main.ChatView.Properties.ContactIM.Uin);
+                }
+                finally
+                {
+                    main.Close();
+                }
+            });
+        }
+    }
+}
