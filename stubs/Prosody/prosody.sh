@@ -2,7 +2,7 @@
 # The chat server of the tests: Debian's prosody (XMPP), installed when missing, run with a config of its
 # own on 127.0.0.1 (plain login allowed without TLS, MUC rooms at conference.localhost, message archives
 # of users and rooms, file sharing at upload.localhost over plain HTTP) and the users ann, bob and carol (password "secret") of the domain
-# localhost. Prints the client port once the server listens, then stays until it is killed (it stops
+# localhost, each in the others' roster (one shared group, as a server's admin sets up a team). Prints the client port once the server listens, then stays until it is killed (it stops
 # prosody then). Usage: bash stubs/Prosody/prosody.sh > port_file &
 set -euo pipefail
 if ! command -v prosody > /dev/null; then
@@ -30,7 +30,8 @@ http_external_url = "http://127.0.0.1:$http_port/"
 c2s_require_encryption = false
 allow_unencrypted_plain_auth = true
 authentication = "internal_plain"
-modules_enabled = { "roster"; "saslauth"; "disco"; "ping"; "register"; "carbons"; "mam"; "http" }
+modules_enabled = { "roster"; "saslauth"; "disco"; "ping"; "register"; "carbons"; "mam"; "http"; "groups" }
+groups_file = "$dir/groups.txt"
 modules_disabled = { "s2s"; "tls" }
 muc_room_locking = false
 default_archive_policy = true
@@ -40,6 +41,7 @@ Component "conference.localhost" "muc"
 Component "upload.localhost" "http_file_share"
   http_file_share_size_limit = 10485760
 CFG
+printf '[Team]\nann@localhost\nbob@localhost\ncarol@localhost\n' > "$dir/groups.txt"
 mkdir -p "$dir/data"
 chmod 755 "$dir"
 chown -R prosody:prosody "$dir"

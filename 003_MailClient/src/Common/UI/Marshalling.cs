@@ -32,7 +32,12 @@ namespace MailClient.Common.UI
             if (control == null || control.IsDisposed || !control.IsHandleCreated)
                 return;
             if (control.InvokeRequired)
-                control.Invoke(action);
+                control.Invoke(new Action(() =>
+                {
+                    // The control may have been disposed while the call waited for its thread.
+                    if (!control.IsDisposed)
+                        action();
+                }));
             else
                 action();
         }

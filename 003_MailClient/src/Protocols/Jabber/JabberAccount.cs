@@ -557,7 +557,9 @@ namespace MailClient.Protocols.Jabber
             foreach (var item in answer.Descendants(RosterNs + "item"))
             {
                 string jid = (string)item.Attribute("jid");
-                AddContact(jid, (string)item.Attribute("name") ?? jid.Split('@')[0], IMContactType.Jabber);
+                string name = (string)item.Attribute("name");
+                // An item without a name (or with an empty one) goes by the local part of its address.
+                AddContact(jid, string.IsNullOrEmpty(name) ? jid.Split('@')[0] : name, IMContactType.Jabber);
             }
         }
 
