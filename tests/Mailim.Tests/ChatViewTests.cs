@@ -195,17 +195,24 @@ namespace MailClient.Tests
             UiThread.Run(() =>
             {
                 var accounts = new List<object>();
+                var rows = new List<object>();
                 Reflect.WhenOpen<FormChatInviteMember>(form =>
                 {
                     accounts.AddRange(Reflect.Field<ComboBox>(form, "comboBoxWithDataGrid1").Items.Cast<object>());
                     var contacts = Reflect.Field<ControlContactTextBox>(form, "controlContactTextBox1");
-                    Reflect.Call(contacts, "ChooseSuggestion", contacts.SuggestionProvider.GetSuggestions("bob", 10).Single(), ConfirmationSource.EnterKey);
+                    // Typed in the To box, "bob" shows the suggestion list, in sight under the box; a click on his row chooses him.
+                    contacts.Text = "bob";
+                    var list = Reflect.Field<DataGridView>(contacts, "dataGrid");
+                    if (list.Visible && list.Parent.ClientRectangle.Contains(list.Bounds))
+                        rows.AddRange(list.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value));
+                    Reflect.Call(list, "OnCellClick", new DataGridViewCellEventArgs(0, 0));
                     Reflect.Call(form, "controlButtonOk_Click", null, EventArgs.Empty);
                 });
                 CmdArgsParser.ProcessCmdArgs(new List<string> { "/newchatmessage" }, new DesktopMailClientApplication(), a => { }, false);
                 var main = Application.OpenForms.OfType<formMain>().Single();
                 PumpUntil(() => main.ChatView.Visible);
                 Assert.Equal(new object[] { ann, bob }, accounts);
+                Assert.StartsWith("bob", Assert.Single(rows) as string);
                 Assert.Equal("bob@localhost", main.ChatView.Properties.ContactIM.Uin);
                 Assert.Same(ann, main.ChatView.Properties.IMAccount);
                 main.Close();
@@ -247,26 +254,28 @@ namespace MailClient.Tests
             Start();
             var ann = Online("ann");
             var bob = Online("bob");
-            Send(ann, Text(ann, "bob@localhost", "transcript " + Guid.NewGuid()));
+            string text = "transcript " + Guid.NewGuid();
+            Send(ann, Text(ann, "bob@localhost", text));
+            Assert.True(SpinWait.SpinUntil(() => bob.ContactsFolder.ContactItems.Any(c => c.PrimaryIM?.Uin == "ann@localhost")
+                && new IMHistory(bob).GetMessages("ann@localhost").Any(m => m.Message == text), Wait));
             UiThread.Run(() =>
             {
                 var main = new formMain();
                 try
                 {
                     main.Show();
-                    var transcript = new IMHistory(ann).GetMessages("bob@localhost");
-                    var pane = main.MessageDetail;
-                    var info = new MailClient.UI.Controls.ControlMessageDetail.IMMessageDisplayInfo(pane, "bob", transcript);
-                    MailClient.UI.Controls.ControlMessageDetail.IMessageBehaviorHandler handler = new MailClient.UI.Controls.ControlMessageDetail.IMMessageBehaviorHandler(pane,
-                        new MailClient.Avatar.DesktopAvatarManager(Program.AvatarManager), new MailClient.UI.Controls.ControlMessageDetail.MessageAvatarCache());
-                    var header = new StringWriter();
-                    handler.WriteMessageHeader(info, "chat1", header, new System.Text.StringBuilder());
-                    Assert.Contains("Chat conversation " + transcript[0].Date.ToLocalTime().ToString("d"), header.ToString());
-                    Assert.Contains("<a href='action:chat/chat1'>", header.ToString());
+                    // Bob's chat contacts, under his account in the tree, show his chat with Ann as a mail.
+                    main.Folders.SelectedFolder = bob.ContactsFolder;
+                    Assert.Same(bob.ContactsFolder, main.Folders.SelectedFolder);
+                    string page = main.MessageDetail.DocumentHtml;
+                    Assert.Contains("Chat conversation " + new IMHistory(bob).GetMessages("ann@localhost")[0].Date.ToLocalTime().ToString("d"), page);
+                    Assert.Contains(text, page);
+                    string id = System.Text.RegularExpressions.Regex.Match(page, "href='action:chat/([^']+)'").Groups[1].Value;
 
-                    handler.PerformAction(info, "chat", "chat1");
+                    main.MessageDetail.OpenLink("action:chat/" + id, id);
                     Assert.True(main.ChatView.Visible);
-                    Assert.Equal("bob@localhost", main.ChatView.Properties.ContactIM.Uin);
+                    Assert.Equal("ann@localhost", main.ChatView.Properties.ContactIM.Uin);
+                    Assert.Same(bob, main.ChatView.Properties.IMAccount);
                 }
                 finally
                 {

@@ -70,6 +70,12 @@ namespace MailClient.UI.Forms
                         messageDetail.Refresh((MailClient.Storage.Application.Conversation.ConversationItem)null);
                 }
             }
+            else if (folder?.Account is MailClient.Accounts.IIMAccount)
+            {
+                // A chat account's contacts folder shows its contacts' transcripts in the pane.
+                conversations.ShowFolder(null);
+                messageDetail.Refresh(GetTranscripts(folder));
+            }
             else
             {
                 conversations.ShowFolder(null);

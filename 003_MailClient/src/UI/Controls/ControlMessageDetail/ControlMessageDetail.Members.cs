@@ -73,6 +73,7 @@ namespace MailClient.UI.Controls.ControlMessageDetail
         private readonly AntiphishingLinkView antiphishingLinkView;
         private readonly ContextMenuStrip menuMessage = new ContextMenuStrip();
         private readonly MailBehaviorHandler mailBehaviorHandler;
+        private readonly IMMessageBehaviorHandler imBehaviorHandler;
         private readonly MessageAvatarCache avatarCache = new MessageAvatarCache();
 
         private IMail currentMail;
@@ -103,6 +104,7 @@ namespace MailClient.UI.Controls.ControlMessageDetail
             balloonManager = new BalloonManager(this);
             antiphishingLinkView = new AntiphishingLinkView();
             mailBehaviorHandler = new MailBehaviorHandler(this, new DesktopAvatarManager(Program.AvatarManager), avatarCache);
+            imBehaviorHandler = new IMMessageBehaviorHandler(this, new DesktopAvatarManager(Program.AvatarManager), avatarCache);
             markAsReadInterval = Program.Settings.MarkInterval * 1000;
 
             // The page's callbacks: the functions registered with RegisterHandler, the message
@@ -184,6 +186,7 @@ namespace MailClient.UI.Controls.ControlMessageDetail
             bool same = currentConversation == null && mail != null && currentMail != null && GetMailId(mail) == GetMailId(currentMail);
             currentConversation = null;
             currentMail = mail;
+            currentTranscripts.Clear();
             if (!same)
                 showAllMessages = false;
             refresh(!same);
@@ -196,6 +199,7 @@ namespace MailClient.UI.Controls.ControlMessageDetail
             bool same = conversation != null && Equals(conversation, currentConversation);
             currentMail = null;
             currentConversation = conversation;
+            currentTranscripts.Clear();
             if (!same)
                 showAllMessages = false;
             refresh(!same);
@@ -258,6 +262,11 @@ namespace MailClient.UI.Controls.ControlMessageDetail
                 displayedMessages[id] = info;
                 allMessages.Add(info);
             }
+            foreach (var info in currentTranscripts)
+            {
+                displayedMessages[GetInfoId(info)] = info;
+                allMessages.Add(info);
+            }
             currentMessageInfo = allMessages.LastOrDefault();
 
             var html = new StringWriter();
@@ -306,7 +315,7 @@ namespace MailClient.UI.Controls.ControlMessageDetail
         /// <summary>A mail is shown expanded when it is the newest, asked for, or of the kinds expanded.</summary>
         private bool IsExpanded(MessageDisplayInfo info)
         {
-            if (allMessages.Count <= 1 || info == allMessages[allMessages.Count - 1])
+            if (info is IMMessageDisplayInfo || allMessages.Count <= 1 || info == allMessages[allMessages.Count - 1])
                 return true;
             string id = GetMailId(info.Mail);
             if (expandedMessages.Contains(id))
@@ -360,7 +369,7 @@ namespace MailClient.UI.Controls.ControlMessageDetail
 
         private void WriteMessage(MessageDisplayInfo info, TextWriter html, StringBuilder js)
         {
-            string id = GetMailId(info.Mail);
+            string id = GetInfoId(info);
             string encodedId = HtmlConversion.HtmlConversion.HtmlAttributeValueEscape(id);
             var mailInfo = info as MailDisplayInfo;
             string body = GetBodyHtml(info);
@@ -373,7 +382,7 @@ namespace MailClient.UI.Controls.ControlMessageDetail
             html.Write(IsExpanded(info) ? "yes" : "no");
             html.WriteLine("'>");
 
-            ((IMessageBehaviorHandler)mailBehaviorHandler).WriteMessageHeader(info, id, html, js);
+            GetHandler(info).WriteMessageHeader(info, id, html, js);
 
             // The banners that apply are shown in the page as written (class 'shown') and by the
             // script, for a browser that runs it.
@@ -726,8 +735,8 @@ namespace MailClient.UI.Controls.ControlMessageDetail
                 if (url.StartsWith(scheme, StringComparison.OrdinalIgnoreCase))
                 {
                     string action = url.Substring(scheme.Length).Split('/')[0];
-                    if (displayedMessages.TryGetValue(messageId ?? string.Empty, out var info) && info is MailDisplayInfo)
-                        ((IMessageBehaviorHandler)mailBehaviorHandler).PerformAction(info, action, messageId);
+                    if (displayedMessages.TryGetValue(messageId ?? string.Empty, out var info))
+                        GetHandler(info).PerformAction(info, action, messageId);
                     return;
                 }
             }

@@ -32,6 +32,9 @@ namespace MailClient.UI.Controls.Folders
 			// Parents before their folders, so each finds its parent's node.
 			foreach (var folder in Program.DataStore.Folders.OrderBy(f => f.Path.Count(c => c == f.Delimiter)).ToList())
 				MailManager_NewFolder(Program.DataStore, new FolderEventArgs(folder));
+			// The chat accounts' contacts folders (the store doesn't keep them) under their accounts.
+			foreach (var folder in Program.AccountManager.LocalIMAccounts.SelectMany(a => a.GetHomeSet(ItemType.Contact)))
+				MailManager_NewFolder(Program.DataStore, new FolderEventArgs(folder));
 			treeView.EndUpdate();
 			Program.DataStore.NewFolder += MailManager_NewFolder;
 			Program.DataStore.RemoveFolder += MailManager_RemoveFolder;

@@ -18,7 +18,7 @@ namespace MailClient.UI.Controls.TextBox
         private const int MaxVisibleRows = 8;
 
         private readonly BindableList<T> suggestions = new BindableList<T>();
-        private ToolStripDropDown popup;
+        private SuggestionPopup popup;
 
         /// <summary>The grid of the suggestions, made on first use (CreateDataGrid).</summary>
         protected ControlDataGrid dataGrid;
@@ -55,15 +55,16 @@ namespace MailClient.UI.Controls.TextBox
                 CreateDataGrid();
                 CreateDataGridColumns();
                 dataGrid.SetDataSource(suggestions);
-                popup = new ToolStripDropDown { AutoClose = false, Padding = Padding.Empty };
-                popup.Items.Add(new ToolStripControlHost(dataGrid) { Padding = Padding.Empty, Margin = Padding.Empty, AutoSize = false });
+                dataGrid.Dock = DockStyle.Fill;
+                popup = new SuggestionPopup();
+                popup.Controls.Add(dataGrid);
             }
             suggestions.Clear();
             foreach (var item in items ?? new T[0])
                 suggestions.Add(item);
             if (suggestions.Count == 0)
             {
-                popup.Close();
+                popup.Hide();
                 return;
             }
             dataGrid.DefaultCellStyle.Padding = new Padding(ImagePadding, 0, ImagePadding, 0);
@@ -72,11 +73,13 @@ namespace MailClient.UI.Controls.TextBox
             if (AllowSuggestionWidthExceed)
                 width = Math.Max(width, suggestions.Max(s => TextRenderer.MeasureText(s.ToString(), dataGrid.Font).Width) + rowHeight * 2 + ImagePadding * 4);
             var size = new Size(width, rowHeight * Math.Min(suggestions.Count, MaxVisibleRows) + 2);
-            popup.Items[0].Size = size;
-            dataGrid.Size = size;
+            popup.Size = size;
             dataGrid.SelectFirst();
             if (!popup.Visible && IsHandleCreated && Visible)
-                popup.Show(this, new Point(0, Height));
+            {
+                popup.Location = PointToScreen(new Point(0, Height));
+                popup.Show();
+            }
         }
 
         /// <summary>Makes the grid; CreateDataGridColumns gives its columns.</summary>
@@ -94,8 +97,11 @@ namespace MailClient.UI.Controls.TextBox
             };
             dataGrid.CellClick += (sender, e) =>
             {
-                if (e.RowIndex >= 0)
-                    Confirm(ConfirmationSource.Mouse);
+                if (e.RowIndex < 0)
+                    return;
+                // The row clicked, whether or not the grid has selected it yet.
+                dataGrid.SelectedItems = new[] { dataGrid.Rows[e.RowIndex].Tag };
+                Confirm(ConfirmationSource.Mouse);
             };
             dataGrid.DrawCell += DrawSuggestionImage;
         }
@@ -132,7 +138,7 @@ namespace MailClient.UI.Controls.TextBox
                 return;
             ChooseSuggestion(chosen, source);
             if (stopSuggestionOnSelection)
-                popup.Close();
+                popup.Hide();
         }
 
         protected override void OnTextChanged(EventArgs e)
@@ -170,7 +176,7 @@ namespace MailClient.UI.Controls.TextBox
                         e.Handled = e.SuppressKeyPress = true;
                         return;
                     case Keys.Escape:
-                        popup.Close();
+                        popup.Hide();
                         e.Handled = true;
                         return;
                 }
@@ -181,7 +187,7 @@ namespace MailClient.UI.Controls.TextBox
         protected override void OnLeave(EventArgs e)
         {
             base.OnLeave(e);
-            popup?.Close();
+            popup?.Hide();
         }
 
         protected override void Dispose(bool disposing)
