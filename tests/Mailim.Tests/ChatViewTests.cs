@@ -111,6 +111,37 @@ namespace MailClient.Tests
         }
 
         [Fact]
+        public void AnnsViewSendsNoEmptyMessageAndTellsWhenHerAccountIsOffline()
+        {
+            Start();
+            var ann = Online("ann");
+            InChat(ann, "bob@localhost", chat =>
+            {
+                int sent = 0;
+                EventHandler<IMMessageEventArgs> count = (s, e) => sent++;
+                IMManager.Instance.IMMessageSent += count;
+                try
+                {
+                    // Spaces alone are no message.
+                    Type(chat, "   ");
+                    ClickSend(chat);
+                    PumpUntil(() => sent > 0, 1);
+                    Assert.Equal(0, sent);
+
+                    ((Account)ann).Online = false;
+                    PumpUntil(() => !ann.IsConnected());
+                    Type(chat, "hello");
+                    Assert.Contains(MailClient.Resources.UI.Controls_base.MessageCannotBeSend, UiThread.AnswerMessageBox(() => ClickSend(chat)));
+                    Assert.Equal(0, sent);
+                }
+                finally
+                {
+                    IMManager.Instance.IMMessageSent -= count;
+                }
+            });
+        }
+
+        [Fact]
         public void BobsViewSeesAnnsMessageEditedReactedToAndDeleted()
         {
             Start();
