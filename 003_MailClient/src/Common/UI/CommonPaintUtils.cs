@@ -44,7 +44,7 @@ namespace MailClient.Common.UI
                 }
                 var smoothing = graphics.SmoothingMode;
                 graphics.SmoothingMode = SmoothingMode.AntiAlias;
-                using (var path = RoundedRectangle(bounds, radius))
+                using (var path = ((RectangleF)bounds).GetRoundedRect(radius))
                 {
                     if (control.Parent != null)
                     {
@@ -70,23 +70,6 @@ namespace MailClient.Common.UI
             if (color.A == 255 || System.Environment.OSVersion.Platform != PlatformID.Win32NT)
                 return color;
             return Color.FromArgb(255, ColorMixer.Mix(Color.White, Color.FromArgb(255, color), color.A / 255f));
-        }
-
-        private static GraphicsPath RoundedRectangle(Rectangle bounds, int radius)
-        {
-            int diameter = Math.Min(radius * 2, Math.Min(bounds.Width, bounds.Height));
-            var path = new GraphicsPath();
-            if (diameter <= 0)
-            {
-                path.AddRectangle(bounds);
-                return path;
-            }
-            path.AddArc(bounds.X, bounds.Y, diameter, diameter, 180, 90);
-            path.AddArc(bounds.Right - diameter, bounds.Y, diameter, diameter, 270, 90);
-            path.AddArc(bounds.Right - diameter, bounds.Bottom - diameter, diameter, diameter, 0, 90);
-            path.AddArc(bounds.X, bounds.Bottom - diameter, diameter, diameter, 90, 90);
-            path.CloseFigure();
-            return path;
         }
     }
 }

@@ -538,22 +538,23 @@ namespace MailClient.UI.Forms
         /// <summary>Lists the quick texts on their button; one chosen goes into the description.</summary>
         private void ReloadDropDownButtonQuickText()
         {
-            ReloadSnippets(stripButton_QuickTexts, Program.Snippets?.SortedQuickTexts);
+            ReloadSnippets(stripButton_QuickTexts, Program.Snippets?.SortedQuickTexts, text_General_Description);
         }
 
         /// <summary>Lists the signatures on their button; one chosen goes into the description.</summary>
         private void ReloadDropDownButtonSignature()
         {
-            ReloadSnippets(stripButton_Signatures, Program.Snippets?.SortedSignatures);
+            ReloadSnippets(stripButton_Signatures, Program.Snippets?.SortedSignatures, text_General_Description);
         }
 
-        private void ReloadSnippets(Common.UI.Controls.ControlToolStrip.ControlToolStripButton button, IEnumerable<MailClient.Storage.Application.Snippet.Snippet> snippets)
+        /// <summary>Lists the snippets on the button; one chosen goes into the description (of the event or task window).</summary>
+        internal static void ReloadSnippets(Common.UI.Controls.ControlToolStrip.ControlToolStripButton button, IEnumerable<MailClient.Storage.Application.Snippet.Snippet> snippets, MailClient.UI.Controls.controlMessageEditor description)
         {
             button.DropDownItems.Clear();
             foreach (var snippet in snippets ?? Enumerable.Empty<MailClient.Storage.Application.Snippet.Snippet>())
             {
                 var item = new Common.UI.Controls.ToolStripMenuItemEx { Text = snippet.Name, Tag = snippet };
-                item.Click += (sender, e) => text_General_Description.WebBrowser.SetSelectedHtml(((MailClient.Storage.Application.Snippet.Snippet)((ToolStripItem)sender).Tag).Body);
+                item.Click += (sender, e) => description.WebBrowser.SetSelectedHtml(((MailClient.Storage.Application.Snippet.Snippet)((ToolStripItem)sender).Tag).Body);
                 button.DropDownItems.Add(item);
             }
         }

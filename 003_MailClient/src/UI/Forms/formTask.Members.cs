@@ -369,23 +369,12 @@ namespace MailClient.UI.Forms
 
         private void ReloadDropDownButtonQuickText()
         {
-            ReloadSnippets(stripButton_QuickTexts, Program.Snippets?.SortedQuickTexts);
+            formEvent.ReloadSnippets(stripButton_QuickTexts, Program.Snippets?.SortedQuickTexts, text_General_Description);
         }
 
         private void ReloadDropDownButtonSignature()
         {
-            ReloadSnippets(stripButton_Signatures, Program.Snippets?.SortedSignatures);
-        }
-
-        private void ReloadSnippets(Common.UI.Controls.ControlToolStrip.ControlToolStripButton button, IEnumerable<MailClient.Storage.Application.Snippet.Snippet> snippets)
-        {
-            button.DropDownItems.Clear();
-            foreach (var snippet in snippets ?? Enumerable.Empty<MailClient.Storage.Application.Snippet.Snippet>())
-            {
-                var item = new Common.UI.Controls.ToolStripMenuItemEx { Text = snippet.Name, Tag = snippet };
-                item.Click += (sender, e) => text_General_Description.WebBrowser.SetSelectedHtml(((MailClient.Storage.Application.Snippet.Snippet)((ToolStripItem)sender).Tag).Body);
-                button.DropDownItems.Add(item);
-            }
+            formEvent.ReloadSnippets(stripButton_Signatures, Program.Snippets?.SortedSignatures, text_General_Description);
         }
 
         /// <summary>
