@@ -58,9 +58,7 @@ namespace MailClient.Tests
             // On the program's UI thread, as the other tests: the invoke form belongs to it.
             UiThread.Run(() =>
             {
-                if (Marshalling.InvokeForm == null)
-                    Marshalling.CreateInvokeForm();
-                Program.Initialize(new[] { "/dblocation", Path.Combine(TestFolders.Root, "chat-" + Guid.NewGuid()) });
+                TestFolders.StartProgram("chat");
             });
         }
 

@@ -24,10 +24,7 @@ namespace MailClient.Tests
 
         private static Folder StartWithContactsFolder()
         {
-            TestFolders.Use();
-            if (Marshalling.InvokeForm == null)
-                Marshalling.CreateInvokeForm();
-            Program.Initialize(new[] { "/dblocation", Path.Combine(TestFolders.Root, "store-" + Guid.NewGuid()) });
+            TestFolders.StartProgram("store");
             return Program.DataStore.Folders.First(f => f.Type == ItemType.Contact);
         }
 

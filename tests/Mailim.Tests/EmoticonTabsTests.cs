@@ -18,10 +18,7 @@ namespace MailClient.Tests
         /// <summary>On the UI thread: a shown picker, the items it reports picked, and its page's images.</summary>
         private static void WithPicker(string gifServer, Action<ControlEmoticonTabs, Func<string[]>, Func<string, string, ItemSelectedEventArgs>> act)
         {
-            TestFolders.Use();
-            if (Marshalling.InvokeForm == null)
-                Marshalling.CreateInvokeForm();
-            Program.Initialize(new[] { "/dblocation", Path.Combine(TestFolders.Root, "emoticons-" + Guid.NewGuid()) });
+            TestFolders.StartProgram("emoticons");
             Program.Settings.GifSearchServer = gifServer;
             using var form = new Form { Width = 700, Height = 500 };
             var picker = new ControlEmoticonTabs { Dock = DockStyle.Fill };

@@ -22,11 +22,7 @@ namespace MailClient.Tests
 
         private static void Start()
         {
-            TestFolders.Use();
-            if (Marshalling.InvokeForm == null)
-                Marshalling.CreateInvokeForm();
-            data = Path.Combine(TestFolders.Root, "files-" + Guid.NewGuid());
-            Program.Initialize(new[] { "/dblocation", data });
+            data = TestFolders.StartProgram("files");
         }
 
         private static string Write(string name, string text)

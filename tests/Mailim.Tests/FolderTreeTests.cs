@@ -21,11 +21,7 @@ namespace MailClient.Tests
     {
         private static string Start(string dataFolder = null)
         {
-            TestFolders.Use();
-            if (Marshalling.InvokeForm == null)
-                Marshalling.CreateInvokeForm();
-            dataFolder ??= Path.Combine(TestFolders.Root, "tree-" + Guid.NewGuid());
-            Program.Initialize(new[] { "/dblocation", dataFolder });
+            dataFolder = TestFolders.StartProgram("tree", dataFolder);
             return dataFolder;
         }
 

@@ -26,10 +26,7 @@ namespace MailClient.Tests
 
         private static Folder Start()
         {
-            TestFolders.Use();
-            if (Marshalling.InvokeForm == null)
-                Marshalling.CreateInvokeForm();
-            Program.Initialize(new[] { "/dblocation", Path.Combine(TestFolders.Root, "mailforms-" + Guid.NewGuid()) });
+            TestFolders.StartProgram("mailforms");
             var local = Program.AccountManager.DefaultLocalAccount;
             local.MailConfiguration.EmailAddress = new MailAddress(Me, "Me");
             return Program.DataStore.Folders.First(f => f.SpecialType == SpecialFolderType.Inbox && f.Account == local);

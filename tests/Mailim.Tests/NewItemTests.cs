@@ -18,10 +18,7 @@ namespace MailClient.Tests
     {
         private static void Start(string data = null)
         {
-            TestFolders.Use();
-            if (Marshalling.InvokeForm == null)
-                Marshalling.CreateInvokeForm();
-            Program.Initialize(new[] { "/dblocation", data ?? Path.Combine(TestFolders.Root, "newitems-" + Guid.NewGuid()) });
+            TestFolders.StartProgram("newitems", data);
         }
 
         private static void Switch(string name, bool mainView = false)

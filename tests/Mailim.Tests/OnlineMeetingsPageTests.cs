@@ -27,11 +27,7 @@ namespace MailClient.Tests
         {
             UiThread.Run(() =>
             {
-                TestFolders.Use();
-                if (Marshalling.InvokeForm == null)
-                    Marshalling.CreateInvokeForm();
-                string data = Path.Combine(TestFolders.Root, "meetings-" + Guid.NewGuid());
-                Program.Initialize(new[] { "/dblocation", data });
+                string data = TestFolders.StartProgram("meetings");
                 var services = Program.OnlineMeetingManager.OnlineMeetingProvidersConfigurations;
                 var webex = new WebexAccountConfiguration { Credentials = { Username = "ann@example.org" } };
                 var meetn = new MeetnAccountConfiguration { RoomName = "standup" };

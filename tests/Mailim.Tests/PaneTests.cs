@@ -29,10 +29,7 @@ namespace MailClient.Tests
 
         private static Folder Start()
         {
-            TestFolders.Use();
-            if (Marshalling.InvokeForm == null)
-                Marshalling.CreateInvokeForm();
-            Program.Initialize(new[] { "/dblocation", Path.Combine(TestFolders.Root, "pane-" + Guid.NewGuid()) });
+            TestFolders.StartProgram("pane");
             var local = Program.AccountManager.DefaultLocalAccount;
             local.MailConfiguration.EmailAddress = new MailClient.Mail.MailAddress(Me, "Me");
             return Program.DataStore.Folders.First(f => f.SpecialType == SpecialFolderType.Inbox && f.Account == local);

@@ -58,10 +58,7 @@ namespace MailClient.Tests
         {
             UiThread.Run(() =>
             {
-                TestFolders.Use();
-                if (Marshalling.InvokeForm == null)
-                    Marshalling.CreateInvokeForm();
-                Program.Initialize(new[] { "/dblocation", Path.Combine(TestFolders.Root, "profiles-" + Guid.NewGuid()) });
+                TestFolders.StartProgram("profiles");
                 var profiles = ProfileManager.Instance;
                 var before = profiles.Profiles.ToList();
                 using var host = new Form();

@@ -27,11 +27,7 @@ namespace MailClient.Tests
     {
         private static string Start()
         {
-            TestFolders.Use();
-            if (Marshalling.InvokeForm == null)
-                Marshalling.CreateInvokeForm();
-            string data = Path.Combine(TestFolders.Root, "schedule-" + Guid.NewGuid());
-            Program.Initialize(new[] { "/dblocation", data });
+            string data = TestFolders.StartProgram("schedule");
             Program.Settings.DefaultMeetingType = (int)OnlineMeetingMode.StandardEvent;
             return data;
         }

@@ -31,10 +31,7 @@ namespace MailClient.Tests
 
         private static void Start()
         {
-            TestFolders.Use();
-            if (Marshalling.InvokeForm == null)
-                Marshalling.CreateInvokeForm();
-            Program.Initialize(new[] { "/dblocation", Path.Combine(TestFolders.Root, "keys-" + Guid.NewGuid()) });
+            TestFolders.StartProgram("keys");
         }
 
         /// <summary>Clicks the button of that text in the first open form having one.</summary>

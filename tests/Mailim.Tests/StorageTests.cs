@@ -26,11 +26,7 @@ namespace MailClient.Tests
     {
         private static string Start(string dataFolder = null)
         {
-            TestFolders.Use();
-            if (Marshalling.InvokeForm == null)
-                Marshalling.CreateInvokeForm();
-            dataFolder ??= Path.Combine(TestFolders.Root, "storage-" + Guid.NewGuid());
-            Program.Initialize(new[] { "/dblocation", dataFolder });
+            dataFolder = TestFolders.StartProgram("storage", dataFolder);
             return dataFolder;
         }
 

@@ -31,12 +31,7 @@ namespace MailClient.Tests
 
         private static string Start(string data = null)
         {
-            TestFolders.Use();
-            if (Marshalling.InvokeForm == null)
-                Marshalling.CreateInvokeForm();
-            data ??= Path.Combine(TestFolders.Root, "subscribe-" + Guid.NewGuid());
-            Program.Initialize(new[] { "/dblocation", data });
-            return data;
+            return TestFolders.StartProgram("subscribe", data);
         }
 
         private static void Switch(params string[] args) => CmdArgsParser.ProcessCmdArgs(args.ToList(), new DesktopMailClientApplication(), a => { }, false);

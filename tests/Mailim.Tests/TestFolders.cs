@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Foundation;
+using MailClient.Common.UI;
 
 namespace MailClient.Tests
 {
@@ -27,6 +28,20 @@ namespace MailClient.Tests
         /// <summary>Runs the static constructor.</summary>
         public static void Use()
         {
+        }
+
+        /// <summary>
+        /// Starts the program (Program.Initialize) on the data folder: a new one under Root named
+        /// after name when none is given. Gives the folder.
+        /// </summary>
+        public static string StartProgram(string name, string data = null)
+        {
+            Use();
+            if (Marshalling.InvokeForm == null)
+                Marshalling.CreateInvokeForm();
+            data ??= Path.Combine(Root, name + "-" + Guid.NewGuid());
+            Program.Initialize(new[] { "/dblocation", data });
+            return data;
         }
     }
 }
