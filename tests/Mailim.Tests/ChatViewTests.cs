@@ -11,8 +11,10 @@ using MailClient.IM;
 using MailClient.Protocols.Jabber;
 using MailClient.Storage.Application.IM;
 using MailClient.UI.Controls.Chat;
+using MailClient.UI.Controls.Emoticons;
 using MailClient.UI.Controls.TextBox;
 using MailClient.UI.Forms;
+using Xilium.CefGlue;
 using Xunit;
 
 namespace MailClient.Tests
@@ -210,6 +212,74 @@ namespace MailClient.Tests
                 PumpUntil(() => new IMHistory(bob).FindAttachment(attachment.Oid).Item2?.Path != null, 5);
                 timer.Dispose();
                 Assert.Equal("the report", File.ReadAllText(new IMHistory(bob).FindAttachment(attachment.Oid).Item2.Path));
+            }, (ann, "bob@localhost"), (bob, "ann@localhost"));
+        }
+
+        [Fact]
+        public void AnnsChatOffersTheEmoticonsAndAnEmojiPickedReachesBobsView()
+        {
+            Start();
+            var ann = Online("ann");
+            var bob = Online("bob");
+            InChats(chats =>
+            {
+                var (annChat, bobChat) = (chats[0], chats[1]);
+                var emoticons = annChat.TextBox.stripButton_Emoticons;
+                Assert.True(emoticons.Visible);
+                // Its menu shows the GIF and sticker picker whole.
+                emoticons.PerformAction();
+                Assert.Equal(new System.Drawing.Size(360, 300), Reflect.Field<ControlEmoticonTabs>(emoticons, "emoticonTabs").Size);
+
+                string text = "smile" + Guid.NewGuid().ToString("N").Substring(0, 6);
+                Type(annChat, text);
+                emoticons.DropDownItems.Cast<ToolStripItem>().First(i => i.Text.StartsWith("😀", StringComparison.Ordinal)).PerformClick();
+                ClickSend(annChat);
+                PumpUntil(() => Shown(bobChat).Any(m => m.Message == text + "😀"));
+                Assert.Contains(Shown(bobChat), m => m.Message == text + "😀");
+            }, (ann, "bob@localhost"), (bob, "ann@localhost"));
+        }
+
+        [Fact]
+        public void AGifAndAStickerPickedInAnnsChatReachBobsView()
+        {
+            Start();
+            string gifs = Environment.GetEnvironmentVariable("MAILIM_GIF_SERVER");
+            Program.Settings.GifSearchServer = gifs;
+            var ann = Online("ann");
+            var bob = Online("bob");
+            var start = DateTime.UtcNow;
+            InChats(chats =>
+            {
+                var (annChat, bobChat) = (chats[0], chats[1]);
+                var emoticons = annChat.TextBox.stripButton_Emoticons;
+                emoticons.PerformAction();
+                var picker = Reflect.Field<ControlEmoticonTabs>(emoticons, "emoticonTabs");
+                // As the picker's page sends a click on an item, then Send.
+                void Pick(string function, string url)
+                {
+                    var message = CefProcessMessage.Create("FunctionCallback");
+                    message.Arguments.SetString(0, function);
+                    message.Arguments.SetString(1, url);
+                    picker.Browser.Browser.GetMainFrame().SendProcessMessage(CefProcessId.Browser, message);
+                    ClickSend(annChat);
+                }
+                IIMMessage Seen(Func<IIMMessage, bool> match)
+                {
+                    PumpUntil(() => Shown(bobChat).Any(m => m.Time >= start && match(m)));
+                    return Shown(bobChat).Single(m => m.Time >= start && match(m));
+                }
+
+                // A GIF goes as the composer's HTML, its <img> as text: Bob's view links its address and shows it.
+                Pick("gifSelected", gifs + "media/2.gif");
+                string html = (string)Reflect.Call(bobChat, "getMessageHtml", Seen(m => m.Message == $"<img src='{gifs}media/2.gif' />"), true);
+                Assert.Contains($"<a href=\"{gifs}media/2.gif\">", html);
+                Assert.Contains($"<img class=\"att_image\" src=\"{gifs}media/2.gif\"", html);
+
+                // A sticker goes as a PNG file named after it.
+                emoticons.PerformAction();
+                picker.ActiveTab = picker.Tabs.OfType<TabStickers>().Single();
+                Pick("stickerSelected", MailClient.Common.UI.InternetProtocol.ImageProtocol.GetImageUrl("Sticker_Hello", default));
+                Assert.Equal("image/png", Seen(m => m.HasAttachments).Attachments.Single(a => a.Filename == "Sticker_Hello.png").ContentType);
             }, (ann, "bob@localhost"), (bob, "ann@localhost"));
         }
 

@@ -11,7 +11,7 @@ namespace MailClient.HtmlOperations
     public abstract class NestedFilter
     {
         /// <summary>Web links (http, https, ftp) as links.</summary>
-        public static readonly NestedFilter HtmlLinksNestedFilter = new RegexNestedFilter(@"\b(?:https?|ftp)://[^\s<>""]*[^\s<>"".,;:!?)\]]",
+        public static readonly NestedFilter HtmlLinksNestedFilter = new RegexNestedFilter(@"\b(?:https?|ftp)://[^\s<>""']*[^\s<>""'.,;:!?)\]]",
             m => $"<a href=\"{HtmlConversion.HtmlConversion.HtmlAttributeValueEscape(m.Value)}\">{HtmlConversion.HtmlConversion.HtmlEscape(m.Value)}</a>");
 
         /// <summary>Mail addresses as mailto: links.</summary>

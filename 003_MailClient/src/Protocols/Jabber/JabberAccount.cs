@@ -360,8 +360,8 @@ namespace MailClient.Protocols.Jabber
             return channel.IsMultiUser ? actions | ChatChannelActionType.InviteToChannel : actions;
         }
 
-        /// <summary>XMPP bodies are plain text.</summary>
-        public ChatAllowedTextFormatting AllowedTextFormatting => ChatAllowedTextFormatting.NoFormatting;
+        /// <summary>XMPP bodies are plain text, which carries emoji as its characters.</summary>
+        public ChatAllowedTextFormatting AllowedTextFormatting => ChatAllowedTextFormatting.Emoji;
 
         /// <summary>An XMPP server has no emoji of its own.</summary>
         public IReadOnlyDictionary<string, string> CustomEmoji { get; } = new Dictionary<string, string>();

@@ -561,14 +561,14 @@ public partial class ControlChat : UserControl, MailClient.Storage.Views.IUIDisp
 			return;
 		}
 
-		// A sticker is saved as a PNG named after its URL host without the last dot segment. For
-		// example, host "a.b" gives "a.png". When the text is not an absolute URI, a random name
-		// is used.
+		// A sticker is saved as a PNG named after the picture its image: URL names, without the
+		// last dot segment. For example, "image:a.b" gives "a.png". When the text is not an
+		// absolute URI, a random name is used.
 		string fileName = Path.GetRandomFileName();
 		Uri result;
 		if (Uri.TryCreate(e.ItemText, UriKind.Absolute, out result))
 		{
-			fileName = result.Host;
+			fileName = InternetProtocol.ImageProtocol.GetKeyFromUrl(e.ItemText);
 		}
 
 		string temporaryFileName = TemporaryFilesManager.GetTemporaryFileName($"{Path.GetFileNameWithoutExtension(fileName)}.png");

@@ -106,7 +106,8 @@ namespace MailClient.UI.Controls.ToolStripButtons
         {
             if (emoticonTabs != null)
                 return;
-            emoticonTabs = new ControlEmoticonTabs { Size = new Size(360, 300) };
+            // The minimum size keeps the picker whole where a drop-down sizes its controls by their preferred size (Mono's).
+            emoticonTabs = new ControlEmoticonTabs { Size = new Size(360, 300), MinimumSize = new Size(360, 300) };
             emoticonTabs.ItemSelected += (sender, e) =>
             {
                 DropDown.Close();
