@@ -45,6 +45,20 @@ namespace MailClient.Tests
             });
         }
 
+        /// <summary>On the UI thread: the new mail composer shown, and its editor.</summary>
+        private static void InComposer(Action<controlMessageEditor> act)
+        {
+            Start();
+            UiThread.Run(() =>
+            {
+                using var form = formSendMail.CreateNew();
+                form.Show();
+                Pump();
+                act(Reflect.Field<controlMessageEditor>(form, "controlMessageEditor"));
+                form.Close();
+            });
+        }
+
         private static void Pump()
         {
             for (int i = 0; i < 5; i++)
@@ -230,6 +244,67 @@ namespace MailClient.Tests
 
                 suggestions.First(i => i.Text == "Hello").PerformClick();
                 Assert.Equal("<p>Hello world</p>", Html(editor));
+            });
+        }
+
+        [Fact]
+        public void TheComposersEditorOffersSuggestionsAndTheLanguagesOfTheMailSettings()
+        {
+            InComposer(editor =>
+            {
+                editor.WebBrowser.SetInnerHtml("<p>Mispeled</p>");
+                editor.WebBrowser.Select(5, 0);
+                editor.WebBrowser.GetFontAttributes(font => editor.WebBrowser.GetSelectionAttributes(selection =>
+                    Call(editor, "ShowContextMenu", ContextMenuArgs(), font, selection)));
+                Pump();
+                var menu = (ContextMenuStrip)editor.ContextMenu;
+                var suggestions = menu.Items.Cast<System.Windows.Forms.ToolStripItem>().Where(i => "suggestion".Equals(i.Tag)).Select(i => i.Text).ToList();
+                var languages = Item<ToolStripMenuItemEx>(editor, "menuItem_Context_SpellCheckLanguage").DropDownItems.Cast<System.Windows.Forms.ToolStripItem>().Select(i => i.Tag).ToList();
+                menu.Close();
+                Assert.Contains("Misspelled", suggestions);
+                Assert.Equal(new object[] { SpellCheckerSettings.EmailSettings.ActiveSetting.FilePair.CultureString }, languages);
+            });
+        }
+
+        [Fact]
+        public void TheSpellingWindowClosesWithOkBringingTheChangeAndOpensAgainToCloseWithEscape()
+        {
+            InComposer(editor =>
+            {
+                foreach (bool ok in new[] { true, false })
+                {
+                    editor.WebBrowser.SetInnerHtml("<p>Mispeled</p>");
+                    editor.ShowSpellCheckForm();
+                    Pump();
+                    var spelling = Application.OpenForms.OfType<FormSpellCheck>().Single();
+                    spelling.Change("Misspelled", false);
+                    if (ok)
+                        Reflect.Field<Button>(spelling, "buttonOK").PerformClick();
+                    else
+                        Reflect.Call(spelling, "ProcessDialogKey", Keys.Escape);
+                    Pump();
+                    Assert.Empty(Application.OpenForms.OfType<FormSpellCheck>());
+                    Assert.Equal(ok ? "<p>Misspelled</p>" : "<p>Mispeled</p>", Html(editor));
+                }
+            });
+        }
+
+        [Fact]
+        public void ACharacterTypedInTheMainWindowsChatEditorIsTheEditorsNotTheToolsMenusMnemonic()
+        {
+            Start();
+            UiThread.Run(() =>
+            {
+                using var main = new formMain();
+                main.Show();
+                main.ShowChatView();
+                Pump();
+                var browser = main.ChatView.TextBox.WebBrowser;
+                browser.Focus();
+                // A "t" (WM_CHAR) as the message loop offers it to the focused control before it reaches it.
+                var message = Message.Create(browser.Handle, 0x0102, (IntPtr)'t', IntPtr.Zero);
+                Assert.False(browser.PreProcessMessage(ref message));
+                main.Close();
             });
         }
 

@@ -141,6 +141,26 @@ namespace MailClient.Tests
         }
 
         [Fact]
+        public void AChosenSignatureTakesThePlaceOfTheDocumentsSignatureAndNoneEmptiesIt()
+        {
+            UiThread.Run(() =>
+            {
+                Start();
+                Program.Snippets.AddAndReturn(new MailClient.Storage.Application.Snippet.Snippet(MailClient.Storage.Application.Snippet.SnippetType.Signature, "Work sig", "Regards, Ann"));
+                Switch("/newmail");
+                var composer = Opened<formSendMail>().Single();
+                var document = Field<MailClient.UI.Controls.controlMessageEditor>(composer, "controlMessageEditor").WebBrowser.Document;
+                var signatures = Field<MailClient.Common.UI.Controls.ToolStripEx>(composer, "stripButton_Signatures").DropDownItems.Cast<ToolStripItem>().ToList();
+
+                signatures.Single(i => i.Text == "Work sig").PerformClick();
+                Assert.Contains("<div id=\"em_signature\">Regards, Ann</div>", document.Html);
+                signatures.Single(i => "None".Equals(i.Tag)).PerformClick();
+                Assert.Contains("<div id=\"em_signature\"></div>", document.Html);
+                CloseAll();
+            });
+        }
+
+        [Fact]
         public void AMailOfAFolderStepsThroughItWithNextAndPreviousAndADraftOpensInTheComposer()
         {
             UiThread.Run(() =>

@@ -307,6 +307,9 @@ namespace HtmlEditorControl
             return base.IsInputKey(keyData);
         }
 
+        /// <summary>A character typed is the editor's, not one of the window's mnemonics.</summary>
+        protected override bool IsInputChar(char charCode) => !char.IsControl(charCode) || base.IsInputChar(charCode);
+
         /// <summary>A character typed goes in at the caret, in place of the selection.</summary>
         protected override void OnKeyPress(KeyPressEventArgs e)
         {

@@ -176,6 +176,9 @@ namespace HtmlEditorControl
                 case "replaceSuggestion":
                     replaceSuggestion(arguments.Count > 0 ? arguments[0] as string : null, arguments.Count > 1 ? arguments[1] as string : null);
                     return null;
+                case "setElementHtml":
+                    setElementHtml(arguments.Count > 0 ? arguments[0] as string : null, arguments.Count > 1 ? arguments[1] as string : null);
+                    return null;
                 case "findNextPlaceholder":
                     findNextPlaceholder(arguments.Count > 0 && arguments[0] is bool backwards && backwards);
                     return null;
@@ -230,6 +233,30 @@ namespace HtmlEditorControl
             Document.Select(start, caret - start);
             Document.ReplaceSelection(html);
             suggestionTyped = null;
+        }
+
+        /// <summary>
+        /// The HTML becomes the content of the element of the id (a div added at the document's end
+        /// when there is none); the caret keeps its place in the rest of the document.
+        /// </summary>
+        private void setElementHtml(string id, string html)
+        {
+            if (string.IsNullOrEmpty(id) || html == null)
+                return;
+            int caret = Document.SelectionStart;
+            var start = Regex.Match(Document.Html, @"<(?<tag>\w+)[^>]*\sid=[""']?" + Regex.Escape(id) + @"[""'\s/>]", RegexOptions.IgnoreCase);
+            if (!start.Success)
+            {
+                Document.ReplaceRange(Document.Html.Length, 0, "<div id=\"" + id + "\">" + html + "</div>");
+                Document.Select(caret, 0);
+                return;
+            }
+            int inner = Document.Html.IndexOf('>', start.Index) + 1;
+            Document.Select(inner, 0);
+            Document.FindEnclosingElement(start.Groups["tag"].Value, out int elementStart, out int length);
+            int innerLength = Document.Html.LastIndexOf('<', elementStart + length - 1) - inner;
+            Document.ReplaceRange(inner, innerLength, html);
+            Document.Select(caret <= inner ? caret : caret >= inner + innerLength ? caret + html.Length - innerLength : inner, 0);
         }
 
         /// <summary>Selects the next (or previous) placeholder from the caret, going round the document.</summary>

@@ -51,6 +51,17 @@ function replaceSuggestion(type, html) {
     document.execCommand('insertHTML', false, html);
 }
 
+// Puts the HTML inside the element of the id (a div added at the end of the body when there is none).
+function setElementHtml(id, html) {
+    var element = document.getElementById(id);
+    if (!element) {
+        element = document.createElement('div');
+        element.id = id;
+        document.body.appendChild(element);
+    }
+    element.innerHTML = html;
+}
+
 // The caret's place in the window: "x|y".
 function getSelectionCoords() {
     var selection = window.getSelection();

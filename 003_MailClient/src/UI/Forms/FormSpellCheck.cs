@@ -57,6 +57,9 @@ namespace MailClient.UI.Forms
             buttonChangeAll.Click += (sender, e) => Change(textWord.Text, true);
             buttonIgnore.Click += (sender, e) => Ignore(false);
             buttonIgnoreAll.Click += (sender, e) => Ignore(true);
+            // The window is shown modeless, so its result alone does not close it.
+            buttonOK.Click += (sender, e) => Close();
+            buttonCancel.Click += (sender, e) => Close();
             listSuggestions.SelectedIndexChanged += (sender, e) =>
             {
                 if (listSuggestions.SelectedItem != null)
@@ -87,8 +90,8 @@ namespace MailClient.UI.Forms
             findNext();
         }
 
-        /// <summary>The document as changed.</summary>
-        public void GetInnerHtml(Action<string> callback) => callback(html);
+        /// <summary>The document as changed, given once the closing that asks for it is over (as the page answers).</summary>
+        public void GetInnerHtml(Action<string> callback) => BeginInvoke(callback, html);
 
         /// <summary>Puts the word in place of the word shown (and, for all, of every same word after it), then goes on.</summary>
         public void Change(string replacement, bool all)

@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using MailClient.Accounts;
 using MailClient.Common.UI;
+using MailClient.Dictionaries;
 using MailClient.Mail;
 using MailClient.Protocols.AI;
 using MailClient.Storage.Application.Mail;
@@ -75,6 +76,9 @@ namespace MailClient.UI.Forms
 
             reloadDropDownButtonSignature();
             reloadDropDownButtonQuickText();
+            var spellChecker = new SpellCheckerHandler(SpellCheckerSettings.EmailSettings, this);
+            controlMessageEditor.SpellCheckerHandler = spellChecker;
+            controlMessageEditor.SpellCheckerActive = spellChecker.SpellCheckerSettings.UseSpellChecker;
             controlMessageEditor.WebBrowser.LoadEnd += (s, e) => BrowserLoadEnd?.Invoke(this, EventArgs.Empty);
             FormClosed += formSendMail_FormClosed;
             initializing = false;
@@ -155,10 +159,8 @@ namespace MailClient.UI.Forms
         public void ReplaceSignature(Snippet signature)
         {
             string html = signature == null ? string.Empty : getConvertedSnippetHtml(signature.Body);
-            controlMessageEditor.WebBrowser.ExecuteJavaScript(
-                "(function(){var s=document.getElementById('" + MailClient.UI.Mail.Composing.Utils.SignatureElementId + "');" +
-                "if(!s){s=document.createElement('div');s.id='" + MailClient.UI.Mail.Composing.Utils.SignatureElementId + "';document.body.appendChild(s);}" +
-                "s.innerHTML=" + System.Web.HttpUtility.JavaScriptStringEncode(html, true) + ";})();");
+            controlMessageEditor.WebBrowser.ExecuteJavaScript("setElementHtml('" + MailClient.UI.Mail.Composing.Utils.SignatureElementId + "', " +
+                System.Web.HttpUtility.JavaScriptStringEncode(html, true) + ");");
         }
 
         private void signatureMenuItem_Click(object sender, EventArgs e)
