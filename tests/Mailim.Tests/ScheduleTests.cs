@@ -120,6 +120,35 @@ namespace MailClient.Tests
         }
 
         [Fact]
+        public void NewEventKeepsItsLengthWhenItsStartMoves()
+        {
+            UiThread.Run(() =>
+            {
+                Start();
+                Switch("/newevent");
+                var form = Opened<formEvent>();
+                DateTime start = Prop<DateTime>(form, "Start"), end = Prop<DateTime>(form, "End");
+                Reflect.Field<MailClient.Common.UI.Controls.DateTimePicker.DateTimePicker>(form, "date_General_StartDate").NullableValue = start.AddDays(1);
+                Assert.Equal((start.AddDays(1), end.AddDays(1)), (Prop<DateTime>(form, "Start"), Prop<DateTime>(form, "End")));
+                CloseAll();
+            });
+        }
+
+        [Fact]
+        public void NewEventAndTaskWindowsAreTitledFromTheResources()
+        {
+            UiThread.Run(() =>
+            {
+                Start();
+                Switch("/newevent");
+                Assert.Equal(MailClient.Resources.UI.ScheduleForms.Event, Opened<formEvent>().Text);
+                Switch("/newtask");
+                Assert.Equal(MailClient.Resources.UI.ScheduleForms.Task, Opened<formTask>().Text);
+                CloseAll();
+            });
+        }
+
+        [Fact]
         public void AllDayEventRunsThroughTheWorkDayAndAnEndAtMidnightMovesBackAMinute()
         {
             UiThread.Run(() =>
@@ -229,6 +258,28 @@ namespace MailClient.Tests
                 var fromMail = Tasks.EventItems.OfType<TaskItem>().Single(t => t.Summary == "Fix it");
                 Assert.Contains("Please fix", fromMail.Description);
                 Assert.Equal("log.txt", fromMail.Attachments.Single().Filename);
+                CloseAll();
+            });
+        }
+
+        [Fact]
+        public void EmptyDueIsFilledWithTheDayChosenInItsDropDown()
+        {
+            UiThread.Run(() =>
+            {
+                Start();
+                Switch("/newtask");
+                var form = Opened<formTask>();
+                Reflect.Field<TextBox>(form, "text_General_Subject").Text = "Call Ann";
+                var due = Reflect.Field<MailClient.Common.UI.Controls.DateTimePicker.DateTimePicker>(form, "date_General_DueDate");
+                // A click on the drop-down's arrow, then on Today in its calendar.
+                Reflect.Call(due, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, due.Width - 5, due.Height / 2, 0));
+                var calendar = Reflect.Field<MonthCalendar>(due, "month_calendar");
+                calendar.SetDate(DateTime.Today);
+                Reflect.Call(calendar, "OnDateSelected", new DateRangeEventArgs(DateTime.Today, DateTime.Today));
+                Assert.Equal(DateTime.Today, Prop<DateTime>(form, "Due"));
+                Click(form, "stripButton_ActionButton_Click");
+                Assert.Equal(DateTime.Today, Assert.IsType<TaskItem>(Tasks.EventItems.Single()).Due.Date);
                 CloseAll();
             });
         }

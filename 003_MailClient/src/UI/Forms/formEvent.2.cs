@@ -380,6 +380,7 @@ namespace MailClient.UI.Forms
                 Start = start;
                 End = end;
             }
+            lastSuccessfulTimeDuration = End - Start;
 
             changingEndTime = changingStartTime = false;
 

@@ -448,7 +448,8 @@ namespace MailClient.UI.Forms
         /// <summary>The window's title: the event's, with a star while it has unsaved changes.</summary>
         private void RefreshTitle()
         {
-            if (text_General_Summary == null)
+            // Not before the window has kept the title its designer gives it.
+            if (defaultTitle == null)
                 return;
             string title = text_General_Summary.Text.Length > 0 ? text_General_Summary.Text : defaultTitle;
             Text = Changed && displayMode != DisplayMode.ReadOnly ? title + " *" : title;

@@ -231,6 +231,7 @@ namespace MailClient.UI.Forms
             if (origMinWidth < 0)
                 origMinWidth = MinimumSize.Width;
             Changed = false;
+            RefreshTitle();
         }
 
         /// <summary>Categories chosen with the tag button show in the categories field (and are saved with the task).</summary>
@@ -285,7 +286,8 @@ namespace MailClient.UI.Forms
 
         private void RefreshTitle()
         {
-            if (text_General_Subject == null)
+            // Not before the window has kept the title its designer gives it.
+            if (defaultTitle == null)
                 return;
             string title = text_General_Subject.Text.Length > 0 ? text_General_Subject.Text : defaultTitle;
             Text = Changed && !IsReadOnly ? title + " *" : title;

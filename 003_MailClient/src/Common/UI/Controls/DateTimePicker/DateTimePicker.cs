@@ -16,6 +16,21 @@ namespace MailClient.Common.UI.Controls.DateTimePicker
         {
             Format = DateTimePickerFormat.Custom;
             CustomFormat = format = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern;
+            // Mono draws the drop-down's days in cells as tall as this font's Height and leaves out
+            // a day whose line is taller, as the default 8.25-point font's is; an 8-point line fits.
+            CalendarFont = new System.Drawing.Font(CalendarFont.FontFamily, 8f);
+            // Mono's drop-down calendar takes the focus (so a day chosen there is not Focused's) and
+            // a click on the day it opens on changes nothing: an empty picker is filled with that
+            // day as the drop-down opens.
+            DropDown += (sender, e) =>
+            {
+                if (!empty)
+                    return;
+                empty = false;
+                CustomFormat = format;
+                Invalidate();
+                OnValueChanged(EventArgs.Empty);
+            };
         }
 
         /// <summary>Shows the time of day instead of the date.</summary>
