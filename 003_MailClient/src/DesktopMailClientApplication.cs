@@ -92,7 +92,7 @@ namespace MailClient
                 }
                 formMail.ShowMailForm(mail);
             }
-            catch (System.IO.IOException ex)
+            catch (Exception ex) when (ex is System.IO.IOException || ex is FormatException)
             {
                 MailClient.Common.UI.MessageBox.Show(string.Format(MailClient.Resources.UI.Forms.OpeningMessageError, fileName, ex.Message),
                     MailClient.Resources.UI.Forms.ErrorTitle, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);

@@ -74,6 +74,23 @@ namespace MailClient.Tests
         }
 
         [Fact]
+        public void OpenOfAFileThatIsNotAMailShowsTheOpeningError()
+        {
+            UiThread.Run(() =>
+            {
+                Start();
+                var bytes = new byte[4096];
+                new Random(1).NextBytes(bytes);
+                foreach (string file in new[] { Path.Combine(data, "garbage.eml"), Path.Combine(data, "garbage.msg") })
+                {
+                    File.WriteAllBytes(file, bytes);
+                    Assert.Contains(string.Format(MailClient.Resources.UI.Forms.OpeningMessageError, file, ""), Message("/open", file));
+                }
+                Assert.Empty(Opened<formMail>());
+            });
+        }
+
+        [Fact]
         public void MapiSendMailOpensTheComposerOnTheFileAndDeletesItWhenClosed()
         {
             UiThread.Run(() =>
