@@ -174,5 +174,16 @@ namespace MailClient.Tests
                 }
             });
         }
+
+        [Fact]
+        public void ProgressWindowClosesAfterTheErrorItsWorkReported()
+        {
+            UiThread.Run(() =>
+            {
+                using var form = new formProgress("work", (owner, worker, e, token) => worker.ReportProgress(-1, "no such folder"), true);
+                Assert.Contains("no such folder", UiThread.AnswerMessageBox(form.Show));
+                Assert.True(form.IsDisposed || !form.Visible);
+            });
+        }
     }
 }

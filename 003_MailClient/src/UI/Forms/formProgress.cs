@@ -66,7 +66,12 @@ namespace MailClient.UI.Forms
             worker.ProgressChanged += (sender, e) =>
             {
                 if (e.ProgressPercentage == -1)
+                {
                     Common.UI.MessageBox.Show(this, e.UserState as string, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    // Disabled under the message, the window did not close if the work ended meanwhile.
+                    if (!running)
+                        Close();
+                }
                 else
                     ShowProgress(e.ProgressPercentage, e.UserState as string);
             };
