@@ -28,19 +28,21 @@ namespace MailClient.Tests
                 if (Marshalling.InvokeForm == null)
                     Marshalling.CreateInvokeForm();
                 Directory.CreateDirectory(folder);
-                new DesktopAccountManager(folder).Add(new LicensingAccountConfiguration { AccountName = "Licence", Server = server });
+                var before = new DesktopAccountManager(folder);
+                before.Add(new LicensingAccountConfiguration { AccountName = "Licence", Server = server });
+                before.Add(new SlackAccountConfiguration { AccountName = "Team" });
 
-                Program.Initialize(new[] { "/dblocation", folder });
+                var captions = UiThread.CloseDialogsDuring(() => Program.Initialize(new[] { "/dblocation", folder }));
 
                 Assert.True(Program.LicensingManager.IsFeatureRestricted(null, RestrictedFeature.ProfileManager, false));
                 Assert.False(Program.LicensingManager.IsFeatureRestricted(null, RestrictedFeature.GmailReclassification, false));
-                var slack = Program.AccountManager.Add(new SlackAccountConfiguration { AccountName = "Team" });
-                var captions = UiThread.CloseDialogsDuring(() => slack.Online = true);
+                // A restricted chat service can't be added either: the same dialog, nothing added.
+                captions.AddRange(UiThread.CloseDialogsDuring(() => Assert.Null(Program.AccountManager.Add(new SlackAccountConfiguration()))));
                 var jabber = Program.AccountManager.Add(new JabberAccountConfiguration { AccountName = "Chat", Host = "chat.example.org" });
                 jabber.Online = true;
 
-                Assert.False(slack.Online);
-                Assert.Contains(Licensing_base.zaltaVikTaskDialogFeatureRestrictedTitle, captions);
+                Assert.Equal(new[] { Licensing_base.zaltaVikTaskDialogFeatureRestrictedTitle, Licensing_base.zaltaVikTaskDialogFeatureRestrictedTitle }, captions);
+                Assert.False(Assert.Single(Program.AccountManager.Accounts.OfType<SlackAccount>()).Online);
                 Assert.True(jabber.Online);
             });
         }

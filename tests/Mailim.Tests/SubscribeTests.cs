@@ -74,6 +74,25 @@ namespace MailClient.Tests
         }
 
         [Fact]
+        public void ASubscriptionPastTheLicencesAccountCountIsRefusedWithItsDialogAndAddsNothing()
+        {
+            UiThread.Run(() =>
+            {
+                string data = Start();
+                Switch("/subscribe", CalendarUrl);
+                Switch("/subscribe", CalendarUrl);
+                string[] files = { Path.Combine(data, "accounts.json"), Path.Combine(data, "store", "folders.json") };
+                var kept = files.Select(File.ReadAllText).ToList();
+
+                var captions = UiThread.CloseDialogsDuring(() => Switch("/subscribe", CalendarUrl));
+
+                Assert.Equal(new[] { MailClient.Resources.Licensing_base.zaltaVikTaskDialogFeatureRestrictedTitle }, captions);
+                Assert.Equal(2, Program.AccountManager.Accounts.OfType<WebCalAccount>().Count(a => a.Online));
+                Assert.Equal(kept, files.Select(File.ReadAllText));
+            });
+        }
+
+        [Fact]
         public void AnUnreadableUrlOrAMissingOneIsToldAndSubscribesNothing()
         {
             UiThread.Run(() =>

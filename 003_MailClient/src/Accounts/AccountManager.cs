@@ -94,10 +94,18 @@ namespace MailClient.Accounts
         }
 
         /// <summary>
-        /// Makes the running account of a configuration and adds it.
+        /// Asked before an account is added (the licence's account count and chat services); an
+        /// account it refuses is not added.
+        /// </summary>
+        public Func<IAccountConfiguration, bool> CanAdd { get; set; }
+
+        /// <summary>
+        /// Makes the running account of a configuration and adds it; null when CanAdd refuses it.
         /// </summary>
         public IAccount Add(AccountConfiguration configuration)
         {
+            if (CanAdd != null && !CanAdd(configuration))
+                return null;
             var account = configuration.CreateAccount(this);
             Accounts.Add(account);
             Save();

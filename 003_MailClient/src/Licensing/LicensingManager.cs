@@ -29,11 +29,12 @@ namespace MailClient.Licensing
 
         /// <summary>
         /// Makes the source's licence the one in force: its account restrictions watch the
-        /// accounts of the account manager from now on.
+        /// accounts of the account manager from now on, and are asked before one is added.
         /// </summary>
         public void Start(ILicenseSource source, AccountManager accountManager)
         {
             Source = source;
+            accountManager.CanAdd = configuration => CanAddAccount(accountManager, configuration);
             foreach (var restriction in source.Restrictions)
             {
                 switch (restriction)
@@ -59,23 +60,52 @@ namespace MailClient.Licensing
         {
             bool restricted = Source != null && Source.Restrictions.OfType<FeatureRestriction>().Any(r => (r.AllRestrictedFeatures & feature) == feature);
             if (restricted && showMessage)
-            {
-                var dialog = new TaskDialog
-                {
-                    WindowTitle = Licensing_base.zaltaVikTaskDialogFeatureRestrictedTitle,
-                    MainInstruction = Licensing_base.zaltaVikTaskDialogFeatureRestrictionTitle,
-                    Content = string.Format(Licensing_base.zaltaVikTaskDialogFeatureRestrictionMoreInformationWithBrandName, BrandingUtils.BrandFullName),
-                    MainIcon = MessageBoxIcon.Warning,
-                    Buttons = new[]
-                    {
-                        new TaskDialogButton(100, Licensing_base.zaltaVikBuyProLicense),
-                        new TaskDialogButton(101, MailClient.Resources.UI.Forms.Close)
-                    }
-                };
-                if (dialog.Show(owner) == 100)
-                    UIUtils.OpenUrl(BrandingUtils.UpsellUrl);
-            }
+                ShowRestrictionDialog(owner, Licensing_base.zaltaVikTaskDialogFeatureRestrictionTitle,
+                    string.Format(Licensing_base.zaltaVikTaskDialogFeatureRestrictionMoreInformationWithBrandName, BrandingUtils.BrandFullName));
             return restricted;
+        }
+
+        /// <summary>
+        /// True when the licence lets the account be added: the chat restriction takes its service,
+        /// and an account the user adds stays within the account count. Counted are the accounts
+        /// that keep folders (mail, calendar, contacts, notes) other than the program's local
+        /// account and those bound to another (made with it); a licensing account keeps none, and
+        /// chat accounts are the chat restriction's. A refused account is told with the
+        /// restriction dialog.
+        /// </summary>
+        private bool CanAddAccount(AccountManager accountManager, IAccountConfiguration configuration)
+        {
+            var chat = Source.Restrictions.OfType<ChatRestriction>().FirstOrDefault(r => !r.CanAddAccount(configuration));
+            chat?.ShowRestrictionTaskDialog(UIUtils.FindTopLevelForm(), configuration);
+            static bool Counts(IAccountConfiguration c) => (c.AccountType & (AccountType.Mail | AccountType.Calendar | AccountType.Contacts | AccountType.Note)) != 0
+                && c is not (DataFileAccountConfiguration or IBindableAccountConfiguration { BindingConfigurationUID: not null });
+            var count = Source.Restrictions.OfType<AccountCountRestriction>()
+                .FirstOrDefault(r => Counts(configuration) && accountManager.Accounts.Count(a => Counts(a.Configuration)) >= r.MaxAccounts);
+            if (count != null)
+                ShowRestrictionDialog(UIUtils.FindTopLevelForm(), Licensing_base.zaltaVikTaskDialogAccountCountRestrictionTitle,
+                    string.Format(Licensing_base.zaltaVikTaskDialogAccountCountRestrictionMoreInformationWithBrandNameAndCount, BrandingUtils.BrandFullName, count.MaxAccounts));
+            return chat == null && count == null;
+        }
+
+        /// <summary>
+        /// Tells the user what the licence restricts; the user may go to the purchase page.
+        /// </summary>
+        private static void ShowRestrictionDialog(IWin32Window owner, string instruction, string content)
+        {
+            var dialog = new TaskDialog
+            {
+                WindowTitle = Licensing_base.zaltaVikTaskDialogFeatureRestrictedTitle,
+                MainInstruction = instruction,
+                Content = content,
+                MainIcon = MessageBoxIcon.Warning,
+                Buttons = new[]
+                {
+                    new TaskDialogButton(100, Licensing_base.zaltaVikBuyProLicense),
+                    new TaskDialogButton(101, MailClient.Resources.UI.Forms.Close)
+                }
+            };
+            if (dialog.Show(owner) == 100)
+                UIUtils.OpenUrl(BrandingUtils.UpsellUrl);
         }
     }
 }

@@ -56,6 +56,18 @@ namespace MailClient.Resources {
             }
         }
         
+        internal static string zaltaVikTaskDialogAccountCountRestrictionMoreInformationWithBrandNameAndCount {
+            get {
+                return ResourceManager.GetString("zaltaVikTaskDialogAccountCountRestrictionMoreInformationWithBrandNameAndCount", resourceCulture);
+            }
+        }
+        
+        internal static string zaltaVikTaskDialogAccountCountRestrictionTitle {
+            get {
+                return ResourceManager.GetString("zaltaVikTaskDialogAccountCountRestrictionTitle", resourceCulture);
+            }
+        }
+        
         internal static string zaltaVikTaskDialogChatRestrictionMoreInformationWithBrandNameAndAccountTyp {
             get {
                 return ResourceManager.GetString("zaltaVikTaskDialogChatRestrictionMoreInformationWithBrandNameAndAccountTyp", resourceCulture);

@@ -32,7 +32,8 @@ namespace MailClient.Protocols.WebCal
         /// <summary>
         /// Adds the subscription to the calendar at the URL (webcal: is read as http:, webcals: as
         /// https:) and takes it online, which reads it. A URL that is none, or whose calendar
-        /// can't be read, is no subscription: false (the account is taken out again).
+        /// can't be read, is no subscription: false (the account is taken out again). One the
+        /// licence refuses adds nothing; its dialog has told so (true: no download error).
         /// </summary>
         public static bool Subscribe(AccountManager manager, string url)
         {
@@ -51,6 +52,8 @@ namespace MailClient.Protocols.WebCal
             string address = builder.Uri.AbsoluteUri;
 
             var account = manager.Add(new WebCalAccountConfiguration { AccountName = address, Url = address });
+            if (account == null)
+                return true;
             // Through the account manager, so the licence's restrictions decide.
             account.Online = true;
             if (!account.GetOnlineState(out var reason) && reason == OfflineReason.ConnectionFailure)
