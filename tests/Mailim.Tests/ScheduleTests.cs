@@ -271,17 +271,40 @@ namespace MailClient.Tests
                 Switch("/newtask");
                 var form = Opened<formTask>();
                 Reflect.Field<TextBox>(form, "text_General_Subject").Text = "Call Ann";
-                var due = Reflect.Field<MailClient.Common.UI.Controls.DateTimePicker.DateTimePicker>(form, "date_General_DueDate");
-                // A click on the drop-down's arrow, then on Today in its calendar.
-                Reflect.Call(due, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, due.Width - 5, due.Height / 2, 0));
-                var calendar = Reflect.Field<MonthCalendar>(due, "month_calendar");
-                calendar.SetDate(DateTime.Today);
-                Reflect.Call(calendar, "OnDateSelected", new DateRangeEventArgs(DateTime.Today, DateTime.Today));
+                PickInDropDown(Reflect.Field<MailClient.Common.UI.Controls.DateTimePicker.DateTimePicker>(form, "date_General_DueDate"), DateTime.Today);
                 Assert.Equal(DateTime.Today, Prop<DateTime>(form, "Due"));
                 Click(form, "stripButton_ActionButton_Click");
                 Assert.Equal(DateTime.Today, Assert.IsType<TaskItem>(Tasks.EventItems.Single()).Due.Date);
                 CloseAll();
             });
+        }
+
+        [Fact]
+        public void TaskDueChosenBeforeItsStartStaysAndThenFollowsTheStart()
+        {
+            UiThread.Run(() =>
+            {
+                Start();
+                Switch("/newtask");
+                var form = Opened<formTask>();
+                DateTime due = DateTime.Today.AddDays(8);
+                PickInDropDown(Reflect.Field<MailClient.Common.UI.Controls.DateTimePicker.DateTimePicker>(form, "date_General_DueDate"), due);
+                var start = Reflect.Field<MailClient.Common.UI.Controls.DateTimePicker.DateTimePicker>(form, "date_General_StartDate");
+                PickInDropDown(start, due.AddDays(-6));
+                Assert.Equal(due, Prop<DateTime>(form, "Due"));
+                PickInDropDown(start, due.AddDays(-1));
+                Assert.Equal(due.AddDays(5), Prop<DateTime>(form, "Due"));
+                CloseAll();
+            });
+        }
+
+        /// <summary>A click on the picker's drop-down arrow, then on the day in its calendar.</summary>
+        private static void PickInDropDown(MailClient.Common.UI.Controls.DateTimePicker.DateTimePicker picker, DateTime day)
+        {
+            Reflect.Call(picker, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, picker.Width - 5, picker.Height / 2, 0));
+            var calendar = Reflect.Field<MonthCalendar>(picker, "month_calendar");
+            calendar.SetDate(day);
+            Reflect.Call(calendar, "OnDateSelected", new DateRangeEventArgs(day, day));
         }
 
         [Fact]

@@ -92,8 +92,7 @@ namespace MailClient.UI.Forms
             Due = item.Due;
             oldStart = item.Start;
             oldEnd = item.Due;
-            if (Start != DateTime.MinValue && Due != DateTime.MinValue)
-                lastSuccessfulTimeDuration = Due - Start;
+            lastSuccessfulTimeDuration = Start != DateTime.MinValue && Due != DateTime.MinValue ? Due - Start : TimeSpan.MinValue;
             combo_General_Status.SelectedIndex = Math.Max(0, Array.IndexOf(Statuses, item.Status));
             numeric_General_Percent.Value = item.ProgressPercentage;
             check_Private.Checked = item.Class.Value == StandardScheduleClass.Confidential;
@@ -253,8 +252,11 @@ namespace MailClient.UI.Forms
         {
             if (changingStartTime)
                 return;
-            // The due date follows the start, keeping the time between them.
-            if (Start != DateTime.MinValue && Due != DateTime.MinValue && lastSuccessfulTimeDuration >= TimeSpan.Zero)
+            // The due date follows the start, keeping the time between them; a start set where there was none (the time
+            // between them unknown, MinValue) keeps the due date, and the time between them is kept from then on.
+            if (Start == DateTime.MinValue || Due == DateTime.MinValue || lastSuccessfulTimeDuration < TimeSpan.Zero)
+                lastSuccessfulTimeDuration = Start != DateTime.MinValue && Due >= Start ? Due - Start : TimeSpan.MinValue;
+            else
                 Due = Start + lastSuccessfulTimeDuration;
             comboRecurrence.Start = Start;
             startEndChanged = true;
@@ -265,7 +267,9 @@ namespace MailClient.UI.Forms
         {
             if (changingDueTime)
                 return;
-            if (Start != DateTime.MinValue && Due >= Start)
+            if (Start == DateTime.MinValue)
+                lastSuccessfulTimeDuration = TimeSpan.MinValue;
+            else if (Due >= Start)
                 lastSuccessfulTimeDuration = Due - Start;
             startEndChanged = true;
             RefreshTitle();

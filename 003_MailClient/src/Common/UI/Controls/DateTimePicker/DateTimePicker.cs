@@ -10,6 +10,7 @@ namespace MailClient.Common.UI.Controls.DateTimePicker
     public class DateTimePicker : System.Windows.Forms.DateTimePicker
     {
         private bool empty;
+        private bool filledOnDropDown;
         private string format;
 
         public DateTimePicker()
@@ -21,7 +22,8 @@ namespace MailClient.Common.UI.Controls.DateTimePicker
             CalendarFont = new System.Drawing.Font(CalendarFont.FontFamily, 8f);
             // Mono's drop-down calendar takes the focus (so a day chosen there is not Focused's) and
             // a click on the day it opens on changes nothing: an empty picker is filled with that
-            // day as the drop-down opens.
+            // day as the drop-down opens, the change told as it closes (Mono gives the picker the focus
+            // back then, and raises no CloseUp) unless another day was chosen.
             DropDown += (sender, e) =>
             {
                 if (!empty)
@@ -29,7 +31,12 @@ namespace MailClient.Common.UI.Controls.DateTimePicker
                 empty = false;
                 CustomFormat = format;
                 Invalidate();
-                OnValueChanged(EventArgs.Empty);
+                filledOnDropDown = true;
+            };
+            GotFocus += (sender, e) =>
+            {
+                if (filledOnDropDown)
+                    OnValueChanged(EventArgs.Empty);
             };
         }
 
@@ -72,6 +79,7 @@ namespace MailClient.Common.UI.Controls.DateTimePicker
         /// <summary>A choice made in the picker fills an empty one.</summary>
         protected override void OnValueChanged(EventArgs eventargs)
         {
+            filledOnDropDown = false;
             if (empty && Focused)
             {
                 empty = false;
