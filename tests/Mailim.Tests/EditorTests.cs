@@ -308,6 +308,17 @@ namespace MailClient.Tests
             });
         }
 
+        [Fact]
+        public void AClickInTheComposersEditorGivesItTheKeyboard()
+        {
+            InComposer(editor =>
+            {
+                Reflect.Field<TextBox>(editor.FindForm(), "textSubject").Focus();
+                Reflect.Call(editor.WebBrowser, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
+                Assert.True(editor.WebBrowser.Focused);
+            });
+        }
+
         private static object ContextMenuArgs()
         {
             var type = typeof(ControlHtmlEditor).GetMethod("ShowContextMenu", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetParameters()[0].ParameterType;

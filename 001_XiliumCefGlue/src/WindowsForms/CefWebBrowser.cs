@@ -54,6 +54,13 @@ namespace Xilium.CefGlue.WindowsForms
 			BeginInvoke((Action)(() => LoadEnd?.Invoke(this, new LoadEndEventArgs(Browser.GetMainFrame()))));
 		}
 
+		/// <summary>A click in the browser gives it the keyboard, as a browser takes it.</summary>
+		protected override void OnMouseDown(MouseEventArgs e)
+		{
+			Focus();
+			base.OnMouseDown(e);
+		}
+
 		/// <summary>A message from a page; true when it was handled.</summary>
 		protected virtual bool OnProcessMessageReceived(CefFrame frame, CefProcessMessage message) => false;
 	}
