@@ -377,6 +377,40 @@ namespace MailClient.Tests
         }
 
         [Fact]
+        public void TheMessageMenuForwardsAsAttachmentShowsTheHeaderAndMakesATask()
+        {
+            UiThread.Run(() =>
+            {
+                var inbox = Start();
+                inbox.MailItems.Add(Mail("a@x", "ann@example.org", Me, "Plans"));
+                InMainWindow(inbox, (form, list, pane) =>
+                {
+                    SelectRow(list, Rows(list).OfType<ConversationItem>().Single());
+                    var menu = pane.GetMessageMenu(pane.DisplayedMessages.Keys.Single()).Items.Cast<ToolStripItem>().ToList();
+                    ToolStripItem Item(string text) => menu.First(i => i.Text == text);
+                    Assert.Contains(MailClient.Resources.UI.Controls_base.ForwardAsOriginal, menu.Select(i => i.Text));
+                    Assert.Contains(MailClient.Resources.UI.Controls_base.Resend, menu.Select(i => i.Text));
+
+                    Item(MailClient.Resources.UI.Controls_base.ForwardAsAttachment).PerformClick();
+                    Pump(() => Application.OpenForms.OfType<formSendMail>().Any());
+                    var composer = Application.OpenForms.OfType<formSendMail>().Single();
+                    Assert.Equal("Plans.eml", Reflect.Field<List<MailClient.Mail.Attachment>>(composer, "attachments").Single().FileName);
+                    composer.Close();
+
+                    Item(MailClient.Resources.UI.Controls_base.ViewHeader).PerformClick();
+                    var header = Application.OpenForms.OfType<formSource>().Single();
+                    Assert.Contains("Subject: Plans", header.SourceText);
+                    header.Close();
+                    Assert.Contains(MailClient.Resources.UI.Forms.Properties, UiThread.CloseDialogsDuring(() => Item(MailClient.Resources.UI.Forms.Properties).PerformClick()));
+
+                    Item(MailClient.Resources.UI.Controls_base.CreateTask).PerformClick();
+                    var task = Application.OpenForms.OfType<formTask>().Single();
+                    task.Close();
+                });
+            });
+        }
+
+        [Fact]
         public void FindAndHighlightWorkOnThePanesDocument()
         {
             UiThread.Run(() =>

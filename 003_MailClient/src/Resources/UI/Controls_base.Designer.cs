@@ -842,6 +842,42 @@ namespace MailClient.Resources.UI {
             }
         }
         
+        internal static string ForwardAsOriginal {
+            get {
+                return ResourceManager.GetString("ForwardAsOriginal", resourceCulture);
+            }
+        }
+        
+        internal static string Resend {
+            get {
+                return ResourceManager.GetString("Resend", resourceCulture);
+            }
+        }
+        
+        internal static string ForwardAsAttachment {
+            get {
+                return ResourceManager.GetString("ForwardAsAttachment", resourceCulture);
+            }
+        }
+        
+        internal static string ViewHeader {
+            get {
+                return ResourceManager.GetString("ViewHeader", resourceCulture);
+            }
+        }
+        
+        internal static string CreateMeeting {
+            get {
+                return ResourceManager.GetString("CreateMeeting", resourceCulture);
+            }
+        }
+        
+        internal static string CreateTask {
+            get {
+                return ResourceManager.GetString("CreateTask", resourceCulture);
+            }
+        }
+        
         internal static string ItemSavingFailed {
             get {
                 return ResourceManager.GetString("ItemSavingFailed", resourceCulture);

@@ -770,8 +770,9 @@ namespace MailClient.UI.Controls.ControlMessageDetail
         }
 
         /// <summary>
-        /// The menu of a message's operations: reply, reply all, forward, mark read or unread,
-        /// flag, move, copy, junk, archive, delete, save as, print, view source.
+        /// The menu of a message's operations: reply, reply all, forward (as original, resend, as
+        /// attachment), mark read or unread, flag, move, copy, junk, archive, delete, save as,
+        /// print, view source, header and properties, create an event or a task from it.
         /// </summary>
         internal ContextMenuStrip GetMessageMenu(string messageId)
         {
@@ -784,6 +785,9 @@ namespace MailClient.UI.Controls.ControlMessageDetail
             menuMessage.Items.Add(Resources.UI.Controls_base.Reply, null, (s, e) => reply(messageId));
             menuMessage.Items.Add(Resources.UI.Controls_base.ReplyAll, null, (s, e) => replyAll(messageId));
             menuMessage.Items.Add(Resources.UI.Controls_base.Forward, null, (s, e) => forward(messageId));
+            menuMessage.Items.Add(Resources.UI.Controls_base.ForwardAsOriginal, null, (s, e) => forwardAsOriginal(messageId));
+            menuMessage.Items.Add(Resources.UI.Controls_base.Resend, null, (s, e) => Resend(messageId));
+            menuMessage.Items.Add(Resources.UI.Controls_base.ForwardAsAttachment, null, (s, e) => forwardAsAttachment(messageId));
             if (item != null)
             {
                 menuMessage.Items.Add("-");
@@ -802,6 +806,11 @@ namespace MailClient.UI.Controls.ControlMessageDetail
             menuMessage.Items.Add(Resources.UI.Controls_base.SaveAs, null, (s, e) => saveas(messageId));
             menuMessage.Items.Add(Resources.UI.Controls_base.Print, null, (s, e) => print(messageId));
             menuMessage.Items.Add(Resources.UI.Controls_base.ViewSource, null, (s, e) => viewSource(messageId));
+            menuMessage.Items.Add(Resources.UI.Controls_base.ViewHeader, null, (s, e) => viewHeader(messageId));
+            menuMessage.Items.Add(Resources.UI.Forms.Properties, null, (s, e) => viewProperties(messageId));
+            menuMessage.Items.Add("-");
+            menuMessage.Items.Add(Resources.UI.Controls_base.CreateMeeting, null, (s, e) => createMeeting(messageId));
+            menuMessage.Items.Add(Resources.UI.Controls_base.CreateTask, null, (s, e) => createTask(messageId));
             return menuMessage;
         }
 
