@@ -411,6 +411,38 @@ namespace MailClient.Tests
         }
 
         [Fact]
+        public void EnterOpensEachSelectedConversationAndAsksFirstWhenThereAreMany()
+        {
+            UiThread.Run(() =>
+            {
+                var inbox = Start();
+                for (int n = 0; n < 11; n++)
+                    inbox.MailItems.Add(Mail(new string('a', n + 1) + "@x", "ann@example.org", Me, "Plan " + n));
+                InMainWindow(inbox, (form, list, pane) =>
+                {
+                    void Enter(int rows)
+                    {
+                        list.DataGrid.Focus();
+                        foreach (DataGridViewRow row in list.DataGrid.Rows)
+                            row.Selected = row.Index < rows;
+                        Reflect.Call(list, "ProcessCmdKey", new Message(), Keys.Enter);
+                        Application.DoEvents();
+                    }
+                    var texts = new List<string>();
+                    AnswerMessageBox("No", texts);
+                    Enter(11);
+                    Assert.Equal(MailClient.Resources.UI.Mail.TooManyMessages, Assert.Single(texts));
+                    Assert.Empty(Application.OpenForms.OfType<formMail>());
+
+                    Enter(2);
+                    var opened = Application.OpenForms.OfType<formMail>().ToList();
+                    Assert.Equal(new[] { "Plan 10", "Plan 9" }, opened.Select(f => f.Text).OrderBy(t => t));
+                    opened.ForEach(f => f.Close());
+                });
+            });
+        }
+
+        [Fact]
         public void FindAndHighlightWorkOnThePanesDocument()
         {
             UiThread.Run(() =>

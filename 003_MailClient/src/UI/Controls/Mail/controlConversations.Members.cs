@@ -145,15 +145,12 @@ public partial class controlConversations
         await UI.Mail.CommonOperations.PerformMailActionAsync(mails, action, ParentForm, template, signature, true, additionalParameters);
     }
 
-    /// <summary>Opens the selected conversation (or mail) in its window.</summary>
+    /// <summary>Opens each selected conversation (or mail) in its window, asking first when there are many.</summary>
     public void PerformOpenAction(bool newWindow)
     {
-        var current = CurrentItem;
         var sortFields = SortFields;
-        if (current.Item2 != null)
-            UI.Mail.CommonOperations.Open(ParentForm, Folder, ViewModifiers, sortFields, current.Item2);
-        else if (current.Item1 != null)
-            UI.Mail.CommonOperations.Open(ParentForm, Folder, ViewModifiers, sortFields, current.Item1);
+        UI.Mail.CommonOperations.OpenMultiple(DataGrid.SelectedItems.OfType<ConversationItem>().ToList(), ParentForm, Folder, ViewModifiers, sortFields);
+        UI.Mail.CommonOperations.OpenMultiple(DataGrid.SelectedItems.OfType<MailItem>().ToList(), ParentForm, Folder, ViewModifiers, sortFields);
     }
 
     public void MarkAsRead(IEnumerable<MailItem> mails)
