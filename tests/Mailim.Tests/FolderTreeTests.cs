@@ -135,5 +135,46 @@ namespace MailClient.Tests
                 });
             });
         }
+
+        [Fact]
+        public void CtrlCOnTheListAndCtrlVOnAFolderCopyMailsAndImportVCardsOnContacts()
+        {
+            UiThread.Run(() =>
+            {
+                Start();
+                var inbox = Program.DataStore.Folders.First(f => f.SpecialType == SpecialFolderType.Inbox);
+                var sent = Program.DataStore.Folders.First(f => f.SpecialType == SpecialFolderType.Sent);
+                var contacts = Program.DataStore.Folders.First(f => f.SpecialType == SpecialFolderType.Contacts);
+                inbox.MailItems.Add(Mail(1, true));
+                string card = Path.Combine(TestFolders.Root, "paste-" + Guid.NewGuid() + ".vcf");
+                File.WriteAllText(card, "BEGIN:VCARD\r\nVERSION:3.0\r\nFN:Dana\r\nEND:VCARD\r\n");
+
+                InMainWindow((form, tree) =>
+                {
+                    void Key(Control control, Keys keys, Control focus)
+                    {
+                        focus.Focus();
+                        Assert.True((bool)Reflect.Call(control, "ProcessCmdKey", new Message(), keys));
+                    }
+                    void Paste(Folder on)
+                    {
+                        form.Folders.SelectedFolder = on;
+                        Key(form.Folders, Keys.Control | Keys.V, tree);
+                    }
+                    form.Folders.SelectedFolder = inbox;
+                    Application.DoEvents();
+                    Key(form.Conversations, Keys.Control | Keys.C, form.Conversations.DataGrid);
+                    Paste(sent);
+                    Assert.Equal("m1", sent.MailItems.Single().MimeMessage.Subject);
+                    // A mail is no vCard: the contacts folder takes nothing of it.
+                    Paste(contacts);
+                    Assert.Empty(contacts.ContactItems);
+
+                    Clipboard.SetDataObject(new DataObject(DataFormats.FileDrop, new[] { card }), true);
+                    Paste(contacts);
+                    Assert.Equal("Dana", contacts.ContactItems.Single().Caption);
+                });
+            });
+        }
     }
 }

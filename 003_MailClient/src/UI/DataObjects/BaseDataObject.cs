@@ -46,6 +46,16 @@ namespace MailClient.UI.DataObjects
             return base.GetDataPresent(format, autoConvert) || format == DataFormats.FileDrop && base.GetDataPresent(FileDescriptorsFormat, false);
         }
 
+        /// <summary>
+        /// The formats offered, the files not on disk as a file drop: their contents are read
+        /// only in this program, and the clipboard passes on what it offers by value.
+        /// </summary>
+        public override string[] GetFormats(bool autoConvert)
+        {
+            var formats = base.GetFormats(autoConvert);
+            return formats.Contains(FileDescriptorsFormat) ? formats.Where(f => f != FileDescriptorsFormat).Append(DataFormats.FileDrop).Distinct().ToArray() : formats;
+        }
+
         /// <summary>The clipboard's data; null when the clipboard can't be read.</summary>
         public static IDataObject GetClipboardDataObject()
         {

@@ -1,8 +1,10 @@
 using System;
 using System.Linq;
+using System.Windows.Forms;
 using MailClient.Accounts;
 using MailClient.Resources.UI;
 using MailClient.Storage.Application;
+using MailClient.UI.DataObjects;
 using TreeNode = MailClient.Common.UI.Controls.ControlTreeView.TreeNode;
 
 namespace MailClient.UI.Controls.Folders
@@ -110,6 +112,23 @@ namespace MailClient.UI.Controls.Folders
 			heading.Nodes.Remove(node);
 			if (heading.Nodes.Count == 0)
 				treeView.Nodes.Remove(heading);
+		}
+
+		/// <summary>
+		/// Ctrl+V on a folder puts the clipboard's items there as a drop on it does (contacts
+		/// through ContactDataObject.PasteFromClipboard); what the folder can't take is refused.
+		/// </summary>
+		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+		{
+			if (keyData != (Keys.Control | Keys.V) || treeView.SelectedNode is not FolderTreeNode node || BaseDataObject.GetClipboardDataObject() is not IDataObject data)
+				return base.ProcessCmdKey(ref msg, keyData);
+			var paste = new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy | DragDropEffects.Move, DragDropEffects.None);
+			node.DragOver(paste);
+			if (paste.Effect != DragDropEffects.None && (node.Folder.Type & ItemType.Contact) != 0)
+				ContactDataObject.PasteFromClipboard(node.Folder);
+			else if (paste.Effect != DragDropEffects.None)
+				node.DragDrop(paste);
+			return true;
 		}
 
 		/// <summary>With check boxes shown, a lone folder has none: there is nothing to choose.</summary>

@@ -153,6 +153,17 @@ public partial class controlConversations
         UI.Mail.CommonOperations.OpenMultiple(DataGrid.SelectedItems.OfType<MailItem>().ToList(), ParentForm, Folder, ViewModifiers, sortFields);
     }
 
+    /// <summary>Ctrl+C and Ctrl+X in the list put the selected rows' mails on the clipboard, to copy or to move.</summary>
+    protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+    {
+        if ((keyData == (Keys.Control | Keys.C) || keyData == (Keys.Control | Keys.X)) && DataGrid.ContainsFocus && GetSelectedMails() is { Count: > 0 } mails)
+        {
+            UI.Mail.CommonOperations.CopyToClipboard(mails, keyData == (Keys.Control | Keys.X));
+            return true;
+        }
+        return base.ProcessCmdKey(ref msg, keyData);
+    }
+
     public void MarkAsRead(IEnumerable<MailItem> mails)
     {
         foreach (var mail in mails.ToList())
