@@ -35,6 +35,17 @@ namespace MailClient.Tests
             return Program.DataStore.Folders.First(f => f.SpecialType == SpecialFolderType.Inbox && f.Account == local);
         }
 
+        /// <summary>The program on a data folder whose Keys hold the tests' OpenPGP key and S/MIME certificate (Pgp/).</summary>
+        private static Folder StartWithKeys()
+        {
+            string data = Path.Combine(TestFolders.Root, "pane-" + Guid.NewGuid());
+            Directory.CreateDirectory(Path.Combine(data, "Keys"));
+            foreach (string key in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Pgp")).Where(f => !f.EndsWith(".eml")))
+                File.Copy(key, Path.Combine(data, "Keys", Path.GetFileName(key)));
+            TestFolders.StartProgram("pane", data);
+            return Program.DataStore.Folders.First(f => f.SpecialType == SpecialFolderType.Inbox && f.Account == Program.AccountManager.DefaultLocalAccount);
+        }
+
         private static MailItem Mail(string id, string from, string to, string subject, string extraHeaders = "", string body = "Hello", string inReplyTo = null)
         {
             string thread = inReplyTo == null ? string.Empty : $"In-Reply-To: <{inReplyTo}>\r\nReferences: <{inReplyTo}>\r\n";
@@ -241,6 +252,32 @@ namespace MailClient.Tests
                     SelectRow(list, Rows(list).OfType<ConversationItem>().Single());
                     Application.DoEvents();
                     Assert.True(inbox.MailItems.Single().IsUnread);
+                });
+            });
+        }
+
+        [Fact]
+        public void ASignedMailIsShownWithWhoSignedItAndItsLinkOpensTheSignatureWindow()
+        {
+            UiThread.Run(() =>
+            {
+                var inbox = StartWithKeys();
+                inbox.MailItems.Add(new MailItem(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Pgp", "smime.eml"))));
+                InMainWindow(inbox, (form, list, pane) =>
+                {
+                    SelectRow(list, Rows(list).OfType<ConversationItem>().Single());
+                    string id = pane.DisplayedMessages.Keys.Single();
+                    Assert.Contains("info_signed shown", pane.DocumentHtml);
+                    Assert.Contains("<a href='info:signed_by/'>Signed by: Ann", pane.DocumentHtml);
+                    Assert.Contains("S/MIME signed text.", pane.DocumentHtml);
+                    string text = null;
+                    Reflect.WhenOpen<FormSignatureInfo>(f =>
+                    {
+                        text = string.Join("\n", f.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).Select(c => c.Text));
+                        f.Close();
+                    });
+                    pane.OpenLink("info:signed_by/", id);
+                    Assert.Contains(MailClient.Resources.Security_base.SignatureValid, text);
                 });
             });
         }

@@ -213,14 +213,33 @@ namespace MailClient.UI.Mail
             var js = new StringBuilder();
             if (refresh)
             {
-                foreach (string info in new[] { "info_signed", "info_signature_invalid", "info_encrypted" })
+                foreach (string info in new[] { "info_signed", "info_signature_warning", "info_encrypted", "info_encryption_password" })
                     js.Append("hideAdditionalInfo('").Append(id).Append("', '").Append(info).Append("');");
             }
-            if (decoder.IsSigned)
-                js.Append("showAdditionalInfo('").Append(id).Append("', '").Append(decoder.SignatureValid ? "info_signed" : "info_signature_invalid").Append("');");
-            if (decoder.IsEncrypted)
-                js.Append("showAdditionalInfo('").Append(id).Append("', 'info_encrypted');");
+            foreach (var info in GetCryptoInfo(decoder))
+            {
+                if (info.Value != null)
+                    js.Append("messageContainer('").Append(id).Append("').querySelector('.").Append(info.Key).Append(" .info_content').innerHTML = '").Append(System.Web.HttpUtility.JavaScriptStringEncode(info.Value)).Append("';");
+                js.Append("showAdditionalInfo('").Append(id).Append("', '").Append(info.Key).Append("');");
+            }
             return js.ToString();
+        }
+
+        /// <summary>
+        /// The banners of a decoded message, with their content (null: the page's own): who signed
+        /// it (the signed_by link) or that its signature has a problem, and whom it was encrypted
+        /// for (the encrypted link).
+        /// </summary>
+        public static Dictionary<string, string> GetCryptoInfo(ICryptographicDecoder decoder)
+        {
+            var infos = new Dictionary<string, string>();
+            if (decoder.IsSigned && decoder.SignatureValid)
+                infos["info_signed"] = "<a href='info:signed_by/'>" + MailClient.HtmlConversion.HtmlConversion.HtmlEscape(string.Format(Resources.Security_base.SignedBy, string.Join(", ", decoder.Info.Signature.Certificates.Select(c => c.FriendlyIdentification)))) + "</a>";
+            else if (decoder.IsSigned)
+                infos["info_signature_warning"] = null;
+            if (decoder.IsEncrypted)
+                infos["info_encrypted"] = "<a href='info:encrypted/'>" + MailClient.HtmlConversion.HtmlConversion.HtmlEscape(Resources.Security_base.EncryptedFor + " " + string.Join(", ", decoder.Info.Encryption.Recipients)) + "</a>";
+            return infos;
         }
 
         /// <summary>

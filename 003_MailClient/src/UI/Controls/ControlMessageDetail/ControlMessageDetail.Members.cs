@@ -212,10 +212,15 @@ namespace MailClient.UI.Controls.ControlMessageDetail
             refresh(false);
         }
 
-        /// <summary>Shows one message anew (its content reloaded).</summary>
+        /// <summary>Shows one message anew (its content reloaded); a mail whose password is asked for is decoded again, asking it.</summary>
         internal void RefreshMessage(MessageDisplayInfo info)
         {
+            var mailInfo = info as MailDisplayInfo;
+            if (mailInfo?.AskForEncryptionPassword == true)
+                displayedMessages[GetInfoId(info)] = mailInfo = CreateDisplayInfo(mailInfo.OriginalMail, true);
             refresh(false);
+            if (mailInfo?.Decoder != null)
+                refreshCryptoInfo(mailInfo.Decoder, GetInfoId(mailInfo));
         }
 
         /// <summary>The window dialogs are shown over.</summary>
@@ -299,8 +304,11 @@ namespace MailClient.UI.Controls.ControlMessageDetail
                 HighlightText(afterLoadSearchTextAction(), afterLoadSearchExact);
         }
 
-        private MailDisplayInfo CreateDisplayInfo(IMail mail)
+        /// <summary>The mail as shown: a signed or encrypted one decoded, a passphrase asked only when interactive.</summary>
+        private MailDisplayInfo CreateDisplayInfo(IMail mail, bool interactive = false)
         {
+            if (DecoderFactory.IsDecoderNeeded(mail))
+                mail = UI.Security.CommonOperations.CreateDecoderWithCallbacksAsync(mail, Program.SecurityManager, Program.PassphraseSource, new UI.Security.PassphraseSourceUIInteraction(GetDialogOwner(), false), interactive).GetAwaiter().GetResult();
             var info = new MailDisplayInfo(this, mail);
             var item = info.MailItem;
             var from = info.MailEnvelope.From;
@@ -403,13 +411,16 @@ namespace MailClient.UI.Controls.ControlMessageDetail
                 if (mailInfo.NotDownloaded)
                     shown.Add("info_download_message");
             }
-            if (mailInfo?.Decoder != null)
-                js.AppendLine(BaseCommonOperations.GetCryptoJS(mailInfo.Decoder, id, true));
+            // A signed or encrypted mail's banners; an encrypted one not decrypted asks for its password.
+            var crypto = mailInfo?.Decoder != null ? BaseCommonOperations.GetCryptoInfo(mailInfo.Decoder) : new Dictionary<string, string>();
+            shown.UnionWith(crypto.Keys);
+            if (mailInfo?.Decoder == null && info.Mail.MimeMessage?.Body is MimeKit.Cryptography.MultipartEncrypted)
+                shown.Add("info_encryption_password");
             if (attachments.Count > 0)
                 shown.Add("attachments");
 
             html.WriteLine("<div class='additional_info_container'>");
-            html.Write(MarkShownInfo(getAdditionalInfoHtml(), shown));
+            html.Write(MarkShownInfo(getAdditionalInfoHtml(crypto.TryGetValue("info_signed", out var signed) ? signed : "", crypto.TryGetValue("info_encrypted", out var encrypted) ? encrypted : ""), shown));
             html.WriteLine("</div>");
             foreach (var name in shown)
                 js.AppendLine("if (typeof(showAdditionalInfo) !== 'undefined') showAdditionalInfo('" + JsUtils.JavaScriptStringEncodeNoXmlEmbed(id) + "', '" + name + "');");
@@ -521,6 +532,7 @@ namespace MailClient.UI.Controls.ControlMessageDetail
         {
             if (mail == null)
                 return string.Empty;
+            mail = (mail as ICryptographicDecoder)?.OriginalMail ?? mail;
             string id = (mail as MailItem)?.Id ?? mail.Envelope.MessageId.Id ?? string.Empty;
             return Regex.Replace(id, @"[^A-Za-z0-9_.@-]", "_");
         }

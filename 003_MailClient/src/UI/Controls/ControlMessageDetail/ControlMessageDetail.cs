@@ -153,7 +153,7 @@ public partial class ControlMessageDetail : AutomationViewUserControl, IUIDispat
 		return Utils.Text.StringBuilderCache.GetStringAndRelease(cssBuilder);
 	}
 
-	private static string getAdditionalInfoHtml() {
+	private static string getAdditionalInfoHtml(string signedContent = "", string encryptedContent = "") {
 		string tmpHtml = string.Format(MailClient.HtmlConversion.HtmlConversion.HtmlEscape(MailClient.Resources.UI.Controls_base.TranslateMessageQuestion),
 			"<span class='info_language'></span>",
 			string.Format("<a href='info:translate_now/'>{0}</a>", MailClient.HtmlConversion.HtmlConversion.HtmlEscape(MailClient.Resources.UI.Controls_base.TranslateNow)),
@@ -173,11 +173,11 @@ public partial class ControlMessageDetail : AutomationViewUserControl, IUIDispat
 		return $@"
 					<div class='additional_info info_signed'>
 						<div class='image_sign'></div>
-						<div class='info_content'></div>
+						<div class='info_content'>{signedContent}</div>
 					</div>
 					<div class='additional_info info_encrypted'>
 						<div class='image_encrypt'></div>
-						<div class='info_content'></div>
+						<div class='info_content'>{encryptedContent}</div>
 					</div>	
 					<div class='additional_info info_publickeyimport'>
 						<div class='image_key'></div>
