@@ -32,6 +32,32 @@ namespace MailClient.Tests
             return Program.DataStore.Folders.First(f => f.SpecialType == SpecialFolderType.Inbox && f.Account == local);
         }
 
+        /// <summary>The program on a data folder whose Keys hold the tests' OpenPGP key of Ann (passphrase "secret"); the path of the mail Pgp/secret.eml, encrypted to its subkey.</summary>
+        private static string StartWithKeys()
+        {
+            string data = Path.Combine(TestFolders.Root, "mailforms-" + Guid.NewGuid()), fixtures = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Pgp");
+            Directory.CreateDirectory(Path.Combine(data, "Keys"));
+            File.Copy(Path.Combine(fixtures, "95587E458E2F24D6.asc"), Path.Combine(data, "Keys", "95587E458E2F24D6.asc"));
+            TestFolders.StartProgram("mailforms", data);
+            return Path.Combine(fixtures, "secret.eml");
+        }
+
+        /// <summary>Answers the passphrase dialogs that open, one after the other, with the passphrases (null: Cancel); gives their captions.</summary>
+        private static List<string> AnswerPassphrases(params string[] passphrases)
+        {
+            var captions = new List<string>();
+            void answer(int i) => Reflect.WhenOpen<FormPasswordInputDialog>(f =>
+            {
+                captions.Add(f.Text);
+                Field<MailClient.Common.UI.Controls.ControlTextBox.ControlTextBox>(f, "maskedTextPassword").Text = passphrases[i] ?? string.Empty;
+                if (i + 1 < passphrases.Length)
+                    answer(i + 1);
+                Field<Button>(f, passphrases[i] == null ? "buttonCancel" : "buttonOk").PerformClick();
+            });
+            answer(0);
+            return captions;
+        }
+
         private static string Eml(string id, string from, string to, string subject, string extraHeaders = "", string body = "Hello")
         {
             return $"From: {from}\r\nTo: {to}\r\nSubject: {subject}\r\nMessage-ID: <{id}>\r\nDate: Mon, 7 Dec 2026 10:{id.Length:00}:00 +0000\r\n{extraHeaders}Content-Type: text/html; charset=utf-8\r\n\r\n<html><body>{body}</body></html>";
@@ -212,6 +238,49 @@ namespace MailClient.Tests
 
                 var replyAll = Composer(window, "stripButton_ReplyAll");
                 Assert.Equal(new[] { "ann@work.example.org", "carl@example.org" }, Addresses(replyAll, "textTo"));
+                CloseAll();
+            });
+        }
+
+        [Fact]
+        public void ReplyToAnOpenPgpEncryptedMailDecryptsItWithTheSubkeyAndQuotesItsText()
+        {
+            UiThread.Run(() =>
+            {
+                Switch("/open", StartWithKeys());
+                var captions = AnswerPassphrases("secret");
+                var reply = Composer(Opened<formMail>().Single(), "stripButton_Reply");
+                Assert.Equal(new[] { MailClient.Resources.UI.Security.EnterPassword }, captions);
+                var editor = Field<MailClient.UI.Controls.controlMessageEditor>(reply, "controlMessageEditor");
+                Pump(() => editor.WebBrowser.DocumentHtml?.Contains("The secret text.") == true);
+                Assert.Contains("The secret text.", editor.WebBrowser.DocumentHtml);
+                CloseAll();
+            });
+        }
+
+        [Fact]
+        public void AnEncryptedMailAsksItsPassphraseOnlyFromItsLinkAgainWhenWrongAndCancelLeavesItEncrypted()
+        {
+            UiThread.Run(() =>
+            {
+                Switch("/open", StartWithKeys());
+                var pane = Field<ControlMessageDetail>(Opened<formMail>().Single(), "controlMessageDetail1");
+                string id = pane.DisplayedMessages.Keys.Single();
+                Assert.Contains("info_encryption_password shown", pane.DocumentHtml);
+                Assert.DoesNotContain("The secret text.", pane.DocumentHtml);
+
+                var captions = AnswerPassphrases((string)null);
+                pane.OpenLink("info:encryption_password/", id);
+                Pump(() => captions.Count == 1 && !Opened<FormPasswordInputDialog>().Any());
+                Assert.Contains("info_encryption_password shown", pane.DocumentHtml);
+
+                captions = AnswerPassphrases("wrong", "secret");
+                pane.OpenLink("info:encryption_password/", id);
+                Pump(() => pane.DocumentHtml.Contains("The secret text."));
+                Assert.Equal(new[] { MailClient.Resources.UI.Security.EnterPassword, MailClient.Resources.UI.Forms.IncorrectPassword }, captions);
+                Assert.Contains("info_encrypted shown", pane.DocumentHtml);
+                Assert.Contains("Encrypted for: Ann &lt;ann@example.com&gt;", pane.DocumentHtml);
+                Assert.DoesNotContain("info_encryption_password shown", pane.DocumentHtml);
                 CloseAll();
             });
         }

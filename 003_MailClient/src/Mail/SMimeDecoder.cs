@@ -3,16 +3,20 @@ using System.Linq;
 using MailClient.Security;
 using MimeKit;
 using MimeKit.Cryptography;
+using Org.BouncyCastle.Bcpg.OpenPgp;
 
 namespace MailClient.Mail
 {
     /// <summary>
-    /// An S/MIME message read through MimeKit: a signed one is checked and unwrapped, an encrypted
-    /// one is decrypted with the user's certificates that hold their private key.
+    /// An S/MIME or PGP/MIME message read through MimeKit: a signed one is checked and unwrapped,
+    /// an encrypted one is decrypted with the user's certificates that hold their private key, or
+    /// with the secret OpenPGP key (mostly a subkey) of the key id the message names, its
+    /// passphrase asked of the passphrase source.
     /// </summary>
     public class SMimeDecoder : MimeMessageMail, ICryptographicDecoder
     {
-        public SMimeDecoder(IMail originalMail, SecurityManager securityManager) : this(originalMail, Decode(originalMail.MimeMessage, securityManager))
+        public SMimeDecoder(IMail originalMail, SecurityManager securityManager, IPassphraseSourceUIInteraction passphraseSource = null, bool interactive = false)
+            : this(originalMail, Decode(originalMail.MimeMessage, securityManager, passphraseSource, interactive))
         {
         }
 
@@ -32,12 +36,13 @@ namespace MailClient.Mail
 
         public bool SignatureValid => Info.Signature?.IsValid == true;
 
-        private static (MimeMessage, CryptographicInfo) Decode(MimeMessage original, SecurityManager securityManager)
+        private static (MimeMessage, CryptographicInfo) Decode(MimeMessage original, SecurityManager securityManager, IPassphraseSourceUIInteraction passphraseSource, bool interactive)
         {
             SignatureInfo signature = null;
             EncryptionInfo encryption = null;
             MimeEntity body = original.Body;
             using (var context = new StoreSecureMimeContext())
+            using (var pgp = new StoreOpenPgpContext(securityManager, passphraseSource, interactive))
             {
                 foreach (Certificate certificate in securityManager?.Certificates.Where(c => !c.IsPgp) ?? Enumerable.Empty<Certificate>())
                     context.ImportTrusted(certificate.X509);
@@ -45,7 +50,7 @@ namespace MailClient.Mail
                 {
                     if (body is MultipartSigned multipartSigned)
                     {
-                        signature = Check(multipartSigned.Verify(context));
+                        signature = Check(multipartSigned.Verify(multipartSigned.ContentType.Parameters["protocol"]?.Contains("pgp") == true ? pgp : context));
                         body = multipartSigned[0];
                     }
                     else if (body is ApplicationPkcs7Mime pkcs7 && pkcs7.SecureMimeType == SecureMimeType.EnvelopedData)
@@ -61,6 +66,23 @@ namespace MailClient.Mail
                         }
                         encryption = new EncryptionInfo(recipients);
                         body = pkcs7.Decrypt(context);
+                    }
+                    else if (body is MultipartEncrypted pgpEncrypted && pgpEncrypted.Count == 2 && pgpEncrypted[1] is MimeKit.MimePart pgpData)
+                    {
+                        // The recipients' key ids, as the message names them.
+                        using (var content = new System.IO.MemoryStream())
+                        {
+                            pgpData.Content.DecodeTo(content);
+                            content.Position = 0;
+                            var factory = new PgpObjectFactory(PgpUtilities.GetDecoderStream(content));
+                            PgpObject item;
+                            while ((item = factory.NextPgpObject()) is PgpMarker) { }
+                            encryption = new EncryptionInfo((item as PgpEncryptedDataList)?.GetEncryptedDataObjects().OfType<PgpPublicKeyEncryptedData>()
+                                .Select(data => securityManager?.FindPgpCertificateByKeyId(data.KeyId, PgpCertificateFindOptions.IncludeSubkeys)?.FriendlyIdentification ?? data.KeyId.ToString("X16")));
+                        }
+                        body = pgpEncrypted.Decrypt(pgp, out DigitalSignatureCollection signatures);
+                        if (signatures != null)
+                            signature = Check(signatures);
                     }
                     else if (body is ApplicationPkcs7Mime compressed && compressed.SecureMimeType == SecureMimeType.CompressedData)
                         body = compressed.Decompress(context);
@@ -98,6 +120,39 @@ namespace MailClient.Mail
             }
         }
 
+        /// <summary>
+        /// The OpenPGP keys the user keeps; the passphrase of a secret key is asked of the source,
+        /// again with the caption IncorrectPassword after a wrong one (null, or Cancel, stops it).
+        /// </summary>
+        private class StoreOpenPgpContext : GnuPGContext
+        {
+            private readonly SecurityManager securityManager;
+            private readonly IPassphraseSourceUIInteraction passphraseSource;
+            private readonly bool interactive;
+            private string caption;
+
+            // No key ring files are read: the key rings are the security manager's.
+            public StoreOpenPgpContext(SecurityManager securityManager, IPassphraseSourceUIInteraction passphraseSource, bool interactive) : base(System.IO.Path.GetTempPath())
+            {
+                this.securityManager = securityManager;
+                this.passphraseSource = passphraseSource;
+                this.interactive = interactive;
+                var keys = securityManager?.Certificates.Where(c => c.IsPgp).ToList() ?? new List<Certificate>();
+                PublicKeyRingBundle = new PgpPublicKeyRingBundle(keys.Select(c => c.PgpPublicKeyRing));
+                SecretKeyRingBundle = new PgpSecretKeyRingBundle(keys.Where(c => c.HasPrivateKey).Select(c => c.PgpSecretKeyRing));
+            }
+
+            protected override string GetPasswordForKey(PgpSecretKey key)
+            {
+                if (key.KeyEncryptionAlgorithm == Org.BouncyCastle.Bcpg.SymmetricKeyAlgorithmTag.Null)
+                    return string.Empty;
+                var certificate = securityManager.FindPgpCertificateByKeyId(key.KeyId, PgpCertificateFindOptions.IncludeSubkeys);
+                string passphrase = passphraseSource?.AskForPasswordAsync(interactive, certificate?.FriendlyName, key.KeyId, caption).GetAwaiter().GetResult();
+                caption = MailClient.Resources.UI.Forms.IncorrectPassword;
+                return passphrase;
+            }
+        }
+
         private static SignatureInfo Check(IEnumerable<IDigitalSignature> signatures)
         {
             bool valid = true;
@@ -114,6 +169,8 @@ namespace MailClient.Mail
                 }
                 if (signature.SignerCertificate is SecureMimeDigitalCertificate secure)
                     certificates.Add(Certificate.FromX509(new System.Security.Cryptography.X509Certificates.X509Certificate2(secure.Certificate.GetEncoded())));
+                else if (signature.SignerCertificate is OpenPgpDigitalCertificate openPgp)
+                    certificates.Add(Certificate.FromPgp(openPgp.KeyRing));
             }
             return new SignatureInfo(certificates, valid && certificates.Count > 0);
         }

@@ -86,23 +86,27 @@ namespace MailClient.UI.Security
         }
 
         /// <summary>
-        /// The message decoded (its S/MIME signature checked and taken off, or it decrypted) in
-        /// the background; the message itself when it can't be decoded. The passphrase sources
-        /// are for keys that ask one; interactive lets them ask the user.
+        /// The message decoded (its S/MIME or OpenPGP signature checked and taken off, or it
+        /// decrypted); the message itself when it can't be decoded (its passphrase not given, or
+        /// wrong three times). An OpenPGP key's passphrase is asked of uiInteraction when
+        /// interactive (on the calling thread, where its dialog opens), else of passphraseSource,
+        /// which doesn't ask the user, in the background.
         /// </summary>
         public static Task<IMail> CreateDecoderWithCallbacksAsync(IMail mail, SecurityManager securityManager, IPassphraseSourceUIInteraction passphraseSource, IPassphraseSourceUIInteraction uiInteraction, bool interactive)
         {
-            return Task.Run<IMail>(() =>
+            IMail decode()
             {
                 try
                 {
-                    return DecoderFactory.CreateDecoder(mail, securityManager);
+                    return DecoderFactory.CreateDecoder(mail, securityManager, interactive ? uiInteraction : passphraseSource, interactive);
                 }
-                catch (Exception e) when (e is Org.BouncyCastle.Cms.CmsException || e is MimeKit.Cryptography.PrivateKeyNotFoundException || e is FormatException || e is NotSupportedException)
+                catch (Exception e) when (e is Org.BouncyCastle.Cms.CmsException || e is MimeKit.Cryptography.PrivateKeyNotFoundException || e is FormatException || e is NotSupportedException
+                    || e is OperationCanceledException || e is UnauthorizedAccessException || e is Org.BouncyCastle.Bcpg.OpenPgp.PgpException)
                 {
                     return mail;
                 }
-            });
+            }
+            return interactive ? Task.FromResult(decode()) : Task.Run(decode);
         }
 
         /// <summary>Keeps the certificates of the message's signers; how many were put in the store is shown.</summary>
