@@ -283,6 +283,34 @@ namespace MailClient.Tests
         }
 
         [Fact]
+        public void AnInlinePgpBlockIsShownAsItsTextUnderItsNoticeWhoseLinkOpensItsWindow()
+        {
+            UiThread.Run(() =>
+            {
+                var inbox = StartWithKeys();
+                inbox.MailItems.Add(new MailItem(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Pgp", "inline.eml"))));
+                InMainWindow(inbox, (form, list, pane) =>
+                {
+                    SelectRow(list, Rows(list).OfType<ConversationItem>().Single());
+                    Assert.Contains("<style id='pgp_css'>", pane.DocumentHtml);
+                    Assert.Contains("Hello,<br/><br/><div class='pgp_notice'><span class='pgp_icon image_sign'></span>", pane.DocumentHtml);
+                    Assert.Contains("Signed by: Ann &lt;ann@example.com&gt;</a></div>Inline signed text.", pane.DocumentHtml);
+                    Assert.DoesNotContain("BEGIN PGP", pane.DocumentHtml.Substring(pane.DocumentHtml.IndexOf("class='mail_body'")));
+                    string link = System.Text.RegularExpressions.Regex.Match(pane.DocumentHtml, "href='(pgp:signed_by/[^']*)'").Groups[1].Value;
+                    string text = null;
+                    Reflect.WhenOpen<FormSignatureInfo>(f =>
+                    {
+                        text = string.Join("\n", f.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).Select(c => c.Text));
+                        f.Close();
+                    });
+                    pane.OpenLink(link, pane.DisplayedMessages.Keys.Single());
+                    Assert.Contains(MailClient.Resources.Security_base.SignatureValid, text);
+                    Assert.Contains("ann@example.com", text);
+                });
+            });
+        }
+
+        [Fact]
         public void TheBannersActionsUnblockWhitelistSendTheReceiptAndUnsubscribe()
         {
             UiThread.Run(() =>

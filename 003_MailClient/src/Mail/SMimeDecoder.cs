@@ -69,16 +69,11 @@ namespace MailClient.Mail
                     }
                     else if (body is MultipartEncrypted pgpEncrypted && pgpEncrypted.Count == 2 && pgpEncrypted[1] is MimeKit.MimePart pgpData)
                     {
-                        // The recipients' key ids, as the message names them.
                         using (var content = new System.IO.MemoryStream())
                         {
                             pgpData.Content.DecodeTo(content);
-                            content.Position = 0;
-                            var factory = new PgpObjectFactory(PgpUtilities.GetDecoderStream(content));
-                            PgpObject item;
-                            while ((item = factory.NextPgpObject()) is PgpMarker) { }
-                            encryption = new EncryptionInfo((item as PgpEncryptedDataList)?.GetEncryptedDataObjects().OfType<PgpPublicKeyEncryptedData>()
-                                .Select(data => securityManager?.FindPgpCertificateByKeyId(data.KeyId, PgpCertificateFindOptions.IncludeSubkeys)?.FriendlyIdentification ?? data.KeyId.ToString("X16")));
+                            encryption = new EncryptionInfo(RecipientKeyIds(content.ToArray())
+                                .Select(keyId => securityManager?.FindPgpCertificateByKeyId(keyId, PgpCertificateFindOptions.IncludeSubkeys)?.FriendlyIdentification ?? keyId.ToString("X16")));
                         }
                         body = pgpEncrypted.Decrypt(pgp, out DigitalSignatureCollection signatures);
                         if (signatures != null)
@@ -118,6 +113,46 @@ namespace MailClient.Mail
                 result.UnionWith(anchors);
                 return result;
             }
+        }
+
+        /// <summary>The key ids that OpenPGP encrypted data (armored or binary) names as its recipients'.</summary>
+        private static IEnumerable<long> RecipientKeyIds(byte[] data)
+        {
+            var factory = new PgpObjectFactory(PgpUtilities.GetDecoderStream(new System.IO.MemoryStream(data)));
+            PgpObject item;
+            while ((item = factory.NextPgpObject()) is PgpMarker) { }
+            return (item as PgpEncryptedDataList)?.GetEncryptedDataObjects().OfType<PgpPublicKeyEncryptedData>().Select(d => d.KeyId).ToList() ?? new List<long>();
+        }
+
+        /// <summary>
+        /// An armored OpenPGP block of a text body (inline PGP) read with the keys kept: a signed
+        /// message (cleartext signature) checked, an encrypted one decrypted as a PGP/MIME mail is.
+        /// </summary>
+        public static PGPDecodedMessage DecodeInline(string block, SecurityManager securityManager, IPassphraseSourceUIInteraction passphraseSource, bool interactive)
+        {
+            using var pgp = new StoreOpenPgpContext(securityManager, passphraseSource, interactive);
+            block = block.Replace("\r\n", "\n");
+            byte[] data = System.Text.Encoding.UTF8.GetBytes(block);
+            DigitalSignatureCollection signatures;
+            string text;
+            var recipients = new List<long>();
+            if (block.StartsWith("-----BEGIN PGP SIGNED MESSAGE-----"))
+            {
+                // The text after the armor headers, dash-escaped lines unescaped; it is signed with
+                // its lines' trailing blanks left out, joined by CRLF.
+                int start = block.IndexOf("\n\n") + 2, end = block.IndexOf("\n-----BEGIN PGP SIGNATURE-----");
+                text = string.Join("\r\n", block.Substring(start, end - start).Split('\n').Select(l => (l.StartsWith("- ") ? l.Substring(2) : l).TrimEnd(' ', '\t')));
+                signatures = pgp.Verify(new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(text)), new System.IO.MemoryStream(System.Text.Encoding.ASCII.GetBytes(block.Substring(end + 1))));
+            }
+            else
+            {
+                recipients.AddRange(RecipientKeyIds(data));
+                using var output = new System.IO.MemoryStream();
+                signatures = pgp.DecryptTo(new System.IO.MemoryStream(data), output);
+                text = System.Text.Encoding.UTF8.GetString(output.ToArray());
+            }
+            var signature = signatures?.FirstOrDefault();
+            return new PGPDecodedMessage(text, (signature?.SignerCertificate as OpenPgpDigitalCertificate)?.PublicKey.KeyId, signature != null && Check(signatures).IsValid, recipients);
         }
 
         /// <summary>

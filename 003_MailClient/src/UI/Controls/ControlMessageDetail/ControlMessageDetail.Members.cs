@@ -27,6 +27,7 @@ using MailClient.UI.DataObjects;
 using MailClient.UI.Forms;
 using MailClient.UI.Mail;
 using MailClient.HtmlOperations;
+using MailClient.Security;
 using Xilium.CefGlue;
 using Xilium.CefGlue.WindowsForms;
 
@@ -59,12 +60,14 @@ namespace MailClient.UI.Controls.ControlMessageDetail
         private static readonly Regex ImageSourceRegex = new Regex(@"\bsrc\s*=\s*(?:""(?<url>[^""]*)""|'(?<url>[^']*)'|(?<url>[^\s>]+))", RegexOptions.IgnoreCase | RegexOptions.Compiled);
         private static readonly Regex ImageSizeRegex = new Regex(@"\b(?:width|height)\s*=\s*[""']?[01](?:px)?[""'\s/>]", RegexOptions.IgnoreCase | RegexOptions.Compiled);
         private static readonly Regex BodyRegex = new Regex(@"<body\b[^>]*>(?<body>.*)</body>", RegexOptions.IgnoreCase | RegexOptions.Singleline | RegexOptions.Compiled);
+        private static readonly Regex PgpBlockRegex = new Regex(@"-----BEGIN PGP (?:SIGNED MESSAGE-----.*?-----END PGP SIGNATURE|MESSAGE-----.*?-----END PGP MESSAGE)-----", RegexOptions.Singleline | RegexOptions.Compiled);
         private static readonly Regex ScriptRegex = new Regex(@"<script\b.*?</script\s*>", RegexOptions.IgnoreCase | RegexOptions.Singleline | RegexOptions.Compiled);
 
         private readonly Dictionary<string, Action<CefProcessMessage, CefListValue>> jsHandlers = new Dictionary<string, Action<CefProcessMessage, CefListValue>>();
         private readonly Dictionary<string, MessageDisplayInfo> displayedMessages = new Dictionary<string, MessageDisplayInfo>();
         private readonly List<MessageDisplayInfo> allMessages = new List<MessageDisplayInfo>();
         private readonly Dictionary<string, IReadOnlyList<Attachment>> messageAttachments = new Dictionary<string, IReadOnlyList<Attachment>>();
+        private readonly Dictionary<string, PGPDecodedMessage> pgpBlocks = new Dictionary<string, PGPDecodedMessage>();
         private readonly Dictionary<string, CancellationTokenSource> messageCancellations = new Dictionary<string, CancellationTokenSource>();
         private readonly Dictionary<MessageDisplayInfo, DateTime> mailsToMarkAsRead = new Dictionary<MessageDisplayInfo, DateTime>();
         private readonly HashSet<string> loadingMessages = new HashSet<string>();
@@ -249,6 +252,7 @@ namespace MailClient.UI.Controls.ControlMessageDetail
             displayedMessages.Clear();
             allMessages.Clear();
             messageAttachments.Clear();
+            pgpBlocks.Clear();
             if (newContent)
                 expandedMessages.Clear();
             currentMessageInfo = null;
@@ -345,6 +349,7 @@ namespace MailClient.UI.Controls.ControlMessageDetail
             html.Write(mainCss);
             html.Write(updateMainCss());
             html.WriteLine("</style>");
+            html.WriteLine("<style id='" + UI.Security.PGPUserInterface.PgpCssId + "'>" + UI.Security.PGPUserInterface.GetCSS(this) + "</style>");
             html.Write("<script>");
             html.Write(pageScript);
             html.WriteLine("</script>");
@@ -466,18 +471,18 @@ namespace MailClient.UI.Controls.ControlMessageDetail
         }
 
         /// <summary>
-        /// The body of a mail as HTML (a plain-text body escaped), without its scripts; outside
-        /// pictures are left out (their addresses noted for the banner) unless unsafe content is
-        /// shown, tracking pixels unless they are let through.
+        /// The body of a mail as HTML (a plain-text body escaped, its OpenPGP blocks read), without
+        /// its scripts; outside pictures are left out (their addresses noted for the banner) unless
+        /// unsafe content is shown, tracking pixels unless they are let through.
         /// </summary>
-        private static string GetBodyHtml(MessageDisplayInfo info)
+        private string GetBodyHtml(MessageDisplayInfo info)
         {
             var message = info.Mail.MimeMessage;
             string html = message?.HtmlBody;
             if (html == null)
             {
                 string text = message?.TextBody ?? string.Empty;
-                html = "<div class='plain_text'>" + HtmlConversion.HtmlConversion.HtmlEscape(text).Replace("\r\n", "\n").Replace("\n", "<br/>") + "</div>";
+                html = "<div class='plain_text'>" + PgpBlockRegex.Replace(HtmlConversion.HtmlConversion.HtmlEscape(text), block => GetPgpBlockHtml(info, block.Value)).Replace("\r\n", "\n").Replace("\n", "<br/>") + "</div>";
             }
             else
             {
@@ -506,6 +511,33 @@ namespace MailClient.UI.Controls.ControlMessageDetail
                     info.AttemptedURLs.Add(url);
                 return string.Empty;
             });
+        }
+
+        /// <summary>
+        /// An OpenPGP block of a text body (escaped) as its text under its notice, whose link
+        /// (pgp:ACTION/MESSAGE/BLOCK) opens its signature or encryption window; the block as it
+        /// is when it can't be read (its passphrase is not asked here).
+        /// </summary>
+        private string GetPgpBlockHtml(MessageDisplayInfo info, string escapedBlock)
+        {
+            PGPDecodedMessage decoded;
+            try
+            {
+                decoded = SMimeDecoder.DecodeInline(WebUtility.HtmlDecode(escapedBlock), Program.SecurityManager, Program.PassphraseSource, false);
+            }
+            catch (Exception e) when (e is OperationCanceledException || e is UnauthorizedAccessException || e is Org.BouncyCastle.Bcpg.OpenPgp.PgpException || e is MimeKit.Cryptography.PrivateKeyNotFoundException || e is FormatException || e is System.IO.IOException)
+            {
+                return escapedBlock;
+            }
+            string messageId = GetInfoId(info), blockId = "b" + pgpBlocks.Count;
+            pgpBlocks[messageId + "/" + blockId] = decoded;
+            bool signed = decoded.SignerKeyId != null;
+            string action = signed ? (decoded.SignatureValid ? "signed_by" : "signature_warning") : "encrypted";
+            string notice = signed ? string.Format(Resources.Security_base.SignedBy, Program.SecurityManager.FindPgpCertificateByKeyId(decoded.SignerKeyId.Value, PgpCertificateFindOptions.IncludeSubkeys)?.FriendlyName)
+                : Resources.Security_base.EncryptedFor + " " + string.Join(", ", decoded.RecipientKeyIds.Select(k => Program.SecurityManager.FindPgpCertificateByKeyId(k, PgpCertificateFindOptions.IncludeSubkeys)?.FriendlyName ?? k.ToString("X16")));
+            return "<div class='pgp_notice" + (signed && !decoded.SignatureValid ? " pgp_warning" : string.Empty) + "'><span class='pgp_icon image_" + (!signed ? "encrypt" : decoded.SignatureValid ? "sign" : "warning")
+                + "'></span><a href='" + UI.Security.PGPUserInterface.GetAddressPrefix() + ":" + action + "/" + Uri.EscapeDataString(messageId) + "/" + blockId + "'>" + HtmlConversion.HtmlConversion.HtmlEscape(notice) + "</a></div>"
+                + HtmlConversion.HtmlConversion.HtmlEscape(decoded.Text);
         }
 
         private IReadOnlyList<Attachment> LoadAttachments(MessageDisplayInfo info)
@@ -742,6 +774,14 @@ namespace MailClient.UI.Controls.ControlMessageDetail
         {
             if (string.IsNullOrEmpty(url))
                 return;
+            if (url.StartsWith(UI.Security.PGPUserInterface.GetAddressPrefix() + ":", StringComparison.OrdinalIgnoreCase))
+            {
+                var address = new Uri(url);
+                string block = UI.Security.PGPUserInterface.GetEmailMessageId(address) + "/" + UI.Security.PGPUserInterface.GetBlockId(address);
+                if (pgpBlocks.TryGetValue(block, out var decoded) && displayedMessages.TryGetValue(UI.Security.PGPUserInterface.GetEmailMessageId(address), out var pgpInfo))
+                    UI.Security.PGPUserInterface.HandleAction(GetDialogOwner(), address, decoded, pgpInfo);
+                return;
+            }
             foreach (var scheme in new[] { "info:", "action:" })
             {
                 if (url.StartsWith(scheme, StringComparison.OrdinalIgnoreCase))

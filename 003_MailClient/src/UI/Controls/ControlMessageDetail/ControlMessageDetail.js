@@ -70,7 +70,7 @@ document.addEventListener('click', function (e) {
 	var link = e.target.closest ? e.target.closest('a') : null;
 	if (!link) return;
 	var href = link.getAttribute('href') || '';
-	if (href.indexOf('info:') !== 0 && href.indexOf('action:') !== 0) return;
+	if (href.indexOf('info:') !== 0 && href.indexOf('action:') !== 0 && href.indexOf('pgp:') !== 0) return;
 	e.preventDefault();
 	var container = link.closest('.mail_container');
 	if (typeof actionLinkClick !== 'undefined') actionLinkClick(href, container ? container.id : '');
