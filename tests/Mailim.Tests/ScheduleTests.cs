@@ -228,6 +228,39 @@ namespace MailClient.Tests
         }
 
         [Fact]
+        public void AStoredEventsReplyReplyAllAndForwardAsICalOpenTheComposerOnItsPeople()
+        {
+            UiThread.Run(() =>
+            {
+                Start();
+                ((MailClient.Accounts.DataFileAccount)Program.AccountManager.DefaultLocalAccount).MailConfiguration.EmailAddress = new MailClient.Mail.MailAddress("me@example.org");
+                var invitation = AddEvent(Calendar, "Review", DateTime.Now.AddDays(1), TimeSpan.FromMinutes(15), new[] { Person("me@example.org"), Person("ann@example.org") }, new Uri("mailto:boss@example.org"));
+                formEvent.ShowEventForm(invitation);
+                var form = Opened<formEvent>();
+                // The composer a click opens: its To, its subject and the text of its attachments.
+                (string, string, string) Composer(string item)
+                {
+                    Reflect.Call(Reflect.Field<object>(form, item), "PerformClick");
+                    var composer = Opened<formSendMail>();
+                    var opened = (string.Join(", ", Reflect.Field<MailClient.UI.Controls.Compose.ControlRecipientsTextBox>(composer, "textTo").MailAddresses.Select(a => a.Address)),
+                        Reflect.Field<TextBox>(composer, "textSubject").Text,
+                        string.Concat(Reflect.Field<List<MailClient.Mail.Attachment>>(composer, "attachments").Select(a => a.FileName + "\n" + new StreamReader(a.ContentStream).ReadToEnd())));
+                    composer.Dispose();
+                    return opened;
+                }
+
+                Assert.True(Reflect.Field<ToolStripItem>(form, "menuItem_Menu_Event_ReplyAll").Available);
+                Assert.Equal(("boss@example.org", "Re: Review", ""), Composer("stripButton_Reply"));
+                Assert.Equal(("boss@example.org, ann@example.org", "Re: Review", ""), Composer("menuItem_Menu_Event_ReplyAll"));
+                var forward = Composer("menuItem_Forward_ForwardAsICal");
+                Assert.Equal(("", "Fwd: Review"), (forward.Item1, forward.Item2));
+                Assert.StartsWith(invitation.Uid + ".ics\nBEGIN:VCALENDAR", forward.Item3);
+                Assert.Contains("SUMMARY:Review", forward.Item3);
+                CloseAll();
+            });
+        }
+
+        [Fact]
         public void NewTaskSwitchSavesATaskThatReadsBackAndTasksFromMailCopyTheirParts()
         {
             UiThread.Run(() =>

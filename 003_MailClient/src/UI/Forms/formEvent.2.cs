@@ -346,7 +346,10 @@ namespace MailClient.UI.Forms
 
             InitializeDisplayMode();
 
-            stripButton_Reply.Visibility = stripButton_Forward.Visibility = ToolStripItemVisibility.Always;
+            // Only a stored event (one in a calendar) is replied to or forwarded.
+            if (this.evnt != null)
+                stripButton_Reply.Visibility = stripButton_Forward.Visibility = ToolStripItemVisibility.Always;
+            menuItem_Menu_Event_Reply.Visible = menuItem_Menu_Event_ReplyAll.Visible = menuItem_Menu_Event_Forward.Visible = menuItem_Menu_Event_ForwardAsICal.Visible = this.evnt != null;
             // Loading the event sets field values that raise change notifications; the flag is
             // reset so an untouched form is not taken as modified.
             Changed = false;

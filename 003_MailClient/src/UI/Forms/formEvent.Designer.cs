@@ -160,9 +160,11 @@ namespace MailClient.UI.Forms
             stripButton_Reply.Name = "stripButton_Reply";
             stripButton_Reply.Text = Resources.UI.ScheduleForms.Reply;
             stripButton_Reply.DropDownItems.Add(menuItem_Reply_ReplyAll);
+            stripButton_Reply.Click += (sender, e) => replyToEvent(false);
             stripButton_Forward.Name = "stripButton_Forward";
             stripButton_Forward.Text = Resources.UI.ScheduleForms.Forward;
             stripButton_Forward.DropDownItems.Add(menuItem_Forward_ForwardAsICal);
+            stripButton_Forward.Click += (sender, e) => forwardEvent(false);
             controlToolStrip_Caption.Items.AddRange(new MailClient.Common.UI.Controls.ControlToolStrip.ToolStripItem[] { toolStripButton_Menu, stripButton_ActionButton, menuItem_Menu_Event_Tag, stripButtonEventFolders_Folder, stripButton_StandardEvent, stripButton_OnlineMeeting, stripButton_JoinOnlineMeeting, stripButton_OnlineMeetingProperties, stripButton_Reply, stripButton_Forward });
 
             // Buttons the constructor puts on the description editor's tool strip.
@@ -197,12 +199,16 @@ namespace MailClient.UI.Forms
             menuItem_Menu_Event_Tag.CategoriesChanged += menuItem_Menu_Event_Tag_CategoriesChanged;
             menuItem_Menu_Event_Tag.Text = Resources.UI.ScheduleForms.Categories;
             menuItem_Menu_Event_Reply.Text = Resources.UI.ScheduleForms.Reply;
+            menuItem_Menu_Event_Reply.Click += (sender, e) => replyToEvent(false);
             menuItem_Menu_Event_Reply.Visible = false;
             menuItem_Menu_Event_ReplyAll.Text = Resources.UI.ScheduleForms.ReplyAll;
+            menuItem_Menu_Event_ReplyAll.Click += (sender, e) => replyToEvent(true);
             menuItem_Menu_Event_ReplyAll.Visible = false;
             menuItem_Menu_Event_Forward.Text = Resources.UI.ScheduleForms.Forward;
+            menuItem_Menu_Event_Forward.Click += (sender, e) => forwardEvent(false);
             menuItem_Menu_Event_Forward.Visible = false;
             menuItem_Menu_Event_ForwardAsICal.Text = Resources.UI.ScheduleForms.ForwardAsICal;
+            menuItem_Menu_Event_ForwardAsICal.Click += (sender, e) => forwardEvent(true);
             menuItem_Menu_Event_ForwardAsICal.Visible = false;
             menuItem_Menu_Event_SendEmail.Text = Resources.UI.ScheduleForms.SendEmail;
             menuItem_Menu_Event_SendEmail.Visible = false;
@@ -227,7 +233,9 @@ namespace MailClient.UI.Forms
             menuItem_Menu_Tools_MarkAllMisspelled.Click += (sender, e) => text_General_Description.RecheckSpelling();
             menuItem_Menu_Tools_Translate.Text = Resources.UI.ScheduleForms.Translate;
             menuItem_Reply_ReplyAll.Text = Resources.UI.ScheduleForms.ReplyAll;
+            menuItem_Reply_ReplyAll.Click += (sender, e) => replyToEvent(true);
             menuItem_Forward_ForwardAsICal.Text = Resources.UI.ScheduleForms.ForwardAsICal;
+            menuItem_Forward_ForwardAsICal.Click += (sender, e) => forwardEvent(true);
             menuItem_OnlineMeetingProperties_Recording.Text = Resources.UI.ScheduleForms.OnlineMeetingRecording;
             menuItem_OnlineMeetingProperties_LobbyMode.Text = Resources.UI.ScheduleForms.OnlineMeetingLobbyMode;
             menuItem_OnlineMeetingProperties_SetCustomPassword.Text = Resources.UI.ScheduleForms.OnlineMeetingSetCustomPassword;

@@ -639,6 +639,24 @@ namespace MailClient.UI.Forms
             UIUtils.OpenFileInDefaultApp(fileName);
         }
 
+        /// <summary>The composer on a mail about the event to its organizer (to all: and its other attendees, less the user), as a mail's reply.</summary>
+        private void replyToEvent(bool toAll)
+        {
+            var form = formSendMail.CreateNew("?subject=" + Uri.EscapeDataString(MailClient.Utils.BaseTextHelpers.GenerateReplySubject(evnt.Summary, Program.Settings.SubjectRepliesStyleOptions)), evnt.GetMailAccount());
+            foreach (Attendee recipient in new[] { organizer }.Concat(toAll ? attendees.Where(a => !a.Equals(organizer) && !a.Equals(attendee)) : Enumerable.Empty<Attendee>()).Where(a => a != null))
+                form.AddMailAddressAsRecipient(new MailClient.Mail.MailAddress(recipient.EmailAddress, recipient.DisplayName));
+            form.Restore();
+        }
+
+        /// <summary>The composer forwarding the event (as iCal: with the event attached as an .ics file).</summary>
+        private void forwardEvent(bool asICal)
+        {
+            var form = formSendMail.CreateForwardFromEvent(this, evnt);
+            if (asICal)
+                form?.AddAttachment(new MailClient.Mail.Attachment(evnt.Uid + ".ics", System.Text.Encoding.UTF8.GetBytes(evnt.ToCalendarText())));
+            form?.Restore();
+        }
+
         /// <summary>Deletes the saved event and closes the window.</summary>
         private void menuItem_Menu_Event_Delete_Click(object sender, EventArgs e)
         {
