@@ -152,6 +152,42 @@ namespace MailClient.Tests
         }
 
         [Fact]
+        public void TheSubscriptionsDownloadIsInItsProtocolLogAndTheChatsUntrustedCertificateIsAskedAndDenied()
+        {
+            string url = Environment.GetEnvironmentVariable("MAILIM_WEBCAL_URL");
+            Assert.False(string.IsNullOrEmpty(url), "MAILIM_WEBCAL_URL names the calendar of the HTTP server (.ci/test starts it)");
+            Start();
+            UiThread.Run(() => Program.AccountManager.Add(new MailClient.Protocols.WebCal.WebCalAccountConfiguration { AccountName = "Holidays", Url = url, EnableLog = true }).Online = true);
+            string log = File.ReadAllText(Path.Combine(Tracing.LogFolder, "Holidays WebCal.log"));
+            Assert.Contains("Request: GET " + url, log);
+            Assert.Contains("Response: 200 OK for " + url, log);
+
+            // A TLS server whose certificate (CN=localhost, self-signed) no one trusts.
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var certificate = new System.Security.Cryptography.X509Certificates.X509Certificate2(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Tls", "localhost.pfx"), "secret");
+            Task.Run(() =>
+            {
+                using var tls = new System.Net.Security.SslStream(listener.AcceptTcpClient().GetStream());
+                try { tls.AuthenticateAsServer(certificate); } catch (IOException) { }
+            });
+            var account = (MailClient.Protocols.Jabber.JabberAccount)Program.AccountManager.Add(new MailClient.Protocols.Jabber.JabberAccountConfiguration("ann", new CredentialsConfiguration { Username = "ann", Password = "secret" },
+                true, "127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, "localhost", true, MailClient.IM.OnlineStatus.Online, CredentialsModelTypes.UsernamePassword, new NotificationSettingCollection()));
+            string question = null;
+            Assert.True(Answering(() => { account.Online = true; return account.Connecting.Wait(10000); }, form =>
+            {
+                question = form.Text + ": " + string.Join(" | ", form.Controls[0].Controls.OfType<Label>().Select(l => l.Text));
+                Find<Button>(form, b => b.Text == MailClient.Resources.UI.Forms.Deny).PerformClick();
+            }));
+            listener.Stop();
+
+            Assert.StartsWith(MailClient.Resources.UI.Forms.CertificateValidation + ": localhost | ", question);
+            Assert.Contains("CN=localhost", question);
+            Assert.False(account.IsConnected());
+            Assert.Equal(OfflineReason.ConnectionFailure, account.OfflineReason);
+        }
+
+        [Fact]
         public void SettingValuesAreKeptInTheRegistrySettings()
         {
             var controller = Start();

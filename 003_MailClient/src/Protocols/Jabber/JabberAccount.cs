@@ -122,6 +122,8 @@ namespace MailClient.Protocols.Jabber
         {
             var config = JabberConfiguration;
             var connection = new XmppClient(config.Host, config.Port == 0 ? 5222 : config.Port, Domain);
+            if (config.UseSSL)
+                connection.ValidateCertificate = (certificate, chain, errors) => Program.AccountManager.InteractionController.ValidateCertificate(Domain, certificate, chain, errors, CancellationToken.None);
             connection.StanzaReceived += Client_StanzaReceived;
             connection.Disconnected += Client_Disconnected;
             try

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Security;
 using System.Net.Sockets;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -29,7 +31,7 @@ namespace MailClient.Protocols.Jabber
         private readonly Dictionary<string, TaskCompletionSource<XElement>> pendingIqs = new Dictionary<string, TaskCompletionSource<XElement>>();
         private readonly object writeLock = new object();
         private TcpClient tcpClient;
-        private NetworkStream stream;
+        private Stream stream;
         private XmlReader reader;
         private int nextId;
         private bool closed;
@@ -40,6 +42,12 @@ namespace MailClient.Protocols.Jabber
             this.port = port;
             this.domain = domain;
         }
+
+        /// <summary>
+        /// Asks whether a server certificate the system does not trust is taken; with it set, the
+        /// connection is TLS from its start (UseSSL). Null: a plain connection.
+        /// </summary>
+        public Func<X509Certificate, X509Chain, SslPolicyErrors, bool> ValidateCertificate { get; set; }
 
         /// <summary>The full address the server bound (user@domain/resource); null before login.</summary>
         public string Jid { get; private set; }
@@ -77,6 +85,20 @@ namespace MailClient.Protocols.Jabber
             tcpClient = new TcpClient();
             await tcpClient.ConnectAsync(host, port).ConfigureAwait(false);
             stream = tcpClient.GetStream();
+            if (ValidateCertificate != null)
+            {
+                var ssl = new SslStream(stream, false, (sender, certificate, chain, errors) => ValidateCertificate(certificate, chain, errors));
+                try
+                {
+                    await ssl.AuthenticateAsClientAsync(domain).ConfigureAwait(false);
+                }
+                catch (System.Security.Authentication.AuthenticationException ex)
+                {
+                    // A certificate refused is the connection's failure, not the login's.
+                    throw new IOException(ex.Message, ex);
+                }
+                stream = ssl;
+            }
             await Task.Run(() => Login(user, password, resource)).ConfigureAwait(false);
             Connected = true;
             var thread = new Thread(ReadLoop) { IsBackground = true, Name = "XMPP " + Jid };

@@ -8,7 +8,6 @@ using MailClient.Accounts;
 using MailClient.Storage.Application;
 using MailClient.Storage.Application.Event;
 using MailClient.VObject;
-using Microsoft.Extensions.DependencyInjection;
 
 namespace MailClient.Protocols.WebCal
 {
@@ -87,7 +86,8 @@ namespace MailClient.Protocols.WebCal
         /// </summary>
         private void Read()
         {
-            var client = Program.ServiceProvider.GetRequiredService<IHttpClientFactory>().CreateClient();
+            using var log = manager.InteractionController.GetProtocolLog(Configuration);
+            using var client = manager.InteractionController.CreateHttpClient(null, log);
             string text = client.GetStringAsync(WebCalConfiguration.Url).GetAwaiter().GetResult();
             var calendar = VComponent.Parse(text).FirstOrDefault(c => c.Name == "VCALENDAR") ?? throw new InvalidDataException(WebCalConfiguration.Url);
             string name = calendar.GetValue("X-WR-CALNAME");
