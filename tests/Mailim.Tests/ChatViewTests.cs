@@ -95,6 +95,18 @@ namespace MailClient.Tests
     
 
         [Fact]
+        public void AChatOpenedTakesTheKeyboardInItsComposer()
+        {
+            Start();
+            var bob = Online("bob");
+            InChat(bob, "ann@localhost", chat =>
+            {
+                Assert.True(chat.TextBox.WebBrowser.Focused);
+                Assert.False(Reflect.Field<Control>(chat.FindForm(), "folders").ContainsFocus);
+            });
+        }
+
+        [Fact]
         public void BobsViewShowsAnnTypingUntilSheStops()
         {
             Start();

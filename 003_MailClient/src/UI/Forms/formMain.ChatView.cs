@@ -26,12 +26,13 @@ namespace MailClient.UI.Forms
             }
         }
 
-        /// <summary>Shows the chat view on the conversation (IMManager.ChatStarted).</summary>
+        /// <summary>Shows the chat view on the conversation (IMManager.ChatStarted), the keyboard in its composer.</summary>
         public void ShowChatView(ChatProperties properties, IMessageHistoryProvider historyProvider)
         {
             messageDetail.Visible = conversations.Visible = false;
             ChatView.Visible = true;
             ChatView.SetChannel(properties, historyProvider);
+            ChatView.ActivateTextMessageControl();
         }
 
         /// <summary>/mainchat: the chat view on the first conversation of the first chat account (empty without one).</summary>
