@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using MailClient.Accounts;
 using MailClient.Common.UI.Controls.CefWebBrowserEx;
 using MailClient.Contact;
@@ -104,6 +105,30 @@ namespace MailClient.Tests
                 Assert.True(chat.TextBox.WebBrowser.Focused);
                 Assert.False(Reflect.Field<Control>(chat.FindForm(), "folders").ContainsFocus);
             });
+        }
+
+        [Fact]
+        public void CarolsRequestWaitsInAnnsChatWhoseAcceptAnswersIt()
+        {
+            Start();
+            var ann = Online("ann");
+            var carol = Online("carol");
+            // Carol (in Ann's roster on the server) stops following Ann's presence and asks for it again: a real request.
+            foreach (var type in new[] { "unsubscribe", "subscribe" })
+                Reflect.Field<XmppClient>(carol, "client").Send(new XElement(XName.Get("presence", "jabber:client"), new XAttribute("to", "ann@localhost"), new XAttribute("type", type)));
+            Assert.True(SpinWait.SpinUntil(() => ann.ContactsFolder.ContactItems.FindItemByUniqueId("carol@localhost")?.Card.GetValue(ContactIMExtensions.ApprovalProperty) != null
+                && carol.ContactsFolder.ContactItems.FindItemByUniqueId("ann@localhost").OnlineStatus == OnlineStatus.Offline, Wait));
+            InChat(ann, "carol@localhost", chat =>
+            {
+                var page = Reflect.Field<CefWebBrowserEx>(chat, "webBrowser");
+                Assert.Equal("carol@localhost", chat.ContactApproval.InviterUin);
+                Assert.Contains("carol@localhost asks to add you as a contact. <a href=\"action:acceptapprove\">Accept</a>", page.WebView.MainFrame.Html);
+                page.Load("action:acceptapprove");
+                PumpUntil(() => chat.ContactApproval == null);
+                Assert.Null(chat.ContactApproval);
+            });
+            // Ann's account answered: Carol follows her presence again.
+            Assert.True(SpinWait.SpinUntil(() => carol.ContactsFolder.ContactItems.FindItemByUniqueId("ann@localhost").OnlineStatus == OnlineStatus.Online, Wait));
         }
 
         [Fact]

@@ -18,6 +18,9 @@ namespace MailClient.Contact
 
         public const string OnlineStatusProperty = "X-IM-STATUS";
 
+        /// <summary>The contact asks to add the user as a contact (its value the request's ApprovalType); the user has not answered yet.</summary>
+        public const string ApprovalProperty = "X-IM-APPROVAL";
+
         extension(IContact contact)
         {
             /// <summary>Its chat addresses (those of the xmpp: scheme).</summary>

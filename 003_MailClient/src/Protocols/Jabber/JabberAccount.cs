@@ -445,6 +445,7 @@ namespace MailClient.Protocols.Jabber
         /// </summary>
         public Task<Task> ApproveContact(string inviterUin, string contactOid, bool isJoinRequest, ApprovalAction action)
         {
+            ContactsFolder.ContactItems.FindItemByComponentUid("xmpp:" + inviterUin)?.Card.SetValue(ContactIMExtensions.ApprovalProperty, null);
             if (action == ApprovalAction.Accept)
             {
                 client.Send(new XElement(Client + "presence", new XAttribute("to", inviterUin), new XAttribute("type", "subscribed")));
@@ -766,6 +767,9 @@ namespace MailClient.Protocols.Jabber
         {
             string bare = XmppClient.GetBareJid(from);
             string type = (string)stanza.Attribute("type");
+            // A subscription request waits on the person's contact for the user's answer (the chat with the person shows it).
+            if (type == "subscribe")
+                AddContact(bare, bare.Split('@')[0], IMContactType.Jabber).Card.SetValue(ContactIMExtensions.ApprovalProperty, "Contact");
             if (bare.Equals(UserUin, StringComparison.OrdinalIgnoreCase) || (type != null && type != "unavailable"))
                 return;
             var status = type == "unavailable" ? OnlineStatus.Offline

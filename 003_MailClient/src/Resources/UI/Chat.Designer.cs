@@ -91,6 +91,33 @@ namespace MailClient.Resources.UI {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Accept.
+        /// </summary>
+        internal static string ContactApprovalAccept {
+            get {
+                return ResourceManager.GetString("ContactApprovalAccept", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Reject.
+        /// </summary>
+        internal static string ContactApprovalReject {
+            get {
+                return ResourceManager.GetString("ContactApprovalReject", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to {0} asks to add you as a contact..
+        /// </summary>
+        internal static string ContactApprovalText {
+            get {
+                return ResourceManager.GetString("ContactApprovalText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Download.
         /// </summary>
         internal static string DownloadChatMessageAttachment {

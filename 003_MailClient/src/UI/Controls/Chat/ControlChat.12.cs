@@ -269,6 +269,11 @@ namespace MailClient.UI.Controls.Chat
             {
                 formAccounts.ShowAccountProperties(Account!);
             }
+            else
+            {
+                // The page's other links (a message's reply, reply all and forward, the avatar loaded, the approval's answers).
+                LinkClicked(new CefWebBrowserEx.BrowseEventArgs(e.Frame, e.Request));
+            }
         }
     }
 }

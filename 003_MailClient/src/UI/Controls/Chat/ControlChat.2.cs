@@ -8,6 +8,7 @@ using MailClient.Common.UI.Controls.ControlEditor;
 using MailClient.Common.UI.Controls.ControlToolStrip;
 using MailClient.Common.UI.UWP;
 using MailClient.Contact;
+using MailClient.UI.Controls.Chat.ContactApproval;
 using MailClient.Dictionaries;
 using MailClient.Diff;
 using MailClient.Entities;
@@ -288,6 +289,9 @@ public partial class ControlChat : UserControl, MailClient.Storage.Views.IUIDisp
 		ClearTextMessage(true);
 		// The typeof guard lets this call run before the chat script has defined init.
 		webBrowser.ExecuteJavaScript($"if (typeof init === 'function') init({IsThread.ToJS()});");
+		// A request of the person to add the user, kept by the account on the person's contact, waits in the page for the answer.
+		ContactApproval = properties.ContactFolder.ContactItems.FindItemByUniqueId(properties.ContactIM?.Uin)?.Card.GetValue(ContactIMExtensions.ApprovalProperty) is string approval
+			? new ContactApprovalRequest((ApprovalType)Enum.Parse(typeof(ApprovalType), approval), properties.ContactIM.Uin, properties.ContactIM.ContactOid) : null;
 		webBrowser.DocumentChange += OnDocumentChange;
 		SetDocumentHtml(false);
 		SelectedChannelChanged?.Invoke(this, EventArgs.Empty);

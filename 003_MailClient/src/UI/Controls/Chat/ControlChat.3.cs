@@ -389,6 +389,12 @@ namespace MailClient.UI.Controls.Chat
 
                 builder.AppendLine(@"<div id=""erroroccurred"" class=""hidden""></div>");
 
+                // The request waiting for the user's answer, with its Accept and Reject links (LinkClicked).
+                if (ContactApproval != null)
+                {
+                    builder.AppendLine($"<div id=\"contactapproval\">{string.Format(Resources.UI.Chat.ContactApprovalText, ContactApproval.InviterUin).HtmlEscape()} <a href=\"{MessageAction.AcceptApproveOption.Value}\">{Resources.UI.Chat.ContactApprovalAccept.HtmlEscape()}</a> <a href=\"{MessageAction.RejectApproveOption.Value}\">{Resources.UI.Chat.ContactApprovalReject.HtmlEscape()}</a></div>");
+                }
+
                 builder.AppendLine(@"<div id=""body-container"">");
 
                 //Thread Message
