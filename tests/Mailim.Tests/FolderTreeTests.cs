@@ -3,11 +3,16 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using MailClient.Common.UI;
+using MailClient.Accounts;
 using MailClient.Common.UI.Controls.ControlTreeView;
+using MailClient.IM;
 using MailClient.Protocols.Imap;
+using MailClient.Protocols.Jabber;
 using MailClient.Storage.Application;
 using MailClient.Storage.Application.Mail;
 using MailClient.Storage.Mail;
+using MailClient.UI.BalloonDetail;
+using MailClient.UI.Controls.DetailControls;
 using MailClient.UI.Controls.Folders;
 using MailClient.UI.Folders;
 using MailClient.UI.Forms;
@@ -80,6 +85,34 @@ namespace MailClient.Tests
                     Program.DataStore.Remove(added);
                     Assert.Null(Node(tree, added));
                     Assert.Empty(inbox.Nodes);
+                });
+            });
+        }
+
+        [Fact]
+        public void AChatAccountWhoseServerIsDownShowsItsWarningWhoseBalloonTellsWhatFailed()
+        {
+            UiThread.Run(() =>
+            {
+                Start();
+                // Nothing listens on the port: the server is down.
+                var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+                listener.Start();
+                int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+                listener.Stop();
+                var account = (JabberAccount)Program.AccountManager.Add(new JabberAccountConfiguration("ann", new CredentialsConfiguration { Username = "ann", Password = "secret" },
+                    true, "127.0.0.1", port, "localhost", false, OnlineStatus.Online, CredentialsModelTypes.UsernamePassword, new NotificationSettingCollection()));
+                InMainWindow((form, tree) =>
+                {
+                    var node = tree.Nodes.OfType<RootFolderTreeNode>().Single(n => n.Account == account);
+                    account.Online = true;
+                    Assert.True(account.Connecting.Wait(10000));
+                    for (var until = DateTime.Now.AddSeconds(5); !node.ShowWarning && DateTime.Now < until; Application.DoEvents())
+                        ;
+                    tree.Refresh();
+                    Reflect.Call(tree, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, node.WarningBounds.X + 2, node.WarningBounds.Y + 2, 0));
+                    var balloon = Reflect.Field<BalloonManager>(Reflect.Field<controlFolders>(form, "folders"), "balloons").CurrentBalloon;
+                    Assert.Equal(MailClient.Resources.UI_base.ConnectionFailedServer, Assert.IsType<ControlBalloonAccountDetail>(balloon).Text);
                 });
             });
         }

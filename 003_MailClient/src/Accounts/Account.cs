@@ -25,13 +25,24 @@ namespace MailClient.Accounts
 
         public MailClient.Storage.Application.FolderCache FolderCache { get; }
 
-        /// <summary>Why the account is offline, as its connection last told; None while online.</summary>
-        public OfflineReason OfflineReason { get; set; }
+        private OfflineReason offlineReason;
 
+        /// <summary>Why the account is offline, as its connection last told (the manager's OfflineReasonChanged); None while online.</summary>
+        public OfflineReason OfflineReason
+        {
+            get => offlineReason;
+            set
+            {
+                offlineReason = value;
+                manager.RaiseOfflineReasonChanged(this);
+            }
+        }
+
+        /// <summary>Online once taken online and its connection (if it makes one) has not failed.</summary>
         public bool GetOnlineState(out OfflineReason reason)
         {
-            reason = online ? OfflineReason.None : OfflineReason;
-            return online;
+            reason = OfflineReason;
+            return online && reason == OfflineReason.None;
         }
 
         public bool Online

@@ -36,6 +36,9 @@ namespace MailClient.Accounts
         /// </summary>
         public event EventHandler<StateChangeEventArgs> OnlineChanging;
 
+        /// <summary>An account's connection told why it is offline (a failure), or that it is online (None); raised on the connection's thread.</summary>
+        public event EventHandler<IAccount> OfflineReasonChanged;
+
         /// <summary>
         /// The local account that keeps the data of no server.
         /// </summary>
@@ -144,6 +147,8 @@ namespace MailClient.Accounts
         public void SaveConfigurations() => Save();
 
         protected abstract void Save();
+
+        internal void RaiseOfflineReasonChanged(IAccount account) => OfflineReasonChanged?.Invoke(this, account);
 
         internal bool RaiseOnlineChanging(IAccount account, bool toOnline)
         {

@@ -80,6 +80,18 @@ namespace MailClient.Resources {
             }
         }
         
+        internal static string ConnectionFailedServer {
+            get {
+                return ResourceManager.GetString("ConnectionFailedServer", resourceCulture);
+            }
+        }
+        
+        internal static string ConnectionFailedSignIn {
+            get {
+                return ResourceManager.GetString("ConnectionFailedSignIn", resourceCulture);
+            }
+        }
+        
         internal static string AttachmentDoesntContainValidPublicPGP {
             get {
                 return ResourceManager.GetString("AttachmentDoesntContainValidPublicPGP", resourceCulture);

@@ -4,6 +4,8 @@ using System.Windows.Forms;
 using MailClient.Common.UI;
 using MailClient.Common.UI.Controls.ControlTreeView;
 using MailClient.Storage.Application;
+using MailClient.UI.BalloonDetail;
+using MailClient.UI.Controls.DetailControls;
 using TreeNode = MailClient.Common.UI.Controls.ControlTreeView.TreeNode;
 using TreeNodeCollection = MailClient.Common.UI.Controls.ControlTreeView.TreeNodeCollection;
 
@@ -17,6 +19,11 @@ namespace MailClient.UI.Controls.Folders
 	{
 		protected ControlTreeView treeView;
 
+		private readonly BalloonManager balloons;
+
+		/// <summary>The node whose warning the mouse is over; null for none.</summary>
+		private FolderTreeNode warningNode;
+
 		/// <summary>A folder to select once its node is in the tree.</summary>
 		internal Folder folderToSelect;
 
@@ -25,6 +32,26 @@ namespace MailClient.UI.Controls.Folders
 			treeView = new ControlTreeView { Dock = DockStyle.Fill };
 			treeView.NodeBadge = node => node is FolderTreeNode folderNode ? (folderNode.GetCount(false).ToString(), folderNode.CountHighlight) : default;
 			Controls.Add(treeView);
+			balloons = new BalloonManager(this);
+			treeView.MouseMove += (sender, e) => ShowWarningBalloon(treeView.GetNodeAt(e.Location) as FolderTreeNode, e.Location);
+			treeView.MouseLeave += (sender, e) => ShowWarningBalloon(null, Point.Empty);
+		}
+
+		/// <summary>The mouse over a node's warning shows the account's balloon (what failed); off it, the balloon goes.</summary>
+		private void ShowWarningBalloon(FolderTreeNode node, Point point)
+		{
+			if (node is not { ShowWarning: true } || !node.WarningBounds.Contains(point))
+				node = null;
+			if (node == warningNode)
+				return;
+			if (warningNode != null)
+				warningNode.WarningHover = false;
+			balloons.ForceHideBalloon();
+			warningNode = node;
+			if (node == null)
+				return;
+			node.WarningHover = true;
+			balloons.ShowBalloon<ControlBalloonAccountDetail>((node as RootFolderTreeNode)?.LastConnectionException?.Message, treeView, node.WarningBounds, BalloonAlignment.MiddleRight);
 		}
 
 		public ControlTreeView TreeView => treeView;

@@ -25,7 +25,7 @@ namespace MailClient.UI.Controls.Folders
 	/// Tree entry for one folder. Draws color, icon and warning, picks which count to show, and
 	/// accepts drops of items, files and other folder nodes.
 	/// </summary>
-	public class FolderTreeNode : TreeNodeEx, IPriorityTreeNode, IDropTreeNode, IAccountTreeNode
+	public class FolderTreeNode : TreeNodeEx, IPriorityTreeNode, IDropTreeNode, IAccountTreeNode, IWarningTreeNode
 	{
 		private Folder folder;
 		

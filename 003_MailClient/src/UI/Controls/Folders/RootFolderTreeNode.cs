@@ -33,14 +33,21 @@ namespace MailClient.UI.Controls.Folders
 		{
             if (folder.Account.IsSet())
 			{
-				// Warn only when the account is offline because of a connection or authentication
-				// failure; other offline reasons show no warning.
-				this.ShowWarning = folder.Account.GetOnlineState(out var reason) is false && reason is OfflineReason.ConnectionFailure or OfflineReason.Authentication;
+				this.UpdateWarning();
 				
 				this.OperationsInProgress = new();
 
 				this.resetAvatar();
 			}
+		}
+
+		/// <summary>The warning follows the account's state, what failed kept for its balloon.</summary>
+		public void UpdateWarning()
+		{
+			// Warn only when the account is offline because of a connection or authentication
+			// failure; other offline reasons show no warning.
+			this.ShowWarning = this.Folder.Account.GetOnlineState(out var reason) is false && reason is OfflineReason.ConnectionFailure or OfflineReason.Authentication;
+			this.LastConnectionException = this.ShowWarning ? new ConnectionException(reason == OfflineReason.Authentication ? MailClient.Resources.UI_base.ConnectionFailedSignIn : MailClient.Resources.UI_base.ConnectionFailedServer) : null;
 		}
 
 		private void resetAvatar()

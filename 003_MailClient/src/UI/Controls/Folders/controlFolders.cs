@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using MailClient.Accounts;
+using MailClient.Common.UI;
 using MailClient.Resources.UI;
 using MailClient.Storage.Application;
 using MailClient.UI.DataObjects;
@@ -27,6 +28,7 @@ namespace MailClient.UI.Controls.Folders
 			base.OnHandleCreated(e);
 			if (Program.DataStore == null)
 				return;
+			Program.AccountManager.OfflineReasonChanged += AccountManager_OfflineReasonChanged;
 			treeView.BeginUpdate();
 			treeView.Nodes.Clear();
 			foreach (var account in Program.AccountManager.AccountsWithFolders)
@@ -48,8 +50,15 @@ namespace MailClient.UI.Controls.Folders
 			{
 				Program.DataStore.NewFolder -= MailManager_NewFolder;
 				Program.DataStore.RemoveFolder -= MailManager_RemoveFolder;
+				Program.AccountManager.OfflineReasonChanged -= AccountManager_OfflineReasonChanged;
 			}
 			base.OnHandleDestroyed(e);
+		}
+
+		/// <summary>An account's node shows its connection warning as the account's state is now.</summary>
+		private void AccountManager_OfflineReasonChanged(object sender, IAccount account)
+		{
+			Marshalling.SafeBeginInvoke(this, () => treeView.Nodes.OfType<RootFolderTreeNode>().FirstOrDefault(n => n.Account == account)?.UpdateWarning());
 		}
 
 		/// <summary>The account's node, made (expanded, in the accounts' order) when missing.</summary>

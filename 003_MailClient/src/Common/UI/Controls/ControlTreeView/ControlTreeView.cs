@@ -8,7 +8,8 @@ namespace MailClient.Common.UI.Controls.ControlTreeView
 {
     /// <summary>
     /// A tree drawn by the program: for each node shown, an expander when it has nodes, a check
-    /// box (CheckBoxes), its image, its text and a badge at the right (NodeBadge, such as a count).
+    /// box (CheckBoxes), its image, its text, a badge at the right (NodeBadge, such as a count) and
+    /// right of it a warning (IWarningTreeNode).
     /// A click selects a node, a click on its expander (or a double-click) shows or hides its
     /// nodes; a node dragged off starts a drag of a TreeNodeDataObject, and drags over nodes that
     /// take drops (IDropTreeNode) are handed to them.
@@ -142,7 +143,8 @@ namespace MailClient.Common.UI.Controls.ControlTreeView
             base.OnPaint(e);
             var graphics = e.Graphics;
             bool dark = BackColor.GetBrightness() < 0.5f;
-            foreach (var node in rows)
+            // A copy: a node told where its warning is drawn has the tree laid out anew.
+            foreach (var node in rows.ToList())
             {
                 if (!node.Bounds.IntersectsWith(e.ClipRectangle))
                     continue;
@@ -183,6 +185,12 @@ namespace MailClient.Common.UI.Controls.ControlTreeView
                 }
 
                 int right = row.Right - 4;
+                if (node is IWarningTreeNode { ShowWarning: true } warning)
+                {
+                    warning.WarningBounds = new Rectangle(right - side, row.Y + (row.Height - side) / 2, side, side);
+                    graphics.DrawIcon(SystemIcons.Warning, warning.WarningBounds);
+                    right -= side + 4;
+                }
                 var badge = NodeBadge?.Invoke(node) ?? default;
                 if (!string.IsNullOrEmpty(badge.Text))
                 {
