@@ -33,6 +33,8 @@ namespace MailClient.UI.Controls.Folders
 			treeView.NodeBadge = node => node is FolderTreeNode folderNode ? (folderNode.GetCount(false).ToString(), folderNode.CountHighlight) : default;
 			Controls.Add(treeView);
 			balloons = new BalloonManager(this);
+			// The balloon is a window of its own: it goes with the tree.
+			Disposed += (sender, e) => balloons.Dispose();
 			treeView.MouseMove += (sender, e) => ShowWarningBalloon(treeView.GetNodeAt(e.Location) as FolderTreeNode, e.Location);
 			treeView.MouseLeave += (sender, e) => ShowWarningBalloon(null, Point.Empty);
 		}
