@@ -295,6 +295,15 @@ namespace MailClient.Tests
                     Assert.Contains("<style id='pgp_css'>", pane.DocumentHtml);
                     Assert.Contains("Hello,<br/><br/><div class='pgp_notice'><span class='pgp_icon image_sign'></span>", pane.DocumentHtml);
                     Assert.Contains("Signed by: Ann &lt;ann@example.com&gt;</a></div>Inline signed text.", pane.DocumentHtml);
+                    // The encrypted block waits for its key's passphrase, asked from the password banner's link.
+                    Assert.Contains("info_encryption_password shown", pane.DocumentHtml);
+                    Reflect.WhenOpen<FormPasswordInputDialog>(f =>
+                    {
+                        Reflect.Field<MailClient.Common.UI.Controls.ControlTextBox.ControlTextBox>(f, "maskedTextPassword").Text = "secret";
+                        Reflect.Field<Button>(f, "buttonOk").PerformClick();
+                    });
+                    pane.OpenLink("info:encryption_password/", pane.DisplayedMessages.Keys.Single());
+                    Pump(() => pane.DocumentHtml.Contains("Inline secret text."));
                     Assert.DoesNotContain("BEGIN PGP", pane.DocumentHtml.Substring(pane.DocumentHtml.IndexOf("class='mail_body'")));
                     string link = System.Text.RegularExpressions.Regex.Match(pane.DocumentHtml, "href='(pgp:signed_by/[^']*)'").Groups[1].Value;
                     string text = null;

@@ -222,6 +222,8 @@ namespace MailClient.UI.Controls.ControlMessageDetail
             if (mailInfo?.AskForEncryptionPassword == true)
                 displayedMessages[GetInfoId(info)] = mailInfo = CreateDisplayInfo(mailInfo.OriginalMail, true);
             refresh(false);
+            if (mailInfo != null)
+                mailInfo.AskForEncryptionPassword = false;
             if (mailInfo?.Decoder != null)
                 refreshCryptoInfo(mailInfo.Decoder, GetInfoId(mailInfo));
         }
@@ -313,7 +315,7 @@ namespace MailClient.UI.Controls.ControlMessageDetail
         {
             if (DecoderFactory.IsDecoderNeeded(mail))
                 mail = UI.Security.CommonOperations.CreateDecoderWithCallbacksAsync(mail, Program.SecurityManager, Program.PassphraseSource, new UI.Security.PassphraseSourceUIInteraction(GetDialogOwner(), false), interactive).GetAwaiter().GetResult();
-            var info = new MailDisplayInfo(this, mail);
+            var info = new MailDisplayInfo(this, mail) { AskForEncryptionPassword = interactive };
             var item = info.MailItem;
             var from = info.MailEnvelope.From;
             // Pictures are shown for a mail unblocked before and for senders in the whitelist.
@@ -419,7 +421,7 @@ namespace MailClient.UI.Controls.ControlMessageDetail
             // A signed or encrypted mail's banners; an encrypted one not decrypted asks for its password.
             var crypto = mailInfo?.Decoder != null ? BaseCommonOperations.GetCryptoInfo(mailInfo.Decoder) : new Dictionary<string, string>();
             shown.UnionWith(crypto.Keys);
-            if (mailInfo?.Decoder == null && info.Mail.MimeMessage?.Body is MimeKit.Cryptography.MultipartEncrypted)
+            if (mailInfo?.Decoder == null && (info.Mail.MimeMessage?.Body is MimeKit.Cryptography.MultipartEncrypted || body.Contains("-----BEGIN PGP MESSAGE-----")))
                 shown.Add("info_encryption_password");
             if (attachments.Count > 0)
                 shown.Add("attachments");
@@ -516,14 +518,15 @@ namespace MailClient.UI.Controls.ControlMessageDetail
         /// <summary>
         /// An OpenPGP block of a text body (escaped) as its text under its notice, whose link
         /// (pgp:ACTION/MESSAGE/BLOCK) opens its signature or encryption window; the block as it
-        /// is when it can't be read (its passphrase is not asked here).
+        /// is when it can't be read (its passphrase is asked only when the mail's password is).
         /// </summary>
         private string GetPgpBlockHtml(MessageDisplayInfo info, string escapedBlock)
         {
             PGPDecodedMessage decoded;
             try
             {
-                decoded = SMimeDecoder.DecodeInline(WebUtility.HtmlDecode(escapedBlock), Program.SecurityManager, Program.PassphraseSource, false);
+                bool interactive = (info as MailDisplayInfo)?.AskForEncryptionPassword == true;
+                decoded = SMimeDecoder.DecodeInline(WebUtility.HtmlDecode(escapedBlock), Program.SecurityManager, interactive ? new UI.Security.PassphraseSourceUIInteraction(GetDialogOwner(), false) : Program.PassphraseSource, interactive);
             }
             catch (Exception e) when (e is OperationCanceledException || e is UnauthorizedAccessException || e is Org.BouncyCastle.Bcpg.OpenPgp.PgpException || e is MimeKit.Cryptography.PrivateKeyNotFoundException || e is FormatException || e is System.IO.IOException)
             {
