@@ -85,6 +85,16 @@ namespace MailClient.Tests
                     Program.DataStore.Remove(added);
                     Assert.Null(Node(tree, added));
                     Assert.Empty(inbox.Nodes);
+
+                    // A mail added to the store redraws the counts.
+                    bool painted = false;
+                    tree.Paint += (sender, e) => painted = true;
+                    tree.Update();
+                    painted = false;
+                    Program.DataStore.Folders.First(f => f.SpecialType == SpecialFolderType.Inbox).MailItems.Add(Mail(5, false));
+                    for (var until = DateTime.Now.AddSeconds(5); !painted && DateTime.Now < until; Application.DoEvents())
+                        ;
+                    Assert.True(painted);
                 });
             });
         }

@@ -283,6 +283,30 @@ namespace MailClient.Tests
         }
 
         [Fact]
+        public void AMailEncryptedToAKeyNotKeptShowsTheEncryptionWarningWhoseLinkTellsWhomItIsFor()
+        {
+            UiThread.Run(() =>
+            {
+                var inbox = StartWithKeys();
+                inbox.MailItems.Add(new MailItem(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Pgp", "dana.eml"))));
+                InMainWindow(inbox, (form, list, pane) =>
+                {
+                    SelectRow(list, Rows(list).OfType<ConversationItem>().Single());
+                    Assert.Contains("info_encryption_warning shown", pane.DocumentHtml);
+                    Assert.DoesNotContain("info_encryption_password shown", pane.DocumentHtml);
+                    string text = null;
+                    Reflect.WhenOpen<FormEncryptionInfo>(f =>
+                    {
+                        text = string.Join("\n", f.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).Select(c => c.Text));
+                        f.Close();
+                    });
+                    pane.OpenLink("info:encryption_warning/", pane.DisplayedMessages.Keys.Single());
+                    Assert.Contains("9F13FEA998CB0083", text);
+                });
+            });
+        }
+
+        [Fact]
         public void AnInlinePgpBlockIsShownAsItsTextUnderItsNoticeWhoseLinkOpensItsWindow()
         {
             UiThread.Run(() =>
@@ -474,8 +498,13 @@ namespace MailClient.Tests
                     Item(MailClient.Resources.UI.Controls_base.ViewHeader).PerformClick();
                     var header = Application.OpenForms.OfType<formSource>().Single();
                     Assert.Contains("Subject: Plans", header.SourceText);
+                    Assert.Contains("Content-Type: text/html; charset=utf-8", header.SourceText);
                     header.Close();
-                    Assert.Contains(MailClient.Resources.UI.Forms.Properties, UiThread.CloseDialogsDuring(() => Item(MailClient.Resources.UI.Forms.Properties).PerformClick()));
+                    var labels = new List<string>();
+                    Assert.Contains(MailClient.Resources.UI.Forms.Properties, UiThread.CloseDialogsDuring(() => Item(MailClient.Resources.UI.Forms.Properties).PerformClick(),
+                        dialog => labels.AddRange((dialog as FormMessageProperties)?.Items.Cast<ListViewItem>().Select(i => i.Text) ?? new string[0])));
+                    Assert.Equal(new[] { "Subject", "From", "To", "Date" }, labels.Take(4));
+                    Assert.Contains("Folder", labels);
 
                     Item(MailClient.Resources.UI.Controls_base.CreateTask).PerformClick();
                     var task = Application.OpenForms.OfType<formTask>().Single();

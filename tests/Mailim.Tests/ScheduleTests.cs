@@ -250,6 +250,8 @@ namespace MailClient.Tests
                 }
 
                 Assert.True(Reflect.Field<ToolStripItem>(form, "menuItem_Menu_Event_ReplyAll").Available);
+                foreach (var button in new[] { "stripButton_Reply", "stripButton_Forward" }.Select(name => Reflect.Field<Control>(form, name)))
+                    Assert.True(button.Width > TextRenderer.MeasureText(button.Text, button.Font).Width, button.Name + " shows its text");
                 Assert.Equal(("boss@example.org", "Re: Review", ""), Composer("stripButton_Reply"));
                 Assert.Equal(("boss@example.org, ann@example.org", "Re: Review", ""), Composer("menuItem_Menu_Event_ReplyAll"));
                 var forward = Composer("menuItem_Forward_ForwardAsICal");

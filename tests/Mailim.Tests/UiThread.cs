@@ -41,9 +41,9 @@ namespace MailClient.Tests
 
         /// <summary>
         /// On the UI thread: runs action while a timer closes every open form, then pumps messages
-        /// until one has been closed (at most 10 s). Gives the captions of the forms it closed.
+        /// until one has been closed (at most 10 s); look sees each form before it is closed. Gives the captions of the forms it closed.
         /// </summary>
-        public static List<string> CloseDialogsDuring(Action action)
+        public static List<string> CloseDialogsDuring(Action action, Action<Form> look = null)
         {
             var captions = new List<string>();
             var timer = new System.Windows.Forms.Timer { Interval = 200 };
@@ -51,6 +51,7 @@ namespace MailClient.Tests
             {
                 foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
                 {
+                    look?.Invoke(form);
                     captions.Add(form.Text);
                     form.Close();
                 }

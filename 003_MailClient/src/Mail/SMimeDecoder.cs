@@ -75,7 +75,16 @@ namespace MailClient.Mail
                             encryption = new EncryptionInfo(RecipientKeyIds(content.ToArray())
                                 .Select(keyId => securityManager?.FindPgpCertificateByKeyId(keyId, PgpCertificateFindOptions.IncludeSubkeys)?.FriendlyIdentification ?? keyId.ToString("X16")));
                         }
-                        body = pgpEncrypted.Decrypt(pgp, out DigitalSignatureCollection signatures);
+                        DigitalSignatureCollection signatures;
+                        try
+                        {
+                            body = pgpEncrypted.Decrypt(pgp, out signatures);
+                        }
+                        catch (PrivateKeyNotFoundException)
+                        {
+                            // No secret key of its recipients is kept: it stays encrypted, whom it is for known.
+                            break;
+                        }
                         if (signatures != null)
                             signature = Check(signatures);
                     }

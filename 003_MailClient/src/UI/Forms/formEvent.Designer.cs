@@ -159,10 +159,12 @@ namespace MailClient.UI.Forms
             stripButton_OnlineMeetingProperties.DropDownItems.AddRange(new ToolStripItem[] { menuItem_OnlineMeetingProperties_Recording, menuItem_OnlineMeetingProperties_LobbyMode, menuItem_OnlineMeetingProperties_SetCustomPassword });
             stripButton_Reply.Name = "stripButton_Reply";
             stripButton_Reply.Text = Resources.UI.ScheduleForms.Reply;
+            stripButton_Reply.Style = ButtonDisplayStyle.Text;
             stripButton_Reply.DropDownItems.Add(menuItem_Reply_ReplyAll);
             stripButton_Reply.Click += (sender, e) => replyToEvent(false);
             stripButton_Forward.Name = "stripButton_Forward";
             stripButton_Forward.Text = Resources.UI.ScheduleForms.Forward;
+            stripButton_Forward.Style = ButtonDisplayStyle.Text;
             stripButton_Forward.DropDownItems.Add(menuItem_Forward_ForwardAsICal);
             stripButton_Forward.Click += (sender, e) => forwardEvent(false);
             controlToolStrip_Caption.Items.AddRange(new MailClient.Common.UI.Controls.ControlToolStrip.ToolStripItem[] { toolStripButton_Menu, stripButton_ActionButton, menuItem_Menu_Event_Tag, stripButtonEventFolders_Folder, stripButton_StandardEvent, stripButton_OnlineMeeting, stripButton_JoinOnlineMeeting, stripButton_OnlineMeetingProperties, stripButton_Reply, stripButton_Forward });

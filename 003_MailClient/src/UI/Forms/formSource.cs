@@ -50,6 +50,7 @@ namespace MailClient.UI.Forms
             using (var stream = new MemoryStream())
             {
                 mail.MimeMessage.Headers.WriteTo(stream);
+                mail.MimeMessage.Body?.Headers.WriteTo(stream);
                 return new formSource(string.Format(Resources.UI.Forms.HeaderOf, mail.Envelope.Subject), Encoding.UTF8.GetString(stream.ToArray()));
             }
         }

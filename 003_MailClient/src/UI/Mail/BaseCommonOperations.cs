@@ -228,7 +228,7 @@ namespace MailClient.UI.Mail
         /// <summary>
         /// The banners of a decoded message, with their content (null: the page's own): who signed
         /// it (the signed_by link) or that its signature has a problem, and whom it was encrypted
-        /// for (the encrypted link).
+        /// for (the encrypted link) or, when no key of theirs is kept, that its encryption has a problem.
         /// </summary>
         public static Dictionary<string, string> GetCryptoInfo(ICryptographicDecoder decoder)
         {
@@ -237,7 +237,9 @@ namespace MailClient.UI.Mail
                 infos["info_signed"] = "<a href='info:signed_by/'>" + MailClient.HtmlConversion.HtmlConversion.HtmlEscape(string.Format(Resources.Security_base.SignedBy, string.Join(", ", decoder.Info.Signature.Certificates.Select(c => c.FriendlyIdentification)))) + "</a>";
             else if (decoder.IsSigned)
                 infos["info_signature_warning"] = null;
-            if (decoder.IsEncrypted)
+            if (decoder.IsEncrypted && decoder.MimeMessage?.Body is MimeKit.Cryptography.MultipartEncrypted)
+                infos["info_encryption_warning"] = null;
+            else if (decoder.IsEncrypted)
                 infos["info_encrypted"] = "<a href='info:encrypted/'>" + MailClient.HtmlConversion.HtmlConversion.HtmlEscape(Resources.Security_base.EncryptedFor + " " + string.Join(", ", decoder.Info.Encryption.Recipients)) + "</a>";
             return infos;
         }

@@ -42,6 +42,7 @@ namespace MailClient.UI.Controls.Folders
 			treeView.EndUpdate();
 			Program.DataStore.NewFolder += MailManager_NewFolder;
 			Program.DataStore.RemoveFolder += MailManager_RemoveFolder;
+			Program.DataStore.MailChanged += DataStore_MailChanged;
 		}
 
 		protected override void OnHandleDestroyed(EventArgs e)
@@ -50,10 +51,14 @@ namespace MailClient.UI.Controls.Folders
 			{
 				Program.DataStore.NewFolder -= MailManager_NewFolder;
 				Program.DataStore.RemoveFolder -= MailManager_RemoveFolder;
+				Program.DataStore.MailChanged -= DataStore_MailChanged;
 				Program.AccountManager.OfflineReasonChanged -= AccountManager_OfflineReasonChanged;
 			}
 			base.OnHandleDestroyed(e);
 		}
+
+		/// <summary>The counts beside the folders follow the store's mails.</summary>
+		private void DataStore_MailChanged(object sender, EventArgs e) => Marshalling.SafeBeginInvoke(this, treeView.Invalidate);
 
 		/// <summary>An account's node shows its connection warning as the account's state is now.</summary>
 		private void AccountManager_OfflineReasonChanged(object sender, IAccount account)
