@@ -52,6 +52,19 @@ namespace MailClient.Tests
             return new MailItem($"From: {from}\r\nTo: {to}\r\nSubject: {subject}\r\nMessage-ID: <{id}>\r\nDate: Mon, 7 Dec 2026 10:{id.Length:00}:00 +0000\r\n{thread}{extraHeaders}Content-Type: text/html; charset=utf-8\r\n\r\n<html><body>{body}</body></html>");
         }
 
+        /// <summary>The text of the window of type T that open opens (its controls' and theirs'), the window closed.</summary>
+        private static string TextOfWindow<T>(Action open) where T : Form
+        {
+            string text = null;
+            Reflect.WhenOpen<T>(f =>
+            {
+                text = string.Join("\n", f.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).Select(c => c.Text));
+                f.Close();
+            });
+            open();
+            return text;
+        }
+
         /// <summary>The main window with the folder selected in its tree.</summary>
         private static void InMainWindow(Folder folder, Action<formMain, controlConversations, ControlMessageDetail> act)
         {
@@ -270,13 +283,7 @@ namespace MailClient.Tests
                     Assert.Contains("info_signed shown", pane.DocumentHtml);
                     Assert.Contains("<a href='info:signed_by/'>Signed by: Ann", pane.DocumentHtml);
                     Assert.Contains("S/MIME signed text.", pane.DocumentHtml);
-                    string text = null;
-                    Reflect.WhenOpen<FormSignatureInfo>(f =>
-                    {
-                        text = string.Join("\n", f.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).Select(c => c.Text));
-                        f.Close();
-                    });
-                    pane.OpenLink("info:signed_by/", id);
+                    string text = TextOfWindow<FormSignatureInfo>(() => pane.OpenLink("info:signed_by/", id));
                     Assert.Contains(MailClient.Resources.Security_base.SignatureValid, text);
                 });
             });
@@ -294,13 +301,7 @@ namespace MailClient.Tests
                     SelectRow(list, Rows(list).OfType<ConversationItem>().Single());
                     Assert.Contains("info_encryption_warning shown", pane.DocumentHtml);
                     Assert.DoesNotContain("info_encryption_password shown", pane.DocumentHtml);
-                    string text = null;
-                    Reflect.WhenOpen<FormEncryptionInfo>(f =>
-                    {
-                        text = string.Join("\n", f.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).Select(c => c.Text));
-                        f.Close();
-                    });
-                    pane.OpenLink("info:encryption_warning/", pane.DisplayedMessages.Keys.Single());
+                    string text = TextOfWindow<FormEncryptionInfo>(() => pane.OpenLink("info:encryption_warning/", pane.DisplayedMessages.Keys.Single()));
                     Assert.Contains("9F13FEA998CB0083", text);
                 });
             });
@@ -330,13 +331,7 @@ namespace MailClient.Tests
                     Pump(() => pane.DocumentHtml.Contains("Inline secret text."));
                     Assert.DoesNotContain("BEGIN PGP", pane.DocumentHtml.Substring(pane.DocumentHtml.IndexOf("class='mail_body'")));
                     string link = System.Text.RegularExpressions.Regex.Match(pane.DocumentHtml, "href='(pgp:signed_by/[^']*)'").Groups[1].Value;
-                    string text = null;
-                    Reflect.WhenOpen<FormSignatureInfo>(f =>
-                    {
-                        text = string.Join("\n", f.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).Select(c => c.Text));
-                        f.Close();
-                    });
-                    pane.OpenLink(link, pane.DisplayedMessages.Keys.Single());
+                    string text = TextOfWindow<FormSignatureInfo>(() => pane.OpenLink(link, pane.DisplayedMessages.Keys.Single()));
                     Assert.Contains(MailClient.Resources.Security_base.SignatureValid, text);
                     Assert.Contains("ann@example.com", text);
                 });

@@ -213,7 +213,7 @@ namespace MailClient.UI.Mail
             var js = new StringBuilder();
             if (refresh)
             {
-                foreach (string info in new[] { "info_signed", "info_signature_warning", "info_encrypted", "info_encryption_password" })
+                foreach (string info in new[] { "info_signed", "info_signature_warning", "info_encrypted", "info_encryption_warning", "info_encryption_password" })
                     js.Append("hideAdditionalInfo('").Append(id).Append("', '").Append(info).Append("');");
             }
             foreach (var info in GetCryptoInfo(decoder))
