@@ -140,12 +140,16 @@ namespace MailClient.Tests
             InChats(chats =>
             {
                 var label = Reflect.Field<Control>(chats[1], "labelTyping");
+                var offUiThread = false;
+                label.TextChanged += (s, e) => offUiThread |= label.InvokeRequired;
                 Type(chats[0], "hel");
                 PumpUntil(() => label.Text.Length > 0);
                 Assert.Equal("ann is typing", label.Text);
                 // Her pause (the composer's activity timer, 8 s) ends it.
                 PumpUntil(() => label.Text.Length == 0, 15);
                 Assert.Equal(string.Empty, label.Text);
+                // The chat state comes on the connection's thread; the label changes on the UI thread.
+                Assert.False(offUiThread);
             }, (ann, "bob@localhost"), (bob, "ann@localhost"));
         }
 

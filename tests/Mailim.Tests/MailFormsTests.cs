@@ -418,10 +418,17 @@ namespace MailClient.Tests
                 Assert.Equal(2, files.Length);
                 Assert.Contains(files.Select(File.ReadAllText), text => text.Contains("Subject: Saved one") && text.Contains("First body"));
 
-                // Saved again, the clash asks; keeping both gives two more files.
+                // Saved again, the clash asks (on the UI thread, not the saver's); keeping both gives two more files.
+                var offUiThread = false;
+                using (var watch = new System.Windows.Forms.Timer { Interval = 50 })
                 using (AnswerDialogs("OK", MailClient.Resources.Utils_base.KeepBoth))
+                {
+                    watch.Tick += (s, e) => offUiThread |= Application.OpenForms.Cast<Form>().Any(f => f.InvokeRequired);
+                    watch.Start();
                     MailClient.UI.Mail.CommonOperations.SaveAs(null, inbox.MailItems.ToList());
+                }
                 Assert.Equal(4, Directory.GetFiles(folder, "*.eml").Length);
+                Assert.False(offUiThread);
             });
         }
 

@@ -65,19 +65,26 @@ namespace MailClient.Utils
                 action = defaultAction.Value;
             else
             {
-                var dialog = new Common.UI.TaskDialog.TaskDialog
+                string name = Path.GetFileName(fileName);
+                int result = 3;
+                bool forAll = false;
+                // The savers ask from their worker threads: the dialog is shown on the UI thread.
+                Common.UI.Marshalling.SafeInvoke(Common.UI.Marshalling.InvokeForm, () =>
                 {
-                    WindowTitle = Resources.Utils_base.FileExistsTitle,
-                    MainInstruction = string.Format(Resources.Utils_base.FileExists0, Path.GetFileName(fileName)),
-                    Content = Resources.Utils_base.FileExistsQuestion,
-                    VerificationText = multipleFiles ? Resources.Utils_base.DoThisForAllFiles : null
-                };
-                var overwrite = new Common.UI.TaskDialog.TaskDialogButton(1, Resources.Utils_base.Overwrite);
-                var rename = new Common.UI.TaskDialog.TaskDialogButton(2, Resources.Utils_base.KeepBoth);
-                var skip = new Common.UI.TaskDialog.TaskDialogButton(3, Resources.Utils_base.Skip);
-                dialog.Buttons = new[] { overwrite, rename, skip };
-                int result = dialog.Show(owner);
-                bool forAll = dialog.VerificationFlagChecked;
+                    var dialog = new Common.UI.TaskDialog.TaskDialog
+                    {
+                        WindowTitle = Resources.Utils_base.FileExistsTitle,
+                        MainInstruction = string.Format(Resources.Utils_base.FileExists0, name),
+                        Content = Resources.Utils_base.FileExistsQuestion,
+                        VerificationText = multipleFiles ? Resources.Utils_base.DoThisForAllFiles : null
+                    };
+                    var overwrite = new Common.UI.TaskDialog.TaskDialogButton(1, Resources.Utils_base.Overwrite);
+                    var rename = new Common.UI.TaskDialog.TaskDialogButton(2, Resources.Utils_base.KeepBoth);
+                    var skip = new Common.UI.TaskDialog.TaskDialogButton(3, Resources.Utils_base.Skip);
+                    dialog.Buttons = new[] { overwrite, rename, skip };
+                    result = dialog.Show(owner);
+                    forAll = dialog.VerificationFlagChecked;
+                });
                 action = result == 1 ? ExistingFileAction.Overwrite : result == 2 ? ExistingFileAction.Rename : ExistingFileAction.Skip;
                 if (multipleFiles && forAll)
                     defaultAction = action;

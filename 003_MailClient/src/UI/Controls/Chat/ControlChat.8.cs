@@ -369,7 +369,7 @@ namespace MailClient.UI.Controls.Chat
                     if (ContactIM?.SpecificUin == e.ChannelIM.SpecificUin &&
                         e.Thread == Thread)
                     {
-                        UpdateChatStateText(e.NewChatState, e.Contact);
+                        SafeBeginInvokeLocal(() => UpdateChatStateText(e.NewChatState, e.Contact));
                     }
                 }
             }
