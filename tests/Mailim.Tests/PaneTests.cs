@@ -46,6 +46,21 @@ namespace MailClient.Tests
             return Program.DataStore.Folders.First(f => f.SpecialType == SpecialFolderType.Inbox && f.Account == Program.AccountManager.DefaultLocalAccount);
         }
 
+        /// <summary>On the UI thread, with the keys: the fixture mail Pgp/file selected in the main window's pane, for look.</summary>
+        private static void InPaneWithKeys(string file, Action<ControlMessageDetail> look)
+        {
+            UiThread.Run(() =>
+            {
+                var inbox = StartWithKeys();
+                inbox.MailItems.Add(new MailItem(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Pgp", file))));
+                InMainWindow(inbox, (form, list, pane) =>
+                {
+                    SelectRow(list, Rows(list).OfType<ConversationItem>().Single());
+                    look(pane);
+                });
+            });
+        }
+
         private static MailItem Mail(string id, string from, string to, string subject, string extraHeaders = "", string body = "Hello", string inReplyTo = null)
         {
             string thread = inReplyTo == null ? string.Empty : $"In-Reply-To: <{inReplyTo}>\r\nReferences: <{inReplyTo}>\r\n";
@@ -272,69 +287,51 @@ namespace MailClient.Tests
         [Fact]
         public void ASignedMailIsShownWithWhoSignedItAndItsLinkOpensTheSignatureWindow()
         {
-            UiThread.Run(() =>
+            InPaneWithKeys("smime.eml", pane =>
             {
-                var inbox = StartWithKeys();
-                inbox.MailItems.Add(new MailItem(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Pgp", "smime.eml"))));
-                InMainWindow(inbox, (form, list, pane) =>
-                {
-                    SelectRow(list, Rows(list).OfType<ConversationItem>().Single());
-                    string id = pane.DisplayedMessages.Keys.Single();
-                    Assert.Contains("info_signed shown", pane.DocumentHtml);
-                    Assert.Contains("<a href='info:signed_by/'>Signed by: Ann", pane.DocumentHtml);
-                    Assert.Contains("S/MIME signed text.", pane.DocumentHtml);
-                    string text = TextOfWindow<FormSignatureInfo>(() => pane.OpenLink("info:signed_by/", id));
-                    Assert.Contains(MailClient.Resources.Security_base.SignatureValid, text);
-                });
+                string id = pane.DisplayedMessages.Keys.Single();
+                Assert.Contains("info_signed shown", pane.DocumentHtml);
+                Assert.Contains("<a href='info:signed_by/'>Signed by: Ann", pane.DocumentHtml);
+                Assert.Contains("S/MIME signed text.", pane.DocumentHtml);
+                string text = TextOfWindow<FormSignatureInfo>(() => pane.OpenLink("info:signed_by/", id));
+                Assert.Contains(MailClient.Resources.Security_base.SignatureValid, text);
             });
         }
 
         [Fact]
         public void AMailEncryptedToAKeyNotKeptShowsTheEncryptionWarningWhoseLinkTellsWhomItIsFor()
         {
-            UiThread.Run(() =>
+            InPaneWithKeys("dana.eml", pane =>
             {
-                var inbox = StartWithKeys();
-                inbox.MailItems.Add(new MailItem(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Pgp", "dana.eml"))));
-                InMainWindow(inbox, (form, list, pane) =>
-                {
-                    SelectRow(list, Rows(list).OfType<ConversationItem>().Single());
-                    Assert.Contains("info_encryption_warning shown", pane.DocumentHtml);
-                    Assert.DoesNotContain("info_encryption_password shown", pane.DocumentHtml);
-                    string text = TextOfWindow<FormEncryptionInfo>(() => pane.OpenLink("info:encryption_warning/", pane.DisplayedMessages.Keys.Single()));
-                    Assert.Contains("9F13FEA998CB0083", text);
-                });
+                Assert.Contains("info_encryption_warning shown", pane.DocumentHtml);
+                Assert.DoesNotContain("info_encryption_password shown", pane.DocumentHtml);
+                string text = TextOfWindow<FormEncryptionInfo>(() => pane.OpenLink("info:encryption_warning/", pane.DisplayedMessages.Keys.Single()));
+                Assert.Contains("9F13FEA998CB0083", text);
             });
         }
 
         [Fact]
         public void AnInlinePgpBlockIsShownAsItsTextUnderItsNoticeWhoseLinkOpensItsWindow()
         {
-            UiThread.Run(() =>
+            InPaneWithKeys("inline.eml", pane =>
             {
-                var inbox = StartWithKeys();
-                inbox.MailItems.Add(new MailItem(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Pgp", "inline.eml"))));
-                InMainWindow(inbox, (form, list, pane) =>
+                Assert.Contains("<style id='pgp_css'>", pane.DocumentHtml);
+                Assert.Contains("Hello,<br/><br/><div class='pgp_notice'><span class='pgp_icon image_sign'></span>", pane.DocumentHtml);
+                Assert.Contains("Signed by: Ann &lt;ann@example.com&gt;</a></div>Inline signed text.", pane.DocumentHtml);
+                // The encrypted block waits for its key's passphrase, asked from the password banner's link.
+                Assert.Contains("info_encryption_password shown", pane.DocumentHtml);
+                Reflect.WhenOpen<FormPasswordInputDialog>(f =>
                 {
-                    SelectRow(list, Rows(list).OfType<ConversationItem>().Single());
-                    Assert.Contains("<style id='pgp_css'>", pane.DocumentHtml);
-                    Assert.Contains("Hello,<br/><br/><div class='pgp_notice'><span class='pgp_icon image_sign'></span>", pane.DocumentHtml);
-                    Assert.Contains("Signed by: Ann &lt;ann@example.com&gt;</a></div>Inline signed text.", pane.DocumentHtml);
-                    // The encrypted block waits for its key's passphrase, asked from the password banner's link.
-                    Assert.Contains("info_encryption_password shown", pane.DocumentHtml);
-                    Reflect.WhenOpen<FormPasswordInputDialog>(f =>
-                    {
-                        Reflect.Field<MailClient.Common.UI.Controls.ControlTextBox.ControlTextBox>(f, "maskedTextPassword").Text = "secret";
-                        Reflect.Field<Button>(f, "buttonOk").PerformClick();
-                    });
-                    pane.OpenLink("info:encryption_password/", pane.DisplayedMessages.Keys.Single());
-                    Pump(() => pane.DocumentHtml.Contains("Inline secret text."));
-                    Assert.DoesNotContain("BEGIN PGP", pane.DocumentHtml.Substring(pane.DocumentHtml.IndexOf("class='mail_body'")));
-                    string link = System.Text.RegularExpressions.Regex.Match(pane.DocumentHtml, "href='(pgp:signed_by/[^']*)'").Groups[1].Value;
-                    string text = TextOfWindow<FormSignatureInfo>(() => pane.OpenLink(link, pane.DisplayedMessages.Keys.Single()));
-                    Assert.Contains(MailClient.Resources.Security_base.SignatureValid, text);
-                    Assert.Contains("ann@example.com", text);
+                    Reflect.Field<MailClient.Common.UI.Controls.ControlTextBox.ControlTextBox>(f, "maskedTextPassword").Text = "secret";
+                    Reflect.Field<Button>(f, "buttonOk").PerformClick();
                 });
+                pane.OpenLink("info:encryption_password/", pane.DisplayedMessages.Keys.Single());
+                Pump(() => pane.DocumentHtml.Contains("Inline secret text."));
+                Assert.DoesNotContain("BEGIN PGP", pane.DocumentHtml.Substring(pane.DocumentHtml.IndexOf("class='mail_body'")));
+                string link = System.Text.RegularExpressions.Regex.Match(pane.DocumentHtml, "href='(pgp:signed_by/[^']*)'").Groups[1].Value;
+                string text = TextOfWindow<FormSignatureInfo>(() => pane.OpenLink(link, pane.DisplayedMessages.Keys.Single()));
+                Assert.Contains(MailClient.Resources.Security_base.SignatureValid, text);
+                Assert.Contains("ann@example.com", text);
             });
         }
 
