@@ -1,10 +1,11 @@
+using System.Linq;
 using System.Threading;
 
 namespace Xilium.CefGlue
 {
 	/// <summary>
-	/// One browser: the client, window info and settings it was made with, its main frame, and a
-	/// process-wide unique identifier (1, 2, 3, ... in order of creation).
+	/// One browser: the client, window info and settings it was made with, its main frame and the
+	/// frames of its page, and a process-wide unique identifier (1, 2, 3, ... in order of creation).
 	/// </summary>
 	public sealed class CefBrowser
 	{
@@ -14,6 +15,7 @@ namespace Xilium.CefGlue
 		internal readonly CefWindowInfo windowInfo;
 		internal readonly CefBrowserSettings settings;
 		readonly CefFrame mainFrame;
+		readonly System.Collections.Generic.List<CefFrame> frames = new System.Collections.Generic.List<CefFrame>();
 
 		public CefBrowser(CefClient client, CefWindowInfo windowInfo, CefBrowserSettings settings)
 		{
@@ -28,11 +30,26 @@ namespace Xilium.CefGlue
 
 		public CefFrame GetMainFrame() => mainFrame;
 
-		/// <summary>The frame with the focus: the main frame, the only one of a page here.</summary>
-		public CefFrame GetFocusedFrame() => mainFrame;
+		/// <summary>The frame with the focus: the one the user last acted in (whose page last sent a message), else the main frame.</summary>
+		public CefFrame GetFocusedFrame() => FocusedFrame ?? mainFrame;
 
-		/// <summary>The frame of the name (or address); null when the page has none (pages here have their main frame only).</summary>
-		public CefFrame GetFrame(string name) => name == mainFrame.Name || name == mainFrame.Url ? mainFrame : null;
+		internal CefFrame FocusedFrame { get; set; }
+
+		/// <summary>The frame of the name (or address); null when the page has none.</summary>
+		public CefFrame GetFrame(string name) => name == mainFrame.Name || name == mainFrame.Url ? mainFrame : frames.Find(f => f.Name == name || f.Url == name);
+
+		/// <summary>The page's frames: the main frame, then the others.</summary>
+		internal System.Collections.Generic.IEnumerable<CefFrame> Frames => new[] { mainFrame }.Concat(frames);
+
+		/// <summary>Makes the frames of the page (its main frame's document's iframes: address, name) in place of those it had.</summary>
+		internal System.Collections.Generic.IReadOnlyList<CefFrame> SetFrames(System.Collections.Generic.IEnumerable<(string Url, string Name)> pageFrames)
+		{
+			frames.Clear();
+			FocusedFrame = null;
+			foreach (var (url, name) in pageFrames)
+				frames.Add(new CefFrame(this) { Url = url, Name = name });
+			return frames.ToArray();
+		}
 
 		/// <summary>The host side of the browser (finding in its page).</summary>
 		public CefBrowserHost GetHost() => new CefBrowserHost(this);

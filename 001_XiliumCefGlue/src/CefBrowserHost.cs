@@ -4,8 +4,8 @@ using System.Text.RegularExpressions;
 namespace Xilium.CefGlue
 {
 	/// <summary>
-	/// The browser's host side: finding a text in its page. The page here is its document's HTML,
-	/// so a find counts the text's occurrences in the document's text (its markup left out) and
+	/// The browser's host side: finding a text in its page. The page here is its frames' documents'
+	/// HTML, so a find counts the text's occurrences in their text (their markup left out) and
 	/// reports them to the client's find handler; the browser keeps the search (FindText, FindCount).
 	/// </summary>
 	public sealed class CefBrowserHost : IDisposable
@@ -17,7 +17,7 @@ namespace Xilium.CefGlue
 		/// <summary>Finds the text; findNext moves to the next (or, not forward, previous) occurrence of the same search.</summary>
 		public void Find(int identifier, string searchText, bool forward, bool matchCase, bool findNext)
 		{
-			string html = Browser.WebView?.MainFrame.Html ?? string.Empty;
+			string html = string.Join("\n", System.Linq.Enumerable.Select(Browser.Frames, frame => frame.Html));
 			string text = System.Net.WebUtility.HtmlDecode(Regex.Replace(Regex.Replace(html, @"<(script|style)\b.*?</\1\s*>", "", RegexOptions.Singleline | RegexOptions.IgnoreCase), "<[^>]*>", " "));
 			int count = string.IsNullOrEmpty(searchText) ? 0 : Regex.Matches(text, Regex.Escape(searchText), matchCase ? RegexOptions.None : RegexOptions.IgnoreCase).Count;
 			int ordinal;

@@ -17,10 +17,26 @@ namespace Xilium.CefGlue
 
 		public bool IsMain => Browser.GetMainFrame() == this;
 
+		string html = string.Empty;
+
+		/// <summary>The frame's document, as HTML (the page here is kept as its text).</summary>
+		public string Html => IsMain ? Browser.WebView?.MainFrame.Html ?? string.Empty : html;
+
+		/// <summary>Loads the HTML as the frame's document, at the address.</summary>
+		public void LoadString(string content, string url)
+		{
+			Url = url;
+			if (IsMain)
+				Browser.WebView?.MainFrame.LoadHtmlString(content, null);
+			else
+				html = content ?? string.Empty;
+		}
+
 		/// <summary>Runs a script in the frame's page (the page here runs none: the document stays as it is).</summary>
 		public void ExecuteJavaScript(string code, string url, int line)
 		{
-			Browser.WebView?.StringByEvaluatingJavaScriptFromString(code);
+			if (IsMain)
+				Browser.WebView?.StringByEvaluatingJavaScriptFromString(code);
 		}
 
 		/// <summary>Selects all of the frame's page.</summary>
@@ -33,12 +49,14 @@ namespace Xilium.CefGlue
 		/// Sends a message from the frame's page to the browser process, whose client receives it
 		/// (CefClient.OnProcessMessageReceived, from the renderer): what the page's scripts reach as
 		/// window.cefSendProcessMessage(name, [arguments]). Pages here run in the browser's own
-		/// process, so no other target takes messages.
+		/// process, so no other target takes messages. The user acts in the frame that sends: it
+		/// takes the focus.
 		/// </summary>
 		public void SendProcessMessage(CefProcessId targetProcess, CefProcessMessage message)
 		{
 			if (targetProcess != CefProcessId.Browser)
 				throw new ArgumentException("A frame's messages go to the browser process.", nameof(targetProcess));
+			Browser.FocusedFrame = IsMain ? null : this;
 			Browser.client?.HandleProcessMessageReceived(Browser, CefProcessId.Renderer, message);
 		}
 	}

@@ -295,9 +295,10 @@ namespace MailClient.Tests
                 var emoticons = annChat.TextBox.stripButton_Emoticons;
                 emoticons.PerformAction();
                 var picker = Reflect.Field<ControlEmoticonTabs>(emoticons, "emoticonTabs");
-                // As the picker's page sends a click on an item, then Send.
+                // As the picker's page sends a click on an item (once it shows it), then Send.
                 void Pick(string function, string url)
                 {
+                    PumpUntil(() => picker.Browser.Browser.GetMainFrame().Html.Contains(url));
                     var message = CefProcessMessage.Create("FunctionCallback");
                     message.Arguments.SetString(0, function);
                     message.Arguments.SetString(1, url);
@@ -411,7 +412,7 @@ namespace MailClient.Tests
                     Assert.Same(bob.ContactsFolder, main.Folders.SelectedFolder);
                     string page = main.MessageDetail.DocumentHtml;
                     Assert.Contains("Chat conversation " + new IMHistory(bob).GetMessages("ann@localhost")[0].Date.ToLocalTime().ToString("d"), page);
-                    Assert.Contains(text, page);
+                    Assert.Contains(text, PaneTests.Body(main.MessageDetail));
                     string id = System.Text.RegularExpressions.Regex.Match(page, "href='action:chat/([^']+)'").Groups[1].Value;
 
                     main.MessageDetail.OpenLink("action:chat/" + id, id);

@@ -128,8 +128,8 @@ namespace MailClient.Tests
                 var window = Opened<formMail>().Single();
                 Assert.Equal("Opened file", window.Text);
                 var pane = Field<ControlMessageDetail>(window, "controlMessageDetail1");
-                Pump(() => pane.DocumentHtml?.Contains("Body of the file") == true);
-                Assert.Contains("Body of the file", pane.DocumentHtml);
+                Pump(() => PaneTests.Body(pane)?.Contains("Body of the file") == true);
+                Assert.Contains("Body of the file", PaneTests.Body(pane));
                 Assert.Contains("Ann", pane.DocumentHtml);
 
                 // The same file again brings the same window forward; a lone file name too.
@@ -267,7 +267,7 @@ namespace MailClient.Tests
                 var pane = Field<ControlMessageDetail>(Opened<formMail>().Single(), "controlMessageDetail1");
                 string id = pane.DisplayedMessages.Keys.Single();
                 Assert.Contains("info_encryption_password shown", pane.DocumentHtml);
-                Assert.DoesNotContain("The secret text.", pane.DocumentHtml);
+                Assert.DoesNotContain("The secret text.", PaneTests.Body(pane));
 
                 var captions = AnswerPassphrases((string)null);
                 pane.OpenLink("info:encryption_password/", id);
@@ -276,7 +276,7 @@ namespace MailClient.Tests
 
                 captions = AnswerPassphrases("wrong", "secret");
                 pane.OpenLink("info:encryption_password/", id);
-                Pump(() => pane.DocumentHtml.Contains("The secret text."));
+                Pump(() => PaneTests.Body(pane).Contains("The secret text."));
                 Assert.Equal(new[] { MailClient.Resources.UI.Security.EnterPassword, MailClient.Resources.UI.Forms.IncorrectPassword }, captions);
                 Assert.Contains("info_encrypted shown", pane.DocumentHtml);
                 Assert.Contains("Encrypted for: Ann &lt;ann@example.com&gt;", pane.DocumentHtml);

@@ -67,6 +67,9 @@ namespace MailClient.Tests
             return new MailItem($"From: {from}\r\nTo: {to}\r\nSubject: {subject}\r\nMessage-ID: <{id}>\r\nDate: Mon, 7 Dec 2026 10:{id.Length:00}:00 +0000\r\n{thread}{extraHeaders}Content-Type: text/html; charset=utf-8\r\n\r\n<html><body>{body}</body></html>");
         }
 
+        /// <summary>The document of the frame of the pane's one message: its body.</summary>
+        internal static string Body(ControlMessageDetail pane) => pane.DisplayedMessages.Count == 1 ? pane.WebBrowser.Browser?.GetFrame("message:" + pane.DisplayedMessages.Keys.Single() + "/")?.Html : null;
+
         /// <summary>The text of the window of type T that open opens (its controls' and theirs'), the window closed.</summary>
         private static string TextOfWindow<T>(Action open) where T : Form
         {
@@ -292,7 +295,7 @@ namespace MailClient.Tests
                 string id = pane.DisplayedMessages.Keys.Single();
                 Assert.Contains("info_signed shown", pane.DocumentHtml);
                 Assert.Contains("<a href='info:signed_by/'>Signed by: Ann", pane.DocumentHtml);
-                Assert.Contains("S/MIME signed text.", pane.DocumentHtml);
+                Assert.Contains("S/MIME signed text.", Body(pane));
                 string text = TextOfWindow<FormSignatureInfo>(() => pane.OpenLink("info:signed_by/", id));
                 Assert.Contains(MailClient.Resources.Security_base.SignatureValid, text);
             });
@@ -315,9 +318,9 @@ namespace MailClient.Tests
         {
             InPaneWithKeys("inline.eml", pane =>
             {
-                Assert.Contains("<style id='pgp_css'>", pane.DocumentHtml);
-                Assert.Contains("Hello,<br/><br/><div class='pgp_notice'><span class='pgp_icon image_sign'></span>", pane.DocumentHtml);
-                Assert.Contains("Signed by: Ann &lt;ann@example.com&gt;</a></div>Inline signed text.", pane.DocumentHtml);
+                Assert.Contains("<style id='pgp_css'>", Body(pane));
+                Assert.Contains("Hello,<br/><br/><div class='pgp_notice'><span class='pgp_icon image_sign'></span>", Body(pane));
+                Assert.Contains("Signed by: Ann &lt;ann@example.com&gt;</a></div>Inline signed text.", Body(pane));
                 // The encrypted block waits for its key's passphrase, asked from the password banner's link.
                 Assert.Contains("info_encryption_password shown", pane.DocumentHtml);
                 Reflect.WhenOpen<FormPasswordInputDialog>(f =>
@@ -326,9 +329,9 @@ namespace MailClient.Tests
                     Reflect.Field<Button>(f, "buttonOk").PerformClick();
                 });
                 pane.OpenLink("info:encryption_password/", pane.DisplayedMessages.Keys.Single());
-                Pump(() => pane.DocumentHtml.Contains("Inline secret text."));
-                Assert.DoesNotContain("BEGIN PGP", pane.DocumentHtml.Substring(pane.DocumentHtml.IndexOf("class='mail_body'")));
-                string link = System.Text.RegularExpressions.Regex.Match(pane.DocumentHtml, "href='(pgp:signed_by/[^']*)'").Groups[1].Value;
+                Pump(() => Body(pane).Contains("Inline secret text."));
+                Assert.DoesNotContain("BEGIN PGP", Body(pane));
+                string link = System.Text.RegularExpressions.Regex.Match(Body(pane), "href='(pgp:signed_by/[^']*)'").Groups[1].Value;
                 string text = TextOfWindow<FormSignatureInfo>(() => pane.OpenLink(link, pane.DisplayedMessages.Keys.Single()));
                 Assert.Contains(MailClient.Resources.Security_base.SignatureValid, text);
                 Assert.Contains("ann@example.com", text);
@@ -364,7 +367,7 @@ namespace MailClient.Tests
                     var info = (MailDisplayInfo)pane.DisplayedMessages[id];
                     Assert.Contains("info_unsafe_content shown", pane.DocumentHtml);
                     Assert.Contains("info_receipt shown", pane.DocumentHtml);
-                    Assert.DoesNotContain("pictures.example.org", pane.DocumentHtml.Substring(pane.DocumentHtml.IndexOf("mail_body")));
+                    Assert.DoesNotContain("pictures.example.org", Body(pane));
 
                     pane.OpenLink("info:unsafe/", id);
                     Assert.True(info.DisplayUnsafeContent);
@@ -550,7 +553,8 @@ namespace MailClient.Tests
                     Reflect.WhenOpen<FormWebBrowserSearch>(search =>
                     {
                         search.SearchText = "budget";
-                        Assert.True(pane.WebBrowser.Browser.FindCount >= 2);
+                        // In the header's preview and in the body's frame.
+                        Assert.Equal(4, pane.WebBrowser.Browser.FindCount);
                         search.SearchText = "holiday";
                         Assert.Equal(0, pane.WebBrowser.Browser.FindCount);
                         search.Close();
@@ -561,6 +565,72 @@ namespace MailClient.Tests
                     pane.HighlightText(new[] { "budget" }, false);
                     Assert.NotNull(Reflect.Field<object>(pane, "afterLoadSearchTextAction"));
                     Assert.Contains("function getHighlightor", pane.DocumentHtml);
+                });
+            });
+        }
+
+        [Fact]
+        public void AMessagesFrameMarksItsMailReadAndTakesTheClicksOnItsLinks()
+        {
+            UiThread.Run(() =>
+            {
+                var inbox = Start();
+                Program.Settings.MarkMessagesRead = true;
+                Program.Settings.MarkInterval = 0;
+                inbox.MailItems.Add(Mail("a@x", "ann@example.org", Me, "Plans", body: "Ask <a href='mailto:bob@example.org'>Bob</a>"));
+                InMainWindow(inbox, (form, list, pane) =>
+                {
+                    SelectRow(list, Rows(list).OfType<ConversationItem>().Single());
+                    string id = pane.DisplayedMessages.Keys.Single();
+                    Assert.False(inbox.MailItems.Single().IsUnread);
+                    var frame = pane.WebBrowser.Browser.GetFrame("message:" + id + "/");
+                    Assert.Contains("mailto:bob@example.org", frame.Html);
+
+                    // linkClick is the frame's, not the page's; a click in the frame focuses its message.
+                    object[] click = { PageCall.Rect(30, 8, 20, 12), "mailto:bob@example.org", "Bob", true, id };
+                    PageCall.Send(pane.WebBrowser.Browser.GetMainFrame(), "linkClick", click);
+                    Application.DoEvents();
+                    Assert.Empty(Application.OpenForms.OfType<formSendMail>());
+                    PageCall.Send(frame, "linkClick", click);
+                    Pump(() => Application.OpenForms.OfType<formSendMail>().Any());
+                    Application.OpenForms.OfType<formSendMail>().Single().Close();
+                    Assert.Same(frame, pane.WebBrowser.Browser.GetFocusedFrame());
+                });
+            });
+        }
+
+        [Fact]
+        public void ThePagesCallsOnAnAttachmentAHeaderAndAPinchReachTheirHandlers()
+        {
+            UiThread.Run(() =>
+            {
+                var inbox = Start();
+                inbox.MailItems.Add(new MailItem("From: ann@example.org\r\nTo: me@example.org\r\nSubject: File\r\nMessage-ID: <f@x>\r\nContent-Type: multipart/mixed; boundary=b\r\n\r\n--b\r\nContent-Type: text/plain\r\n\r\nSee it.\r\n"
+                    + "--b\r\nContent-Type: text/plain; name=notes.txt\r\nContent-Disposition: attachment; filename=notes.txt\r\n\r\nnotes\r\n--b--\r\n"));
+                InMainWindow(inbox, (form, list, pane) =>
+                {
+                    SelectRow(list, Rows(list).OfType<ConversationItem>().Single());
+                    string id = pane.DisplayedMessages.Keys.Single();
+                    var page = pane.WebBrowser.Browser.GetMainFrame();
+
+                    // attachmentContextMenu(ids, x, y, width, height, count, cloud): the menu under the attachment, Remove offered.
+                    PageCall.Send(page, "attachmentContextMenu", id + "/0", 20.0, 100.0, 80.0, 18.0, 1.0, false);
+                    var menu = Reflect.Field<ContextMenuStrip>(pane, "menuAttachment");
+                    Assert.True(menu.Visible);
+                    Assert.Contains(MailClient.Resources.UI.Controls_base.Remove, menu.Items.Cast<ToolStripItem>().Select(i => i.Text));
+                    Assert.Equal(pane.WebBrowser.PointToScreen(new Point(20, 118)).Y, menu.Top);
+                    menu.Close();
+
+                    // headerContextMenu(message id, x, y): the message's menu.
+                    PageCall.Send(page, "headerContextMenu", id, 40.0, 10.0);
+                    var messageMenu = Reflect.Field<ContextMenuStrip>(pane, "menuMessage");
+                    Assert.True(messageMenu.Visible);
+                    Assert.Equal(MailClient.Resources.UI.Controls_base.Reply, messageMenu.Items[0].Text);
+                    messageMenu.Close();
+
+                    // touchZoomChanging.call({ zoom }): the page's zoom.
+                    PageCall.Send(page, "touchZoomChanging", 1.5);
+                    Assert.Equal(1.5, pane.Zoom);
                 });
             });
         }
@@ -579,20 +649,8 @@ namespace MailClient.Tests
                     var composer = Application.OpenForms.OfType<formSendMail>().Single();
                     composer.Close();
 
-                    // The page's contactMailEnter for the sender's link.
-                    using var message = Xilium.CefGlue.CefProcessMessage.Create(MailClient.Common.UI.Controls.CefWebBrowserEx.CefWebBrowserEx.FunctionCallbackMessage);
-                    var args = message.Arguments;
-                    args.SetString(0, "contactMailEnter");
-                    args.SetString(2, "Ann");
-                    args.SetString(3, "mailto:ann@example.org");
-                    args.SetString(4, "from");
-                    var rect = Xilium.CefGlue.CefDictionaryValue.Create();
-                    rect.SetDouble("left", 10);
-                    rect.SetDouble("top", 10);
-                    rect.SetDouble("width", 40);
-                    rect.SetDouble("height", 12);
-                    args.SetDictionary(5, rect);
-                    Reflect.Call(pane, "webBrowser_JsFunctionCallback", message, pane.WebBrowser.Browser.GetMainFrame());
+                    // The page's contactMailEnter.call(link, rect) for the sender's link: its innerHTML, innerText, href and className, then the rectangle.
+                    PageCall.Send(pane.WebBrowser.Browser.GetMainFrame(), "contactMailEnter", "Ann", "Ann", "mailto:ann@example.org", "mail_address", PageCall.Rect(10, 10, 40, 12));
                     var balloon = Assert.IsType<ControlSidebarContactDetails>(pane.BalloonManager.CurrentBalloon);
                     Assert.Equal("ann@example.org", balloon.Address.Address);
                 });

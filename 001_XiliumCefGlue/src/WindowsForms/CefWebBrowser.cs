@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
 namespace Xilium.CefGlue.WindowsForms
@@ -18,7 +21,7 @@ namespace Xilium.CefGlue.WindowsForms
 
 			protected override bool OnProcessMessageReceived(CefBrowser browser, CefProcessId sourceProcess, CefProcessMessage message)
 			{
-				return owner.OnProcessMessageReceived(browser.GetMainFrame(), message);
+				return owner.OnProcessMessageReceived(browser.GetFocusedFrame(), message);
 			}
 		}
 
@@ -59,6 +62,23 @@ namespace Xilium.CefGlue.WindowsForms
 		{
 			Focus();
 			base.OnMouseDown(e);
+		}
+
+		static readonly Regex framePattern = new Regex(@"<iframe\b[^>]*>", RegexOptions.IgnoreCase);
+		static readonly Regex attributePattern = new Regex(@"\s(?<name>src|name)\s*=\s*(?:""(?<v>[^""]*)""|'(?<v>[^']*)'|(?<v>[^\s>]+))", RegexOptions.IgnoreCase);
+
+		/// <summary>
+		/// Makes the frames of the page whose main document is the HTML, one for each of its iframes
+		/// (at its src, about:blank without one, and with its name), in place of the page's frames
+		/// before; gives them in the document's order, not loaded yet.
+		/// </summary>
+		protected IReadOnlyList<CefFrame> CreateFrames(string html)
+		{
+			return Browser.SetFrames(framePattern.Matches(html).Cast<Match>().Select(frame =>
+			{
+				var attributes = attributePattern.Matches(frame.Value).Cast<Match>().ToDictionary(a => a.Groups["name"].Value.ToLowerInvariant(), a => System.Net.WebUtility.HtmlDecode(a.Groups["v"].Value));
+				return (attributes.TryGetValue("src", out var url) ? url : "about:blank", attributes.TryGetValue("name", out var name) ? name : string.Empty);
+			}));
 		}
 
 		/// <summary>A message from a page; true when it was handled.</summary>

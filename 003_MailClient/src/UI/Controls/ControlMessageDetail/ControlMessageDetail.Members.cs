@@ -67,6 +67,7 @@ namespace MailClient.UI.Controls.ControlMessageDetail
         private readonly Dictionary<string, MessageDisplayInfo> displayedMessages = new Dictionary<string, MessageDisplayInfo>();
         private readonly List<MessageDisplayInfo> allMessages = new List<MessageDisplayInfo>();
         private readonly Dictionary<string, IReadOnlyList<Attachment>> messageAttachments = new Dictionary<string, IReadOnlyList<Attachment>>();
+        private readonly Dictionary<string, string> messageBodies = new Dictionary<string, string>();
         private readonly Dictionary<string, PGPDecodedMessage> pgpBlocks = new Dictionary<string, PGPDecodedMessage>();
         private readonly Dictionary<string, CancellationTokenSource> messageCancellations = new Dictionary<string, CancellationTokenSource>();
         private readonly Dictionary<MessageDisplayInfo, DateTime> mailsToMarkAsRead = new Dictionary<MessageDisplayInfo, DateTime>();
@@ -111,8 +112,9 @@ namespace MailClient.UI.Controls.ControlMessageDetail
             markAsReadInterval = Program.Settings.MarkInterval * 1000;
 
             // The page's callbacks: the functions registered with RegisterHandler, the message
-            // frames starting to load and the document changing.
+            // frames starting to load (each given its message's body) and the document changing.
             webBrowser.AddMessageReceiveDelegate(CefWebBrowserEx.FunctionCallbackMessage, webBrowser_JsFunctionCallback);
+            webBrowser.FrameDocumentHandler = GetFrameDocument;
             webBrowser.LoadStarted += webBrowser_LoadStarted;
             webBrowser.DocumentChange += WebBrowser_DocumentChange;
             webBrowser.LoadEnd += webBrowser_LoadEnd;
@@ -254,6 +256,7 @@ namespace MailClient.UI.Controls.ControlMessageDetail
             displayedMessages.Clear();
             allMessages.Clear();
             messageAttachments.Clear();
+            messageBodies.Clear();
             pgpBlocks.Clear();
             if (newContent)
                 expandedMessages.Clear();
@@ -286,15 +289,12 @@ namespace MailClient.UI.Controls.ControlMessageDetail
             DocumentHtml = html.ToString();
             documentScript = js.ToString();
             ShowDocument();
-
-            // The mails shown are marked read: at once or after the MarkInterval setting.
-            foreach (var info in allMessages.Where(IsExpanded).ToList())
-                markMailAsRead(info);
         }
 
         /// <summary>
-        /// Gives the browser the page (once it has its window): its document, then the functions
-        /// the page calls back, the script of its messages and the pending highlight.
+        /// Gives the browser the page (once it has its window): its document (whose messages'
+        /// frames, loading, mark their mails read), then the functions the page calls back, the
+        /// script of its messages and the pending highlight.
         /// </summary>
         private void ShowDocument()
         {
@@ -351,7 +351,6 @@ namespace MailClient.UI.Controls.ControlMessageDetail
             html.Write(mainCss);
             html.Write(updateMainCss());
             html.WriteLine("</style>");
-            html.WriteLine("<style id='" + UI.Security.PGPUserInterface.PgpCssId + "'>" + UI.Security.PGPUserInterface.GetCSS(this) + "</style>");
             html.Write("<script>");
             html.Write(pageScript);
             html.WriteLine("</script>");
@@ -359,6 +358,8 @@ namespace MailClient.UI.Controls.ControlMessageDetail
             html.Write("<div id='scroll_container'><div id='main' conversation='");
             html.Write(useConversations && allMessages.Count > 1 ? "yes" : "no");
             html.WriteLine("'>");
+            if (currentConversation?.MailItems.Count > 1)
+                html.WriteLine("<div id='conversation_switch' tabindex='0'></div>");
 
             // A long conversation shows its last mails; the older ones come with "previous".
             const int shownAtFirst = 10;
@@ -390,6 +391,8 @@ namespace MailClient.UI.Controls.ControlMessageDetail
             string body = GetBodyHtml(info);
             var attachments = LoadAttachments(info);
             messageAttachments[id] = attachments;
+            // Its attachments are written in the page: its frame's load doesn't add them again.
+            info.IsLoaded = true;
 
             html.Write("<div class='mail_container' id='");
             html.Write(encodedId);
@@ -442,20 +445,23 @@ namespace MailClient.UI.Controls.ControlMessageDetail
                 html.WriteLine("</div>");
             }
 
-            html.Write("<div class='mail_body' id='body_");
+            // The body is the message's frame (its document GetFrameDocument); a collapsed message's
+            // frame loads when it is expanded.
+            messageBodies[id] = body;
+            html.Write("<iframe class='mail_body' id='body_");
             html.Write(encodedId);
-            html.Write("' src='");
+            html.Write(IsExpanded(info) ? "' src='" : "' data-src='");
             html.Write(HtmlConversion.HtmlConversion.HtmlAttributeValueEscape(MessageUrlScheme + id + "/"));
-            html.WriteLine("'>");
-            html.Write(body);
-            html.WriteLine("</div>");
+            html.WriteLine("' scrolling='no'></iframe>");
             html.WriteLine("</div>");
         }
 
         private static void WriteAttachment(TextWriter html, string messageId, int index, Attachment attachment)
         {
             string attachmentId = HtmlConversion.HtmlConversion.HtmlAttributeValueEscape(messageId + "/" + index);
-            html.Write("<div class='attachment' attachmentID='");
+            html.Write("<div class='attachment");
+            html.Write(attachment is ReceivedCloudAttachment ? " cloud_attachment" : string.Empty);
+            html.Write("' attachmentID='");
             html.Write(attachmentId);
             html.Write("' tabindex='0' draggable='true'><span class='attachment_name'>");
             html.Write(HtmlConversion.HtmlConversion.HtmlEscape(attachment.DisplayName ?? string.Empty));
@@ -470,6 +476,19 @@ namespace MailClient.UI.Controls.ControlMessageDetail
             foreach (var name in shown)
                 infoHtml = infoHtml.Replace("class='additional_info " + name + "'", "class='additional_info " + name + " shown'");
             return infoHtml;
+        }
+
+        /// <summary>The style of a message's frame (its body's document).</summary>
+        private const string FrameCss = "body { margin: 0; padding: 8px 0; overflow-wrap: break-word; font-family: -apple-system, Helvetica, sans-serif; } .plain_text { white-space: pre-wrap; font-family: monospace; } .quote_toggle { cursor: pointer; } .quote_toggle::before { content: '\\2026'; } blockquote[collapsed] { display: none; } .highlight { background: #ffe066; color: #000; }";
+
+        /// <summary>The document of a message's frame (message:ID/): its body, with the notices' style; null for no message shown.</summary>
+        private string GetFrameDocument(string url)
+        {
+            string id = getMessageIdFromUrl(url);
+            if (!messageBodies.TryGetValue(id, out var body))
+                return null;
+            return "<!DOCTYPE html><html><head><meta charset='utf-8'/><style>" + FrameCss + "</style><style id='" + UI.Security.PGPUserInterface.PgpCssId + "'>" + UI.Security.PGPUserInterface.GetCSS(this) + "</style></head><body"
+                + (displayedMessages.TryGetValue(id, out var info) && IsImip(info.Mail) ? " class='imip'" : string.Empty) + ">" + body + "</body></html>";
         }
 
         /// <summary>

@@ -425,8 +425,8 @@ namespace MailClient.UI.Controls.ControlMessageDetail
 				htmlWriter.Write("' fulladdress='");
 				htmlWriter.WriteAsEscapedHtmlAttributeValue(address.ToEncodedString());
 				htmlWriter.Write(@"' class='mail_address' 
-					onmouseEnter='if (typeof contactMailEnter !== ""undefined"") return contactMailEnter.call(this);'
-					onmouseLeave='if (typeof contactMailLeave !== ""undefined"") return contactMailLeave.call(this);'
+					onmouseEnter='if (typeof contactMailEnter !== ""undefined"") return contactMailEnter.call(this, elementRect(this));'
+					onmouseLeave='if (typeof contactMailLeave !== ""undefined"") return contactMailLeave.call(this, elementRect(this));'
 					onclick='if (event.detail === 0) window.location = this.href; else if (typeof contactClick !== ""undefined"") contactClick.call(this); return false;'
 					ondragstart='if (typeof contactDrag !== ""undefined"") {contactDrag.call(this); event.preventDefault(); event.stopPropagation();} return false;'
 					ondblclick='window.location = this.href;'

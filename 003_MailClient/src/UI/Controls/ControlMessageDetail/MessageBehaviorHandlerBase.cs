@@ -11,7 +11,7 @@ namespace MailClient.UI.Controls.ControlMessageDetail;
 
 /// <summary>
 /// The header of a kind of message in the reading pane (the sender's picture linking to the
-/// sender, then what ComposeHeaderContent writes) and the actions its links trigger
+/// sender, then what ComposeHeaderContent writes, then the theme switch) and the actions its links trigger
 /// (HandleAction).
 /// </summary>
 public abstract class MessageBehaviorHandlerBase<T> : IMessageBehaviorHandler where T : MessageDisplayInfo
@@ -49,7 +49,7 @@ public abstract class MessageBehaviorHandlerBase<T> : IMessageBehaviorHandler wh
     protected virtual void GetHtmlForMessageHeader(T info, ContactItem contact, string messageId, TextWriter htmlWriter, StringBuilder javaScriptBuilder)
     {
         string encodedId = HtmlConversion.HtmlConversion.HtmlAttributeValueEscape(messageId);
-        htmlWriter.Write("<div class='header' id='header_");
+        htmlWriter.Write("<div class='header' draggable='true' id='header_");
         htmlWriter.Write(encodedId);
         htmlWriter.WriteLine("'>");
         htmlWriter.Write("<div class='avatar_container'><a href='");
@@ -60,6 +60,7 @@ public abstract class MessageBehaviorHandlerBase<T> : IMessageBehaviorHandler wh
         htmlWriter.WriteLine("<div class='header_content'>");
         ComposeHeaderContent(info, messageId, htmlWriter);
         htmlWriter.WriteLine("</div>");
+        htmlWriter.WriteLine("<div class='header_right'><div class='theme_switcher_light' tabindex='0'></div></div>");
         htmlWriter.WriteLine("</div>");
     }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Web;
 using Xilium.CefGlue;
 using Xilium.CefGlue.WindowsForms;
@@ -39,7 +40,7 @@ namespace MailClient.Common.UI.Controls.CefWebBrowserEx
             public CefFrame Frame { get; }
         }
 
-        /// <summary>The message a function given with RegisterFunctionCallback sends: its name, then its arguments as strings.</summary>
+        /// <summary>The message a function given with RegisterFunctionCallback sends: its name, then its element's properties and its arguments.</summary>
         public const string FunctionCallbackMessage = "FunctionCallback";
 
         private readonly Dictionary<string, Action<CefProcessMessage, CefFrame>> messageDelegates = new Dictionary<string, Action<CefProcessMessage, CefFrame>>();
@@ -47,7 +48,7 @@ namespace MailClient.Common.UI.Controls.CefWebBrowserEx
         public CefWebBrowserEx()
         {
             // The first blank page's steps; a document set before its end replaced it (and told its own steps).
-            LoadEnd += (sender, e) => { if (!documentSet) RaiseDocumentLoaded(); };
+            LoadEnd += (sender, e) => { if (!documentSet) RaiseDocumentLoaded(Browser?.GetMainFrame()); };
         }
 
         /// <summary>Set once SetDocumentHtml has made a document the page's.</summary>
@@ -60,18 +61,17 @@ namespace MailClient.Common.UI.Controls.CefWebBrowserEx
         /// </summary>
         public event EventHandler<DocumentChangeEventArgs> DocumentChange;
 
-        private void RaiseDocumentLoaded()
+        private void RaiseDocumentLoaded(CefFrame frame)
         {
-            var frame = Browser?.GetMainFrame();
             foreach (DocumentChangeType type in Enum.GetValues(typeof(DocumentChangeType)))
                 DocumentChange?.Invoke(this, new DocumentChangeEventArgs(type, frame));
         }
 
-        /// <summary>Messages of the name go to the delegate, in place of any added before.</summary>
+        /// <summary>Messages of the name go to the delegate too, beside those added before.</summary>
         public void AddMessageReceiveDelegate(string messageName, Action<CefProcessMessage, CefFrame> receive)
         {
             lock (messageDelegates)
-                messageDelegates[messageName] = receive;
+                messageDelegates[messageName] = (messageDelegates.TryGetValue(messageName, out var added) ? added - receive : null) + receive;
         }
 
         public void RemoveMessageReceiveDelegate(string messageName)
@@ -86,11 +86,18 @@ namespace MailClient.Common.UI.Controls.CefWebBrowserEx
             lock (messageDelegates)
                 if (!messageDelegates.TryGetValue(message.Name, out receive))
                     return false;
+            // A page calls only the functions its document was given.
+            if (message.Name == FunctionCallbackMessage && !GetPageFunctions(frame).ContainsKey(message.Arguments.GetString(0) ?? string.Empty))
+                return false;
             Marshalling.SafeInvoke(this, () => receive(message, frame));
             return true;
         }
 
-        /// <summary>Makes the HTML the page's document (no page is loaded: LoadEnd is not raised; DocumentChange is).</summary>
+        /// <summary>
+        /// Makes the HTML the page's document (no page is loaded: LoadEnd is not raised; DocumentChange
+        /// is), then loads its frames (its iframes), each with the document FrameDocumentHandler gives
+        /// its address, raising LoadStarted and DocumentChange for each.
+        /// </summary>
         public void SetDocumentHtml(string html)
         {
             if (WebView == null)
@@ -99,11 +106,24 @@ namespace MailClient.Common.UI.Controls.CefWebBrowserEx
             var frame = Browser.GetMainFrame();
             if (html.Length == 0 || frame.Url == "about:blank")
                 frame.Url = html.Length == 0 ? "about:blank" : "data:text/html,";
+            lock (pageFunctions)
+                pageFunctions.Clear();
             OnLoadStarted(frame);
             documentSet = true;
             WebView.MainFrame.LoadHtmlString(html, null);
-            RaiseDocumentLoaded();
+            DefinePageFunctions(frame);
+            RaiseDocumentLoaded(frame);
+            foreach (var child in CreateFrames(html))
+            {
+                OnLoadStarted(child);
+                child.LoadString(child.Url == "about:blank" ? string.Empty : FrameDocumentHandler?.Invoke(child.Url) ?? string.Empty, child.Url);
+                DefinePageFunctions(child);
+                RaiseDocumentLoaded(child);
+            }
         }
+
+        /// <summary>Gives the document of a frame's address (the program's own, such as a message's body); null leaves the frame empty.</summary>
+        public Func<string, string> FrameDocumentHandler { get; set; }
 
         /// <summary>Pages are styled with the program's scroll bars (the page draws them, in the theme's colours).</summary>
         public bool UseStyledScrollbars { get; set; } = true;
@@ -237,7 +257,7 @@ namespace MailClient.Common.UI.Controls.CefWebBrowserEx
             if (message.Name == "RegisterFunctionHandler")
             {
                 using (var arguments = message.Arguments)
-                    RegisterFunctionCallback(arguments.GetString(0));
+                    RegisterFunctionCallback(arguments.GetString(0), frame, Enumerable.Range(1, arguments.Count - 1).Select(arguments.GetString).ToArray());
             }
         }
 
@@ -323,14 +343,58 @@ namespace MailClient.Common.UI.Controls.CefWebBrowserEx
             frame?.ExecuteJavaScript("(function() { var s = document.createElement('style'); s.title = " + HttpUtility.JavaScriptStringEncode(title, true) + "; s.textContent = " + HttpUtility.JavaScriptStringEncode(css, true) + "; document.head.appendChild(s); })();", frame.Url, 0);
         }
 
-        /// <summary>
-        /// Gives the page a function of the name; calling it sends FunctionCallbackMessage with
-        /// the name and the call's arguments.
-        /// </summary>
+        /// <summary>Gives the main frame's page a function of the name (see the overload with a frame).</summary>
         public void RegisterFunctionCallback(string name)
         {
-            string quoted = HttpUtility.JavaScriptStringEncode(name, true);
-            ExecuteJavaScript($"window[{quoted}] = function() {{ window.cefSendProcessMessage('{FunctionCallbackMessage}', [{quoted}].concat(Array.prototype.map.call(arguments, String))); }};");
+            RegisterFunctionCallback(name, Browser?.GetMainFrame());
+        }
+
+        /// <summary>
+        /// The functions given to the document each frame shows, by name: the properties of its
+        /// element that each sends. A document that replaces another has none of the other's.
+        /// </summary>
+        private readonly Dictionary<CefFrame, Dictionary<string, string[]>> pageFunctions = new Dictionary<CefFrame, Dictionary<string, string[]>>();
+
+        /// <summary>
+        /// Gives the frame's document a function of the name (one given while a document starts to
+        /// load is that document's); calling it, as name.call(element, ...), sends
+        /// FunctionCallbackMessage with the name, the element's properties named (an attribute where
+        /// it has no such property) and the call's arguments, each as it is: a string, a number, a
+        /// boolean, an object as a dictionary.
+        /// </summary>
+        public void RegisterFunctionCallback(string name, CefFrame frame, params string[] properties)
+        {
+            if (frame == null)
+                return;
+            lock (pageFunctions)
+            {
+                if (!pageFunctions.TryGetValue(frame, out var functions))
+                    pageFunctions[frame] = functions = new Dictionary<string, string[]>();
+                functions[name] = properties;
+            }
+            DefinePageFunctions(frame, new Dictionary<string, string[]> { [name] = properties });
+        }
+
+        private IReadOnlyDictionary<string, string[]> GetPageFunctions(CefFrame frame)
+        {
+            lock (pageFunctions)
+                return frame != null && pageFunctions.TryGetValue(frame, out var functions) ? new Dictionary<string, string[]>(functions) : new Dictionary<string, string[]>();
+        }
+
+        /// <summary>Defines in the frame's document the functions (by default those given to it).</summary>
+        private void DefinePageFunctions(CefFrame frame, IReadOnlyDictionary<string, string[]> functions = null)
+        {
+            var script = new System.Text.StringBuilder();
+            foreach (var function in functions ?? GetPageFunctions(frame))
+            {
+                string quoted = HttpUtility.JavaScriptStringEncode(function.Key, true);
+                script.Append($"window[{quoted}] = function() {{ var element = this, values = [{quoted}]; ");
+                GenerateJSArray(script, function.Value.Select(property => HttpUtility.JavaScriptStringEncode(property)).ToList());
+                script.Append(".forEach(function(property) { var value = element && element !== window ? (property in element ? element[property] : element.getAttribute ? element.getAttribute(property) : null) : null; values.push(value === undefined ? null : value); }); ");
+                script.Append($"window.cefSendProcessMessage('{FunctionCallbackMessage}', values.concat(Array.prototype.slice.call(arguments))); }};");
+            }
+            if (script.Length > 0)
+                frame.ExecuteJavaScript(script.ToString(), frame.Url, 0);
         }
     }
 }
