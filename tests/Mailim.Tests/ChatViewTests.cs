@@ -63,6 +63,9 @@ namespace MailClient.Tests
                 Reflect.Call(chat.TextBox.WebBrowser, "OnKeyPress", new KeyPressEventArgs(c));
         }
 
+        /// <summary>Presses the key (with its modifiers) in the chat's composer.</summary>
+        private static void Press(ControlChat chat, Keys keys) => Reflect.Call(chat.TextBox.WebBrowser, "OnKeyDown", new KeyEventArgs(keys));
+
         /// <summary>Clicks the composer's send button.</summary>
         private static void ClickSend(ControlChat chat) => Reflect.Call(Reflect.Field<object>(chat, "stripButton_Send"), "OnClick", EventArgs.Empty);
 
@@ -181,6 +184,25 @@ namespace MailClient.Tests
                 {
                     IMManager.Instance.IMMessageSent -= count;
                 }
+            });
+        }
+
+        [Fact]
+        public void EnterInAnEmptyComposerDoesNothingShiftEnterStartsALineAndEnterSends()
+        {
+            Start();
+            var ann = Online("ann");
+            InChat(ann, "bob@localhost", chat =>
+            {
+                string text = "line" + Guid.NewGuid().ToString("N").Substring(0, 6);
+                Press(chat, Keys.Enter);
+                Type(chat, text);
+                Press(chat, Keys.Shift | Keys.Enter);
+                Type(chat, "two");
+                Assert.Equal(text + "<br>two", chat.TextBox.WebBrowser.Document.Html);
+                Press(chat, Keys.Enter);
+                PumpUntil(() => Shown(chat).Any(m => m.Message.StartsWith(text)));
+                Assert.Contains(Shown(chat), m => m.Message.StartsWith(text));
             });
         }
 

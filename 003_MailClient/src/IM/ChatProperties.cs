@@ -48,9 +48,6 @@ namespace MailClient.IM
         /// <summary>The text highlighted in every message shown (a search's words); null for none.</summary>
         public string HighlightText { get; set; }
 
-        /// <summary>The chat settings the view follows.</summary>
-        public ChatSettings Settings { get; } = new ChatSettings();
-
         /// <summary>The account's chat contacts (members of channels are found there).</summary>
         public Folder ContactFolder => IMAccount.GetHomeSet(ItemType.Contact).First();
 

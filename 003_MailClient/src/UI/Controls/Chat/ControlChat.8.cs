@@ -177,16 +177,10 @@ namespace MailClient.UI.Controls.Chat
             controlAttachments.AddAttachments(new string[] { path });
         }
 
-        private async void textMessage_KeyDown(object sender, KeyEventArgs e)
+        private void textMessage_KeyDown(object sender, KeyEventArgs e)
         {
-            // Enter sends when Ctrl is held or when the UseEnter setting is on. SuppressKeyPress
-            // stops the editor from also inserting a line break.
-            if (e.KeyCode == Keys.Enter && (e.Control || chatProperties.Settings.IMSettingsObject.UseEnter))
-            {
-                e.Handled = true;
-                e.SuppressKeyPress = true;
-                Send();
-            }
+            // The composer's keys go through OnKeyDown: Shift+Enter and Alt+Enter keep a new line.
+            OnKeyDown(e);
         }
 
         private void CopyToolStripMenuItem_Click(object sender, EventArgs e)
