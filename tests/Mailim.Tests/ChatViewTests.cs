@@ -188,6 +188,30 @@ namespace MailClient.Tests
         }
 
         [Fact]
+        public void AnnsComposerGrowsWithItsLinesAndComesBackAfterASend()
+        {
+            Start();
+            var ann = Online("ann");
+            InChat(ann, "bob@localhost", chat =>
+            {
+                var composer = chat.TextBox;
+                int start = composer.Height;
+                Type(chat, "one");
+                PumpUntil(() => composer.Height != start, 1);
+                int oneLine = composer.WebBrowser.Height;
+                Press(chat, Keys.Shift | Keys.Enter);
+                Type(chat, "two");
+                PumpUntil(() => composer.WebBrowser.Height != oneLine, 1);
+                // Under both toolbar rows, the editing area holds the first line and grows by one for the second.
+                Assert.True(oneLine > 0);
+                Assert.Equal(2 * oneLine, composer.WebBrowser.Height);
+                ClickSend(chat);
+                PumpUntil(() => composer.Height == start, 1);
+                Assert.Equal(start, composer.Height);
+            });
+        }
+
+        [Fact]
         public void EnterInAnEmptyComposerDoesNothingShiftEnterStartsALineAndEnterSends()
         {
             Start();

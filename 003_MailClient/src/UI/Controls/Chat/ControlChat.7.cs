@@ -717,11 +717,12 @@ public partial class ControlChat : UserControl, IUIDispatcher
             float zoom = (float)textMessage.WebBrowser.Zoom / 100f;
             SizeF scaleFactor = ScaleUtils.GetScaleFactor(this);
             int composerHeight = cefListValue.GetInt(1);
-            // A height of zero is ignored. The new height is the scaled content plus the toolbar
-            // and padding, capped at half the control height. The debouncer applies it later.
+            // A height of zero is ignored. The new height is the scaled content plus the two
+            // toolbar rows and padding, capped at half the control height. The debouncer applies
+            // it later.
             if (composerHeight != 0)
             {
-                int toolbarHeight = textMessage.Toolbar.Height;
+                int toolbarHeight = textMessage.Toolbar.Height + textMessage.ToolbarButtons.Height;
                 int newHeight = (int)((float)composerHeight * zoom * scaleFactor.Height) + toolbarHeight + textMessage.Padding.Vertical;
                 newHeight = Math.Min(newHeight, base.Size.Height / 2);
                 textMessageDebouncer.PendingHeight = newHeight;
