@@ -231,6 +231,27 @@ namespace MailClient.Tests
         }
 
         [Fact]
+        public void AnnsMessageOfTwoLinesGoesAsTheirTextAndBothViewsShowTheLines()
+        {
+            Start();
+            var ann = Online("ann");
+            var bob = Online("bob");
+            InChats(chats =>
+            {
+                string text = "first" + Guid.NewGuid().ToString("N").Substring(0, 6);
+                Type(chats[0], text);
+                Press(chats[0], Keys.Shift | Keys.Enter);
+                Type(chats[0], "second");
+                ClickSend(chats[0]);
+                foreach (var chat in chats)
+                {
+                    PumpUntil(() => Shown(chat).Any(m => m.Message == text + "\nsecond"));
+                    Assert.Contains(text + "<br>second", (string)Reflect.Call(chat, "getMessageHtml", Assert.Single(Shown(chat), m => m.Message == text + "\nsecond"), true));
+                }
+            }, (ann, "bob@localhost"), (bob, "ann@localhost"));
+        }
+
+        [Fact]
         public void BobsViewSeesAnnsMessageEditedReactedToAndDeleted()
         {
             Start();
@@ -357,9 +378,9 @@ namespace MailClient.Tests
                     return Shown(bobChat).Single(m => m.Time >= start && match(m));
                 }
 
-                // A GIF goes as the composer's HTML, its <img> as text: Bob's view links its address and shows it.
+                // A GIF goes as its address, the text of the composer's <img>: Bob's view links the address and shows it.
                 Pick("gifSelected", gifs + "media/2.gif");
-                string html = (string)Reflect.Call(bobChat, "getMessageHtml", Seen(m => m.Message == $"<img src='{gifs}media/2.gif' />"), true);
+                string html = (string)Reflect.Call(bobChat, "getMessageHtml", Seen(m => m.Message == gifs + "media/2.gif"), true);
                 Assert.Contains($"<a href=\"{gifs}media/2.gif\">", html);
                 Assert.Contains($"<img class=\"att_image\" src=\"{gifs}media/2.gif\"", html);
 

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using MailClient.Accounts;
@@ -134,9 +135,13 @@ namespace MailClient.IM
             if (!account.IsConnected())
                 return false;
             var channel = message.ChannelIM ?? JabberAccount.GetContactIM(message.Channel);
+            // An account without HTML messages sends, and the history keeps, the composer's text:
+            // its lines, and a picture (a GIF picked) as its address.
+            string text = account.Capabilities.HasFlag(IMAccountCapabilities.SupportsHtmlMessages) ? message.Message
+                : HtmlConversion.HtmlConversion.MakePlainTextFromHtml(Regex.Replace(message.Message, @"<img\b[^>]*?\bsrc\s*=\s*(['""])(.*?)\1[^>]*>", "$2", RegexOptions.IgnoreCase));
             var toSend = new IMMessageComposer(channel.ContactOid, message.Channel, message.Sender, channel.IMType, account.UserUin,
                 IMFlags.Sent | (channel.ContactType == IMContactType.MultiUserChannelType ? IMFlags.Broadcast : IMFlags.None), message.Time,
-                message.Thread, message.Subject, message.Message,
+                message.Thread, message.Subject, text,
                 MessageType.SentMessage | (string.IsNullOrEmpty(message.Thread) ? MessageType.None : MessageType.ThreadReply), message.UniqueId,
                 message.Attachments, message.Reactions, message.ThreadInfo)
             {
