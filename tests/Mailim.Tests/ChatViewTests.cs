@@ -252,6 +252,21 @@ namespace MailClient.Tests
         }
 
         [Fact]
+        public void AnnsOwnMessageIsHeadedWithHerName()
+        {
+            Start();
+            var ann = Online("ann");
+            InChat(ann, "bob@localhost", chat =>
+            {
+                string text = "mine" + Guid.NewGuid().ToString("N").Substring(0, 6);
+                Type(chat, text);
+                ClickSend(chat);
+                PumpUntil(() => Shown(chat).Any(m => m.Message == text));
+                Assert.Contains("<h1>ann (You)</h1>", (string)Reflect.Call(chat, "getMessageHtml", Assert.Single(Shown(chat), m => m.Message == text), true));
+            });
+        }
+
+        [Fact]
         public void BobsViewSeesAnnsMessageEditedReactedToAndDeleted()
         {
             Start();

@@ -139,7 +139,9 @@ namespace MailClient.IM
             // its lines, and a picture (a GIF picked) as its address.
             string text = account.Capabilities.HasFlag(IMAccountCapabilities.SupportsHtmlMessages) ? message.Message
                 : HtmlConversion.HtmlConversion.MakePlainTextFromHtml(Regex.Replace(message.Message, @"<img\b[^>]*?\bsrc\s*=\s*(['""])(.*?)\1[^>]*>", "$2", RegexOptions.IgnoreCase));
-            var toSend = new IMMessageComposer(channel.ContactOid, message.Channel, message.Sender, channel.IMType, account.UserUin,
+            // Its sender is the user (the chat view gives the channel), named as the server's copies of the user's messages are.
+            var sender = JabberAccount.MakeContact(account.UserUin, account.UserUin.Split('@')[0], accountId: account.Configuration.ConfigurationUID);
+            var toSend = new IMMessageComposer(channel.ContactOid, message.Channel, sender, channel.IMType, account.UserUin,
                 IMFlags.Sent | (channel.ContactType == IMContactType.MultiUserChannelType ? IMFlags.Broadcast : IMFlags.None), message.Time,
                 message.Thread, message.Subject, text,
                 MessageType.SentMessage | (string.IsNullOrEmpty(message.Thread) ? MessageType.None : MessageType.ThreadReply), message.UniqueId,
