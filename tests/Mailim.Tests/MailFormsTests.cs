@@ -167,6 +167,37 @@ namespace MailClient.Tests
         }
 
         [Fact]
+        public void WithNoDictionaryNewMailOpensTheComposerWhoseSpellingWindowWarns()
+        {
+            string folder = Environment.GetEnvironmentVariable("MAILIM_HUNSPELL_DIR");
+            // The mail settings read the dictionaries again, from an empty folder.
+            void Dictionaries(string path)
+            {
+                Environment.SetEnvironmentVariable("MAILIM_HUNSPELL_DIR", path);
+                foreach (string name in new[] { "activeSetting", "spellChecker" })
+                    typeof(MailClient.Dictionaries.SpellCheckerSettings).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                        .SetValue(MailClient.Dictionaries.SpellCheckerSettings.EmailSettings, null);
+            }
+            UiThread.Run(() =>
+            {
+                Start();
+                Dictionaries(Directory.CreateDirectory(Path.Combine(TestFolders.Root, "no-dictionaries")).FullName);
+                try
+                {
+                    Switch("/newmail");
+                    var editor = Field<MailClient.UI.Controls.controlMessageEditor>(Opened<formSendMail>().Single(), "controlMessageEditor");
+                    string box = UiThread.AnswerMessageBox(() => Field<ToolStripMenuItem>(editor, "menuItem_Context_CheckSpelling").PerformClick());
+                    Assert.Contains(string.Format(MailClient.Resources.UI.Forms.SpellCheckDictionaryNotFound, string.Empty), box);
+                    CloseAll();
+                }
+                finally
+                {
+                    Dictionaries(folder);
+                }
+            });
+        }
+
+        [Fact]
         public void AChosenSignatureTakesThePlaceOfTheDocumentsSignatureAndNoneEmptiesIt()
         {
             UiThread.Run(() =>

@@ -548,14 +548,15 @@ namespace MailClient.UI.Controls
 			{
 				try
 				{
+					// When the document has no checker yet, the e-mail spell-check settings
+					// provide one (here, so that a missing dictionary is caught below).
+					var spellChecker = documentSpellChecker.SpellChecker ?? SpellCheckerSettings.EmailSettings.GetSpellChecker();
 					WebBrowser.GetCleanedDocumentHtml(innerHtml => Marshalling.SafeBeginInvoke(this, () =>
 					{
 						// The flag is reset for every new form, so each form runs the copy-back
 						// step once.
 						spellCheckFormClosing = false;
-						// When the document has no checker yet, the e-mail spell-check settings
-						// provide one.
-						spellCheckForm = new FormSpellCheck(documentSpellChecker.SpellChecker ?? SpellCheckerSettings.EmailSettings.GetSpellChecker(), innerHtml);
+						spellCheckForm = new FormSpellCheck(spellChecker, innerHtml);
 						spellCheckForm.Show(this);
 						spellCheckForm.FormClosed += spellCheck_FormClosed;
 						spellCheckForm.FormClosing += spellCheck_FormClosing;
@@ -621,7 +622,14 @@ namespace MailClient.UI.Controls
 
 		private void setSpellCheck()
 		{
-			documentSpellChecker.SpellChecker = spellCheckerHandler.SpellCheckerSettings.GetSpellChecker();
+			try
+			{
+				documentSpellChecker.SpellChecker = spellCheckerHandler.SpellCheckerSettings.GetSpellChecker();
+			}
+			catch (FileNotFoundException)
+			{
+				// No dictionary is installed: the editor checks no spelling.
+			}
 
 			try
 			{
