@@ -180,6 +180,31 @@ namespace MailClient.Tests
         }
 
         [Fact]
+        public void TheListsClassificationMenuNamesNoneCheckedForAMailOfNoClass()
+        {
+            UiThread.Run(() =>
+            {
+                Start();
+                var inbox = Program.DataStore.Folders.First(f => f.SpecialType == SpecialFolderType.Inbox);
+                inbox.MailItems.Add(Mail(1, true));
+                InMainWindow((form, tree) =>
+                {
+                    form.Folders.SelectedFolder = inbox;
+                    Application.DoEvents();
+                    var grid = form.Conversations.DataGrid;
+                    grid.SelectedItems = new[] { grid.Rows[0].Tag };
+                    // The row's menu, and its Classification submenu.
+                    grid.ContextMenuStrip.Show(grid, System.Drawing.Point.Empty);
+                    var menu = Reflect.Field<ToolStripMenuItem>(form.Conversations, "classificationsMenuItem");
+                    menu.ShowDropDown();
+                    var first = (ToolStripMenuItem)menu.DropDownItems[0];
+                    grid.ContextMenuStrip.Close();
+                    Assert.Equal(("None", true), (first.Text, first.Checked));
+                });
+            });
+        }
+
+        [Fact]
         public void CtrlCOnTheListAndCtrlVOnAFolderCopyMailsAndImportVCardsOnContacts()
         {
             UiThread.Run(() =>

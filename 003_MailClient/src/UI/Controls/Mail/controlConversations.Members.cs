@@ -218,7 +218,8 @@ public partial class controlConversations
         var mails = GetSelectedMails();
         foreach (MailClient.Mail.Classification.MailClassification classification in Enum.GetValues(typeof(MailClient.Mail.Classification.MailClassification)))
         {
-            var item = new ToolStripMenuItemEx(classification.GetDisplayName())
+            // None, which the lists show as nothing, has its name here.
+            var item = new ToolStripMenuItemEx(classification == MailClassification.None ? Resources.UI.Forms.None : classification.GetDisplayName())
             {
                 Checked = mails.Count > 0 && mails.All(m => m.Classification == classification),
             };
