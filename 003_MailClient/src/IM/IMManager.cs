@@ -135,10 +135,8 @@ namespace MailClient.IM
             if (!account.IsConnected())
                 return false;
             var channel = message.ChannelIM ?? JabberAccount.GetContactIM(message.Channel);
-            // An account without HTML messages sends, and the history keeps, the composer's text:
-            // its lines, and a picture (a GIF picked) as its address.
-            string text = account.Capabilities.HasFlag(IMAccountCapabilities.SupportsHtmlMessages) ? message.Message
-                : HtmlConversion.HtmlConversion.MakePlainTextFromHtml(Regex.Replace(message.Message, @"<img\b[^>]*?\bsrc\s*=\s*(['""])(.*?)\1[^>]*>", "$2", RegexOptions.IgnoreCase));
+            // An account without HTML messages sends, and the history keeps, the composer's text.
+            string text = account.Capabilities.HasFlag(IMAccountCapabilities.SupportsHtmlMessages) ? message.Message : PlainText(message.Message);
             // Its sender is the user (the chat view gives the channel), named as the server's copies of the user's messages are.
             var sender = JabberAccount.MakeContact(account.UserUin, account.UserUin.Split('@')[0], accountId: account.Configuration.ConfigurationUID);
             var toSend = new IMMessageComposer(channel.ContactOid, message.Channel, sender, channel.IMType, account.UserUin,
@@ -171,6 +169,10 @@ namespace MailClient.IM
             });
             return true;
         }
+
+        /// <summary>The text of the composer's HTML: its lines, and a picture (a GIF picked) as its address.</summary>
+        internal static string PlainText(string html) =>
+            HtmlConversion.HtmlConversion.MakePlainTextFromHtml(Regex.Replace(html, @"<img\b[^>]*?\bsrc\s*=\s*(['""])(.*?)\1[^>]*>", "$2", RegexOptions.IgnoreCase));
 
         /// <summary>Tells the conversation the user's typing state (when the account is connected).</summary>
         public void SendChatStateChangeNotification(IIMAccount account, ContactIM channel, string thread, ChatStateType state)

@@ -272,7 +272,7 @@ namespace MailClient.Protocols.Jabber
             if (!string.IsNullOrWhiteSpace(text))
             {
                 var message = new IMMessageComposer(channel.ContactOid, MakeContact(channel, channel.Uin.Split('@')[0]), MakeContact(UserUin, Nick, IMContactType.Jabber, Configuration.ConfigurationUID), IMType.Jabber, UserUin,
-                    IMFlags.Sent, DateTime.UtcNow, thread, string.Empty, text, MessageType.SentMessage, null, null, null, null) { ChannelIM = channel, Account = this };
+                    IMFlags.Sent, DateTime.UtcNow, thread, string.Empty, IMManager.PlainText(text), MessageType.SentMessage, null, null, null, null) { ChannelIM = channel, Account = this };
                 message.UniqueId = await SendMessage(message).ConfigureAwait(false);
                 RaiseReceived(message);
             }
