@@ -71,16 +71,22 @@ namespace MailClient.Tests
 
         private static List<IIMMessage> Shown(ControlChat chat) => Reflect.Field<List<IIMMessage>>(chat, "messages");
 
+        /// <summary>45 messages of Ann's (m0..m44, ids id0..id44, an hour apart) in the account's history.</summary>
+        private static void AddHistoryFromAnn(JabberAccount account)
+        {
+            var history = new IMHistory(account);
+            var start = new DateTime(2026, 1, 1, 8, 0, 0, DateTimeKind.Utc);
+            for (int i = 0; i < 45; i++)
+                history.AddIMMessage(new IMMessageComposer(0, JabberAccount.MakeContact("ann@localhost", "ann"), null, IMType.Jabber, "ann@localhost",
+                    IMFlags.Receive, start.AddHours(i), null, string.Empty, "m" + i, MessageType.UserMessage, "id" + i) { ChannelIM = new ContactIM("ann@localhost") });
+        }
+
         [Fact]
         public void OlderMessagesLoadInTheViewOnLoadOlder()
         {
             Start();
             var bob = Online("bob");
-            var history = new IMHistory(bob);
-            var start = new DateTime(2026, 1, 1, 8, 0, 0, DateTimeKind.Utc);
-            for (int i = 0; i < 45; i++)
-                history.AddIMMessage(new IMMessageComposer(0, JabberAccount.MakeContact("ann@localhost", "ann"), null, IMType.Jabber, "ann@localhost",
-                    IMFlags.Receive, start.AddHours(i), null, string.Empty, "m" + i, MessageType.UserMessage, "id" + i) { ChannelIM = new ContactIM("ann@localhost") });
+            AddHistoryFromAnn(bob);
 
             InChat(bob, "ann@localhost", chat =>
             {
@@ -97,6 +103,30 @@ namespace MailClient.Tests
             });
         }
     
+
+        [Fact]
+        public void TheChatPageSelectsAMessageAndLoadsOlderOnesAtItsTopAndTheComposersPageReachesItsEditor()
+        {
+            Start();
+            var bob = Online("bob");
+            AddHistoryFromAnn(bob);
+
+            InChat(bob, "ann@localhost", chat =>
+            {
+                PumpUntil(() => Shown(chat).Count == 30);
+                var page = Reflect.Field<CefWebBrowserEx>(chat, "webBrowser").Browser.GetMainFrame();
+                // messageSelected.call(its element): innerHTML, id, innerText, href, className.
+                PageCall.Send(page, "messageSelected", "m40", "msg_id40", "m40", null, "message");
+                Assert.Equal("m40", chat.SelectedMessage.Message);
+                // Scrolled to the top: scrollCallback(atEnd, reachedTop).
+                PageCall.Send(page, "scrollCallback", false, true);
+                PumpUntil(() => Shown(chat).Count == 45);
+                Assert.Equal(45, Shown(chat).Count);
+                // The composer's page tells its HTML editor of a picture selected.
+                PageCall.Send(chat.TextBox.WebBrowser.Browser.GetMainFrame(), "imageSelected");
+                Assert.True(Reflect.Field<MailClient.Common.UI.Controls.ControlToolStrip.ControlToolStripButton>(chat.TextBox, "buttonImageOptions").Enabled);
+            });
+        }
 
         [Fact]
         public void AChatOpenedTakesTheKeyboardInItsComposer()

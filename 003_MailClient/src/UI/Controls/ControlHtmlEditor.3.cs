@@ -273,6 +273,7 @@ namespace MailClient.UI.Controls
 			// the positions they were tied to belong to the previous document.
 			WebBrowser.RegisterFunctionCallback("imageSelected");
 			WebBrowser.RegisterFunctionCallback("imageUnselected");
+			WebBrowser.RegisterFunctionCallback("windowScroll");
 			hideImagePopup();
 			hidePastePopup();
 		}

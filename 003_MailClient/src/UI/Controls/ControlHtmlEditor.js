@@ -6,8 +6,6 @@
 function notifyEditor(name) {
     if (typeof (window[name]) === 'function')
         window[name]();
-    else if (window.cefSendProcessMessage)
-        window.cefSendProcessMessage('FunctionCallback', [name]);
 }
 
 // Replaces the word (the selection, or the word at the caret) with the other word.

@@ -744,13 +744,14 @@ public partial class ControlChat : UserControl, MailClient.Storage.Views.IUIDisp
 
 	private void AddScripts()
 	{
-		// The scripts are injected only once per control. The scroll handler is attached on every
+		// The scripts are injected once per chat page. The scroll handler is attached on every
 		// call.
 		if (!scriptsCreated)
 		{
 			AddScriptsFile("MailClient.UI.Controls.Chat.ControlChat.Scripts.js", "ChatScripts", webBrowser);
 			AddScriptsFile("MailClient.UI.Controls.SharedJS.Highlightor.js", "Scripts", webBrowser);
             scriptsCreated = true;
+			RegisterPageFunctions();
 		}
 		AddScrollHandlerToWebBrowser();
 	}

@@ -419,7 +419,8 @@ namespace MailClient.UI.Controls.Chat
 
                 builder.AppendLine(@"</div></body></html>");
                 // The builder is returned to the cache here, so it must not be used after this
-                // call.
+                // call. The new page gets the scripts (AddScripts) once it is loaded.
+                scriptsCreated = false;
                 webBrowser.SetDocumentHtml(StringBuilderCache.GetStringAndRelease(builder));
             }
         }

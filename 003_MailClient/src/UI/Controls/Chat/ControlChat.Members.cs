@@ -150,7 +150,7 @@ namespace MailClient.UI.Controls.Chat
         /// <summary>Opens the replies of the thread and selects the message in it.</summary>
         private void ShowThread(string uin, string thread, string messageUid)
         {
-            ExecuteJavaScript($"if (typeof showThreadReplies === 'function') showThreadReplies({JsUtils.JavaScriptStringEncode(thread ?? string.Empty, true)}); selectMessage({JsUtils.JavaScriptStringEncode("msg_" + messageUid, true)});");
+            ExecuteJavaScript($"if (typeof showThreadReplies === 'function') showThreadReplies(null, {JsUtils.JavaScriptStringEncode("replies_" + thread, true)}); selectMessage({JsUtils.JavaScriptStringEncode("msg_" + messageUid, true)});");
         }
 
         /// <summary>Shows the reactions of the messages shown as they now are.</summary>

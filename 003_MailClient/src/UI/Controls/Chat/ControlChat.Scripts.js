@@ -1,4 +1,5 @@
-// The chat page's functions (ControlChat calls them; the messages it writes call the on* ones).
+// The chat page's functions (ControlChat calls them; the messages it writes call the on* ones and
+// the functions ControlChat gives the page).
 var keepScroll = false;
 var isThreadView = false;
 var reactionDiv = document.createElement('div');
@@ -67,13 +68,46 @@ function addThreadReply(containerId, html) {
     htmlToElements(html).forEach(function (n) { container.appendChild(n); });
 }
 
+// A thread of more than three replies shows its last two; the others wait behind its link.
 function hideReplies() {
-    document.querySelectorAll('.replies').forEach(function (el) { el.classList.add('hidden'); });
+    document.querySelectorAll('.replies').forEach(function (container) {
+        var replies = container.querySelectorAll('.chat-message');
+        for (var i = 0; replies.length > 3 && i < replies.length - 2; i++) replies[i].classList.add('hidden');
+    });
 }
 
-function showThreadReplies(id) {
-    var el = document.getElementById(id);
-    if (el) el.classList.remove('hidden');
+// Every reply of the thread (its replies' element id) shown, its link hidden.
+function showThreadReplies(link, id) {
+    var container = document.getElementById(id);
+    if (!container) return;
+    container.querySelectorAll('.chat-message.hidden').forEach(function (el) { el.classList.remove('hidden'); });
+    var expand = link || container.querySelector('.expandThreadReplies');
+    if (expand) expand.classList.add('hidden');
+}
+
+// The reply box of a thread grows with its text.
+function onTextAreaInput(textarea) {
+    textarea.style.height = 'auto';
+    textarea.style.height = textarea.scrollHeight + 'px';
+}
+
+function onTextareaFocusChanged(focused) { callback('textareaFocusChanged', focused); }
+
+// Enter sends the reply (when Enter sends), Shift+Enter makes a new line.
+function onTextareaKeyDown(event, textarea, id, sendOnEnter) {
+    if (event.key === 'Enter' && sendOnEnter && !event.shiftKey && !event.altKey) {
+        event.preventDefault();
+        invokeSendHandler(textarea, id);
+    }
+}
+
+// Sends the reply typed in the thread's box (id: the thread's message).
+function invokeSendHandler(element, id) {
+    var textarea = document.getElementById('reply_' + id);
+    if (!textarea || !textarea.value.trim()) return;
+    callback('sendThreadReply', id, textarea.value);
+    textarea.value = '';
+    onTextAreaInput(textarea);
 }
 
 function updateThreadRepliesCount(text) {
@@ -156,7 +190,7 @@ function addScrollHandler() {
     window.onscroll = function () {
         var atEnd = window.innerHeight + window.scrollY >= document.body.scrollHeight - 2;
         if (atEnd) showElement('bottom_info', false);
-        callback('scrollCallback', atEnd, window.scrollY);
+        callback('scrollCallback', atEnd, window.scrollY <= 0);
     };
 }
 
@@ -199,9 +233,9 @@ function hasFileTransfer(id) {
 
 function onMessageHover(el) { var menu = el.querySelector('.message_menu'); if (menu) menu.style.display = 'flex'; }
 function onMessageLeave(el) { var menu = el.querySelector('.message_menu'); if (menu) menu.style.display = 'none'; }
-function onReactionHover(el, messageId, name) { callback('reactionHover', messageId, name); }
+function onReactionHover(el, messageId, name) { var r = el.getBoundingClientRect(); callback('reactionHover', messageId, name, r.left, r.top, Math.round(r.width), Math.round(r.height)); }
 function onReactionLeave(el, messageId) { callback('reactionLeave', messageId); }
-function onMenuTooltipShow(el, text) { callback('menuTooltipShow', text); }
+function onMenuTooltipShow(el, text) { var r = el.getBoundingClientRect(); callback('menuTooltipShow', text, r.left, r.top, r.width, r.height); }
 function onMenuTooltipHide(el) { callback('menuTooltipHide'); }
-function onContactHover(el, uin) { callback('contactHover', uin); }
+function onContactHover(el, uin) { var r = el.getBoundingClientRect(); callback('contactHover', uin, r.top, r.left, r.width, r.height); }
 function onContactLeave(el) { callback('contactLeave'); }

@@ -458,9 +458,8 @@ namespace MailClient.UI.Controls.Chat
 
 		private void webBrowser_LoadStarted(object sender, LoadStartEventArgs e)
 		{
-			// The handler removes itself first, so the placeholder page and the callback
-			// registration run only for the first load. A load started by SetDocumentHtml below
-			// does not re-enter this method.
+			// The handler removes itself first, so the placeholder page runs only for the first
+			// load. A load started by SetDocumentHtml below does not re-enter this method.
 			webBrowser.LoadStarted -= new EventHandler<LoadStartEventArgs>(this.webBrowser_LoadStarted);
 
 			var theme = ThemeManager.Instance.GetActiveTheme(this);
@@ -480,6 +479,12 @@ namespace MailClient.UI.Controls.Chat
 			if (chatProperties == null)
 				textMessage.Visible = false;
 
+			RegisterPageFunctions();
+		}
+
+		/// <summary>Gives the page shown (the placeholder, then each chat page) the functions it calls back.</summary>
+		private void RegisterPageFunctions()
+		{
 			var frame = this.webBrowser.Browser.GetMainFrame();
 
 			this.webBrowser.RegisterFunctionCallback("scrollCallback");
