@@ -605,8 +605,7 @@ namespace MailClient.Tests
             UiThread.Run(() =>
             {
                 var inbox = Start();
-                inbox.MailItems.Add(new MailItem("From: ann@example.org\r\nTo: me@example.org\r\nSubject: File\r\nMessage-ID: <f@x>\r\nContent-Type: multipart/mixed; boundary=b\r\n\r\n--b\r\nContent-Type: text/plain\r\n\r\nSee it.\r\n"
-                    + "--b\r\nContent-Type: text/plain; name=notes.txt\r\nContent-Disposition: attachment; filename=notes.txt\r\n\r\nnotes\r\n--b--\r\n"));
+                inbox.MailItems.Add(FileMail());
                 InMainWindow(inbox, (form, list, pane) =>
                 {
                     SelectRow(list, Rows(list).OfType<ConversationItem>().Single());
@@ -631,6 +630,35 @@ namespace MailClient.Tests
                     // touchZoomChanging.call({ zoom }): the page's zoom.
                     PageCall.Send(page, "touchZoomChanging", 1.5);
                     Assert.Equal(1.5, pane.Zoom);
+                });
+            });
+        }
+
+        /// <summary>A mail with the attachment notes.txt.</summary>
+        private static MailItem FileMail() => new MailItem("From: ann@example.org\r\nTo: me@example.org\r\nSubject: File\r\nMessage-ID: <f@x>\r\nContent-Type: multipart/mixed; boundary=b\r\n\r\n--b\r\nContent-Type: text/plain\r\n\r\nSee it.\r\n"
+            + "--b\r\nContent-Type: text/plain; name=notes.txt\r\nContent-Disposition: attachment; filename=notes.txt\r\n\r\nnotes\r\n--b--\r\n");
+
+        [Fact]
+        public void RemovingTheSelectedAttachmentShowsTheMailKeptWithoutIt()
+        {
+            UiThread.Run(() =>
+            {
+                var inbox = Start();
+                inbox.MailItems.Add(FileMail());
+                InMainWindow(inbox, (form, list, pane) =>
+                {
+                    SelectRow(list, Rows(list).OfType<ConversationItem>().Single());
+                    string id = pane.DisplayedMessages.Keys.Single();
+                    var page = pane.WebBrowser.Browser.GetMainFrame();
+                    PageCall.Send(page, "selectedAttachmentsChanged", id + "/0");
+                    PageCall.Send(page, "attachmentContextMenu", id + "/0", 20.0, 100.0, 80.0, 18.0, 1.0, false);
+                    var menu = Reflect.Field<ContextMenuStrip>(pane, "menuAttachment");
+                    AnswerMessageBox("Yes");
+                    menu.Items.Cast<ToolStripItem>().Single(i => i.Text == MailClient.Resources.UI.Controls_base.Remove).PerformClick();
+                    Pump(() => !pane.DocumentHtml.Contains("notes.txt"));
+                    Assert.False(inbox.MailItems.Single().HasAttachments);
+                    Assert.DoesNotContain("notes.txt", pane.DocumentHtml);
+                    Assert.Equal(inbox.MailItems.Single().Id, pane.DisplayedMessages.Keys.Single());
                 });
             });
         }

@@ -246,9 +246,9 @@ namespace MailClient.UI.Mail
 
         /// <summary>
         /// Takes the attachments out of the stored mail: the message is kept again without
-        /// those parts, in place of the old one.
+        /// those parts, in place of the old one; gives the mail kept.
         /// </summary>
-        public static void RemoveAttachments(MailItem mail, IList<MailClient.Mail.Attachment> attachments, CancellationToken cancellationToken)
+        public static MailItem RemoveAttachments(MailItem mail, IList<MailClient.Mail.Attachment> attachments, CancellationToken cancellationToken)
         {
             var names = new HashSet<string>(attachments.Select(a => a.FileName).Where(n => n != null));
             MimeKit.MimeMessage message;
@@ -275,6 +275,7 @@ namespace MailClient.UI.Mail
             folder.MailItems.Add(replacement);
             replacement.Flags = mail.Flags;
             folder.MailItems.Delete(mail, true, cancellationToken);
+            return replacement;
         }
 
         /// <summary>The part of a mail that is shown: its HTML or text body.</summary>

@@ -413,11 +413,11 @@ namespace MailClient.UI.Controls.ControlMessageDetail
                 // the catch clauses below check InnerException.
                 FormLongOperation.InitOperation(Resources.UI.Forms.RemovingAttachments, cancellationToken =>
                 {
-                    BaseCommonOperations.RemoveAttachments(info.MailItem, attachmentList, cancellationToken);
+                    var replacement = BaseCommonOperations.RemoveAttachments(info.MailItem, attachmentList, cancellationToken);
 
-                    // The refresh is posted to the UI thread because this callback runs inside the
-                    // long operation.
-                    Marshalling.SafeBeginInvoke(this, () => { refresh(false); });
+                    // The refresh, showing the mail kept in place of the old one, is posted to the
+                    // UI thread because this callback runs inside the long operation.
+                    Marshalling.SafeBeginInvoke(this, () => { ReplaceMail(info.MailItem, replacement); refresh(false); });
                 });
             }
             catch (TargetInvocationException ex) when (ex.InnerException is OperationException operationError)

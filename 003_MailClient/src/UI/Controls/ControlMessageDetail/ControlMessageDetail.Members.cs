@@ -230,6 +230,15 @@ namespace MailClient.UI.Controls.ControlMessageDetail
                 refreshCryptoInfo(mailInfo.Decoder, GetInfoId(mailInfo));
         }
 
+        /// <summary>The mail kept in place of a stored one (its attachments removed) is shown in its place.</summary>
+        private void ReplaceMail(MailItem mail, MailItem replacement)
+        {
+            if ((currentMail as MailItem)?.Id == mail.Id)
+                currentMail = replacement;
+            if (currentConversation != null)
+                currentConversation = new ConversationItem(currentConversation.Folder, currentConversation.ConversationId, currentConversation.MailItems.Select(m => m.Id == mail.Id ? replacement : m));
+        }
+
         /// <summary>The window dialogs are shown over.</summary>
         internal IWin32Window GetDialogOwner()
         {
