@@ -602,49 +602,39 @@ namespace MailClient.Tests
         [Fact]
         public void ThePagesCallsOnAnAttachmentAHeaderAndAPinchReachTheirHandlers()
         {
-            UiThread.Run(() =>
+            InPaneWithFile((inbox, pane, id, page, menu) =>
             {
-                var inbox = Start();
-                inbox.MailItems.Add(FileMail());
-                InMainWindow(inbox, (form, list, pane) =>
-                {
-                    SelectRow(list, Rows(list).OfType<ConversationItem>().Single());
-                    string id = pane.DisplayedMessages.Keys.Single();
-                    var page = pane.WebBrowser.Browser.GetMainFrame();
+                // attachmentContextMenu(ids, x, y, width, height, count, cloud): the menu under the attachment, Remove offered.
+                Assert.True(menu.Visible);
+                Assert.Contains(MailClient.Resources.UI.Controls_base.Remove, menu.Items.Cast<ToolStripItem>().Select(i => i.Text));
+                Assert.Equal(pane.WebBrowser.PointToScreen(new Point(20, 118)).Y, menu.Top);
+                menu.Close();
 
-                    // attachmentContextMenu(ids, x, y, width, height, count, cloud): the menu under the attachment, Remove offered.
-                    PageCall.Send(page, "attachmentContextMenu", id + "/0", 20.0, 100.0, 80.0, 18.0, 1.0, false);
-                    var menu = Reflect.Field<ContextMenuStrip>(pane, "menuAttachment");
-                    Assert.True(menu.Visible);
-                    Assert.Contains(MailClient.Resources.UI.Controls_base.Remove, menu.Items.Cast<ToolStripItem>().Select(i => i.Text));
-                    Assert.Equal(pane.WebBrowser.PointToScreen(new Point(20, 118)).Y, menu.Top);
-                    menu.Close();
+                // headerContextMenu(message id, x, y): the message's menu.
+                PageCall.Send(page, "headerContextMenu", id, 40.0, 10.0);
+                var messageMenu = Reflect.Field<ContextMenuStrip>(pane, "menuMessage");
+                Assert.True(messageMenu.Visible);
+                Assert.Equal(MailClient.Resources.UI.Controls_base.Reply, messageMenu.Items[0].Text);
+                messageMenu.Close();
 
-                    // headerContextMenu(message id, x, y): the message's menu.
-                    PageCall.Send(page, "headerContextMenu", id, 40.0, 10.0);
-                    var messageMenu = Reflect.Field<ContextMenuStrip>(pane, "menuMessage");
-                    Assert.True(messageMenu.Visible);
-                    Assert.Equal(MailClient.Resources.UI.Controls_base.Reply, messageMenu.Items[0].Text);
-                    messageMenu.Close();
-
-                    // touchZoomChanging.call({ zoom }): the page's zoom.
-                    PageCall.Send(page, "touchZoomChanging", 1.5);
-                    Assert.Equal(1.5, pane.Zoom);
-                });
+                // touchZoomChanging.call({ zoom }): the page's zoom.
+                PageCall.Send(page, "touchZoomChanging", 1.5);
+                Assert.Equal(1.5, pane.Zoom);
             });
         }
 
-        /// <summary>A mail with the attachment notes.txt.</summary>
-        private static MailItem FileMail() => new MailItem("From: ann@example.org\r\nTo: me@example.org\r\nSubject: File\r\nMessage-ID: <f@x>\r\nContent-Type: multipart/mixed; boundary=b\r\n\r\n--b\r\nContent-Type: text/plain\r\n\r\nSee it.\r\n"
-            + "--b\r\nContent-Type: text/plain; name=notes.txt\r\nContent-Disposition: attachment; filename=notes.txt\r\n\r\nnotes\r\n--b--\r\n");
-
-        [Fact]
-        public void RemovingTheSelectedAttachmentShowsTheMailKeptWithoutIt()
+        /// <summary>
+        /// On the UI thread: a mail with the attachment notes.txt selected in the main window's
+        /// pane, its attachment selected and right-clicked in the page, for look (the inbox, the
+        /// pane, the mail's id, the page and the attachment menu).
+        /// </summary>
+        private static void InPaneWithFile(Action<Folder, ControlMessageDetail, string, Xilium.CefGlue.CefFrame, ContextMenuStrip> look)
         {
             UiThread.Run(() =>
             {
                 var inbox = Start();
-                inbox.MailItems.Add(FileMail());
+                inbox.MailItems.Add(new MailItem("From: ann@example.org\r\nTo: me@example.org\r\nSubject: File\r\nMessage-ID: <f@x>\r\nContent-Type: multipart/mixed; boundary=b\r\n\r\n--b\r\nContent-Type: text/plain\r\n\r\nSee it.\r\n"
+                    + "--b\r\nContent-Type: text/plain; name=notes.txt\r\nContent-Disposition: attachment; filename=notes.txt\r\n\r\nnotes\r\n--b--\r\n"));
                 InMainWindow(inbox, (form, list, pane) =>
                 {
                     SelectRow(list, Rows(list).OfType<ConversationItem>().Single());
@@ -652,14 +642,22 @@ namespace MailClient.Tests
                     var page = pane.WebBrowser.Browser.GetMainFrame();
                     PageCall.Send(page, "selectedAttachmentsChanged", id + "/0");
                     PageCall.Send(page, "attachmentContextMenu", id + "/0", 20.0, 100.0, 80.0, 18.0, 1.0, false);
-                    var menu = Reflect.Field<ContextMenuStrip>(pane, "menuAttachment");
-                    AnswerMessageBox("Yes");
-                    menu.Items.Cast<ToolStripItem>().Single(i => i.Text == MailClient.Resources.UI.Controls_base.Remove).PerformClick();
-                    Pump(() => !pane.DocumentHtml.Contains("notes.txt"));
-                    Assert.False(inbox.MailItems.Single().HasAttachments);
-                    Assert.DoesNotContain("notes.txt", pane.DocumentHtml);
-                    Assert.Equal(inbox.MailItems.Single().Id, pane.DisplayedMessages.Keys.Single());
+                    look(inbox, pane, id, page, Reflect.Field<ContextMenuStrip>(pane, "menuAttachment"));
                 });
+            });
+        }
+
+        [Fact]
+        public void RemovingTheSelectedAttachmentShowsTheMailKeptWithoutIt()
+        {
+            InPaneWithFile((inbox, pane, id, page, menu) =>
+            {
+                AnswerMessageBox("Yes");
+                menu.Items.Cast<ToolStripItem>().Single(i => i.Text == MailClient.Resources.UI.Controls_base.Remove).PerformClick();
+                Pump(() => !pane.DocumentHtml.Contains("notes.txt"));
+                Assert.False(inbox.MailItems.Single().HasAttachments);
+                Assert.DoesNotContain("notes.txt", pane.DocumentHtml);
+                Assert.Equal(inbox.MailItems.Single().Id, pane.DisplayedMessages.Keys.Single());
             });
         }
 
