@@ -22,6 +22,11 @@ namespace MailClient.Tests
             thread.Start();
         }
 
+        /// <summary>
+        /// Runs the action on the UI thread; then the fonts it left are finalized while that thread
+        /// waits (libgdiplus's fonts, deleted on the finalizer thread while the UI thread draws
+        /// text, corrupt its heap; .ci/test makes the collections the run needs besides these rare).
+        /// </summary>
         public static void Run(Action action)
         {
             Exception error = null;
@@ -31,7 +36,12 @@ namespace MailClient.Tests
                 {
                     try { action(); }
                     catch (Exception e) { error = e; }
-                    finally { done.Set(); }
+                    finally
+                    {
+                        GC.Collect();
+                        GC.WaitForPendingFinalizers();
+                        done.Set();
+                    }
                 });
                 done.Wait();
             }
