@@ -23,9 +23,6 @@ namespace HtmlEditorControl
 
         private bool askingPaste;
 
-        /// <summary>The functions given to the page with RegisterFunctionCallback.</summary>
-        private readonly HashSet<string> pageCallbacks = new HashSet<string>();
-
         /// <summary>'#' typed starts a channel's name (the Hash suggestions).</summary>
         public bool HashChannelsEnabled { get; set; }
 
@@ -77,18 +74,12 @@ namespace HtmlEditorControl
             callback?.Invoke(value, message);
         }
 
-        /// <summary>Gives the page a function of the name that calls back with FunctionCallbackMessage (composerHeightChanged: the page tells its content's height after each change).</summary>
-        public new void RegisterFunctionCallback(string name)
-        {
-            pageCallbacks.Add(name);
-            base.RegisterFunctionCallback(name);
-        }
-
-        /// <summary>As the composer's page does when its content's height changes: composerHeightChanged with the height, in pixels.</summary>
+        /// <summary>
+        /// As the composer's page does when its content's height changes: composerHeightChanged with
+        /// the height, in pixels (reaching the editor only where the page was given that function).
+        /// </summary>
         private void tellContentHeight()
         {
-            if (!pageCallbacks.Contains("composerHeightChanged"))
-                return;
             var message = CefProcessMessage.Create(FunctionCallbackMessage);
             message.Arguments.SetString(0, "composerHeightChanged");
             message.Arguments.SetInt(1, caretPosition(Document.Html.Length).Y);
