@@ -32,6 +32,16 @@ namespace Xilium.CefGlue
 				html = content ?? string.Empty;
 		}
 
+		/// <summary>
+		/// Goes to the address, as the browser does after a click on a link in the frame's page: the
+		/// browser's request handler is asked first (OnBeforeBrowse); the browser here loads no page
+		/// from an address.
+		/// </summary>
+		public void LoadUrl(string url)
+		{
+			Browser.client?.RequestHandler?.OnBeforeBrowse(Browser, this, new CefRequest { Url = url }, true, false);
+		}
+
 		/// <summary>Runs a script in the frame's page (the page here runs none: the document stays as it is).</summary>
 		public void ExecuteJavaScript(string code, string url, int line)
 		{

@@ -40,8 +40,16 @@ namespace WebKit
 		/// <summary>The drag session over this view, from draggingEntered: until it exits, ends or drops.</summary>
 		public INSDraggingInfo DraggingInfo { get; private set; }
 
-		/// <summary>The stand-in has no script engine: a script gives "", as one that gives nothing.</summary>
-		public string StringByEvaluatingJavaScriptFromString(string script) => "";
+		/// <summary>A call of a page function that measures an element (get...Position).</summary>
+		static readonly System.Text.RegularExpressions.Regex measuringCall = new System.Text.RegularExpressions.Regex(@"\bget\w*Position\s*\(");
+
+		/// <summary>
+		/// The stand-in has no script engine: a script gives "", as one that gives nothing. It lays
+		/// nothing out either: the JSON of a page function's measure of an element (get...Position) is
+		/// an empty rectangle at the page's origin, [top, left, width, height], as the page's function
+		/// gives for an element it doesn't find.
+		/// </summary>
+		public string StringByEvaluatingJavaScriptFromString(string script) => script.StartsWith("JSON.stringify(") && measuringCall.IsMatch(script) ? "[0,0,0,0]" : "";
 
 		/// <summary>Losing first responder drops the selection unless MaintainsInactiveSelection.</summary>
 		public override bool ResignFirstResponder()

@@ -207,7 +207,7 @@ namespace MailClient.Tests
         }
 
         [Fact]
-        public void BobSeesAnnTypingAndStopping()
+        public void BobSeesAnnTypingStoppingAndStillThereAfterASend()
         {
             Start();
             var ann = Online("ann");
@@ -219,6 +219,8 @@ namespace MailClient.Tests
             // Ann's composing is Bob's Typing; her pause (after her timer) ends it (None).
             Assert.Equal("ann", State(ChatStateType.Composing, ChatStateType.Typing).Contact.Caption);
             Assert.Equal("ann@localhost", State(ChatStateType.TypingStopped, ChatStateType.None).ChannelIM.Uin);
+            // After her send (Gone) she is still in the conversation: Active, not Disconnected.
+            State(ChatStateType.Gone, ChatStateType.Active);
         }
 
         [Fact]

@@ -325,8 +325,15 @@ namespace MailClient.Tests
                 ClickSend(annChat);
                 Assert.True(Seen(bobChat, m => m.UniqueId == sent.UniqueId && m.Message == text + "!").Flags.HasFlag(IMFlags.Edited));
 
-                // Bob's reaction, then taken back, as Ann's view shows them.
-                bobChat.AddMessageReaction(Seen(bobChat, m => m.UniqueId == sent.UniqueId), "👍").Wait();
+                // Bob's reaction (Add reaction in the message's menu, 👍 picked in its balloon), then taken back, as Ann's view shows them.
+                PageCall.Send(Reflect.Field<CefWebBrowserEx>(bobChat, "webBrowser").Browser.GetMainFrame(), "messageContextMenu", text, "msg_" + sent.UniqueId, text, null, "message");
+                Reflect.Field<ToolStripMenuItem>(bobChat, "menuItem_WebBrowser_AddReaction").PerformClick();
+                var picker = Assert.IsType<BalloonEmoji>(Reflect.Field<MailClient.UI.BalloonDetail.BalloonManager>(bobChat, "balloonManager").CurrentBalloon);
+                var thumbsUp = picker.Controls.Cast<Control>().SelectMany(c => c.Controls.OfType<Button>()).First(b => b.Text == "👍");
+                // Where the user sees it: in the balloon, on the screen.
+                var place = thumbsUp.RectangleToScreen(thumbsUp.ClientRectangle);
+                Assert.True(picker.FindForm().Bounds.Contains(place) && Screen.FromControl(bobChat).WorkingArea.Contains(place), place.ToString());
+                thumbsUp.PerformClick();
                 Assert.Equal("bob@localhost", Seen(annChat, m => m.UniqueId == sent.UniqueId && m.Reactions.Any()).Reactions.Single().UserUin);
                 bobChat.AddMessageReaction(Seen(bobChat, m => m.UniqueId == sent.UniqueId && m.Reactions.Any()), "👍").Wait();
                 Seen(annChat, m => m.UniqueId == sent.UniqueId && !m.Reactions.Any());

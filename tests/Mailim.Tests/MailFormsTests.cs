@@ -537,14 +537,7 @@ namespace MailClient.Tests
             UiThread.Run(() =>
             {
                 Start();
-                string bin = Path.Combine(TestFolders.Root, "bin-" + Guid.NewGuid());
-                Directory.CreateDirectory(bin);
-                string opened = Path.Combine(bin, "opened");
-                File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$1\" >> '" + opened + "'\n");
-                System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(bin, "xdg-open")).WaitForExit();
-                string path = Environment.GetEnvironmentVariable("PATH");
-                Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
-                try
+                TestFolders.WithOpener(opened =>
                 {
                     var attachment = new MailClient.Mail.Attachment("notes.txt", System.Text.Encoding.UTF8.GetBytes("the notes"));
                     MailClient.UI.Mail.CommonOperations.OpenAttachment(null, attachment, "ann@example.org");
@@ -553,11 +546,7 @@ namespace MailClient.Tests
                     Assert.EndsWith("notes.txt", copy);
                     Assert.Equal("the notes", File.ReadAllText(copy));
                     Assert.True(new FileInfo(copy).IsReadOnly);
-                }
-                finally
-                {
-                    Environment.SetEnvironmentVariable("PATH", path);
-                }
+                });
             });
         }
 

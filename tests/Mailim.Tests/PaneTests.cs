@@ -391,25 +391,14 @@ namespace MailClient.Tests
                     Assert.Contains(Directory.GetFiles(Path.Combine(maildir, "new")).Select(File.ReadAllText), t => t.Contains("leave@lists.example.org"));
 
                     // By web: the system browser (xdg-open) gets the address.
-                    string bin = Path.Combine(TestFolders.Root, "bin-" + Guid.NewGuid());
-                    Directory.CreateDirectory(bin);
-                    string opened = Path.Combine(bin, "opened");
-                    File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$1\" >> '" + opened + "'\n");
-                    System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(bin, "xdg-open")).WaitForExit();
-                    string path = Environment.GetEnvironmentVariable("PATH");
-                    Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
-                    try
+                    TestFolders.WithOpener(opened =>
                     {
                         SelectRow(list, Rows(list).OfType<ConversationItem>().Single(c => c.Subject == "News"));
                         AnswerMessageBox("Yes");
                         pane.OpenLink("info:unsubscribe/", pane.DisplayedMessages.Keys.Single());
                         Pump(() => File.Exists(opened));
                         Assert.Contains("https://lists.example.org/leave", File.ReadAllText(opened));
-                    }
-                    finally
-                    {
-                        Environment.SetEnvironmentVariable("PATH", path);
-                    }
+                    });
 
                     // No List-Unsubscribe header: it can't be done.
                     SelectRow(list, Rows(list).OfType<ConversationItem>().Single(c => c.Subject == "Plain"));
@@ -570,14 +559,14 @@ namespace MailClient.Tests
         }
 
         [Fact]
-        public void AMessagesFrameMarksItsMailReadAndTakesTheClicksOnItsLinks()
+        public void AMessagesFrameMarksItsMailReadAndItsLinksOpenAsTheirKindsDo()
         {
             UiThread.Run(() =>
             {
                 var inbox = Start();
                 Program.Settings.MarkMessagesRead = true;
                 Program.Settings.MarkInterval = 0;
-                inbox.MailItems.Add(Mail("a@x", "ann@example.org", Me, "Plans", body: "Ask <a href='mailto:bob@example.org'>Bob</a>"));
+                inbox.MailItems.Add(Mail("a@x", "ann@example.org", Me, "Plans", body: "Ask <a href='mailto:bob@example.org'>Bob</a>, see <a href='https://example.org/x'>x</a> or <a href='file:///etc/hosts'>hosts</a>"));
                 InMainWindow(inbox, (form, list, pane) =>
                 {
                     SelectRow(list, Rows(list).OfType<ConversationItem>().Single());
@@ -591,10 +580,30 @@ namespace MailClient.Tests
                     PageCall.Send(pane.WebBrowser.Browser.GetMainFrame(), "linkClick", click);
                     Application.DoEvents();
                     Assert.Empty(Application.OpenForms.OfType<formSendMail>());
-                    PageCall.Send(frame, "linkClick", click);
+                    // A click is the frame's linkClick, then the browser's navigation to the link: one composer for a mailto.
+                    void ClickLink(string href, string text)
+                    {
+                        PageCall.Send(frame, "linkClick", PageCall.Rect(30, 8, 20, 12), href, text, true, id);
+                        frame.LoadUrl(href);
+                    }
+                    ClickLink("mailto:bob@example.org", "Bob");
                     Pump(() => Application.OpenForms.OfType<formSendMail>().Any());
+                    Application.DoEvents();
                     Application.OpenForms.OfType<formSendMail>().Single().Close();
                     Assert.Same(frame, pane.WebBrowser.Browser.GetFocusedFrame());
+
+                    // A web link opens in the system browser; a file link is asked about first (No: not opened).
+                    TestFolders.WithOpener(opened =>
+                    {
+                        ClickLink("https://example.org/x", "x");
+                        Pump(() => File.Exists(opened));
+                        var texts = new List<string>();
+                        AnswerMessageBox("No", texts);
+                        ClickLink("file:///etc/hosts", "hosts");
+                        Pump(() => texts.Count > 0);
+                        Assert.Equal(new[] { MailClient.Resources.UI.Controls_base.OpeningDangerousLink }, texts);
+                        Assert.Equal("https://example.org/x\n", File.ReadAllText(opened));
+                    });
                 });
             });
         }

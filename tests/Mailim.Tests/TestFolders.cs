@@ -43,5 +43,25 @@ namespace MailClient.Tests
             Program.Initialize(new[] { "/dblocation", data });
             return data;
         }
+
+        /// <summary>While act runs, the system's opener (xdg-open) is a script that writes what it is given in the file act gets.</summary>
+        public static void WithOpener(Action<string> act)
+        {
+            string bin = Path.Combine(Root, "bin-" + Guid.NewGuid());
+            Directory.CreateDirectory(bin);
+            string opened = Path.Combine(bin, "opened");
+            File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$1\" >> '" + opened + "'\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(bin, "xdg-open")).WaitForExit();
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
+            try
+            {
+                act(opened);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+            }
+        }
     }
 }

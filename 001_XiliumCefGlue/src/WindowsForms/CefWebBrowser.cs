@@ -23,6 +23,17 @@ namespace Xilium.CefGlue.WindowsForms
 			{
 				return owner.OnProcessMessageReceived(browser.GetFocusedFrame(), message);
 			}
+
+			protected override CefRequestHandler GetRequestHandler() => new RequestHandler(owner);
+		}
+
+		sealed class RequestHandler : CefRequestHandler
+		{
+			readonly CefWebBrowser owner;
+
+			public RequestHandler(CefWebBrowser owner) { this.owner = owner; }
+
+			protected internal override bool OnBeforeBrowse(CefBrowser browser, CefFrame frame, CefRequest request, bool userGesture, bool isRedirect) => owner.OnBeforeBrowse(frame, request);
 		}
 
 		/// <summary>The browser; null until the control's window is made.</summary>
@@ -80,6 +91,9 @@ namespace Xilium.CefGlue.WindowsForms
 				return (attributes.TryGetValue("src", out var url) ? url : "about:blank", attributes.TryGetValue("name", out var name) ? name : string.Empty);
 			}));
 		}
+
+		/// <summary>Before a frame of the page goes to the request's address; true keeps it where it is.</summary>
+		protected virtual bool OnBeforeBrowse(CefFrame frame, CefRequest request) => false;
 
 		/// <summary>A message from a page; true when it was handled.</summary>
 		protected virtual bool OnProcessMessageReceived(CefFrame frame, CefProcessMessage message) => false;

@@ -707,10 +707,10 @@ namespace MailClient.Protocols.Jabber
                     return "paused";
                 case ChatStateType.Inactive:
                     return "inactive";
-                case ChatStateType.Gone:
                 case ChatStateType.Disconnected:
                     return "gone";
                 default:
+                    // Gone (the user's state after a send, or in a new chat) keeps the user in the conversation.
                     return "active";
             }
         }

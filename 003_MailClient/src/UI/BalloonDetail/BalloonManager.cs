@@ -98,7 +98,9 @@ namespace MailClient.UI.BalloonDetail
                     location = new Point(target.X, target.Bottom);
                     break;
             }
-            balloon.Location = location;
+            // On the control's screen, beside the rectangle as near as it can be.
+            var screen = Screen.FromControl(control).WorkingArea;
+            balloon.Location = new Point(Math.Max(screen.Left, Math.Min(location.X, screen.Right - size.Width)), Math.Max(screen.Top, Math.Min(location.Y, screen.Bottom - size.Height)));
             CurrentBalloon = detail;
             CurrentValue = value;
             balloon.Show(owner.FindForm());

@@ -12,13 +12,13 @@ namespace MailClient.UI.Controls.Chat
     /// </summary>
     public class BalloonEmoji : ControlBalloonTextDetail
     {
-        private readonly FlowLayoutPanel panel = new FlowLayoutPanel { AutoSize = true, Dock = DockStyle.Top, MaximumSize = new System.Drawing.Size(320, 0) };
+        private readonly FlowLayoutPanel panel = new FlowLayoutPanel { AutoSize = true, MaximumSize = new System.Drawing.Size(320, 0) };
 
         public BalloonEmoji(IMessageReactionTarget chat, CustomEmojiList customEmoji, double? maxEmojiVersion, BalloonManager balloonManager)
         {
             foreach (var emoji in EmojiList.All)
             {
-                var button = new Button { Text = emoji.Characters, AutoSize = true, FlatStyle = FlatStyle.Flat };
+                var button = new Button { Text = emoji.Characters, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, FlatStyle = FlatStyle.Flat };
                 button.Click += async (sender, e) =>
                 {
                     balloonManager.ForceHideBalloon();
@@ -30,6 +30,8 @@ namespace MailClient.UI.Controls.Chat
                 panel.Controls.Add(button);
             }
 
+            // Laid out in rows (the balloon is as large as its content).
+            panel.MinimumSize = panel.GetPreferredSize(panel.MaximumSize);
             Controls.Add(panel);
             panel.BringToFront();
         }

@@ -12,13 +12,13 @@ namespace MailClient.UI.Controls.Chat
     /// </summary>
     public class BaloonReactions : ControlBalloonTextDetail
     {
-        private readonly FlowLayoutPanel panel = new FlowLayoutPanel { AutoSize = true, Dock = DockStyle.Top };
+        private readonly FlowLayoutPanel panel = new FlowLayoutPanel { AutoSize = true };
 
         public BaloonReactions(IMessageReactionTarget chat, BalloonManager balloonManager, IEnumerable<string> reactions)
         {
             foreach (var reaction in reactions)
             {
-                var button = new Button { Text = reaction, AutoSize = true, FlatStyle = FlatStyle.Flat };
+                var button = new Button { Text = reaction, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, FlatStyle = FlatStyle.Flat };
                 button.Click += async (sender, e) =>
                 {
                     balloonManager.ForceHideBalloon();
@@ -30,6 +30,8 @@ namespace MailClient.UI.Controls.Chat
                 panel.Controls.Add(button);
             }
 
+            // Laid out in rows (the balloon is as large as its content).
+            panel.MinimumSize = panel.GetPreferredSize(panel.MaximumSize);
             Controls.Add(panel);
             panel.BringToFront();
         }

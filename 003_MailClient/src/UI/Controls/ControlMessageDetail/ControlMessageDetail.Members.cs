@@ -118,6 +118,7 @@ namespace MailClient.UI.Controls.ControlMessageDetail
             webBrowser.LoadStarted += webBrowser_LoadStarted;
             webBrowser.DocumentChange += WebBrowser_DocumentChange;
             webBrowser.LoadEnd += webBrowser_LoadEnd;
+            webBrowser.BeforeBrowse += webBrowser_BeforeBrowse;
         }
 
         /// <summary>Raised when an address of a header is clicked.</summary>
@@ -1079,6 +1080,32 @@ namespace MailClient.UI.Controls.ControlMessageDetail
                 ScaleUtils.Scale(this, (int)(rect.GetDouble("top") * zoomFactor)),
                 ScaleUtils.Scale(this, (int)(rect.GetDouble("width") * zoomFactor)),
                 ScaleUtils.Scale(this, (int)(rect.GetDouble("height") * zoomFactor)));
+        }
+
+        /// <summary>
+        /// The browser's navigation after a click on a link (OnLinkClick came first): the page stays.
+        /// A mailto whose composer the click opened goes no further, a link it flagged is opened only
+        /// once the user agrees, and another opens as the editor's links do (a web link in the
+        /// system browser).
+        /// </summary>
+        private void webBrowser_BeforeBrowse(object sender, BrowseEventArgs e)
+        {
+            e.Cancel = true;
+            bool composed = cancelMailtoNavigation, warn = antiphishingShowWarning;
+            cancelMailtoNavigation = antiphishingShowWarning = false;
+            if (composed)
+                return;
+            if (!warn)
+            {
+                CommonOperations.HandleBrowseAction(webBrowser, e);
+                return;
+            }
+            string url = antiphishingShowWarningUrl;
+            Marshalling.SafeBeginInvoke(this, () =>
+            {
+                if (MailClient.Common.UI.MessageBox.Show(GetDialogOwner(), string.Format(Resources.UI.Controls_base.YouAreTryingToOpenUnknownUrl, url), Resources.UI.Controls_base.OpeningDangerousLink, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
+                    UIUtils.OpenFileInDefaultApp(url);
+            });
         }
 
         /// <summary>Shows where a link really goes, under it.</summary>

@@ -136,11 +136,17 @@ namespace MailClient.Common.UI.Controls.CefWebBrowserEx
             else
             {
                 var frame = Browser?.GetMainFrame();
-                var args = new BrowseEventArgs(frame, new CefRequest { Url = url });
-                BeforeBrowse?.Invoke(this, args);
-                if (!args.Cancel)
+                if (!OnBeforeBrowse(frame, new CefRequest { Url = url }))
                     LoadError?.Invoke(this, new LoadErrorEventArgs(frame, "The browser loads no pages from addresses.", url));
             }
+        }
+
+        /// <summary>A frame's navigation (Load, or a frame's LoadUrl after a click on a link) is offered to BeforeBrowse.</summary>
+        protected override bool OnBeforeBrowse(CefFrame frame, CefRequest request)
+        {
+            var args = new BrowseEventArgs(frame, request);
+            BeforeBrowse?.Invoke(this, args);
+            return args.Cancel;
         }
 
         /// <summary>A navigation of this browser: the frame and the request; Cancel stops it.</summary>
@@ -286,16 +292,12 @@ namespace MailClient.Common.UI.Controls.CefWebBrowserEx
         }
 
         /// <summary>
-        /// Runs the script; the callback gets a message whose first argument is the script's
-        /// value as a string, and none when the script gives nothing.
+        /// Runs the script; the callback gets a message whose first argument is the script's value
+        /// (see the overload with the value and the message), and none when the script gives nothing.
         /// </summary>
         public void EvaluateJavaScript(string script, Action<CefProcessMessage> callback)
         {
-            string value = WebView?.StringByEvaluatingJavaScriptFromString(script);
-            var message = CefProcessMessage.Create("EvaluateJavaScript");
-            if (!string.IsNullOrEmpty(value))
-                message.Arguments.SetString(0, value);
-            callback?.Invoke(message);
+            EvaluateJavaScript(script, (value, message) => callback?.Invoke(message));
         }
 
         /// <summary>Runs the script; the callback gets its value (as the callback of EvaluateJavaScript with the value and the message).</summary>
@@ -305,24 +307,54 @@ namespace MailClient.Common.UI.Controls.CefWebBrowserEx
         }
 
         /// <summary>
-        /// Runs the script; the callback gets its value (true or false for "true" and "false",
-        /// else the string; null when it gives nothing) and the message EvaluateJavaScript gives.
+        /// Runs the script; the callback gets its value as CefGlue hands it on (a string, a number, a
+        /// boolean, an array as a CefListValue; null when it gives nothing) and a message with that
+        /// value as its first argument. WebKit gives a script's value only as a string, so the page
+        /// gives it as JSON.
         /// </summary>
         public void EvaluateJavaScript(string script, Action<object, CefProcessMessage> callback)
         {
-            EvaluateJavaScript(script, message =>
+            string json = WebView?.StringByEvaluatingJavaScriptFromString("JSON.stringify(eval(" + HttpUtility.JavaScriptStringEncode(script, true) + "))");
+            var message = CefProcessMessage.Create("EvaluateJavaScript");
+            object value = null;
+            if (!string.IsNullOrEmpty(json))
             {
-                object value = null;
-                using (var arguments = message.Arguments)
-                {
-                    if (arguments.Count > 0)
+                using (var document = System.Text.Json.JsonDocument.Parse(json))
+                    value = SetValue(message.Arguments, 0, document.RootElement);
+            }
+            callback?.Invoke(value, message);
+        }
+
+        /// <summary>Sets the JSON value at the index of the list, as CefGlue sets a script's value (an integer as such); gives what it set.</summary>
+        private static object SetValue(CefListValue list, int index, System.Text.Json.JsonElement json)
+        {
+            switch (json.ValueKind)
+            {
+                case System.Text.Json.JsonValueKind.String:
+                    list.SetString(index, json.GetString());
+                    return json.GetString();
+                case System.Text.Json.JsonValueKind.Number:
+                    if (json.TryGetInt32(out int integer))
                     {
-                        string text = arguments.GetString(0);
-                        value = text == "true" ? true : text == "false" ? (object)false : text;
+                        list.SetInt(index, integer);
+                        return integer;
                     }
-                }
-                callback?.Invoke(value, message);
-            });
+                    list.SetDouble(index, json.GetDouble());
+                    return json.GetDouble();
+                case System.Text.Json.JsonValueKind.True:
+                case System.Text.Json.JsonValueKind.False:
+                    list.SetBool(index, json.GetBoolean());
+                    return json.GetBoolean();
+                case System.Text.Json.JsonValueKind.Array:
+                    var items = new CefListValue();
+                    int i = 0;
+                    foreach (var item in json.EnumerateArray())
+                        SetValue(items, i++, item);
+                    list.SetList(index, items);
+                    return items;
+                default:
+                    return null;
+            }
         }
 
         /// <summary>A message to the page's renderer, of the name: add its arguments, then send it.</summary>
