@@ -128,22 +128,13 @@ namespace MailClient.Tests
                 composer.Dispose();
 
                 // The system's opener (xdg-open) here is a script that writes down what it was given.
-                string bin = Path.Combine(data, "bin"), record = Path.Combine(data, "opened.txt");
-                Write("bin/xdg-open", "#!/bin/sh\necho \"$1\" > " + record + "\n");
-                System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(bin, "xdg-open")).WaitForExit();
-                string path = Environment.GetEnvironmentVariable("PATH");
-                Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
-                try
+                TestFolders.WithOpener(record =>
                 {
                     Switch("/url", "https://example.org/page?a=1");
                     for (var end = DateTime.Now.AddSeconds(10); !File.Exists(record) && DateTime.Now < end; Thread.Sleep(50)) { }
                     Thread.Sleep(200);
                     Assert.Equal("https://example.org/page?a=1", File.ReadAllText(record).Trim());
-                }
-                finally
-                {
-                    Environment.SetEnvironmentVariable("PATH", path);
-                }
+                });
                 Assert.Empty(Opened<formSendMail>());
             });
         }
