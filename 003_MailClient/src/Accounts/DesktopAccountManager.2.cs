@@ -77,7 +77,7 @@ public sealed partial class DesktopAccountManager : AccountManager
     [JsonSerializable(typeof(SmarterMailAccountConfiguration))]
     [JsonSerializable(typeof(UnsupportedFields), TypeInfoPropertyName = "ContactUnsupportedFields")]
     [JsonSerializable(typeof(Schedule.Event.UnsupportedFields), TypeInfoPropertyName = "EventUnsupportedFields")]
-    [JsonSerializable(typeof(Task.UnsupportedFields), TypeInfoPropertyName = "TaskUnsupportedFields")]
+    [JsonSerializable(typeof(Schedule.Task.UnsupportedFields), TypeInfoPropertyName = "TaskUnsupportedFields")]
     private partial class AccountJsonSourceGenerationContext : JsonSerializerContext, IAccountJsonSerializerContext
     {
     }
