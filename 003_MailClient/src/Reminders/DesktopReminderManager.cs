@@ -108,7 +108,7 @@ public class DesktopReminderManager : ReminderManager
     WriteToLog($"Reminders - ReminderManager.HideItem(item:{GetScheduleObjectInfo(item)}");
 
     if (form is not null)
-      Marshalling.SafeBeginInvoke(Marshalling.InvokeForm, () => form.RemoveItem(item));
+      Marshalling.SafeBeginInvoke(Marshalling.InvokeForm, () => form?.RemoveItem(item));
 
     // The notification is removed even when no window exists.
     Notifier.Instance.GetPresenter().RemoveNotificationForItem(item);
@@ -126,7 +126,7 @@ public class DesktopReminderManager : ReminderManager
     lock (scheduleLock)
     {
       if (shownReminders.Contains(item))
-        Marshalling.SafeBeginInvoke(Marshalling.InvokeForm, () => form.UpdateItem(item));
+        Marshalling.SafeBeginInvoke(Marshalling.InvokeForm, () => form?.UpdateItem(item));
     }
   }
 
