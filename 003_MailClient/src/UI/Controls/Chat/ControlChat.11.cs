@@ -106,7 +106,7 @@ public partial class ControlChat : UserControl, IUIDispatcher
                     // Only messages from the account this chat is bound to are considered.
                     if (callMessage.AccountId == this.Properties.IMAccount.IMConfiguration.ConfigurationUID)
                     {
-                        if (this.IsMyMessageWithReactions(message) || this.HasMentionMe(message))
+                        if ((this.IsMyMessageWithReactions(message) || this.HasMentionMe(message)) && !newMessages.Contains(message))
                         {
                             newMessages.Add(message);
                         }
