@@ -48,8 +48,8 @@ namespace MailClient.UI.Controls.Chat
         {
             string uriString = MsgProtocol.TranslateRequestUrl(e.Request) ?? string.Empty;
 
-            // A request that does not parse as a URI is blocked instead of loaded.
-            if (!Uri.TryCreate(uriString, UriKind.RelativeOrAbsolute, out var uri))
+            // A request that does not parse as an absolute URI is blocked instead of loaded.
+            if (!Uri.TryCreate(uriString, UriKind.Absolute, out var uri))
             {
                 e.Cancel = true;
                 return;
