@@ -292,6 +292,7 @@ public partial class ControlChat : UserControl, MailClient.Storage.Views.IUIDisp
 		// A request of the person to add the user, kept by the account on the person's contact, waits in the page for the answer.
 		ContactApproval = properties.ContactFolder.ContactItems.FindItemByUniqueId(properties.ContactIM?.Uin)?.Card.GetValue(ContactIMExtensions.ApprovalProperty) is string approval
 			? new ContactApprovalRequest((ApprovalType)Enum.Parse(typeof(ApprovalType), approval), properties.ContactIM.Uin, properties.ContactIM.ContactOid) : null;
+		webBrowser.DocumentChange -= OnDocumentChange;
 		webBrowser.DocumentChange += OnDocumentChange;
 		SetDocumentHtml(false);
 		SelectedChannelChanged?.Invoke(this, EventArgs.Empty);
@@ -300,7 +301,7 @@ public partial class ControlChat : UserControl, MailClient.Storage.Views.IUIDisp
 	private void ClearTextMessage(bool loadDraft)
 	{
 		{
-			if (textMessageInitialized)
+			if (!textMessageInitialized)
 			{
 				if (textMessage.Visible)
 				{
