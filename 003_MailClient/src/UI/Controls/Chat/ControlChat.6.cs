@@ -260,10 +260,15 @@ namespace MailClient.UI.Controls.Chat
 					addedMessagesCount++;
 				}
 			}
-			// Every message was a duplicate, so nothing is sent to the page and dates, avatars and
+			// Every message was a duplicate, so no message HTML is sent to the page and dates, avatars and
 			// the read marker stay as they are.
 			if (addedMessagesCount == 0)
 			{
+				if (!HistoryProvider.HasLaterMessages)
+				{
+					StopScroll(previousDontScroll);
+					webBrowser.ExecuteJavaScript("keepScroll = " + JsUtils.ToJS(dontScroll) + ";");
+				}
 				return;
 			}
 			// Computed over the whole batch, duplicates included.
@@ -349,7 +354,7 @@ namespace MailClient.UI.Controls.Chat
 
 			// The page receives the scrolled-to-end state and the highlight text, and the "load
 			// more" button follows HasOlderMessages after every insert.
-			var cmd = $"addMessageHtml('{JsUtils.JavaScriptStringEncodeNoXmlEmbed(html)}', {JsUtils.ToJS(prependBefore)}, {JsUtils.ToJS(isThreadMessage)}, {JsUtils.ToJS(scrolledToEnd)}, '{threadMessageClass}', {JsUtils.ToJS(onlyOutgoingMessages)}, '{Properties.HighlightText}');" +
+			var cmd = $"addMessageHtml('{JsUtils.JavaScriptStringEncodeNoXmlEmbed(html)}', {JsUtils.ToJS(prependBefore)}, {JsUtils.ToJS(isThreadMessage)}, {JsUtils.ToJS(scrolledToEnd)}, '{threadMessageClass}', {JsUtils.ToJS(onlyOutgoingMessages)}, '{JsUtils.JavaScriptStringEncodeNoXmlEmbed(Properties.HighlightText ?? string.Empty)}');" +
 				$" updateLoadMore({JsUtils.ToJS(HistoryProvider.HasOlderMessages)});";
 
 			webBrowser.ExecuteJavaScript(cmd);
@@ -467,7 +472,7 @@ namespace MailClient.UI.Controls.Chat
 			if (!e.Message.MessageType.HasFlag(MessageType.PhoneCall))
 			{
 				if (Channel?.ComponentUid == e.Message.Channel?.ComponentUid
-					&& thread == e.Message.Thread)
+					&& thread == (e.Message.Thread ?? string.Empty))
 				{
 					ShowMessage(e.Message);
 				}
