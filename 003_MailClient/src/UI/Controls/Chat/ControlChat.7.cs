@@ -216,7 +216,7 @@ public partial class ControlChat : UserControl, IUIDispatcher
             }
             try
             {
-                await Properties.IMAccount.GetThreadReplies(channelId, threadId, null, tokenSource.Token);
+                await Properties.IMAccount.GetThreadReplies(contactItem.PrimaryIM.EnsureNotNull().Uin, threadId, null, tokenSource.Token);
                 iMMessage = FindMessage(threadId);
             }
             catch (OperationCanceledException)
@@ -640,7 +640,7 @@ public partial class ControlChat : UserControl, IUIDispatcher
             IMMessage iMMessage = FindMessage(threadMessageId, ignoreFolderQuery: true);
             if (iMMessage != null)
             {
-                Send(replyText, iMMessage.Channel, iMMessage.Thread);
+                Send(replyText, iMMessage.Channel, string.IsNullOrEmpty(iMMessage.Thread) ? iMMessage.UniqueId : iMMessage.Thread);
             }
         }
         else if (functionName == "textareaFocusChanged")
