@@ -571,6 +571,7 @@ namespace MailClient.UI.Controls.Chat
 
 						var newWidth = image.Width;
 						var newHeight = image.Height;
+						image.Dispose();
 
 						var id = JsUtils.JavaScriptStringEncodeNoXmlEmbed(fileTransfer.Id, escapeBackslashes: false);
 
