@@ -194,6 +194,8 @@ namespace MailClient.Tests
                 html.SetData(DataFormats.Html, MailClient.UI.DataObjects.ClipboardHelper.GetHtmlFormat("<b>bold</b> text"));
                 Clipboard.SetDataObject(html, true);
                 paste.PerformClick();
+                // Formatted is the default paste format.
+                Assert.Contains("<b>bold</b>", Html(editor));
                 Item<ControlToolStripButtonPasteOptions>(editor, "buttonPaste").SelectFormat(PasteFormat.Html);
                 Assert.Contains("<b>bold</b>", Html(editor));
 

@@ -541,7 +541,7 @@ namespace MailClient.UI.Controls
                         hidePastePopup();
                         e.Mode = PasteMode.PasteOther;
                     }
-                    else if ((htmlData || rtfData) && pasteTextOnly && !ClipboardContainsChromeImage())
+                    else if ((htmlData || rtfData) && !pasteTextOnly && !ClipboardContainsChromeImage())
                     {
                         if (e.Mode == PasteMode.Paste)
                         {
@@ -552,13 +552,16 @@ namespace MailClient.UI.Controls
                         }
                         else
                         {
-                            pastePlain(true);
+                            if (!pasteFormatted(true, true))
+                            {
+                                pastePlain(true, true);
+                            }
                         }
                         e.Mode = PasteMode.PasteOther;
                     }
-                    else if ((htmlData || rtfData) && !pasteTextOnly || textData)
+                    else if ((htmlData || rtfData) && pasteTextOnly || textData)
                     {
-                        pastePlain(true);
+                        pastePlain(true, e.Mode == PasteMode.PasteAsQuote);
                         e.Mode = PasteMode.PasteOther;
                     }
                     else if (AllowImageInsertion)
