@@ -359,6 +359,8 @@ namespace MailClient.Tests
                 inbox.MailItems.Add(web);
                 var plain = Mail("n@x", "bob@example.org", Me, "Plain");
                 inbox.MailItems.Add(plain);
+                inbox.MailItems.Add(Mail("ph@x", "carol@example.org", Me, "Photos", body: "<img src='http://pictures.example.org/c.png'>"));
+                inbox.MailItems.Add(Mail("phr@x", "dave@example.org", Me, "Re: Photos", body: "<img src='http://pictures.example.org/d.png'>", inReplyTo: "ph@x"));
 
                 InMainWindow(inbox, (form, list, pane) =>
                 {
@@ -406,6 +408,13 @@ namespace MailClient.Tests
                     AnswerMessageBox("OK", texts);
                     pane.OpenLink("info:unsubscribe/", pane.DisplayedMessages.Keys.Single());
                     Assert.Contains(texts, t => t.Contains(MailClient.Resources.UI.Controls_base.UnableToUnsubscribe));
+
+                    // Whitelisting a sender shows the content of that sender's mails only.
+                    SelectRow(list, Rows(list).OfType<ConversationItem>().Single(c => c.MessageCount == 2));
+                    var shown = pane.DisplayedMessages.ToDictionary(d => ((MailDisplayInfo)d.Value).MailEnvelope.From.Address, d => (MailDisplayInfo)d.Value);
+                    pane.OpenLink("info:unsafe_always/", pane.DisplayedMessages.Single(d => d.Value == shown["carol@example.org"]).Key);
+                    Assert.True(shown["carol@example.org"].DisplayUnsafeContent);
+                    Assert.False(shown["dave@example.org"].DisplayUnsafeContent);
                 });
             });
         }

@@ -467,15 +467,15 @@ namespace MailClient.UI.Controls.ControlMessageDetail
 					ContactComposer contactData = new ContactComposer(ContactType.Contact);
 					contactData.Emails.Add(new ContactEmail(displayInfo.MailEnvelope.From, string.Empty, string.Empty, ContactEmailType.Work));
 
-					// Whitelists the From address, then reloads every displayed mail still
-					// blocking content, not only the current one.
+					// Whitelists the From address, then reloads every displayed mail from that
+					// address still blocking content, not only the current one.
 					Program.AccountManager.UnsafeContentWhitelistFolder.ContactItems.Add(new ContactItem(contactData));
 
 					StringBuilder sb = new StringBuilder();
 					foreach (var i in parentControl.DisplayedMessages)
 					{
 						var mailInfo = i.Value as MailDisplayInfo;
-						if (mailInfo != null && !mailInfo.DisplayUnsafeContent)
+						if (mailInfo != null && !mailInfo.DisplayUnsafeContent && mailInfo.MailEnvelope.From.EqualAddress(displayInfo.MailEnvelope.From))
 						{
 							mailInfo.AttemptedURLs.Clear();
 
