@@ -75,6 +75,7 @@ namespace MailClient.Tests
             {
                 PumpUntil(() => false, 2);
                 Assert.Empty(images());
+                Assert.False(picker.ControlWaitingVisible);
             }));
         }
 

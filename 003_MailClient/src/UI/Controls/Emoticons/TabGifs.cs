@@ -52,10 +52,8 @@ namespace MailClient.UI.Controls.Emoticons
 			// LoadEnd.
 			if (parentControl.Browser.Browser == null)
 			{
-				parentControl.Browser.LoadEnd += (sender, e) =>
-				{
-					showTrending();
-				};
+				parentControl.Browser.LoadEnd -= webBrowser_LoadEnd;
+				parentControl.Browser.LoadEnd += webBrowser_LoadEnd;
 			}
 			else
 			{
@@ -69,6 +67,7 @@ namespace MailClient.UI.Controls.Emoticons
 		public override void Deactivate()
 		{
 			parentControl.Browser.RemoveMessageReceiveDelegate("FunctionCallback");
+			parentControl.Browser.LoadEnd -= webBrowser_LoadEnd;
 			if (requestCTS != null)
 			{
 				requestCTS.CancelSafelyAndDispose();
@@ -77,6 +76,12 @@ namespace MailClient.UI.Controls.Emoticons
 				// line that hides it.
 				parentControl.ControlWaitingVisible = false;
 			}
+		}
+
+		private void webBrowser_LoadEnd(object sender, EventArgs e)
+		{
+			parentControl.Browser.LoadEnd -= webBrowser_LoadEnd;
+			showTrending();
 		}
 
 		/// <summary>
@@ -153,21 +158,23 @@ namespace MailClient.UI.Controls.Emoticons
 		/// </summary>
 		private async Task<JsonDocument> GetResponse(string url)
 		{
+			// Cancels and releases the previous source before replacing it, so an earlier
+			// request cannot finish last.
+			requestCTS?.CancelSafelyAndDispose();
+			CancellationTokenSource newCTS = requestCTS = new CancellationTokenSource();
+			bool waiting = false;
 			try
 			{
-				// Overwrites requestCTS without cancelling the previous source, so an earlier
-				// request still runs and can finish.
-				CancellationTokenSource newCTS = requestCTS = new CancellationTokenSource();
 				CancellationToken token = newCTS.Token;
 
 				var client = Program.ServiceProvider.GetRequiredService<IHttpClientFactory>().CreateClient();
 
-				parentControl.ControlWaitingVisible = true;
+				parentControl.ControlWaitingVisible = waiting = true;
 				// ConfigureAwait(true) returns to the UI thread so ControlWaitingVisible is set on
 				// the control's thread.
 				using (HttpResponseMessage response = await client.GetAsync(url, HttpCompletionOption.ResponseHeadersRead, token).ConfigureAwait(true))
 				{
-					parentControl.ControlWaitingVisible = false;
+					parentControl.ControlWaitingVisible = waiting = false;
 					response.EnsureSuccessStatusCode();
 
 					using (var dataStream = await response.Content.ReadAsStreamAsync().ConfigureAwait(false))
@@ -178,6 +185,8 @@ namespace MailClient.UI.Controls.Emoticons
 			}
 			catch
 			{
+				if (waiting && requestCTS == newCTS)
+					parentControl.ControlWaitingVisible = false;
 				return null;
 			}
 		}
