@@ -89,7 +89,7 @@ namespace MailClient.Tests
                 Assert.Equal(3, images().Length);
                 var picked = pick("stickerSelected", images()[0]);
                 Assert.Equal(ItemKind.Sticker, picked.Kind);
-                Assert.Equal($"<img src={images()[0]}/>", picked.ItemHtml);
+                Assert.Equal($"<img src=\"{images()[0]}\"/>", picked.ItemHtml);
             }));
         }
     }

@@ -27,8 +27,12 @@ namespace MailClient.UI.Controls.Emoticons
 			// LoadEnd.
 			if (parentControl.Browser.Browser == null)
 			{
+				bool htmlSet = false;
 				parentControl.Browser.LoadEnd += (sender, e) =>
 				{
+					if (htmlSet)
+						return;
+					htmlSet = true;
 					setHtml();
 				};
 			}
@@ -72,7 +76,7 @@ namespace MailClient.UI.Controls.Emoticons
 						new ItemSelectedEventArgs(
 							ItemKind.Sticker,
 							stickerCID,
-							$"<img src={stickerCID}/>"));
+							$"<img src=\"{stickerCID}\"/>"));
 				}
 			}
 		}
