@@ -86,7 +86,10 @@ namespace MailClient.UI.Controls.Folders
 			// base call set.
 			base.ResetAppearance();
 
-			this.resetAvatar();
+			if (this.Folder.Account.IsSet())
+			{
+				this.resetAvatar();
+			}
 		}
 	}
 }
