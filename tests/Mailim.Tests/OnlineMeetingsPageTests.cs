@@ -42,6 +42,8 @@ namespace MailClient.Tests
                 {
                     var grid = Reflect.Field<ControlDataGrid>(settings.CurrentPage, "dataGrid_OnlineMeeting_Providers");
                     rows = grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[1].Value + " " + r.Cells[2].Value).ToList();
+                    // The Add button offers the services that can be added.
+                    Assert.Contains("Zoom", Reflect.Field<ControlButton>(settings.CurrentPage, "controlButton_Add").DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
                     grid.SelectedItems = new[] { grid.Rows[0].Tag };
                     var yes = new Timer { Interval = 100 };
                     yes.Tick += (s, e) =>

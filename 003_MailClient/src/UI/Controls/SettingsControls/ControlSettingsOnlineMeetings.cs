@@ -407,8 +407,6 @@ namespace MailClient.UI.Controls.SettingsControls
 				this.controlButton_Add.DropDownItems.Add(item);
 			}
 
-			this.controlButton_Add.DropDownItems.Clear();
-
 			// Accounts that can host meetings but have them switched off are offered as entries.
 			// Choosing one only flips the flag, and the account is not copied.
 			foreach (IOnlineMeetingProvider account in Program.AccountManager.AllAccounts.OfType<IOnlineMeetingProvider>().Where(o => o.SupportsOnlineMeeting && !o.OnlineMeetingEnabled).ToList())
