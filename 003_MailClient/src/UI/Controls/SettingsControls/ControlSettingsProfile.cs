@@ -142,9 +142,14 @@ public class ControlSettingsProfile : ControlSettingsBase
 
 	private void DeleteFocusedProfile()
 	{
-		// First() assumes exactly one selected row; Delete and Launch are only enabled in that
-		// case, but the Delete key reaches here without that check.
-		var selectedProfile = dataGrid_Profiles.SelectedItems.OfType<StartupProfile>().First();
+		// Delete and Launch are only enabled with exactly one selected row, but the Delete key
+		// reaches here without that check, so an empty selection returns early.
+		var selectedProfile = dataGrid_Profiles.SelectedItems.OfType<StartupProfile>().FirstOrDefault();
+
+		if (selectedProfile == null)
+		{
+			return;
+		}
 
 		// The profile whose path matches the running data store can never be deleted, with or
 		// without its data.
@@ -233,7 +238,12 @@ public class ControlSettingsProfile : ControlSettingsBase
 
 				// A rename is an add under the new name with the same path, then a remove of the
 				// old entry, so the data folder is never moved.
-				var oldProfile = dataGrid_Profiles.SelectedItems.OfType<StartupProfile>().First();
+				var oldProfile = dataGrid_Profiles.SelectedItems.OfType<StartupProfile>().FirstOrDefault();
+
+				if (oldProfile == null)
+				{
+					break;
+				}
 
 				// create new profile
 				ProfileManager.Instance.Add(formInput.Result, oldProfile.Path);
