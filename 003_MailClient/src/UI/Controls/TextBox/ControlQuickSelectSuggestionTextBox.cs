@@ -30,6 +30,8 @@ namespace MailClient.UI.Controls.TextBox
 
         private string? lastSuggestedValue = null;
 
+        private bool fontScaled;
+
         [AllowNull]
         public override string Text
         {
@@ -59,10 +61,14 @@ namespace MailClient.UI.Controls.TextBox
 
             // Runs once the handle exists so the scale factor of the control's display is known;
             // the font is enlarged by 1.2, e.g. 9pt becomes 10.8pt before scaling.
-            Font = ScaleUtils.ScaleFont(
-                this,
-                MailClient.Common.UI.FontCache.CreateFont(Font.FontFamily.Name, (float)(Font.Size * 1.2))
-            );
+            if (!fontScaled)
+            {
+                fontScaled = true;
+                Font = ScaleUtils.ScaleFont(
+                    this,
+                    MailClient.Common.UI.FontCache.CreateFont(Font.FontFamily.Name, (float)(Font.Size * 1.2))
+                );
+            }
         }
 
         public override void SetSuggestions(Suggestion[] suggestions)
