@@ -326,7 +326,7 @@ public class FormChatInviteMember : BorderlessBaseForm
 		base.OnKeyDown(e);
 		// Return confirms only under the same condition that would enable OK; without a valid
 		// selection it does nothing.
-		if (e.KeyCode == Keys.Return && e.Modifiers == Keys.None && (SelectedContacts.Any() || (selectAccount && SelectedAccount != null)))
+		if (e.KeyCode == Keys.Return && e.Modifiers == Keys.None && controlButtonOk.Enabled && (SelectedContacts.Any() || (selectAccount && SelectedAccount != null)))
 		{
 			SaveClicked = true;
 			Close();
