@@ -543,6 +543,7 @@ namespace MailClient.UI.Forms
             if (!UIUtils.DesignMode)
             {
                 UISettingsManager.SettingsChanged -= UISettingsManager_SettingsChanged;
+                Program.OnlineMeetingManager.OnlineMeetingProvidersConfigurations.CollectionChanged -= OnlineMeetingProviders_CollectionChanged;
             }
 
             SystemEvents.LocaleChanged -= SystemEvents_LocaleChanged;
@@ -558,10 +559,9 @@ namespace MailClient.UI.Forms
             {
                 IDataObject dataObject = MailClient.UI.DataObjects.BaseDataObject.GetClipboardDataObject();
 
-                // Attachments are pasted only when the account supports both categories and
-                // attachments; otherwise the editor handles the paste itself.
-                if (!UnsupportedFields.HasFlag(UnsupportedFields.Categories) &&
-                    !UnsupportedFields.HasFlag(UnsupportedFields.Attachments) &&
+                // Attachments are pasted only when the account supports attachments; otherwise
+                // the editor handles the paste itself.
+                if (!UnsupportedFields.HasFlag(UnsupportedFields.Attachments) &&
                     controlAttachments.PasteFromDataObject(dataObject))
                 {
                     e.Mode = HtmlEditorControl.PasteMode.Paste | HtmlEditorControl.PasteMode.DoNotPromptAgain;
