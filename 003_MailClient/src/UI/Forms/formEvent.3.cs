@@ -151,7 +151,7 @@ public partial class formEvent : UI.Forms.BorderlessBaseFormWithToolbar
 					// This is checked after the rule is saved so that a newly set Until is
 					// validated against the event start in UTC. An Until of MinValue means the
 					// rule has no end date.
-					if (editRecurrence && evnt.Recurrence.Frequency != RecurrenceFrequency.None && evnt.Recurrence.Until > DateTime.MinValue && evnt.Recurrence.Until < TimeZoneConvert.ConvertTimeToUtc(evnt.Start, startTimezone))
+					if (editRecurrence && evnt.Recurrence.Frequency != RecurrenceFrequency.None && evnt.Recurrence.Until > DateTime.MinValue && evnt.Recurrence.Until < TimeZoneConvert.ConvertTimeToUtc((evnt.Type != RecurringItemType.Occurrence) ? dateTime : evnt.Start, startTimezone))
 					{
 						MessageBox.Show(this, Resources.UI.Forms.EventRecurrenceUntilBeforeStart, Resources.UI.Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 						return;
