@@ -513,7 +513,7 @@ namespace MailClient.UI.Forms
 			if (storedMail != null && !isReadOnly)
 			{
 				stripButton_Tag.Visibility = ControlToolStrip.ToolStripItemVisibility.Visible;
-				stripButton_Tag.SetSource(storedMail, ItemType.Mail, storedMail.Folder.Account as ICategoryAccount);
+				stripButton_Tag.SetSource(storedMail, ItemType.Mail, storedMail.Folder?.Account as ICategoryAccount);
 
 				IAccountWithFolder? account = storedMail.Folder?.Account as IAccountWithFolder;
 				bool canArchive = (account != null && !isReadOnly && account.CanHaveSpecialFolder(SpecialFolderType.Archive));
