@@ -358,7 +358,10 @@ namespace MailClient.UI.Forms
 
 		public static formSendMail CreateForward(IMail mail, IWin32Window parentWindow, Template template = null)
 		{
-			return CreateForwardAsync(mail, parentWindow, template).GetAwaiter().GetResult();
+			var task = CreateForwardAsync(mail, parentWindow, template);
+			while (!task.IsCompleted)
+				System.Windows.Forms.Application.DoEvents();
+			return task.GetAwaiter().GetResult();
 		}
 
 		public static async Task<formSendMail> CreateForwardAsync(IMail mail, IWin32Window parentWindow, Template template = null, Snippet signature = null)
