@@ -287,11 +287,11 @@ namespace MailClient.Tests
                 CloseAll();
 
                 var mail = new MailItem("From: Ann <ann@example.org>\r\nTo: me@example.org\r\nSubject: Fix it\r\nMessage-ID: <f@x>\r\nMIME-Version: 1.0\r\n"
-                    + "Content-Type: multipart/mixed; boundary=b\r\n\r\n--b\r\nContent-Type: text/plain\r\n\r\nPlease fix\r\n--b\r\nContent-Type: text/plain; name=log.txt\r\nContent-Disposition: attachment; filename=log.txt\r\n\r\nlog\r\n--b--\r\n");
+                    + "Content-Type: multipart/mixed; boundary=b\r\n\r\n--b\r\nContent-Type: text/plain\r\n\r\nPlease fix <a> & <b>\r\n--b\r\nContent-Type: text/plain; name=log.txt\r\nContent-Disposition: attachment; filename=log.txt\r\n\r\nlog\r\n--b--\r\n");
                 formTask.ShowTaskForm(Tasks, mail);
                 Click(Opened<formTask>(), "stripButton_ActionButton_Click");
                 var fromMail = Tasks.EventItems.OfType<TaskItem>().Single(t => t.Summary == "Fix it");
-                Assert.Contains("Please fix", fromMail.Description);
+                Assert.Contains("Please fix &lt;a&gt; &amp; &lt;b&gt;", fromMail.Description);
                 Assert.Equal("log.txt", fromMail.Attachments.Single().Filename);
                 CloseAll();
             });

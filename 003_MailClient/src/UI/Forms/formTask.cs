@@ -259,7 +259,8 @@ namespace MailClient.UI.Forms
 					}
 					else if (contentType.MediaType == "text/plain")
 					{
-						htmlDescription = innerHtml;
+						htmlDescription = System.Net.WebUtility.HtmlEncode(innerHtml)
+							.Replace(Environment.NewLine, @"<br />");
 					}
 				}
 				// With autofill off, MinValue is used for both dates, leaving start and due unset.
@@ -523,7 +524,9 @@ namespace MailClient.UI.Forms
 			this.Due = MailClient.Program.Settings.TasksAutofillEnd ? DateTime.Now.Date : DateTime.MinValue;
 
 			// set initial ReminderDate and ReminderTime according to user's default value (folder)
-			var reminderDateTime = CommonOperations.CalculateReminderAdvance(folder.DefaultTaskReminderAdvance);
+			DateTime? reminderDateTime = folder != null
+				? CommonOperations.CalculateReminderAdvance(folder.DefaultTaskReminderAdvance)
+				: null;
 			if (reminderDateTime != null)
 			{
 				// set ReminderDate and ReminderTime to DateTimePicker components
