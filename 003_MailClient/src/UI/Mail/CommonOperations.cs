@@ -2830,6 +2830,11 @@ namespace MailClient.UI.Mail
             // converting, because the file must be closed before it is read or deleted.
             SaveAttachmentAsync(null, attachment, outputStream, cancellationToken).ContinueWith((t) => {
               outputStream?.Dispose();
+              if (t.IsFaulted || t.IsCanceled)
+              {
+                completionHandler(null, t.Exception?.GetBaseException());
+                return;
+              }
               ConvertToPdfIfNecessary(path, (outPath, error) => completionHandler(outPath, error));
             });
           }
