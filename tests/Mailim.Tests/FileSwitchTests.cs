@@ -13,7 +13,7 @@ using Xunit;
 
 namespace MailClient.Tests
 {
-    /// <summary>The switches that take a file or a URL (issue 14): /open of an event or a card, /mapisendmail, /url, /import.</summary>
+    /// <summary>The switches that take a file or a URL: /open of an event or a card, /mapisendmail, /url, /import.</summary>
     public class FileSwitchTests
     {
         private const string Card = "BEGIN:VCARD\r\nVERSION:3.0\r\nFN:Ann Smith\r\nEMAIL:ann@example.org\r\nEND:VCARD\r\n";

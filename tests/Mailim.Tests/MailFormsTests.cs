@@ -17,7 +17,7 @@ using Xunit;
 namespace MailClient.Tests
 {
     /// <summary>
-    /// The reading window, the composer and the mail operations (issue 9), from the program's
+    /// The reading window, the composer and the mail operations, from the program's
     /// start: the mail switches, a mail opened from its folder, the reading window's actions.
     /// </summary>
     public class MailFormsTests

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace MailClient.Tests
 {
-    /// <summary>/newcontact, /newnote and the main-view switches (issue 14), from the program's start.</summary>
+    /// <summary>/newcontact, /newnote and the main-view switches, from the program's start.</summary>
     public class NewItemTests
     {
         private static void Start(string data = null)

@@ -21,7 +21,7 @@ namespace MailClient.Tests
 {
     /// <summary>
     /// The main window's mail view: the conversation list of the folder selected in the tree and
-    /// the reading pane of the conversation selected in it (issue 11).
+    /// the reading pane of the conversation selected in it.
     /// </summary>
     public class PaneTests
     {

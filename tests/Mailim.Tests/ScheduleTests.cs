@@ -22,7 +22,7 @@ using Xunit;
 
 namespace MailClient.Tests
 {
-    /// <summary>Events, tasks and reminders (issue 12), through the program's own windows and switches.</summary>
+    /// <summary>Events, tasks and reminders, through the program's own windows and switches.</summary>
     public class ScheduleTests
     {
         private static string Start()

@@ -15,7 +15,7 @@ using TreeNode = MailClient.Common.UI.Controls.ControlTreeView.TreeNode;
 
 namespace MailClient.Tests
 {
-    /// <summary>/subscribe (issue 14): a calendar URL becomes a WebCal subscription, read from the URL.</summary>
+    /// <summary>/subscribe: a calendar URL becomes a WebCal subscription, read from the URL.</summary>
     public class SubscribeTests
     {
         /// <summary>The tests' calendar (WebCal/calendar.ics), served by the HTTP server .ci/test starts.</summary>
