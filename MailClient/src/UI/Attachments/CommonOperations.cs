@@ -73,8 +73,8 @@ public class CommonOperations
     /// </summary>
     private static void OpenOrSaveAttachment(IWin32Window owner, IAttachment attachment, string credentialsHost, Credentials credentials, string fromAddress)
 	{
-		string text = attachment.Filename ?? "attachment.bin";
-		UIUtils.FileItemType itemType = UIUtils.GetItemType(text);
+		string fileName = attachment.Filename ?? "attachment.bin";
+		UIUtils.FileItemType itemType = UIUtils.GetItemType(fileName);
 		if (itemType == UIUtils.FileItemType.Email)
 		{
 			OpenAttachment(owner, attachment, credentialsHost, credentials, fromAddress);
@@ -85,42 +85,42 @@ public class CommonOperations
 			UIUtils.OpenUrl(attachment.ReferenceUri);
 			return;
 		}
-		string text2 = Path.GetExtension(text.AsSpan()).ToString();
-		if (text2.StartsWith("."))
+		string extension = Path.GetExtension(fileName.AsSpan()).ToString();
+		if (extension.StartsWith("."))
 		{
-			text2 = text2.Substring(1);
+			extension = extension.Substring(1);
 		}
-		bool flag = true;
-		bool flag2 = true;
+		bool noSavedAction = true;
+		bool alwaysAsk = true;
 		AttachmentDefaultActions.AttachmentActionType attachmentActionType = AttachmentDefaultActions.AttachmentActionType.None;
-		if (text2.Length > 0)
+		if (extension.Length > 0)
 		{
 			// exe, com and dll never use a stored default and never offer "don't ask again", so
 			// the user is always prompted for them.
-			flag2 = text2.Equals("exe", StringComparison.OrdinalIgnoreCase) || text2.Equals("com", StringComparison.OrdinalIgnoreCase) || text2.Equals("dll", StringComparison.OrdinalIgnoreCase);
-			if (!flag2)
+			alwaysAsk = extension.Equals("exe", StringComparison.OrdinalIgnoreCase) || extension.Equals("com", StringComparison.OrdinalIgnoreCase) || extension.Equals("dll", StringComparison.OrdinalIgnoreCase);
+			if (!alwaysAsk)
 			{
 				AttachmentDefaultActions.AttachmentAction[] attachmentActions = AttachmentDefaultActions.GetAttachmentActions();
 				foreach (AttachmentDefaultActions.AttachmentAction attachmentAction in attachmentActions)
 				{
 					// Extensions are stored without the leading dot. A saved action of None still
 					// leads to the prompt.
-					if (attachmentAction.Extension.Equals(text2, StringComparison.CurrentCultureIgnoreCase))
+					if (attachmentAction.Extension.Equals(extension, StringComparison.CurrentCultureIgnoreCase))
 					{
 						attachmentActionType = attachmentAction.Action;
-						flag = false;
+						noSavedAction = false;
 						break;
 					}
 				}
 			}
 		}
-		if (flag || attachmentActionType == AttachmentDefaultActions.AttachmentActionType.None)
+		if (noSavedAction || attachmentActionType == AttachmentDefaultActions.AttachmentActionType.None)
 		{
 			TaskDialog.TaskDialog taskDialog = new TaskDialog.TaskDialog();
-			string itemDescription = UIUtils.GetItemDescription(itemType, text);
+			string itemDescription = UIUtils.GetItemDescription(itemType, fileName);
 			taskDialog.WindowTitle = Resources.UI.Controls_base.OpeningMailAttachment;
 			taskDialog.MainInstruction = Resources.UI.Controls_base.WouldYouLikeToOpenThe;
-			taskDialog.Content = string.Format(Resources.UI.Controls_base.Name0NType1, text, itemDescription);
+			taskDialog.Content = string.Format(Resources.UI.Controls_base.Name0NType1, fileName, itemDescription);
 			taskDialog.Buttons = new TaskDialog.TaskDialogButton[3]
 			{
 				new TaskDialog.TaskDialogButton(100, Resources.UI.Controls_base.Open),
@@ -128,27 +128,27 @@ public class CommonOperations
 				new TaskDialog.TaskDialogButton(2, Resources.UI.Controls_base.Cancel)
 			};
 			taskDialog.VerificationFlagChecked = false;
-			taskDialog.VerificationText = (flag2 ? null : Resources.UI.Controls_base.DontAskMeAgainForThisExtension);
+			taskDialog.VerificationText = (alwaysAsk ? null : Resources.UI.Controls_base.DontAskMeAgainForThisExtension);
 			// The default button is Save (101), not Open. Button 2 is the standard Cancel id, and
 			// cancelling does nothing.
 			taskDialog.DefaultButton = 101;
-			taskDialog.CustomMainIcon = UIUtils.GetItemIcon(itemType, text, IconReader.IconSize.Large);
+			taskDialog.CustomMainIcon = UIUtils.GetItemIcon(itemType, fileName, IconReader.IconSize.Large);
 			switch (taskDialog.Show(owner))
 			{
 			case 100:
 				OpenAttachment(owner, attachment, credentialsHost, credentials, fromAddress);
 				// The default is saved only after the action runs, and only for extensions that
 				// allow it.
-				if (taskDialog.VerificationFlagChecked && !flag2)
+				if (taskDialog.VerificationFlagChecked && !alwaysAsk)
 				{
-					AttachmentDefaultActions.AddAttachmentAction(text2, AttachmentDefaultActions.AttachmentActionType.Open);
+					AttachmentDefaultActions.AddAttachmentAction(extension, AttachmentDefaultActions.AttachmentActionType.Open);
 				}
 				break;
 			case 101:
 				SaveAttachment(owner, attachment, credentialsHost, credentials);
-				if (taskDialog.VerificationFlagChecked && !flag2)
+				if (taskDialog.VerificationFlagChecked && !alwaysAsk)
 				{
-					AttachmentDefaultActions.AddAttachmentAction(text2, AttachmentDefaultActions.AttachmentActionType.Save);
+					AttachmentDefaultActions.AddAttachmentAction(extension, AttachmentDefaultActions.AttachmentActionType.Save);
 				}
 				break;
 			}
@@ -177,22 +177,22 @@ public class CommonOperations
 
 		StreamReader inputStreamReader = StreamReader.Null;
 		string temporarySubfolder = Utils.TemporaryFilesManager.CreateTemporarySubfolder();
-		string text = Path.Combine(temporarySubfolder, Utils.PathUtils.CreateValidFilename(attachment.Filename));
-		using formProgress formProgress = new formProgress(Resources.UI.Mail.OpeningAttachment, async delegate(IWin32Window owner2, IProgressReporter progressReporter, CancellationToken cancellationToken)
+		string tempFilePath = Path.Combine(temporarySubfolder, Utils.PathUtils.CreateValidFilename(attachment.Filename));
+		using formProgress formProgress = new formProgress(Resources.UI.Mail.OpeningAttachment, async delegate(IWin32Window progressForm, IProgressReporter progressReporter, CancellationToken cancellationToken)
 		{
 			try
 			{
-				_ = await SaveAttachmentStreamCopyAsync(progressReporter, attachment, credentialsHost, credentials, text, attachment.Size, 0L, 0, cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
+				_ = await SaveAttachmentStreamCopyAsync(progressReporter, attachment, credentialsHost, credentials, tempFilePath, attachment.Size, 0L, 0, cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
 				progressReporter.ReportProgress(100);
 				progressReporter.ReportCompleted();
 			}
 			catch (OperationException ex)
 			{
-				MessageBox.Show(owner2, string.Format(Resources.UI.Controls_base.ErrorOccurredWhenOpeningAttachment, ex.Message), Resources.UI.Controls_base.AttachmentOpeningFailed, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				MessageBox.Show(progressForm, string.Format(Resources.UI.Controls_base.ErrorOccurredWhenOpeningAttachment, ex.Message), Resources.UI.Controls_base.AttachmentOpeningFailed, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 			}
-			catch (SystemException ex2) when (!cancellationToken.IsCancellationRequested)
+			catch (SystemException ex) when (!cancellationToken.IsCancellationRequested)
 			{
-				MessageBox.Show(owner2, string.Format(Resources.UI.Controls_base.ErrorOccurredWhenOpeningAttachment, ex2.Message), Resources.UI.Controls_base.AttachmentOpeningFailed, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				MessageBox.Show(progressForm, string.Format(Resources.UI.Controls_base.ErrorOccurredWhenOpeningAttachment, ex.Message), Resources.UI.Controls_base.AttachmentOpeningFailed, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 			}
 		}, true);
 			formProgress.ShowDialog(owner);
@@ -203,14 +203,14 @@ public class CommonOperations
 				try
 				{
 					// Failing to set the read-only flag is ignored, so the file still opens.
-					File.SetAttributes(text, FileAttributes.ReadOnly);
+					File.SetAttributes(tempFilePath, FileAttributes.ReadOnly);
 				}
 				catch (SystemException)
 				{
 				}
 				try
 				{
-					UIUtils.OpenTempFile(owner, text, fromAddress);
+					UIUtils.OpenTempFile(owner, tempFilePath, fromAddress);
 				}
 				catch (SystemException ex)
 				{
@@ -228,15 +228,15 @@ public class CommonOperations
         }
 
 		using SaveFileDialog saveFileDialog = new SaveFileDialog();
-		string text = CommonSettings.LastSaveDirectory;
+		string lastSaveDirectory = CommonSettings.LastSaveDirectory;
 		string defaultFileName = Utils.PathUtils.CreateValidFilename(attachment.Filename);
-		string text2 = Path.GetExtension(attachment.Filename)?.TrimStart('.');
-		saveFileDialog.InitialDirectory = text;
+		string extension = Path.GetExtension(attachment.Filename)?.TrimStart('.');
+		saveFileDialog.InitialDirectory = lastSaveDirectory;
 		saveFileDialog.FileName = defaultFileName;
 		// When the attachment has no extension, the first filter becomes "*." and "*.*" stays
 		// available.
-		saveFileDialog.Filter = $"*.{text2}|*.{text2}|*.*|*.*";
-		saveFileDialog.DefaultExt = text2;
+		saveFileDialog.Filter = $"*.{extension}|*.{extension}|*.*|*.*";
+		saveFileDialog.DefaultExt = extension;
 		if (saveFileDialog.ShowDialog(owner) == DialogResult.OK)
 		{
 			// The chosen folder is remembered before saving, so it is kept even if the save fails.
@@ -247,15 +247,15 @@ public class CommonOperations
 
     private static void SaveAttachment(IWin32Window owner, IAttachment attachment, string credentialsHost, Credentials credentials, string fileName)
 	{
-		using formProgress formProgress = new formProgress(Resources.UI.Mail.SavingAttachment, async delegate(IWin32Window owner2, IProgressReporter progressReporter, CancellationToken cancellationToken)
+		using formProgress formProgress = new formProgress(Resources.UI.Mail.SavingAttachment, async delegate(IWin32Window progressForm, IProgressReporter progressReporter, CancellationToken cancellationToken)
 		{
 			try
 			{
 				await SaveAttachmentStreamCopyAsync(progressReporter, attachment, credentialsHost, credentials, fileName, cancellationToken);
 			}
-			catch (SystemException ex2) when (!cancellationToken.IsCancellationRequested)
+			catch (SystemException ex) when (!cancellationToken.IsCancellationRequested)
 			{
-				MessageBox.Show(owner2, string.Format(Resources.UI.Controls_base.ErrorOccurredWhenSavingAttachment, ex2.Message), Resources.UI.Controls_base.AttachmentSavingFailed, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				MessageBox.Show(progressForm, string.Format(Resources.UI.Controls_base.ErrorOccurredWhenSavingAttachment, ex.Message), Resources.UI.Controls_base.AttachmentSavingFailed, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 			}
 		}, true);
 		formProgress.ShowDialog(owner);
@@ -278,7 +278,7 @@ public class CommonOperations
 	/// </summary>
 	internal static async Task<(long TotalSize, long Position, int Percent)> SaveAttachmentStreamCopyAsync(IProgressReporter progressReporter, IAttachment attachment, string credentialsHost, Credentials credentials, string filename, long totalSize, long position, int percent, CancellationToken cancellationToken)
 	{
-		int percent2 = percent;
+		int currentPercent = percent;
 		try
 		{
 			long attachmentSize = attachment.Size;
@@ -295,25 +295,25 @@ public class CommonOperations
 						// added both to the total used for this percentage and to attachmentSize,
 						// which is added to the batch total once the copy ends.
 						bool useAttachment = attachmentSize <= 0;
-						using (ArrayPoolExtensions.Rent(ArrayPool<byte>.Shared, 4096, out var array))
+						using (ArrayPoolExtensions.Rent(ArrayPool<byte>.Shared, 4096, out var buffer))
 						{
 							int count;
-							while ((count = await contentStream.ReadAsync(array, 0, 4096, cancellationToken).ConfigureAwait(false)) > 0)
+							while ((count = await contentStream.ReadAsync(buffer, 0, 4096, cancellationToken).ConfigureAwait(false)) > 0)
 							{
-								fileStream.Write(array, 0, count);
-								long num = localTotalSize;
+								fileStream.Write(buffer, 0, count);
+								long progressTotal = localTotalSize;
 								if (useAttachment)
 								{
-									num += count;
+									progressTotal += count;
 									attachmentSize += count;
 								}
-								if (num > 0)
+								if (progressTotal > 0)
 								{
 									// The percentage never goes down and is capped at 100. A grown
 									// total can shrink the fraction, and position can pass the
 									// total when sizes are estimates.
-									percent2 = Math.Max(percent2, Math.Min(100, (int)((localPosition + count) * 100 / num)));
-									progressReporter?.ReportProgress(percent2);
+									currentPercent = Math.Max(currentPercent, Math.Min(100, (int)((localPosition + count) * 100 / progressTotal)));
+									progressReporter?.ReportProgress(currentPercent);
 								}
 								localPosition += count;
 							}
@@ -356,11 +356,11 @@ public class CommonOperations
 							// For a link of unknown size, only the bytes received so far are added
 							// to the total for this percentage. The batch total is not changed
 							// until the download ends.
-							long num2 = localTotalSize + ((attachmentSize <= 0) ? e.BytesReceived : 0);
-							if (num2 > 0)
+							long progressTotal = localTotalSize + ((attachmentSize <= 0) ? e.BytesReceived : 0);
+							if (progressTotal > 0)
 							{
-								percent2 = Math.Max(percent2, Math.Min(100, (int)((localPosition + bytesReceived) * 100 / num2)));
-								progressReporter?.ReportProgress(percent2);
+								currentPercent = Math.Max(currentPercent, Math.Min(100, (int)((localPosition + bytesReceived) * 100 / progressTotal)));
+								progressReporter?.ReportProgress(currentPercent);
 							}
 						}
 					};
@@ -405,7 +405,7 @@ public class CommonOperations
 			}
 			throw;
 		}
-		return (TotalSize: totalSize, Position: position, Percent: percent2);
+		return (TotalSize: totalSize, Position: position, Percent: currentPercent);
 	}
 
 	public static void SaveAttachments(IWin32Window owner, IEnumerable<IAttachmentsItem> items)
@@ -422,15 +422,15 @@ public class CommonOperations
 
 	public static void SaveAttachments(IWin32Window owner, IEnumerable<IAttachmentsItem> items, string directory)
 	{
-		using formProgress formProgress = new formProgress(Resources.UI.Mail.SavingAttachment, async delegate(IWin32Window owner2, IProgressReporter progressReporter, CancellationToken cancellationToken)
+		using formProgress formProgress = new formProgress(Resources.UI.Mail.SavingAttachment, async delegate(IWin32Window progressForm, IProgressReporter progressReporter, CancellationToken cancellationToken)
 		{
 			try
 			{
-				await SaveAttachmentsAsync(owner2, progressReporter, items, null, directory, dontAsk: false, cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
+				await SaveAttachmentsAsync(progressForm, progressReporter, items, null, directory, dontAsk: false, cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
 			}
-			catch (SystemException ex2) when (!cancellationToken.IsCancellationRequested)
+			catch (SystemException ex) when (!cancellationToken.IsCancellationRequested)
 			{
-				MessageBox.Show(owner2, string.Format(Resources.UI.Controls_base.ErrorOccurredWhenSavingAttachment, ex2.Message), Resources.UI.Controls_base.AttachmentSavingFailed, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				MessageBox.Show(progressForm, string.Format(Resources.UI.Controls_base.ErrorOccurredWhenSavingAttachment, ex.Message), Resources.UI.Controls_base.AttachmentSavingFailed, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 			}
 		}, true);
 		formProgress.ShowDialog(owner);
@@ -443,57 +443,57 @@ public class CommonOperations
 	/// </summary>
 	private static async Task SaveAttachmentsAsync(IWin32Window owner, IProgressReporter progressReporter, IEnumerable<IAttachmentsItem> items, List<(IAttachmentsItem AttachmentsItem, IAttachment Attachment, string Filename)> saved, string directory, bool dontAsk, CancellationToken cancellationToken)
 	{
-		long num = 0L;
-		int num2 = 0;
+		long totalSize = 0L;
+		int attachmentCount = 0;
 		foreach (IAttachmentsItem item in items)
 		{
 			foreach (IAttachment attachment in item.Attachments)
 			{
 				// An attachment of unknown size (negative) counts as 1 byte, so the total is never
 				// zero just because sizes are unknown.
-				num += ((attachment.Size >= 0) ? attachment.Size : 1);
-				num2++;
+				totalSize += ((attachment.Size >= 0) ? attachment.Size : 1);
+				attachmentCount++;
 			}
 		}
-		long num3 = 0L;
-		int num4 = 0;
+		long position = 0L;
+		int percent = 0;
 		int unnamed = 0;
 		PathUtils.ExistingFileAction? defaultAction = null;
-		foreach (IAttachmentsItem item2 in items)
+		foreach (IAttachmentsItem item in items)
 		{
-			GetCredentials(item2, out string credentialsHost, out Credentials credentials);
-			foreach (IAttachment attachment2 in item2.Attachments)
+			GetCredentials(item, out string credentialsHost, out Credentials credentials);
+			foreach (IAttachment attachment in item.Attachments)
 			{
 				cancellationToken.ThrowIfCancellationRequested();
-				string text = Path.Combine(directory, PathUtils.CreateValidFilename(attachment2.Filename ?? "attachment"));
+				string filePath = Path.Combine(directory, PathUtils.CreateValidFilename(attachment.Filename ?? "attachment"));
 				if (dontAsk)
 				{
-					text = PathUtils.GetSubstituteFileNameIfExists(text);
+					filePath = PathUtils.GetSubstituteFileNameIfExists(filePath);
 				}
 				else
 				{
 					// Unnamed attachments all map to the same default name. Every unnamed one
 					// after the first gets a substitute name, so they do not overwrite each other
 					// or raise a prompt for each one.
-					if (string.IsNullOrEmpty(attachment2.Filename) && unnamed++ > 0)
+					if (string.IsNullOrEmpty(attachment.Filename) && unnamed++ > 0)
 					{
-						text = PathUtils.GetSubstituteFileNameIfExists(text);
+						filePath = PathUtils.GetSubstituteFileNameIfExists(filePath);
 					}
 					// The "apply to all" choice is offered only when more than one attachment is
 					// being saved. A choice kept in defaultAction is reused for later conflicts.
-					if (PathUtils.ExistingFileAction.Skip == PathUtils.AskIfFileExists(owner, ref text, num2 > 1, ref defaultAction))
+					if (PathUtils.ExistingFileAction.Skip == PathUtils.AskIfFileExists(owner, ref filePath, attachmentCount > 1, ref defaultAction))
 					{
 						continue;
 					}
 				}
-				// Guarding with num3 < num keeps the division off a zero total and stops the
+				// Guarding with position < totalSize keeps the division off a zero total and stops the
 				// percentage going past 100 before the file name is shown.
-				if (num3 < num)
+				if (position < totalSize)
 				{
-					progressReporter.ReportProgress((int)(num3 * 100 / num), attachment2.Filename);
+					progressReporter.ReportProgress((int)(position * 100 / totalSize), attachment.Filename);
 				}
-				(num, num3, num4) = await SaveAttachmentStreamCopyAsync(progressReporter, attachment2, credentialsHost, credentials, text, num, num3, num4, cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
-				saved?.Add((item2, attachment2, text));
+				(totalSize, position, percent) = await SaveAttachmentStreamCopyAsync(progressReporter, attachment, credentialsHost, credentials, filePath, totalSize, position, percent, cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
+				saved?.Add((item, attachment, filePath));
 			}
 			// Credentials are cleared at the end of each item so they cannot carry over to the
 			// next item's attachments.
@@ -506,19 +506,19 @@ public class CommonOperations
 
 	public static void DownloadAttachments(IWin32Window owner, IEnumerable<MimePartAttachment> items)
 	{
-		using formProgress formProgress = new formProgress(Resources.UI.Mail.Downloading, async delegate(IWin32Window owner2, IProgressReporter progressReporter, CancellationToken cancellationToken)
+		using formProgress formProgress = new formProgress(Resources.UI.Mail.Downloading, async delegate(IWin32Window progressForm, IProgressReporter progressReporter, CancellationToken cancellationToken)
 		{
 			try
 			{
-				await DownloadAttachmentsAsync(owner2, progressReporter, items, cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
+				await DownloadAttachmentsAsync(progressForm, progressReporter, items, cancellationToken).ConfigureAwait(continueOnCapturedContext: false);
 			}
 			catch (NotDownloadedException)
 			{
-				MessageBox.Show(owner2, Resources.UI.Mail.TheAttachmentCannotBeDownloaded, Resources.UI.Controls_base.AttachmentSavingFailed, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				MessageBox.Show(progressForm, Resources.UI.Mail.TheAttachmentCannotBeDownloaded, Resources.UI.Controls_base.AttachmentSavingFailed, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 			}
-			catch (SystemException ex2) when (!cancellationToken.IsCancellationRequested)
+			catch (SystemException ex) when (!cancellationToken.IsCancellationRequested)
 			{
-				MessageBox.Show(owner2, string.Format(Resources.UI.Controls_base.ErrorOccurredWhenSavingAttachment, ex2.Message), Resources.UI.Controls_base.AttachmentSavingFailed, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				MessageBox.Show(progressForm, string.Format(Resources.UI.Controls_base.ErrorOccurredWhenSavingAttachment, ex.Message), Resources.UI.Controls_base.AttachmentSavingFailed, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 			}
 		}, true);
 		formProgress.ShowDialog(owner);
@@ -531,7 +531,7 @@ public class CommonOperations
 	private static async Task DownloadAttachmentsAsync(IWin32Window owner, IProgressReporter progressReporter, IEnumerable<MimePartAttachment> items, CancellationToken cancellationToken)
 	{
 		long total = 0L;
-		int num = 0;
+		int notDownloadedCount = 0;
 		foreach (MimePartAttachment item in items)
 		{
 			bool? isContentDownloaded = item.IsContentDownloaded;
@@ -540,7 +540,7 @@ public class CommonOperations
 			if (!isContentDownloaded.HasValue || !isContentDownloaded.GetValueOrDefault())
 			{
 				total += ((item.Size >= 0) ? item.Size : 1);
-				num++;
+				notDownloadedCount++;
 			}
 		}
 		long written = 0L;
@@ -557,11 +557,11 @@ public class CommonOperations
 			{
 				written += cnt;
 				// written can pass total, because already downloaded items are read too. The clamp
-				// and the val > percent test keep the percentage in 0 to 100 and never decreasing.
-				int val = total > 0 ? (int)Math.Clamp(written * 100 / total, 0L, 100L) : 0;
-				if (val > percent)
+				// and the newPercent > percent test keep the percentage in 0 to 100 and never decreasing.
+				int newPercent = total > 0 ? (int)Math.Clamp(written * 100 / total, 0L, 100L) : 0;
+				if (newPercent > percent)
 				{
-					percent = val;
+					percent = newPercent;
 					progressReporter.ReportProgress(percent, attachment.FileName);
 				}
 			});
