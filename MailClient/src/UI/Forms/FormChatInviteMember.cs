@@ -85,23 +85,23 @@ public class FormChatInviteMember : BorderlessBaseForm
 		{
 			return;
 		}
-		List<ContactItem> list = form.SelectedContacts.ToList();
+		List<ContactItem> contacts = form.SelectedContacts.ToList();
 		// Several contacts need a multichat, which all contacts must share: the account of the
 		// first contact's folder, with MultiChannel support and one contact type, either all
 		// Jabber or all CalDav.
-		if (list.Count > 1)
+		if (contacts.Count > 1)
 		{
-			Folder folder = list.First().Folder;
+			Folder folder = contacts.First().Folder;
 			IIMAccount selectedAccount = (IIMAccount)folder.Account;
 			if (!selectedAccount.SupportedSpecialFolderTypes.HasFlag(ChatSpecialFolderType.MultiChannel))
 			{
 				MessageBox.Show(Chat.MultichatNotSupported, Chat.Error, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 			}
-			else if (!list.All((ContactItem itm) => itm.AccountId == selectedAccount.Configuration.ConfigurationUID))
+			else if (!contacts.All((ContactItem itm) => itm.AccountId == selectedAccount.Configuration.ConfigurationUID))
 			{
 				MessageBox.Show(Chat.SameAccountMessage, Chat.Error, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 			}
-			else if (!list.All((ContactItem itm) => itm.PrimaryIM.EnsureNotNull().ContactType == IMContactType.Jabber) && !list.All((ContactItem itm) => itm.PrimaryIM.EnsureNotNull().ContactType == IMContactType.CalDav))
+			else if (!contacts.All((ContactItem itm) => itm.PrimaryIM.EnsureNotNull().ContactType == IMContactType.Jabber) && !contacts.All((ContactItem itm) => itm.PrimaryIM.EnsureNotNull().ContactType == IMContactType.CalDav))
 			{
 				MessageBox.Show(Chat.MultichatContactsMessage, Chat.Error, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 			}
@@ -112,41 +112,41 @@ public class FormChatInviteMember : BorderlessBaseForm
 				// unhandled.
 				try
 				{
-					owner.ShowChat(await selectedAccount.OpenMultichat(list.Select((ContactItem itm) => itm.PrimaryIM.EnsureNotNull()).ToArray()));
+					owner.ShowChat(await selectedAccount.OpenMultichat(contacts.Select((ContactItem itm) => itm.PrimaryIM.EnsureNotNull()).ToArray()));
 				}
-				catch (Exception ex2)
+				catch (Exception ex)
 				{
-					MessageBox.Show(string.Format(Chat.OpenMultichatError, ex2.Message), Chat.Error, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+					MessageBox.Show(string.Format(Chat.OpenMultichatError, ex.Message), Chat.Error, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 				}
 			}
 		}
-		else if (list.FirstOrDefault() != null)
+		else if (contacts.FirstOrDefault() != null)
 		{
 			try
 			{
-				IContact iContact = list.First();
-				ContactIM contactIM = list.First().PrimaryIM.EnsureNotNull();
+				IContact chatContact = contacts.First();
+				ContactIM contactIM = contacts.First().PrimaryIM.EnsureNotNull();
 				// CalDav contacts need a chat object rather than the contact itself. When Uin
 				// differs from SpecificUin, an existing item found by SpecificUin in the first
 				// ImContacts home set is reused, and a multichat is opened only if none is found.
 				if (contactIM.ContactType == IMContactType.CalDav)
 				{
-					IIMAccount iIMAccount = (IIMAccount)list.First().Folder.Account;
+					IIMAccount contactAccount = (IIMAccount)contacts.First().Folder.Account;
 					if (contactIM.Uin != contactIM.SpecificUin)
 					{
-						iContact = list.First().Folder.Account.GetHomeSet(FolderType.ImContacts).First().ContactItems.FindItemByUniqueId(contactIM.SpecificUin);
-						iContact = iContact ?? await iIMAccount.OpenMultichat(new ContactIM[] { list.First().PrimaryIM.EnsureNotNull() });
+						chatContact = contacts.First().Folder.Account.GetHomeSet(FolderType.ImContacts).First().ContactItems.FindItemByUniqueId(contactIM.SpecificUin);
+						chatContact = chatContact ?? await contactAccount.OpenMultichat(new ContactIM[] { contacts.First().PrimaryIM.EnsureNotNull() });
 					}
 					else
 					{
-						iContact = await iIMAccount.OpenMultichat(new ContactIM[] { list.First().PrimaryIM.EnsureNotNull() });
+						chatContact = await contactAccount.OpenMultichat(new ContactIM[] { contacts.First().PrimaryIM.EnsureNotNull() });
 					}
 				}
-				owner.ShowChat(iContact);
+				owner.ShowChat(chatContact);
 			}
-			catch (Exception ex3)
+			catch (Exception ex)
 			{
-				MessageBox.Show(string.Format(Chat.OpenMultichatError, ex3.Message), Chat.Error, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				MessageBox.Show(string.Format(Chat.OpenMultichatError, ex.Message), Chat.Error, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 			}
 		}
 	}
@@ -163,8 +163,8 @@ public class FormChatInviteMember : BorderlessBaseForm
 		comboBoxWithDataGrid1.SelectedIndexChanged += OnSelectedAccountChanged;
 		comboBoxWithDataGrid1.Padding = new Padding(0, 4, 3, 4);
 		comboBoxWithDataGrid1.DataGrid.Columns.Clear();
-		int num = ScaleUtils.Scale(this, 24);
-		comboBoxWithDataGrid1.DataGrid.Columns.Add(new DataGridColumn("Avatar", string.Empty, num)
+		int avatarColumnWidth = ScaleUtils.Scale(this, 24);
+		comboBoxWithDataGrid1.DataGrid.Columns.Add(new DataGridColumn("Avatar", string.Empty, avatarColumnWidth)
 		{
 			DisplayMode = DataGridColumn.DisplayModeType.Image,
 			UseFixedWidth = true,
@@ -203,28 +203,28 @@ public class FormChatInviteMember : BorderlessBaseForm
 		// Clearing the text drops tokens picked under the previous account, since the suggestions
 		// belong to that account.
 		controlContactTextBox1.Text = string.Empty;
-		if (!(comboBoxWithDataGrid1.SelectedItem is IIMAccount iIMAccount))
+		if (!(comboBoxWithDataGrid1.SelectedItem is IIMAccount account))
 		{
 			return;
 		}
-		if (selectAccount && iIMAccount.SupportedSpecialFolderTypes.HasFlag(ChatSpecialFolderType.ChannelsDiscovery))
+		if (selectAccount && account.SupportedSpecialFolderTypes.HasFlag(ChatSpecialFolderType.ChannelsDiscovery))
 		{
 			controlContactTextBox1.Visible = true;
 			rightAlignedLabel1.Visible = true;
-			controlContactTextBox1.SuggestionProvider = new ChatContactSuggestionProvider(iIMAccount.GetHomeSet(FolderType.ImContacts).First(), null, IMContactType.ChatChannel, OnlineStatusLocalizer.Instance);
+			controlContactTextBox1.SuggestionProvider = new ChatContactSuggestionProvider(account.GetHomeSet(FolderType.ImContacts).First(), null, IMContactType.ChatChannel, OnlineStatusLocalizer.Instance);
 			controlButtonOk.Enabled = false;
 			return;
 		}
 		// Accounts with a Chats folder suggest CalDav entries and show contacts; all others
 		// suggest Jabber entries only.
-		IMContactType? iMContactType = IMContactType.CalDav;
-		if (!iIMAccount.SupportedSpecialFolderTypes.HasFlag(ChatSpecialFolderType.Chats))
+		IMContactType? suggestedContactType = IMContactType.CalDav;
+		if (!account.SupportedSpecialFolderTypes.HasFlag(ChatSpecialFolderType.Chats))
 		{
-			iMContactType = IMContactType.Jabber;
+			suggestedContactType = IMContactType.Jabber;
 		}
-		controlContactTextBox1.SuggestionProvider = new ChatContactSuggestionProvider(iIMAccount.GetHomeSet(FolderType.ImContacts).First(), null, iMContactType, OnlineStatusLocalizer.Instance)
+		controlContactTextBox1.SuggestionProvider = new ChatContactSuggestionProvider(account.GetHomeSet(FolderType.ImContacts).First(), null, suggestedContactType, OnlineStatusLocalizer.Instance)
 		{
-			ShowContacts = iIMAccount.SupportedSpecialFolderTypes.HasFlag(ChatSpecialFolderType.Chats)
+			ShowContacts = account.SupportedSpecialFolderTypes.HasFlag(ChatSpecialFolderType.Chats)
 		};
 	}
 
@@ -235,9 +235,9 @@ public class FormChatInviteMember : BorderlessBaseForm
 
 	private static string GetAccountDisplayName(IIMAccount account)
 	{
-		if (account.Configuration is IBindableAccountConfiguration account2)
+		if (account.Configuration is IBindableAccountConfiguration bindableConfiguration)
 		{
-			string textInBrackets = account2.ProtocolName switch
+			string textInBrackets = bindableConfiguration.ProtocolName switch
 			{
 				"IceWarpChat" => "TeamChat", 
 				"XMPP" => "chat", 
@@ -245,7 +245,7 @@ public class FormChatInviteMember : BorderlessBaseForm
 			};
 			if (!textInBrackets.IsNullOrEmpty())
 			{
-				return account2.GetLocalizedAccountName() + " (" + textInBrackets + ")";
+				return bindableConfiguration.GetLocalizedAccountName() + " (" + textInBrackets + ")";
 			}
 		}
 		return account.Configuration.GetLocalizedAccountName();
@@ -259,19 +259,19 @@ public class FormChatInviteMember : BorderlessBaseForm
 			SizeF scaleFactor = ScaleUtils.GetScaleFactor(this);
 			// The icon side is the scaled AvatarSize, capped at twice the cell height. For
 			// example, 20 at 150% scaling gives 30, which a 12-pixel-high cell would cap at 24.
-			int num = Math.Min(e.Bounds.Height * 2, ScaleUtils.Scale(scaleFactor, AvatarSize));
-			Image accountImage = AccountAvatarCache.GetAccountImage(account, new Size(num, num));
+			int iconSize = Math.Min(e.Bounds.Height * 2, ScaleUtils.Scale(scaleFactor, AvatarSize));
+			Image accountImage = AccountAvatarCache.GetAccountImage(account, new Size(iconSize, iconSize));
 			// The icon is centred horizontally in the cell and vertically in the row.
-			Rectangle dest = new Rectangle(e.ClientBounds.X + (e.ClientBounds.Width - num) / 2, e.RowBounds.Y + (e.RowBounds.Height - num) / 2, num, num);
+			Rectangle dest = new Rectangle(e.ClientBounds.X + (e.ClientBounds.Width - iconSize) / 2, e.RowBounds.Y + (e.RowBounds.Height - iconSize) / 2, iconSize, iconSize);
 			e.Graphics.FillRectangle(e.BackBrush, e.ClientBounds);
 			e.Graphics.DrawImage(accountImage, dest);
 			e.Handled = true;
 		}
 		else if (e.Column.Name == "AccountName")
 		{
-			string text = ((object)e.BoundObject)?.ToString();
+			string accountName = ((object)e.BoundObject)?.ToString();
 			e.Graphics.FillRectangle(e.BackBrush, e.ClientBounds);
-			TextRendererEx.DrawText(e.Graphics, text, e.Font, e.Bounds, e.TextColor, TextFormatFlags.VerticalCenter);
+			TextRendererEx.DrawText(e.Graphics, accountName, e.Font, e.Bounds, e.TextColor, TextFormatFlags.VerticalCenter);
 			e.Handled = true;
 		}
 	}

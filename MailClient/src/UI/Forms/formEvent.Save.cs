@@ -56,13 +56,13 @@ public partial class formEvent : UI.Forms.BorderlessBaseFormWithToolbar
 	{
 		try
 		{
-			string text = HtmlConversion.HtmlConversion.MakePlainTextFromHtml(innerHtmlText);
+			string plainText = HtmlConversion.HtmlConversion.MakePlainTextFromHtml(innerHtmlText);
 			// When the HTML carries no markup beyond its text, the inner HTML is kept as is;
 			// otherwise the full document HTML is stored so the styling survives.
-			string text2 = ((innerHtmlText == text) ? innerHtmlText : innerDocumentHtml);
+			string descriptionHtml = ((innerHtmlText == plainText) ? innerHtmlText : innerDocumentHtml);
 			if (!SupportsHtml)
 			{
-				text2 = HtmlConversion.HtmlConversion.HtmlEscape(text);
+				descriptionHtml = HtmlConversion.HtmlConversion.HtmlEscape(plainText);
 			}
 			if (saveToFolder)
 			{
@@ -75,21 +75,21 @@ public partial class formEvent : UI.Forms.BorderlessBaseFormWithToolbar
 			{
 				// An empty date picker reports its minimum value; that value is mapped to
 				// default(DateTime) so an unset date skips the ordering check below.
-				DateTime dateTime = DateTime.SpecifyKind(Start, DateTimeKind.Unspecified);
-				if (dateTime == DateTimePicker.MinimumDateTime)
+				DateTime startTime = DateTime.SpecifyKind(Start, DateTimeKind.Unspecified);
+				if (startTime == DateTimePicker.MinimumDateTime)
 				{
-					dateTime = default(DateTime);
+					startTime = default(DateTime);
 				}
-				DateTime dateTime2 = DateTime.SpecifyKind(End, DateTimeKind.Unspecified);
-				if (dateTime2 == DateTimePicker.MinimumDateTime)
+				DateTime endTime = DateTime.SpecifyKind(End, DateTimeKind.Unspecified);
+				if (endTime == DateTimePicker.MinimumDateTime)
 				{
-					dateTime2 = default(DateTime);
+					endTime = default(DateTime);
 				}
 				TimeZoneInfo startTimezone = StartTimezone;
 				TimeZoneInfo endTimezone = EndTimezone;
 				// Both ends are compared in UTC because start and end may use different time
 				// zones. For example, 10:00 in UTC+2 is earlier than 09:00 in UTC+0.
-				if (dateTime != default(DateTime) && dateTime2 != default(DateTime) && TimeZoneConvert.ConvertTimeToTimeZone(startTimezone, dateTime, TimeZoneInfo.Utc) > TimeZoneConvert.ConvertTimeToTimeZone(endTimezone, dateTime2, TimeZoneInfo.Utc))
+				if (startTime != default(DateTime) && endTime != default(DateTime) && TimeZoneConvert.ConvertTimeToTimeZone(startTimezone, startTime, TimeZoneInfo.Utc) > TimeZoneConvert.ConvertTimeToTimeZone(endTimezone, endTime, TimeZoneInfo.Utc))
 				{
 					MessageBox.Show(this, Resources.UI_base.TheEndDateYouEnteredOccurs, System.Windows.Forms.Application.ProductName.EnsureNotNull(), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 					return;
@@ -135,7 +135,7 @@ public partial class formEvent : UI.Forms.BorderlessBaseFormWithToolbar
 					bool wasAllDay = evnt.IsAllDay();
 					// This is read before the time zones are overwritten, so a time zone change
 					// still forces the recurrence rule to be rewritten below.
-					bool flag = !evnt.StartTimeZone.Equals(startTimezone);
+					bool timeZoneChanged = !evnt.StartTimeZone.Equals(startTimezone);
 					if (check_General_AllDay.Checked && wasAllDay != check_General_AllDay.Checked)
 					{
 						// Only switching to all-day makes the times floating. An event that was
@@ -144,14 +144,14 @@ public partial class formEvent : UI.Forms.BorderlessBaseFormWithToolbar
 					}
 					evnt.StartTimeZone = startTimezone;
 					evnt.EndTimeZone = endTimezone;
-					if (editRecurrence && (comboRecurrence.Changed || flag))
+					if (editRecurrence && (comboRecurrence.Changed || timeZoneChanged))
 					{
 						comboRecurrence.SaveRecurrenceRule(evnt.Recurrence, evnt.StartTimeZone);
 					}
 					// This is checked after the rule is saved so that a newly set Until is
 					// validated against the event start in UTC. An Until of MinValue means the
 					// rule has no end date.
-					if (editRecurrence && evnt.Recurrence.Frequency != RecurrenceFrequency.None && evnt.Recurrence.Until > DateTime.MinValue && evnt.Recurrence.Until < TimeZoneConvert.ConvertTimeToUtc((evnt.Type != RecurringItemType.Occurrence) ? dateTime : evnt.Start, startTimezone))
+					if (editRecurrence && evnt.Recurrence.Frequency != RecurrenceFrequency.None && evnt.Recurrence.Until > DateTime.MinValue && evnt.Recurrence.Until < TimeZoneConvert.ConvertTimeToUtc((evnt.Type != RecurringItemType.Occurrence) ? startTime : evnt.Start, startTimezone))
 					{
 						MessageBox.Show(this, Resources.UI.Forms.EventRecurrenceUntilBeforeStart, Resources.UI.Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 						return;
@@ -160,21 +160,21 @@ public partial class formEvent : UI.Forms.BorderlessBaseFormWithToolbar
 					// takes the dates from the form.
 					if (evnt.Type != RecurringItemType.Occurrence)
 					{
-						evnt.Start = dateTime;
-						evnt.End = dateTime2;
+						evnt.Start = startTime;
+						evnt.End = endTime;
 					}
 					evnt.Summary = text_General_Summary.Text;
-					if (DescriptionChanged && evnt.Description != text2)
+					if (DescriptionChanged && evnt.Description != descriptionHtml)
 					{
 						// This Google account setting stores the description as escaped plain text
 						// rather than HTML.
 						if (stripButtonEventFolders_Folder.SelectedFolder?.Account is GdataCalendarAccount gdataCalendarAccount && ((GdataCalendarAccountConfiguration)gdataCalendarAccount.Configuration).DisableHTMLSupportForEvents)
 						{
-							evnt.Description = HtmlConversion.HtmlConversion.HtmlEscape(HtmlConversion.HtmlConversion.MakePlainTextFromHtml(text2));
+							evnt.Description = HtmlConversion.HtmlConversion.HtmlEscape(HtmlConversion.HtmlConversion.MakePlainTextFromHtml(descriptionHtml));
 						}
 						else
 						{
-							evnt.Description = text2;
+							evnt.Description = descriptionHtml;
 						}
 					}
 					evnt.Location = text_General_Location.Text;
@@ -201,50 +201,50 @@ public partial class formEvent : UI.Forms.BorderlessBaseFormWithToolbar
 					if (evnt.Flags.HasFlag(ScheduleObjectFlags.ScheduleObject) && folder?.Account is CalDavAccount)
 					{
 						evnt.Attendees.Clear();
-						foreach (Attendee item in attendees.Select((Attendee a) => a.WithScheduleAgent(ScheduleAgent.Client)).ToList())
+						foreach (Attendee clientAttendee in attendees.Select((Attendee a) => a.WithScheduleAgent(ScheduleAgent.Client)).ToList())
 						{
-							evnt.Attendees.Add(item);
+							evnt.Attendees.Add(clientAttendee);
 						}
 					}
 					else if (SchedulingChanged)
 					{
 						ICollection<Attendee> eventAttendees = evnt.Attendees;
-						ICollection<Attendee> list = new List<Attendee>(evnt.Attendees);
+						ICollection<Attendee> unmatchedAttendees = new List<Attendee>(evnt.Attendees);
 						// This is a diff against the stored list: matching attendees are kept and
 						// crossed off the copy, new ones are added, and those left in the copy
 						// were removed in the form. Matching attendees keep their stored instance,
 						// including any reply already recorded.
 						foreach (Attendee attendee in attendees)
 						{
-							bool flag2 = false;
-							foreach (Attendee item2 in list)
+							bool alreadyStored = false;
+							foreach (Attendee storedAttendee in unmatchedAttendees)
 							{
-								if (object.Equals(item2, attendee))
+								if (object.Equals(storedAttendee, attendee))
 								{
-									flag2 = true;
-									list.Remove(item2);
+									alreadyStored = true;
+									unmatchedAttendees.Remove(storedAttendee);
 									break;
 								}
 							}
-							if (!flag2)
+							if (!alreadyStored)
 							{
-								Attendee item3 = attendee;
+								Attendee attendeeToAdd = attendee;
 								if (folder?.Account is CalDavAccount)
 								{
-									item3 = attendee.WithScheduleAgent(ScheduleAgent.Client);
+									attendeeToAdd = attendee.WithScheduleAgent(ScheduleAgent.Client);
 								}
-								eventAttendees.Add(item3);
+								eventAttendees.Add(attendeeToAdd);
 							}
 						}
-						foreach (Attendee item4 in list)
+						foreach (Attendee removedAttendee in unmatchedAttendees)
 						{
-							eventAttendees.Remove(item4);
+							eventAttendees.Remove(removedAttendee);
 						}
 					}
 					evnt.CategoryNames.Clear();
-					foreach (string item5 in Enumerable.Where(combo_General_Category.AllSelectedItems, (string i) => i != null).Cast<string>())
+					foreach (string categoryName in Enumerable.Where(combo_General_Category.AllSelectedItems, (string i) => i != null).Cast<string>())
 					{
-						evnt.CategoryNames.Add(item5);
+						evnt.CategoryNames.Add(categoryName);
 					}
 					try
 					{
@@ -282,8 +282,8 @@ public partial class formEvent : UI.Forms.BorderlessBaseFormWithToolbar
 				{
 					// The earlier of the two dates becomes the start, so a reversed pair that
 					// passed the check above, with either date unset, is still stored in order.
-					DateTime date = ((dateTime < dateTime2) ? dateTime : dateTime2);
-					DateTime date2 = ((dateTime < dateTime2) ? dateTime2 : dateTime);
+					DateTime earlierDate = ((startTime < endTime) ? startTime : endTime);
+					DateTime laterDate = ((startTime < endTime) ? endTime : startTime);
 					if (check_General_AllDay.Checked)
 					{
 						startTimezone = (endTimezone = TimeZoneConvert.Floating);
@@ -303,33 +303,33 @@ public partial class formEvent : UI.Forms.BorderlessBaseFormWithToolbar
 						attendees = attendees.Select((Attendee a) => a.WithScheduleAgent(ScheduleAgent.Client)).ToList();
 					}
 					ScheduleClass schedClass = ((stripButtonEventFolders_Folder.SelectedFolder?.Account is GdataCalendarAccount) ? ((combo_Google_Visibility.SelectedIndex == 0) ? new ScheduleClass(StandardScheduleClass.Public) : ((combo_Google_Visibility.SelectedIndex == 1) ? new ScheduleClass(StandardScheduleClass.Private) : new ScheduleClass(StandardScheduleClass.Confidential))) : (check_General_Private.Checked ? new ScheduleClass(StandardScheduleClass.Confidential) : new ScheduleClass(StandardScheduleClass.Private)));
-					IEvent item6 = new EventComposer(null, null, DateTime.UtcNow, DateTime.SpecifyKind(date, DateTimeKind.Unspecified), TimeZoneConvert.ConvertTimeToUtc(date, startTimezone), startTimezone, DateTime.SpecifyKind(date2, DateTimeKind.Unspecified), TimeZoneConvert.ConvertTimeToUtc(date2, endTimezone), endTimezone, ScheduleStatus.Active, text_General_Summary.Text, text2, text_General_Location.Text, null, new List<string>(Enumerable.Where(combo_General_Category.AllSelectedItems, (string i) => i != null).Cast<string>()), attendees, SchedulingChanged ? ((organizer != null) ? organizer.DisplayName : string.Empty) : string.Empty, (SchedulingChanged && organizer != null) ? organizer.AttendeeAddress : null, schedClass, scheduleTransparency, combo_General_Reminder.SelectedAdvance, DateTime.MinValue, DateTime.MinValue, DateTime.MinValue, startTimezone, null)
+					IEvent newEvent = new EventComposer(null, null, DateTime.UtcNow, DateTime.SpecifyKind(earlierDate, DateTimeKind.Unspecified), TimeZoneConvert.ConvertTimeToUtc(earlierDate, startTimezone), startTimezone, DateTime.SpecifyKind(laterDate, DateTimeKind.Unspecified), TimeZoneConvert.ConvertTimeToUtc(laterDate, endTimezone), endTimezone, ScheduleStatus.Active, text_General_Summary.Text, descriptionHtml, text_General_Location.Text, null, new List<string>(Enumerable.Where(combo_General_Category.AllSelectedItems, (string i) => i != null).Cast<string>()), attendees, SchedulingChanged ? ((organizer != null) ? organizer.DisplayName : string.Empty) : string.Empty, (SchedulingChanged && organizer != null) ? organizer.AttendeeAddress : null, schedClass, scheduleTransparency, combo_General_Reminder.SelectedAdvance, DateTime.MinValue, DateTime.MinValue, DateTime.MinValue, startTimezone, null)
 					{
 						OrganizerSentBy = organizer?.SentBy
 					};
 					try
 					{
-						controlAttachments.SaveAttachments(item6);
+						controlAttachments.SaveAttachments(newEvent);
 					}
 					catch
 					{
 						MessageBox.Show(this, Resources.UI.Forms.OneOrMoreAttachmentEvent, Resources.UI.Forms.AttachmentOpeningFailed, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 					}
-					EventItem eventItem2 = new EventItem(item6);
+					EventItem newEventItem = new EventItem(newEvent);
 					// Events created here are always flagged as scheduling objects, so later edits
 					// in CalDAV folders take the attendee replacement path above.
-					eventItem2.Flags |= ScheduleObjectFlags.ScheduleObject;
-					evnt = eventItem2;
+					newEventItem.Flags |= ScheduleObjectFlags.ScheduleObject;
+					evnt = newEventItem;
 					if (editRecurrence && comboRecurrence.Changed)
 					{
-						comboRecurrence.SaveRecurrenceRule(eventItem2.Recurrence, startTimezone);
+						comboRecurrence.SaveRecurrenceRule(newEventItem.Recurrence, startTimezone);
 					}
 					if (editRecurrence && evnt.Recurrence.Frequency != RecurrenceFrequency.None && evnt.Recurrence.Until > DateTime.MinValue && evnt.Recurrence.Until < TimeZoneConvert.ConvertTimeToUtc(evnt.Start, startTimezone))
 					{
 						MessageBox.Show(this, Resources.UI.Forms.EventRecurrenceUntilBeforeStart, Resources.UI.Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 						return;
 					}
-					if (!ScheduleOnlineMeeting(eventItem2, folder))
+					if (!ScheduleOnlineMeeting(newEventItem, folder))
 					{
 						return;
 					}
@@ -337,7 +337,7 @@ public partial class formEvent : UI.Forms.BorderlessBaseFormWithToolbar
 					{
 						if (saveToFolder)
 						{
-							folder.EventItems.Add(eventItem2);
+							folder.EventItems.Add(newEventItem);
 						}
 					}
 					catch (Exception ex) when (ex is OperationException || ex is IOException)
@@ -346,9 +346,9 @@ public partial class formEvent : UI.Forms.BorderlessBaseFormWithToolbar
 						// A nonzero Oid means the item was partly stored, so it is removed again
 						// to avoid leaving a half-saved copy. Changed is then set so the callbacks
 						// are reattached and the form stays dirty.
-						if (eventItem2.DataObject.Oid != 0)
+						if (newEventItem.DataObject.Oid != 0)
 						{
-							folder.EventItems.Remove(eventItem2);
+							folder.EventItems.Remove(newEventItem);
 						}
 						MessageBox.Show(this, ex.Message, Resources.UI.Controls_base.ItemSavingFailed, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 						Changed = true;
@@ -371,58 +371,58 @@ public partial class formEvent : UI.Forms.BorderlessBaseFormWithToolbar
 					evnt.BeginUpdate();
 					if (evnt.Type != RecurringItemType.Occurrence)
 					{
-						DateTime dateTime3 = DateTime.SpecifyKind(Start, DateTimeKind.Unspecified);
-						if (dateTime3 == DateTimePicker.MinimumDateTime)
+						DateTime startTime = DateTime.SpecifyKind(Start, DateTimeKind.Unspecified);
+						if (startTime == DateTimePicker.MinimumDateTime)
 						{
-							dateTime3 = default(DateTime);
+							startTime = default(DateTime);
 						}
-						DateTime dateTime4 = DateTime.SpecifyKind(End, DateTimeKind.Unspecified);
-						if (dateTime4 == DateTimePicker.MinimumDateTime)
+						DateTime endTime = DateTime.SpecifyKind(End, DateTimeKind.Unspecified);
+						if (endTime == DateTimePicker.MinimumDateTime)
 						{
-							dateTime4 = default(DateTime);
+							endTime = default(DateTime);
 						}
-						TimeZoneInfo startTimezone2 = StartTimezone;
-						TimeZoneInfo endTimezone2 = EndTimezone;
-						if (dateTime3 != default(DateTime) && dateTime4 != default(DateTime) && TimeZoneConvert.ConvertTimeToTimeZone(startTimezone2, dateTime3, TimeZoneInfo.Utc) > TimeZoneConvert.ConvertTimeToTimeZone(endTimezone2, dateTime4, TimeZoneInfo.Utc))
+						TimeZoneInfo startTimezone = StartTimezone;
+						TimeZoneInfo endTimezone = EndTimezone;
+						if (startTime != default(DateTime) && endTime != default(DateTime) && TimeZoneConvert.ConvertTimeToTimeZone(startTimezone, startTime, TimeZoneInfo.Utc) > TimeZoneConvert.ConvertTimeToTimeZone(endTimezone, endTime, TimeZoneInfo.Utc))
 						{
 							MessageBox.Show(this, Resources.UI_base.TheEndDateYouEnteredOccurs, System.Windows.Forms.Application.ProductName ?? string.Empty, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 							return;
 						}
-						bool wasAllDay2 = evnt.IsAllDay();
-						if (check_General_AllDay.Checked && wasAllDay2 != check_General_AllDay.Checked)
+						bool wasAllDay = evnt.IsAllDay();
+						if (check_General_AllDay.Checked && wasAllDay != check_General_AllDay.Checked)
 						{
-							startTimezone2 = (endTimezone2 = TimeZoneConvert.Floating);
+							startTimezone = (endTimezone = TimeZoneConvert.Floating);
 						}
-						evnt.StartTimeZone = startTimezone2;
-						evnt.EndTimeZone = endTimezone2;
-						evnt.Start = dateTime3;
-						evnt.End = dateTime4;
+						evnt.StartTimeZone = startTimezone;
+						evnt.EndTimeZone = endTimezone;
+						evnt.Start = startTime;
+						evnt.End = endTime;
 					}
-					Attendee attendee2 = attendee.WithPartStatus(new AttendeePartStatus(combo_ReadOnly_ParticipationStatus.Status));
+					Attendee updatedAttendee = attendee.WithPartStatus(new AttendeePartStatus(combo_ReadOnly_ParticipationStatus.Status));
 					// When the current user replies on behalf of an owner, SentBy is set to the
 					// owner's delegate address.
 					if (evnt.GetScheduleUserRole(out var owner, out var user) == ScheduleUserRole.Attendee && object.Equals(user, attendee) && owner != null)
 					{
-						attendee2 = attendee2.WithSentBy(owner.SentByAddress);
+						updatedAttendee = updatedAttendee.WithSentBy(owner.SentByAddress);
 					}
 					evnt.ReminderAdvance = combo_General_Reminder.SelectedAdvance;
 					evnt.CategoryNames.Clear();
-					foreach (string item7 in Enumerable.Where(combo_General_Category.AllSelectedItems, (string i) => i != null).Cast<string>())
+					foreach (string categoryName in Enumerable.Where(combo_General_Category.AllSelectedItems, (string i) => i != null).Cast<string>())
 					{
-						evnt.CategoryNames.Add(item7);
+						evnt.CategoryNames.Add(categoryName);
 					}
 					evnt.Transparency = ShowAsIndexToTransparency(combo_General_ShowAs.SelectedIndex);
 					evnt.Class = (check_General_Private.Checked ? new ScheduleClass(StandardScheduleClass.Confidential) : new ScheduleClass(StandardScheduleClass.Private));
 					// The old attendee is removed and the new one added, because attendees are
 					// replaced as whole values rather than edited in place.
 					evnt.Attendees.Remove(attendee);
-					evnt.Attendees.Add(attendee2);
+					evnt.Attendees.Add(updatedAttendee);
 					evnt.EndUpdate();
 					if (saveToFolder)
 					{
 						// Declining an invitation that had no reply yet deletes the event from the
 						// folder instead of saving it.
-						if (attendee.PartStatus.PartStatus == StandardAttendeePartStatus.NeedsAction && attendee2.PartStatus.PartStatus == StandardAttendeePartStatus.Declined)
+						if (attendee.PartStatus.PartStatus == StandardAttendeePartStatus.NeedsAction && updatedAttendee.PartStatus.PartStatus == StandardAttendeePartStatus.Declined)
 						{
 							folder.EventItems.Remove(evnt);
 						}
@@ -445,9 +445,9 @@ public partial class formEvent : UI.Forms.BorderlessBaseFormWithToolbar
 				Changed = false;
 			}
 		}
-		catch (OperationException ex2)
+		catch (OperationException ex)
 		{
-			MessageBox.Show(ex2.Message, Resources.UI.Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+			MessageBox.Show(ex.Message, Resources.UI.Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 			return;
 		}
 		finally

@@ -359,15 +359,15 @@ namespace MailClient.UI.Forms
         /// <summary>Flags the shown items for follow-up, or clears the flag.</summary>
         private void toggleFollowUp()
         {
-            bool flag = !ActiveItems.Any(m => m.Flagged);
+            bool flagged = !ActiveItems.Any(m => m.Flagged);
             foreach (MailItem item in ActiveItems)
             {
-                if (flag)
+                if (flagged)
                     item.Flags |= Storage.Mail.MailFlags.Flag;
                 else
                     item.Flags &= ~Storage.Mail.MailFlags.Flag;
             }
-            menuItem_Mark_FollowUp.Checked = stripButton_FollowUp.Checked = menuItem_Actions_Flag.Checked = flag;
+            menuItem_Mark_FollowUp.Checked = stripButton_FollowUp.Checked = menuItem_Actions_Flag.Checked = flagged;
         }
 
         /// <summary>Puts the category chosen in the Mark drop-down on the shown items, or takes it off.</summary>

@@ -558,10 +558,10 @@ namespace MailClient.UI.Forms
 
 			menuItem_Mark_FollowUp.Checked = stripButton_FollowUp.Checked = conversation.IsFlagged;
 
-			if (viewProvider is Folder f)
+			if (viewProvider is Folder viewFolder)
 			{
-				controlMessageDetail1.ExpandDraft = f.SpecialType == SpecialFolderType.Drafts;
-				controlMessageDetail1.ExpandSent = f.SpecialType == SpecialFolderType.Sent;
+				controlMessageDetail1.ExpandDraft = viewFolder.SpecialType == SpecialFolderType.Drafts;
+				controlMessageDetail1.ExpandSent = viewFolder.SpecialType == SpecialFolderType.Sent;
 				// Expansion follows the folder: drafts in Drafts, sent mail in Sent, and unread
 				// messages everywhere else.
 				controlMessageDetail1.ExpandUnread = !controlMessageDetail1.ExpandDraft && !controlMessageDetail1.ExpandSent;
@@ -575,9 +575,9 @@ namespace MailClient.UI.Forms
 		{
 			// The items are copied before the next item is loaded, so the archive acts on the
 			// messages shown now and not on the newly loaded one.
-			var list = new List<MailItem>(ActiveItems);
+			var itemsToArchive = new List<MailItem>(ActiveItems);
 			bool hasNextItem = loadNextItem();
-			CommonOperations.MoveToArchive(list);
+			CommonOperations.MoveToArchive(itemsToArchive);
 			// The window closes only when there was nothing left to step to.
 			if (!hasNextItem)
 				Close();
@@ -616,26 +616,26 @@ namespace MailClient.UI.Forms
 		/// </summary>
 		private bool loadNextItem()
 		{
-			IMail? m;
+			IMail? mailToShow;
 			if (Program.Settings.AfterDeletingMessageSelectPrevious)
-				m = getPreviousMessage(false) ?? getNextMessage(false);
+				mailToShow = getPreviousMessage(false) ?? getNextMessage(false);
 			else
-				m = getNextMessage(false) ?? getPreviousMessage(false);
+				mailToShow = getNextMessage(false) ?? getPreviousMessage(false);
 
-			if (m != null)
+			if (mailToShow != null)
 			{
-				loadMail(m);
+				loadMail(mailToShow);
 				return true;
 			}
 
-			ConversationItem? c;
+			ConversationItem? conversationToShow;
 			if (Program.Settings.AfterDeletingMessageSelectPrevious)
-				c = getPreviousConversation(false) ?? getNextConversation(false);
+				conversationToShow = getPreviousConversation(false) ?? getNextConversation(false);
 			else
-				c = getNextConversation(false) ?? getPreviousConversation(false);
-			if (c != null)
+				conversationToShow = getNextConversation(false) ?? getPreviousConversation(false);
+			if (conversationToShow != null)
 			{
-				loadConversation(c);
+				loadConversation(conversationToShow);
 				return true;
 			}
 

@@ -108,10 +108,10 @@ namespace MailClient.UI.Forms {
                                 // The menu was rebuilt, so find the new entry by UniqueId and
                                 // click it. The click runs the normal selection path, which checks
                                 // the entry and applies the signature.
-                                foreach (ToolStripItem obj in this.stripButton_Signatures.DropDownItems) {
-                                    if (obj.Tag is MailClient.Storage.Application.Snippet.Snippet snippet) {
+                                foreach (ToolStripItem dropDownItem in this.stripButton_Signatures.DropDownItems) {
+                                    if (dropDownItem.Tag is MailClient.Storage.Application.Snippet.Snippet snippet) {
                                         if (snippet.UniqueId == newSnippet.UniqueId) {
-                                            obj.PerformClick();
+                                            dropDownItem.PerformClick();
                                             break;
                                         }
                                     }
@@ -140,12 +140,12 @@ namespace MailClient.UI.Forms {
                     menuItems.AddRange(editorSignatureItem.DropDownItems.Cast<ToolStripItem>());
                 }
 
-                foreach (var obj in menuItems) {
+                foreach (var menuItem in menuItems) {
                     // Items from all three menus are compared by tag, so the same choice shows as
                     // checked in the toolbar, the main menu and the editor menu. Separators are
                     // skipped by the type test.
-                    if (obj is ToolStripMenuItem item2 && item.Tag != null) {
-                        item2.Checked = item.Tag.Equals(item2.Tag);
+                    if (menuItem is ToolStripMenuItem checkableItem && item.Tag != null) {
+                        checkableItem.Checked = item.Tag.Equals(checkableItem.Tag);
                     }
                 }
 
@@ -334,9 +334,9 @@ namespace MailClient.UI.Forms {
             // Re-check whichever entry matches the stored choice, so a rebuild keeps the user's
             // pick when that tag is still in the menu.
             if (this.stripButton_Signatures.Tag != null) {
-                foreach (ToolStripItem obj in dropDownItems) {
-                    if (obj is ToolStripMenuItem item && this.stripButton_Signatures.Tag.Equals(item.Tag)) {
-                        item.Checked = true;
+                foreach (ToolStripItem dropDownItem in dropDownItems) {
+                    if (dropDownItem is ToolStripMenuItem menuItem && this.stripButton_Signatures.Tag.Equals(menuItem.Tag)) {
+                        menuItem.Checked = true;
                         hasItemSelected = true;
                         break;
                     }
@@ -557,10 +557,10 @@ namespace MailClient.UI.Forms {
             ControlToolStripButton[] buttons = { this.toolStripLookButtonCc,  this.toolStripLookButtonBcc };
 
             // Set the min height so the buttons and the subject have the same height.
-            foreach (ControlToolStripButton b in buttons) {
+            foreach (ControlToolStripButton button in buttons) {
                 // The Cc and Bcc buttons are given the subject box's height as a minimum, so the
                 // rows line up.
-                b.MinimumSize = new Size(0, this.textSubject.Height);
+                button.MinimumSize = new Size(0, this.textSubject.Height);
             }
 
             this.ResumeLayout();

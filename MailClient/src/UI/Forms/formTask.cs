@@ -338,7 +338,7 @@ namespace MailClient.UI.Forms
 					lastModifiedTimeZone: TimeZoneInfo.Local,
 					attachments: attachments);
 
-				formTask n = new formTask(folder);
+				formTask taskForm = new formTask(folder);
 				// The organizer fields are filled only when the user has a scheduling role and an
 				// account is known; otherwise they stay empty.
 				if (ScheduleRole.GetScheduleUserRole(task, out ISchedulingAccount schedulingAccount, out Attendee attendee) != ScheduleUserRole.None && schedulingAccount != null)
@@ -347,11 +347,11 @@ namespace MailClient.UI.Forms
 					task.OrganizerAddress = schedulingAccount.GetPrimaryUserAddress(folder);
 					task.OrganizerSentBy = schedulingAccount.SentByAddress;
 				}
-				n.LoadDataFromTask(task);
+				taskForm.LoadDataFromTask(task);
 				// Set after loading so the new task counts as unsaved and closing the window asks
 				// before losing it.
-				n.Changed = true;
-				n.Show();
+				taskForm.Changed = true;
+				taskForm.Show();
 			}
 			catch (NotDownloadedException)
 			{

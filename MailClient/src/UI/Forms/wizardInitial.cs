@@ -14,9 +14,9 @@ namespace MailClient.UI.Forms
         /// Links a discovered service setting to the account being created by copying its
         /// configuration UID; the new account configuration must be assigned before this runs.
         /// </summary>
-        private void bindToNewAccountConfiguration(IBindableAccountConfiguration a)
+        private void bindToNewAccountConfiguration(IBindableAccountConfiguration accountConfiguration)
         {
-            a.BindingConfigurationUID = newAccountConfiguration.ConfigurationUID;
+            accountConfiguration.BindingConfigurationUID = newAccountConfiguration.ConfigurationUID;
         }
         #region Ui item
         /// <summary>
@@ -126,9 +126,9 @@ namespace MailClient.UI.Forms
 
                     // Setting the state writes the same Enabled value to every account in the
                     // group, so the getter reads it back consistently.
-                    foreach (IBindableAccountConfiguration a in accounts)
+                    foreach (IBindableAccountConfiguration account in accounts)
                     {
-                        a.Enabled = value;
+                        account.Enabled = value;
                     }
                 }
             }
