@@ -241,17 +241,17 @@ public class ControlIMFileTransferPanel : UserControl
         // Speed is in KB/s over the interval since the last byte increase. 512000 new bytes in 1 s
         // gives 500 KB/s, and 1024000 bytes left then take 2 s.
         TimeSpan timeSpan = DateTime.Now.Subtract(oldTime);
-        double num = (double)(fileTransfer.BytesReceived - oldBytesReceived) / timeSpan.TotalSeconds;
-        speed = num / 1024.0;
+        double bytesPerSecond = (double)(fileTransfer.BytesReceived - oldBytesReceived) / timeSpan.TotalSeconds;
+        speed = bytesPerSecond / 1024.0;
         // The baseline moves only when bytes grew. During a stall the interval keeps lengthening,
         // and the remaining time becomes unknown.
         if (fileTransfer.BytesReceived > oldBytesReceived)
         {
             oldBytesReceived = fileTransfer.BytesReceived;
             oldTime = DateTime.Now;
-            if (num > 0)
+            if (bytesPerSecond > 0)
             {
-                remainingTime = TimeSpan.FromSeconds((fileTransfer.Size - fileTransfer.BytesReceived) / num);
+                remainingTime = TimeSpan.FromSeconds((fileTransfer.Size - fileTransfer.BytesReceived) / bytesPerSecond);
             }
         }
         else

@@ -140,9 +140,9 @@ public partial class ControlChat : UserControl, MailClient.Storage.Views.IUIDisp
 		// At most 10 suggestions are collected. Contacts found through the channel's URIs come
 		// first. Other non-confidential contacts are added only when the account lacks
 		// DynamicChannels.
-		int num1 = 10;
-		int num2 = 0;
-		List<MailClient.Storage.Application.Contact.ContactItem> contactItemList = new List<MailClient.Storage.Application.Contact.ContactItem>(num1);
+		int maxSuggestions = 10;
+		int suggestionCount = 0;
+		List<MailClient.Storage.Application.Contact.ContactItem> contactItemList = new List<MailClient.Storage.Application.Contact.ContactItem>(maxSuggestions);
 		if (Channel != null)
 		{
 			foreach (ContactHomepage url in Channel.URIs)
@@ -151,17 +151,17 @@ public partial class ControlChat : UserControl, MailClient.Storage.Views.IUIDisp
 				if (itemByComponentUid != null)
 				{
 					contactItemList.Add(itemByComponentUid);
-					++num2;
+					++suggestionCount;
 				}
 
-				if (num2 >= num1)
+				if (suggestionCount >= maxSuggestions)
 				{
 					break;
 				}
 			}
 		}
 
-		if (num2 < num1 && !chatProperties.IMAccount.Capabilities.HasFlag(MailClient.Accounts.IMAccountCapabilities.DynamicChannels))
+		if (suggestionCount < maxSuggestions && !chatProperties.IMAccount.Capabilities.HasFlag(MailClient.Accounts.IMAccountCapabilities.DynamicChannels))
 		{
 			foreach (MailClient.Storage.Application.Contact.ContactItem contactItem in chatProperties.ContactFolder.ContactItems.Where<MailClient.Storage.Application.Contact.ContactItem>(c => c.PrivacyClass.Class != StandardContactClass.ConfidentialClass))
 			{
@@ -169,10 +169,10 @@ public partial class ControlChat : UserControl, MailClient.Storage.Views.IUIDisp
 				if (!contactItemList.Contains(contactItem))
 				{
 					contactItemList.Add(contactItem);
-					++num2;
+					++suggestionCount;
 				}
 
-				if (num2 >= num1)
+				if (suggestionCount >= maxSuggestions)
 				{
 					break;
 				}
@@ -191,9 +191,9 @@ public partial class ControlChat : UserControl, MailClient.Storage.Views.IUIDisp
 			return;
 		}
 
-		int num1 = 10;
-		int num2 = 0;
-		List<MailClient.Storage.Application.Contact.ContactItem> contactItemList = new List<MailClient.Storage.Application.Contact.ContactItem>(num1);
+		int maxSuggestions = 10;
+		int suggestionCount = 0;
+		List<MailClient.Storage.Application.Contact.ContactItem> contactItemList = new List<MailClient.Storage.Application.Contact.ContactItem>(maxSuggestions);
 		foreach (MailClient.Storage.Application.Contact.ContactItem contactItem in chatProperties.ContactFolder.ContactItems.Where<MailClient.Storage.Application.Contact.ContactItem>(i =>
 		{
 			if (i.PrivacyClass.Class == StandardContactClass.ConfidentialClass)
@@ -217,10 +217,10 @@ public partial class ControlChat : UserControl, MailClient.Storage.Views.IUIDisp
 			if (!contactItemList.Contains(contactItem))
 			{
 				contactItemList.Add(contactItem);
-				++num2;
+				++suggestionCount;
 			}
 
-			if (num2 >= num1)
+			if (suggestionCount >= maxSuggestions)
 			{
 				break;
 			}
@@ -242,10 +242,10 @@ public partial class ControlChat : UserControl, MailClient.Storage.Views.IUIDisp
 		tokenSource = new CancellationTokenSource();
 		chatProperties = properties;
 		this.historyProvider = historyProvider;
-		bool flag1 = properties.IMAccount.Capabilities.HasFlag(MailClient.Accounts.IMAccountCapabilities.ChannelHashtags);
-		bool flag2 = properties.IMAccount.Capabilities.HasFlag(MailClient.Accounts.IMAccountCapabilities.ChannelAttribution);
-		textMessage.WebBrowser.AtMentionsEnabled = flag2;
-		textMessage.WebBrowser.HashChannelsEnabled = flag1;
+		bool supportsChannelHashtags = properties.IMAccount.Capabilities.HasFlag(MailClient.Accounts.IMAccountCapabilities.ChannelHashtags);
+		bool supportsChannelAttribution = properties.IMAccount.Capabilities.HasFlag(MailClient.Accounts.IMAccountCapabilities.ChannelAttribution);
+		textMessage.WebBrowser.AtMentionsEnabled = supportsChannelAttribution;
+		textMessage.WebBrowser.HashChannelsEnabled = supportsChannelHashtags;
 		emojiPopupHelper.Account = properties.IMAccount;
 		var instance = MailClient.IM.OnlineStatusLocalizer.Instance;
 		var provider = new MailClient.Storage.Query.TextConversion.ChatContactSuggestionProvider(properties.ContactFolder, null, IMContactType.IMChannelType, instance);
@@ -273,19 +273,19 @@ public partial class ControlChat : UserControl, MailClient.Storage.Views.IUIDisp
 		// stack handlers.
 		Properties.IMAccount.ArchiveMessagesLoaded += IMAccount_ArchiveMessagesLoaded;
 		Properties.IMAccount.OnlineChanged += IMAccount_OnlineChanged;
-		bool flag3 = SupportsAttachments;
-		bool flag4 = Properties.IMAccount.Capabilities.HasFlag(MailClient.Accounts.IMAccountCapabilities.ChannelAttribution) || Properties.IMAccount.Capabilities.HasFlag(MailClient.Accounts.IMAccountCapabilities.ChannelHashtags);
+		bool supportsAttachments = SupportsAttachments;
+		bool supportsMentions = Properties.IMAccount.Capabilities.HasFlag(MailClient.Accounts.IMAccountCapabilities.ChannelAttribution) || Properties.IMAccount.Capabilities.HasFlag(MailClient.Accounts.IMAccountCapabilities.ChannelHashtags);
 		controlAttachments.Enabled = true;
 		stripButton_Attachment.Enabled = true;
 		// The separator appears only when a button follows it and the account allows some text
 		// formatting.
-		SetVisibility(toolStripSeparator, (flag3 | flag4) && Properties.IMAccount.AllowedTextFormatting != MailClient.ChatAllowedTextFormatting.NoFormatting);
-		SetVisibility(stripButton_Mentions, flag4);
-		SetVisibility(stripButton_Attachment, flag3);
+		SetVisibility(toolStripSeparator, (supportsAttachments | supportsMentions) && Properties.IMAccount.AllowedTextFormatting != MailClient.ChatAllowedTextFormatting.NoFormatting);
+		SetVisibility(stripButton_Mentions, supportsMentions);
+		SetVisibility(stripButton_Attachment, supportsAttachments);
 		UpdateControlsVisibility();
 		textMessage.SetAllowedTextFormatting(Properties.IMAccount.AllowedTextFormatting);
 		textMessage.WebBrowser.ShortcutsFormattingEnabled = !(Properties.IMAccount.AllowedTextFormatting == MailClient.ChatAllowedTextFormatting.NoFormatting);
-		textMessage.WebBrowser.EnablePaste = flag3;
+		textMessage.WebBrowser.EnablePaste = supportsAttachments;
 		ClearTextMessage(true);
 		// The typeof guard lets this call run before the chat script has defined init.
 		webBrowser.ExecuteJavaScript($"if (typeof init === 'function') init({IsThread.ToJS()});");
@@ -480,7 +480,7 @@ public partial class ControlChat : UserControl, MailClient.Storage.Views.IUIDisp
 			{
 				// The int hash code is widened to long and later cast to ulong, so negative values
 				// wrap. For example, -1 becomes 18446744073709551615.
-				long result = chatProperties.Contact.GetHashCode();
+				long contactHashCode = chatProperties.Contact.GetHashCode();
 				MailClient.Contact.IContact channel = chatProperties.Contact;
 				MailClient.Contact.IContact contact = chatProperties.Contact;
 				MailClient.Contact.IMType imType = MailClient.Contact.IMType.MyOwnLocalContactIMType;
@@ -489,7 +489,7 @@ public partial class ControlChat : UserControl, MailClient.Storage.Views.IUIDisp
 				DateTime createdUtc = DateTime.UtcNow;
 				string thread = Thread ?? string.Empty;
 
-				MailClient.IM.IMMessageComposer entryImMessage = new MailClient.IM.IMMessageComposer((ulong)result, channel, contact, imType, uin, imFlags, createdUtc, thread, string.Empty, TextMessageText, MailClient.IM.MessageType.Database, checksum);
+				MailClient.IM.IMMessageComposer entryImMessage = new MailClient.IM.IMMessageComposer((ulong)contactHashCode, channel, contact, imType, uin, imFlags, createdUtc, thread, string.Empty, TextMessageText, MailClient.IM.MessageType.Database, checksum);
 				new MailClient.Storage.Application.IM.IMHistory(Properties.IMAccount).AddIMMessage(entryImMessage);
 			}
 		}
@@ -570,8 +570,8 @@ public partial class ControlChat : UserControl, MailClient.Storage.Views.IUIDisp
 		// last dot segment. For example, "image:a.b" gives "a.png". When the text is not an
 		// absolute URI, a random name is used.
 		string fileName = Path.GetRandomFileName();
-		Uri result;
-		if (Uri.TryCreate(e.ItemText, UriKind.Absolute, out result))
+		Uri itemUri;
+		if (Uri.TryCreate(e.ItemText, UriKind.Absolute, out itemUri))
 		{
 			fileName = InternetProtocol.ImageProtocol.GetKeyFromUrl(e.ItemText);
 		}
@@ -677,10 +677,10 @@ public partial class ControlChat : UserControl, MailClient.Storage.Views.IUIDisp
 				string uin = this.Properties.ThreadSelectedMessage.AccountUid;
 				// A Uid of three "_"-separated parts carries the uin in its last part. For
 				// example, "a_b_c" gives "c". Any other shape falls back to AccountUid.
-				string[] strArray = this.Properties.ThreadSelectedMessage.Uid.Split("_");
-				if (strArray.Length == 3)
+				string[] uidParts = this.Properties.ThreadSelectedMessage.Uid.Split("_");
+				if (uidParts.Length == 3)
 				{
-					uin = strArray[2];
+					uin = uidParts[2];
 				}
 
 				this.ShowThread(uin, this.Properties.Thread, this.Properties.ThreadSelectedMessage.Uid);

@@ -234,8 +234,8 @@ public partial class ControlChat : UserControl, IUIDispatcher
         Size imageSize;
 
         lock (imageSizeCache)
-            if (imageSizeCache.TryGetValue(id, out Size val))
-                return val;
+            if (imageSizeCache.TryGetValue(id, out Size cachedSize))
+                return cachedSize;
 
         imageSize = new Size(350, 350);
 

@@ -316,7 +316,7 @@ public partial class ControlChat : UserControl, IUIDispatcher
                 return;
             }
 
-            bool result;
+            bool success;
             var attachments = this.controlAttachments.Attachments.ToList();
             // Attachments are sent only with a message that has no UniqueId; otherwise the text
             // path below is used.
@@ -333,7 +333,7 @@ public partial class ControlChat : UserControl, IUIDispatcher
                 var files = attachments.Select(a => (a.ContentStream, a.Filename)).ToList();
                 // The text box is cleared before the upload; the file list was copied above.
                 this.ClearTextMessage(false);
-                result = await this.SendFilesAsync(files, componentUid, thread, text);
+                success = await this.SendFilesAsync(files, componentUid, thread, text);
             }
             else
             {
@@ -341,10 +341,10 @@ public partial class ControlChat : UserControl, IUIDispatcher
                 // sending indicator shows right after.
                 Interlocked.Increment(ref this.sendingMessages);
                 this.SetSendingMessage();
-                result = IMManager.Instance.SendMessage(this.Properties.IMAccount, message, this.OnSendMessageCompleted);
+                success = IMManager.Instance.SendMessage(this.Properties.IMAccount, message, this.OnSendMessageCompleted);
             }
 
-            if (result)
+            if (success)
             {
                 this.ClearTextMessage(false);
                 this.changeChatState(ChatStateType.Gone);

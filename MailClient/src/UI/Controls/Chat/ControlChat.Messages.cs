@@ -657,13 +657,13 @@ namespace MailClient.UI.Controls.Chat
 		{
 			webBrowser.EvaluateJavaScript("getDates()", message =>
 			{
-				using (var arr = message.Arguments)
+				using (var argList = message.Arguments)
 				{
-					if (arr.Count == 0)
+					if (argList.Count == 0)
 					{
 						return;
 					}
-					using (var entries = arr.GetList(0))
+					using (var entries = argList.GetList(0))
 					{
 						if (entries == null)
 						{

@@ -501,10 +501,10 @@ public partial class ControlChat : UserControl, IUIDispatcher
     {
         // An empty or null Thread means the message is a thread root, so its own UniqueId opens
         // the thread.
-        string text = ((!string.IsNullOrEmpty(message?.Thread)) ? message.Thread : message?.UniqueId);
-        if (text != null && Channel != null)
+        string threadId = ((!string.IsNullOrEmpty(message?.Thread)) ? message.Thread : message?.UniqueId);
+        if (threadId != null && Channel != null)
         {
-            IMManager.Instance.StartChat(this, Properties.IMAccount, Channel, text);
+            IMManager.Instance.StartChat(this, Properties.IMAccount, Channel, threadId);
         }
     }
 
