@@ -67,8 +67,8 @@ namespace HtmlEditorControl
         {
             object value = runPageScript(script);
             var message = CefProcessMessage.Create("EvaluateJavaScript");
-            if (value is bool flag)
-                message.Arguments.SetBool(0, flag);
+            if (value is bool boolValue)
+                message.Arguments.SetBool(0, boolValue);
             else if (value != null)
                 message.Arguments.SetString(0, Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));
             callback?.Invoke(value, message);

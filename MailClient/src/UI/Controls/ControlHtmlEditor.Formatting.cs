@@ -627,7 +627,7 @@ namespace MailClient.UI.Controls
 							// The stream position is recorded before decoding so that the bytes
 							// consumed by Image.FromStream can be measured and passed to the
 							// Base64 encoder.
-							var t1 = imageStream.Position;
+							var positionBeforeDecode = imageStream.Position;
                             using (var img = Image.FromStream(imageStream))
 							{
 								var originalSize = img.Size;
@@ -635,7 +635,7 @@ namespace MailClient.UI.Controls
 
 								if (WebBrowser.InsertImagesAsBase64Encoded)
 								{
-									var length = imageStream.Position - t1;
+									var length = imageStream.Position - positionBeforeDecode;
 									htmlEditorBrowser.SetImageSrcNoValidation(sb => img.GetBase64EncodedImageSource(sb, newFileName, length));
 								}
 								else

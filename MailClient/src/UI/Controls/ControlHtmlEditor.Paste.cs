@@ -673,7 +673,7 @@ namespace MailClient.UI.Controls
 
         private void pastePlain(bool updateButton, bool pasteQuote = false)
         {
-            string correctedHtm2 = string.Empty;
+            string escapedText = string.Empty;
             string correctedHtm = string.Empty;
 
             string result = string.Empty;
@@ -687,7 +687,7 @@ namespace MailClient.UI.Controls
             if(dataObject.GetDataPresent(DataFormats.Text))
             {
                 result = Clipboard.GetText();
-                correctedHtm = correctedHtm2 = HtmlEditorBrowser.HtmlEscapePlain(result);
+                correctedHtm = escapedText = HtmlEditorBrowser.HtmlEscapePlain(result);
             } else if(dataObject.GetDataPresent(DataFormats.Html))
             {
                 string HtmlBody = dataObject.GetData(DataFormats.Html) as string ?? string.Empty;
@@ -702,7 +702,7 @@ namespace MailClient.UI.Controls
             {
                 htmlEditorBrowser.SetSelectedHtml("<div class='quote'>" + correctedHtm + "</div>");
             }
-            else if (correctedHtm == correctedHtm2)
+            else if (correctedHtm == escapedText)
             {
                 htmlEditorBrowser.SetSelectedText(result);
             }

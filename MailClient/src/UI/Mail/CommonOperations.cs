@@ -2315,7 +2315,7 @@ namespace MailClient.UI.Mail
     {
       // see if there are any rules added
       LocalRule rule = null;
-      UIRule rule2 = null;
+      UIRule uiRule = null;
 
       // Only the first Move2Box rule is considered. Later rules of that type are ignored.
       foreach (LocalRule r in Program.MailFilterManager.UserRules.GetRules())
@@ -2323,7 +2323,7 @@ namespace MailClient.UI.Mail
         if (r.Type == RuleType.Move2Box)
         {
           rule = r;
-          rule2 = UIRule.Deserialize(r.ComposeRuleXml);
+          uiRule = UIRule.Deserialize(r.ComposeRuleXml);
           break;
         }
       }
@@ -2333,18 +2333,18 @@ namespace MailClient.UI.Mail
         bool address = false;
         bool domain = false;
 
-        if (rule2 != null)
+        if (uiRule != null)
         {
-          if (rule2.fromPeople)
+          if (uiRule.fromPeople)
           {
             // get addresses
             List<string> adresses = (from item in mails
                                      where item != null && item.Folder != null && item.Folder.SpecialType == SpecialFolderType.SpamFolder
                                      select item).ToList().Select((i) => i.Envelope.From.Address).ToList();
 
-            if (rule2.fromPeopleData != null && rule2.fromPeopleData.Length > 0)
+            if (uiRule.fromPeopleData != null && uiRule.fromPeopleData.Length > 0)
             {
-              foreach (string people in rule2.fromPeopleData)
+              foreach (string people in uiRule.fromPeopleData)
               {
                 // Entries that start with "@" are domains and match by address suffix. Any other
                 // entry must equal an address exactly, ignoring case.

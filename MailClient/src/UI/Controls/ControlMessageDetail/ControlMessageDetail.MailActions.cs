@@ -768,9 +768,9 @@ namespace MailClient.UI.Controls.ControlMessageDetail
                 if (url != null)
                 {
                     var mailId = getMessageIdFromUrl(url);
-                    if (!string.IsNullOrEmpty(mailId) && displayedMessages.TryGetValue(mailId, out var val))
+                    if (!string.IsNullOrEmpty(mailId) && displayedMessages.TryGetValue(mailId, out var focusedMessage))
                     {
-                        return val;
+                        return focusedMessage;
                     }
                 }
             }

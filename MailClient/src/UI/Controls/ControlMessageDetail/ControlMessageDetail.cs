@@ -159,10 +159,10 @@ public partial class ControlMessageDetail : AutomationViewUserControl, IUIDispat
 			string.Format("<a href='info:translate_now/'>{0}</a>", MailClient.HtmlConversion.HtmlConversion.HtmlEscape(MailClient.Resources.UI.Controls_base.TranslateNow)),
 			string.Format("<a href='info:translate_never/'>{0}</a>", MailClient.HtmlConversion.HtmlConversion.HtmlEscape(MailClient.Resources.UI.Controls_base.TranslateNever)));
 
-		string tmpHtml2 = string.Format(MailClient.HtmlConversion.HtmlConversion.HtmlEscape(MailClient.Resources.UI.Controls_base.TranslatedMessage),
+		string translatedHtml = string.Format(MailClient.HtmlConversion.HtmlConversion.HtmlEscape(MailClient.Resources.UI.Controls_base.TranslatedMessage),
 			string.Format("<a href='info:translate_original/'>{0}</a>", MailClient.HtmlConversion.HtmlConversion.HtmlEscape(MailClient.Resources.UI.Controls_base.ShowOriginal)));
 
-		string tmpHtml3 = string.Format(MailClient.HtmlConversion.HtmlConversion.HtmlEscape(MailClient.Resources.UI.Controls_base.TranslateMessageTooLarge),
+		string translateTooLargeHtml = string.Format(MailClient.HtmlConversion.HtmlConversion.HtmlEscape(MailClient.Resources.UI.Controls_base.TranslateMessageTooLarge),
 			"<span class='info_language_large'></span>");
 
 		string activationNotification = BrandingUtils.Features.HasFlag(ApplicationFeatures.EmActivateNotification) ?
@@ -205,12 +205,12 @@ public partial class ControlMessageDetail : AutomationViewUserControl, IUIDispat
 					<div class='additional_info info_translated'>
 						<div class='image_translate'></div>
 						<div class='info_content'>
-							{tmpHtml2}
+							{translatedHtml}
 						</div></div>
 					<div class='additional_info info_translate_large'>
 						<div class='image_translate'></div>
 						<div class='info_content'>
-							{tmpHtml3}
+							{translateTooLargeHtml}
 						</div></div>
 					<div class='additional_info info_unsubscribe'><div class='image_info'></div><div class='info_content'><a href='info:unsubscribe/'>{MailClient.HtmlConversion.HtmlConversion.HtmlEscape(MailClient.Resources.UI.Controls_base.Unsubscribe)}</a> {MailClient.HtmlConversion.HtmlConversion.HtmlEscape(MailClient.Resources.UI.Controls_base.FromReceivingTheseMessages)}.</div></div>
 					<div class='additional_info info_leave_google_group'><div class='image_info'></div><div class='info_content'><a href='info:unsubscribe/'>{MailClient.HtmlConversion.HtmlConversion.HtmlEscape(MailClient.Resources.UI.Controls_base.Leave)}</a> {MailClient.HtmlConversion.HtmlConversion.HtmlEscape(MailClient.Resources.UI.Controls_base.GoogleGroupAndStopGettingMails)}.</div></div>

@@ -423,7 +423,7 @@ public partial class controlConversations : controlConversationsNonGenericParent
 
             var avatarSize = avatarColumn != null ? CurrentAvatarColumnSize : 0;
 
-            var textColor2 = ColorMixer.Mix(SystemColors.ControlText, SystemColors.ControlDark, .3f);
+            var secondaryTextColor = ColorMixer.Mix(SystemColors.ControlText, SystemColors.ControlDark, .3f);
 
             var previewPadTop = thirdTextColumn != null ? 0 : 2;
             // Vertical pad that centres the text block in the row: row height minus two text
@@ -518,18 +518,18 @@ public partial class controlConversations : controlConversationsNonGenericParent
                         (offsetIcon && !offsetFlag ? iconSize :
                             !offsetFlag && !offsetIcon ? textColumnsPadding : 0),
                         firstTextTopPad + previewPadTop, 15, 0),
-                    false, textColor2, (thirdTextColumn != null ? TextFormatFlags.VerticalCenter : 0) | textFlags);
+                    false, secondaryTextColor, (thirdTextColumn != null ? TextFormatFlags.VerticalCenter : 0) | textFlags);
 
             if (accountColumn != null)
                 accountColumn.MultiLineContentPosition = new(1, 1, 0,
                     new(3, firstTextTopPad + previewPadTop + iconVPad,
                         8, 0),
-                    true, textColor2, TextFormatFlags.Right);
+                    true, secondaryTextColor, TextFormatFlags.Right);
 
             if (messageCountColumn != null)
                 messageCountColumn.MultiLineContentPosition = new(1, 2, 0,
                     new(3, firstTextTopPad + previewPadTop, 8, 0),
-                    true, textColor2,
+                    true, secondaryTextColor,
                     (thirdTextColumn != null ? TextFormatFlags.VerticalCenter : TextFormatFlags.Default)
                     | TextFormatFlags.Right);
 
@@ -537,7 +537,7 @@ public partial class controlConversations : controlConversationsNonGenericParent
             if (trashColumn != null)
                 trashColumn.MultiLineContentPosition = new(1, 0, 0,
                     new(0, firstTextTopPad + previewPadTop + ((e.LineHeight - 16) / 2) + 2, 2, 0),
-                    true, textColor2, TextFormatFlags.Right);
+                    true, secondaryTextColor, TextFormatFlags.Right);
 
             // Left inset shared by the category and preview lines. It is the margin plus the
             // avatar plus either the icon width or the plain text padding. Example: a margin of 4,
@@ -555,13 +555,13 @@ public partial class controlConversations : controlConversationsNonGenericParent
                 {
                     categoryColumn.MultiLineContentPosition = new(2, 0, 0,
                         new(textColumnsPaddingLeft, firstTextTopPad + previewPadTop, 7, 0),
-                        true, textColor2, TextFormatFlags.Default);
+                        true, secondaryTextColor, TextFormatFlags.Default);
                 }
                 else
                 {
                     categoryColumn.MultiLineContentPosition = new(1, 3, 0,
                         new(3, firstTextTopPad + previewPadTop, 10, 0),
-                        true, textColor2, TextFormatFlags.Right);
+                        true, secondaryTextColor, TextFormatFlags.Right);
                 }
             }
 
@@ -569,7 +569,7 @@ public partial class controlConversations : controlConversationsNonGenericParent
                 thirdTextColumn.MultiLineContentPosition = new(2, 1, 0,
                     new(textColumnsPaddingLeft, firstTextTopPad + previewPadTop + previewPadTop,
                         8 + trashWidth, 0),
-                    false, textColor2, textFlags);
+                    false, secondaryTextColor, textFlags);
         }
     }
 }
