@@ -537,7 +537,7 @@ public partial class ControlChat : UserControl, IUIDispatcher
     {
         // The tag holds the message set by the "messageContextMenu" callback. It is read before
         // being overwritten with the menu parameters.
-        IMMessage messageId = menuStripWebBrowser.Tag as IMMessage;
+        IMMessage message = menuStripWebBrowser.Tag as IMMessage;
         menuStripWebBrowser.Tag = e.Params;
         if (chatProperties == null)
         {
@@ -557,7 +557,7 @@ public partial class ControlChat : UserControl, IUIDispatcher
         menuItem_WebBrowser_Copy.Enabled = e.Params.EditState.HasFlag(CefContextMenuEditState.CanCopy) || (e.Params.HasImageContents && e.Params.LinkUrl != null && e.Params.SourceUrl != null && (e.Params.LinkUrl.StartsWith("openimage") || e.Params.LinkUrl.StartsWith("openfiletransfer")));
         // new Uri throws UriFormatException when LinkUrl is not an absolute URI.
         menuItem_WebBrowser_CopyLinkAddress.Visible = e.Params.LinkUrl != null && CustomUriSchemes.IsUserVisibleScheme(new Uri(e.Params.LinkUrl).Scheme);
-        ChatMessageActionType supportedMessageActions = HistoryProvider.GetSupportedMessageActions(messageId);
+        ChatMessageActionType supportedMessageActions = HistoryProvider.GetSupportedMessageActions(message);
         ChatChannelActionType chatChannelActionType = ChatChannelActionType.None;
         if (Channel is ContactItem channel)
         {
@@ -565,11 +565,11 @@ public partial class ControlChat : UserControl, IUIDispatcher
         }
         bool supportsChannels = Properties.IMAccount.SupportsChannels();
         // Draft or still-sending messages cannot be replied to or shared.
-        bool canUseMessage = messageId != null && !messageId.Flags.HasFlag(IMFlags.Draft) && !messageId.Flags.HasFlag(IMFlags.Sending);
+        bool canUseMessage = message != null && !message.Flags.HasFlag(IMFlags.Draft) && !message.Flags.HasFlag(IMFlags.Sending);
         menuItem_WebBrowser_ReplyInThread.Visible = supportsChannels && chatProperties?.CanReplyToMessage == true && !IsThread;
         menuItem_WebBrowser_AddReaction.Visible = supportsChannels && chatChannelActionType.HasFlag(ChatChannelActionType.SendReaction);
         menuItem_WebBrowser_Share.Visible = supportsChannels;
-        menuItem_WebBrowser_Save.Visible = messageId != null && chatChannelActionType.HasFlag(ChatChannelActionType.DownloadFile);
+        menuItem_WebBrowser_Save.Visible = message != null && chatChannelActionType.HasFlag(ChatChannelActionType.DownloadFile);
         menuItem_WebBrowser_RemindMe.Visible = supportsChannels && chatChannelActionType.HasFlag(ChatChannelActionType.RemindMe);
         menuItem_WebBrowser_Invite.Visible = Channel != null && chatChannelActionType.HasFlag(ChatChannelActionType.InviteToChannel);
         menuItem_WebBrowser_Delete.Visible = supportsChannels;

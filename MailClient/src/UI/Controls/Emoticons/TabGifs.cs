@@ -246,8 +246,7 @@ namespace MailClient.UI.Controls.Emoticons
 
 			int cellAmount = 3;
 
-			float padding = 10;
-			padding = 20;
+			float padding = 20;
 			// Factor that turns the 200 px base size into a column width. Example: 680 px browser
 			// at scale 1 gives (680 - 20 - 15) / 3 / 200 = 1.075.
 			float previewGifSize = ((parentControl.Browser.Width - (padding * scaleFactor) - (cellAmount * 5 * scaleFactor)) / cellAmount) / PREVIEW_GIF_SIZE / scaleFactor;
