@@ -516,10 +516,10 @@ namespace MailClient.UI.Controls.Folders
 				ScheduleDataObject.PasteFromDataObject(e.Data, folder);
 			// Tasks get their own paste unless the task substitute is the same folder as the
 			// calendar one. This keeps the items from being pasted twice.
-			var folder2 = this.Folder.GetSubstituteFolder(FolderType.Task);
+			var taskFolder = this.Folder.GetSubstituteFolder(FolderType.Task);
 
-			if (folder2 is not null && folder2 != folder)
-				ScheduleDataObject.PasteFromDataObject(e.Data, folder2);
+			if (taskFolder is not null && taskFolder != folder)
+				ScheduleDataObject.PasteFromDataObject(e.Data, taskFolder);
 
 			// Contacts
 			if ((folder = this.Folder.GetSubstituteFolder(FolderType.Contact)) is not null)
