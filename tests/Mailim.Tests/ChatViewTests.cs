@@ -347,6 +347,28 @@ namespace MailClient.Tests
     
 
         [Fact]
+        public void BobsReplyFromTheReplyBoxUnderCarolsMessageGoesIntoItsThread()
+        {
+            Start();
+            var bob = Online("bob");
+            var carol = Online("carol");
+            InChats(chats =>
+            {
+                var (bobChat, carolChat) = (chats[0], chats[1]);
+                string text = "topic" + Guid.NewGuid().ToString("N").Substring(0, 6);
+                Type(carolChat, text);
+                ClickSend(carolChat);
+                PumpUntil(() => Shown(bobChat).Any(m => m.Message == text));
+                var root = Shown(bobChat).Single(m => m.Message == text);
+
+                string reply = "re" + text;
+                PageCall.Send(Reflect.Field<CefWebBrowserEx>(bobChat, "webBrowser").Browser.GetMainFrame(), "sendThreadReply", root.UniqueId, reply);
+                PumpUntil(() => IMManager.Instance.GetThreadReplies(carol, new ContactIM("bob@localhost"), root.UniqueId, true).Any(m => m.Message == reply));
+                Assert.Contains(IMManager.Instance.GetThreadReplies(carol, new ContactIM("bob@localhost"), root.UniqueId, true), m => m.Message == reply);
+            }, (bob, "carol@localhost"), (carol, "bob@localhost"));
+        }
+
+        [Fact]
         public void AFileAttachedAndSentReachesBobsViewAndOpensThere()
         {
             Start();
