@@ -543,19 +543,9 @@ namespace MailClient.UI.Controls
                     }
                     else if ((htmlData || rtfData) && !pasteTextOnly && !ClipboardContainsChromeImage())
                     {
-                        if (e.Mode == PasteMode.Paste)
+                        if (!pasteFormatted(true, e.Mode == PasteMode.PasteAsQuote))
                         {
-                            if (!pasteFormatted(true))
-                            {
-                                pastePlain(true);
-                            }                            
-                        }
-                        else
-                        {
-                            if (!pasteFormatted(true, true))
-                            {
-                                pastePlain(true, true);
-                            }
+                            pastePlain(true, e.Mode == PasteMode.PasteAsQuote);
                         }
                         e.Mode = PasteMode.PasteOther;
                     }

@@ -27,14 +27,8 @@ namespace MailClient.UI.Controls.Emoticons
 			// LoadEnd.
 			if (parentControl.Browser.Browser == null)
 			{
-				bool htmlSet = false;
-				parentControl.Browser.LoadEnd += (sender, e) =>
-				{
-					if (htmlSet)
-						return;
-					htmlSet = true;
-					setHtml();
-				};
+				parentControl.Browser.LoadEnd -= webBrowser_LoadEnd;
+				parentControl.Browser.LoadEnd += webBrowser_LoadEnd;
 			}
 			else
 			{
@@ -47,6 +41,13 @@ namespace MailClient.UI.Controls.Emoticons
 		public override void Deactivate()
 		{
 			parentControl.Browser.RemoveMessageReceiveDelegate("FunctionCallback");
+			parentControl.Browser.LoadEnd -= webBrowser_LoadEnd;
+		}
+
+		private void webBrowser_LoadEnd(object sender, EventArgs e)
+		{
+			parentControl.Browser.LoadEnd -= webBrowser_LoadEnd;
+			setHtml();
 		}
 
 		public override void SetSearch(string searchText)
