@@ -419,6 +419,22 @@ namespace MailClient.Tests
                 PumpUntil(() => Shown(bobChat).Any(m => m.Message == text + "😀"));
                 Assert.Contains(Shown(bobChat), m => m.Message == text + "😀");
             }, (ann, "bob@localhost"), (bob, "ann@localhost"));
+
+            // With the emoji suggestions switched off, a chat opened after offers none for ":smi".
+            Program.Settings.UseChatEmojiSuggestions = false;
+            try
+            {
+                InChat(ann, "dan@localhost", chat =>
+                {
+                    Type(chat, ":smi");
+                    Application.DoEvents();
+                    Assert.Empty(Reflect.Field<ChatColonEmojiPopupWindowHelper>(chat, "emojiPopupHelper").Suggestions);
+                });
+            }
+            finally
+            {
+                Program.Settings.UseChatEmojiSuggestions = true;
+            }
         }
 
         [Fact]

@@ -337,7 +337,7 @@ namespace MailClient.UI.Controls.Chat
 			this.textMessage.WebBrowser.ChangeColorsWhenDark = true;
 			this.textMessage.WebBrowser.InsertImagesAsBase64Encoded = false;
 			this.textMessage.WebBrowser.DisableEmbedStickers = true;
-			this.textMessage.WebBrowser.ColonEmojisEnabled = true;
+			this.textMessage.WebBrowser.ColonEmojisEnabled = UIUtils.DesignMode || Program.Settings.UseChatEmojiSuggestions;
 
 			this.stripButton_Attachment.ImageList = MultiResImageResources.Attachment;
 			this.stripButton_Mentions.ImageList = MultiResImageResources.Mention;
